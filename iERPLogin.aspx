@@ -3,7 +3,24 @@
 <html>
 <head runat="server">
     <title>iERP - Login</title>
-    <script type="text/javascript" src="Scripts/iERP.js"></script>
+    <script type="text/javascript">
+        // Passes the screen size to the server (SWidth, SHeight).
+        function screenSize() {
+            document.getElementById('SWidth').value = screen.width;
+            document.getElementById('SHeight').value = screen.height;
+        }
+        // Login button: the server checks the fields and answers with its message.
+        function validate() {
+            screenSize();
+            return true;
+        }
+        // Typing in the login fields hides the last error message.
+        function visibility() {
+            var e = document.getElementById('ErrorMsg');
+            if (e) e.style.display = 'none';
+            return true;
+        }
+    </script>
 </head>
 <body class="LoginBody">
     <form id="form1" runat="server" onsubmit="screenSize();">

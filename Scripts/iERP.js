@@ -1,21 +1,55 @@
-// Client script of the iERP pages.
+// Client script shared by the iERP pages.
 
-// Login: passes the screen size to the server (SWidth, SHeight).
-function screenSize() {
-    var w = document.getElementById('SWidth'), h = document.getElementById('SHeight');
-    if (w) w.value = screen.width;
-    if (h) h.value = screen.height;
+function $id(id) { return document.getElementById(id); }
+
+// Fits the page body to the frame after each (partial) postback.
+function resizeObject() {
+    var body = $id('divMainBody');
+    if (body) body.style.minHeight = (window.innerHeight - 20) + 'px';
 }
 
-// Login button: the server checks the fields and answers with its message.
-function validate() {
-    screenSize();
-    return true;
+// Grid rows light up under the mouse.
+function HighLightRow(row, on) {
+    row.className = on ? 'RowHighlight' : '';
 }
 
-// Typing in the login fields hides the last error message.
-function visibility() {
-    var e = document.getElementById('ErrorMsg');
-    if (e) e.style.display = 'none';
-    return true;
+// A click on an instrument with alarms: its id and name go to the server, which opens the alarm list.
+function editDblclickRow(id, name) {
+    $id('hdnEquipmentMasterId').value = id;
+    $id('hdnEquipmentName').value = name;
+    $id('btnDblclickRow').click();
+}
+
+function ShowdivAlarm() { var d = $id('divAlarm'); if (d) d.style.display = 'block'; }
+function HidedivAlarm() { var d = $id('divAlarm'); if (d) d.style.display = 'none'; }
+
+// The header frame ends an idle session.
+function TimeOutRedirect() {
+    alert('SESSION TIMED OUT. PLEASE LOG IN AGAIN.');
+    top.iERPLogOut = true;
+    self.parent.location = '../LogOut.aspx';
+}
+
+// Left menu: each module tab (tbN) opens or closes its menu tree (trvtbN).
+function ModuleOpenClose(id, state) {
+    var tree = $id('trv' + id);
+    if (tree) tree.style.display = state == '' ? 'none' : '';
+}
+
+// Opens the tab of the module the user had open last (hdnMenuName "tabN").
+function PinUpOpen() {
+    setTimeout(function () {
+        var tab = $id('hdnMenuName').value;
+        if (tab != '') ModuleOpenClose('tb' + tab.substring(3), 'open');
+    }, 0);
+}
+
+// A click on a module tab: opens its tree alone and remembers the module.
+function opn(id, module) {
+    var tree = $id('trv' + id), open = tree && tree.style.display == 'none';
+    for (var i = 1; i <= 20; i++) ModuleOpenClose('tb' + i, '');
+    if (open) ModuleOpenClose(id, 'open');
+    $id('hdnTreeNo').value = id.substring(2);
+    $id('hdnModuleName').value = module;
+    parent.frames[2].location = 'SideMenu.aspx?MENUNAME=' + encodeURIComponent(module);
 }

@@ -190,17 +190,14 @@ DELIMITER ;
 -- the left menu adds MDC, MNC, MNN, PgAccess and BookType itself. Names carry no & # ? , or quotes
 -- because they go into URLs and scripts unencoded.
 INSERT INTO ProjectModule (ModuleCode, ModuleName, ModuleCommand, ModuleImagePath, SortOrder) VALUES
-  ('HOME', 'Home', 'AppDetail.aspx', NULL, 1),
-  ('MON', 'Monitoring', 'AppDetail.aspx', NULL, 2),
-  ('LOG', 'Logs', 'AppDetail.aspx', NULL, 3),
-  ('RPT', 'Reports', 'AppDetail.aspx', NULL, 4),
-  ('INS', 'Instruments', 'AppDetail.aspx', NULL, 5),
-  ('ADM', 'Administration', 'AppDetail.aspx', NULL, 6),
-  ('UTL', 'Utilities', 'AppDetail.aspx', NULL, 7);
+  ('MON', 'Monitoring', 'AppDetail.aspx', '../Images/Module.png', 2),
+  ('LOG', 'Logs', 'AppDetail.aspx', '../Images/Module.png', 3),
+  ('RPT', 'Reports', 'AppDetail.aspx', '../Images/Module.png', 4),
+  ('INS', 'Instruments', 'AppDetail.aspx', '../Images/Module.png', 5),
+  ('ADM', 'Administration', 'AppDetail.aspx', '../Images/Module.png', 6),
+  ('UTL', 'Utilities', 'AppDetail.aspx', '../Images/Module.png', 7);
 
 INSERT INTO ProjectMenu (MenuCode, ModuleCode, MenuGroup, MenuLevel, MenuName, MenuCommand, MenuType, SortOrder, MenuInformation) VALUES
-  ('HOME01', 'HOME', '', 0, 'Instrument Overview', 'AppDetail.aspx', 'U', 1,
-   '<p>Shows every active instrument of your department as a tile or as a table, with its online state and the number of alarms not yet acknowledged.</p><p>Click an instrument with pending alarms to see its alarm history.</p>'),
   ('MON01', 'MON', '', 0, 'Real Time Display', 'RealTimeDisplay.aspx', 'F', 1,
    '<p>Shows the live values of the selected instrument as a chart and a table, refreshed while the page is open.</p><p>The limits entered on the page only change the chart; they are not sent to the instrument.</p>'),
   ('MON02', 'MON', '', 0, 'IO Status', 'IOStatus.aspx', 'F', 2,
@@ -290,7 +287,6 @@ INSERT INTO ProjectMenu (MenuCode, ModuleCode, MenuGroup, MenuLevel, MenuName, M
 INSERT INTO ProjectAccess (UserGroupId, MenuCode, MenuShowRight, MenuAddRight, MenuEditRight, MenuDeleteRight, MenuShowPrint)
   SELECT 1, pm.MenuCode, 1, 1, 1, 1, 1 FROM ProjectMenu pm ORDER BY pm.ModuleCode, pm.SortOrder;
 INSERT INTO ProjectAccess (UserGroupId, MenuCode, MenuShowRight, MenuAddRight, MenuEditRight, MenuDeleteRight, MenuShowPrint) VALUES
-  (3, 'HOME01', 1, 0, 0, 0, 0),
   (3, 'MON01', 1, 0, 0, 0, 0),
   (3, 'MON02', 1, 0, 0, 0, 0),
   (3, 'MON03', 1, 0, 0, 0, 0),

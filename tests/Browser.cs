@@ -22,6 +22,19 @@ namespace iERP.Tests
             return Send(url, null);
         }
 
+        /// <summary>Follows the redirect the last answer asked for.</summary>
+        public Browser Follow()
+        {
+            return Send(new System.Uri(new System.Uri(Url), Location).ToString(), null);
+        }
+
+        /// <summary>Logs in through the login form.</summary>
+        public Browser Login(string name, string password)
+        {
+            return Get("/").Post(new Dictionary<string, string> {
+                { "txtUserName", name }, { "txtPassword", password }, { "ImgBtnLogin.x", "10" }, { "ImgBtnLogin.y", "10" } });
+        }
+
         /// <summary>Posts the last page's form back with its hidden fields and the given ones.</summary>
         public Browser Post(Dictionary<string, string> fields)
         {

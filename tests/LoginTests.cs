@@ -8,25 +8,30 @@ namespace iERP.Tests
     {
         private static Browser Login(string name, string password)
         {
-            var browser = new Browser().Get("/");
-            return browser.Post(new Dictionary<string, string> {
-                { "txtUserName", name }, { "txtPassword", password }, { "ImgBtnLogin.x", "10" }, { "ImgBtnLogin.y", "10" } });
+            return new Browser().Login(name, password);
         }
 
-        private static DataTable Query(string sql)
+        public static DataTable Query(string sql)
         {
             return new iERP_DataLayer().GetDataSetSql(sql).Tables[0];
+        }
+
+        public static int Count(string sql)
+        {
+            return System.Convert.ToInt32(Query(sql).Rows[0][0]);
         }
 
         [Fact]
         public void AdministratorLogsInAndIsRecorded()
         {
             Assert.Contains("txtUserName", new Browser().Get("/").Html);
+            int visits = Count("SELECT COUNT(*) FROM UserLogMaster WHERE UserId = 1 AND Status = 'a'");
+            int logins = Count("SELECT COUNT(*) FROM UserAuditTrail WHERE UserId = 1 AND AuditText = 'User Logged In'");
             Browser browser = Login("admin", "Admin@123");
             Assert.Equal(302, browser.Status);
             Assert.EndsWith("/App_System", browser.Location);
-            Assert.Equal(1, System.Convert.ToInt32(Query("SELECT COUNT(*) FROM UserLogMaster WHERE UserId = 1 AND Status = 'a'").Rows[0][0]));
-            Assert.Equal(1, System.Convert.ToInt32(Query("SELECT COUNT(*) FROM UserAuditTrail WHERE UserId = 1 AND AuditText = 'User Logged In'").Rows[0][0]));
+            Assert.Equal(visits + 1, Count("SELECT COUNT(*) FROM UserLogMaster WHERE UserId = 1 AND Status = 'a'"));
+            Assert.Equal(logins + 1, Count("SELECT COUNT(*) FROM UserAuditTrail WHERE UserId = 1 AND AuditText = 'User Logged In'"));
         }
 
         [Fact]

@@ -1,9 +1,17 @@
--- Test data: users for the login's branches (password Right@1) and a procedure fed by the data
+-- Test data: users for the login's branches and the other jobs (password Right@1) and a procedure fed by the data
 -- layer from a page, Session and the query string.
 INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, BusinessUnitId, BranchId, UserStatus, PasswordChangedOn) VALUES
   (101, 'GdUSkJNmHWO4NUGDXJNmfg==', 'Block Me', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 0, NOW()),
   (102, 'ZVxkQDoIGx4g5Yu9te6gaQ==', 'Inactive', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 1, NOW()),
-  (103, '72+6cO4Rlhltzkih14sZpw==', 'Expired', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 0, '2020-01-01');
+  (103, '72+6cO4Rlhltzkih14sZpw==', 'Expired', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 0, '2020-01-01'),
+  (104, 'ZduOFkWVjthTggdb+TJAdA==', 'Operator', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 0, NOW()),
+  (105, 'QRLeEJe8bUXxW21CWPG3lg==', 'Changer', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 0, NOW());
+
+-- Instruments of the home page: two online, one offline; alarms pending on two of them.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
+  (1, 1, 1, 'Cold Room 1', 'TCT1', 0), (2, 1, 1, 'Incubator 2', 'HCT1H1', 1), (3, 1, 1, 'Freezer 3', 'TCT1', 0);
+INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
+  (1, '2026-12-01 10:00', 'Temperature High'), (1, '2026-12-02 11:30', 'Door Open'), (2, '2026-12-03 09:00', 'Power Failure');
 
 CREATE TABLE DataLayerTest (
   Id bigint NOT NULL AUTO_INCREMENT PRIMARY KEY,

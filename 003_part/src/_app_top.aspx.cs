@@ -9,8 +9,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using METIS_DataLayer;
-using DuSolvovexDataLayer;
 
 
 public partial class AppTOP : System.Web.UI.Page

@@ -1409,8 +1409,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
     }    
     protected void btnAttachSave_Click(object sender, EventArgs e)
     {
-        long lngReturn;
-        string strMessage;
+        long lngReturn = 0;
+        string strMessage = "";
         iERP_DataLayer DataLayer = new iERP_DataLayer();
         System.Data.SqlClient.SqlParameter[] arrParam;
         string strFileName = "";
@@ -1458,7 +1458,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                         arrParam[9].Value = "0";
                         try
                         {
-                            DataLayer.ExecuteSP("AttachDocument_Manage", arrParam, out strMessage, out lngReturn);
+                            DataLayer.ExecuteSP("AttachDocument_Manage", arrParam, ref strMessage, ref lngReturn);
                             if (lngReturn == 0)
                             {
                                 GenFunction.AlertUser(strMessage, this.Page);
@@ -2034,6 +2034,24 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         }
         hdnreportQuery.Value = hdnreportQuery.Value.Replace("'", "^");
     }
+    // The values of the report's parameters for reports read by column (ReportFrom "C"), separated
+    // by ';', quoted text written as |...| and commas as ~.
+    private void SetReportColumnQuery()
+    {
+        hdnreportColumnQuery.Value = "";
+        if (hdnreportPara.Value.Trim() == string.Empty)
+            return;
+        string[] lsarrNames = hdnreportPara.Value.ToString().Split(new Char[] { ',' });
+        for (int i = 0; i < lsarrNames.Length; i++)
+        {
+            String[] lsarrVal = lsarrNames[i].ToString().Split(new Char[] { '=' });
+            String[] lsarrParam = lsarrVal[0].ToString().Split(new Char[] { '@' });
+            string strValue = GetSqlValue(lsarrVal[1].ToString()).Replace("'", "''").Replace(",", "~");
+            if (i > 0)
+                hdnreportColumnQuery.Value += ";";
+            hdnreportColumnQuery.Value += lsarrParam[2].ToString() == "0" ? strValue : "|" + strValue + "|";
+        }
+    }
     protected void cmbPrinters_SelectedIndexChanged(object sender, EventArgs e)
     {
         string StrUserName = HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
@@ -2287,7 +2305,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         iERP_DataLayer objDataLayer = new iERP_DataLayer();
         hdnValidateLoginName.Value =  Cryptography.Encrypt(txtLoginName.Text.Trim());
         hdnLoginPassword.Value =  Cryptography.Encrypt(txtPassword.Text.Trim());
-        long lngReturn = objDataLayer.ExecuteUpdateData(objDataLayer, this.Page, false, "UserMaster_LoginValidation", this.PageMode, out strMessage);
+        long lngReturn = objDataLayer.ExecuteUpdateData(objDataLayer, this.Page, false, "UserMaster_LoginValidation", this.PageMode, ref strMessage);
         if (lngReturn > 0)
         {
             ToolBarSaveArgs tArgs = new ToolBarSaveArgs(ToolBarSaveArgs.ToolBarSave.Save);

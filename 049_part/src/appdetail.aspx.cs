@@ -8,8 +8,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using iERP_BusinessLayer;
-using PDF2Excel;
 using Microsoft.VisualBasic;
 using System.Data.SqlTypes;
 using System.Net.NetworkInformation;
