@@ -84,34 +84,35 @@
                                 </Columns>
                             </asp:GridView>
                         </asp:Panel>
-                        <div id="divAlarm" runat="server" class="Popup">
-                            <asp:UpdatePanel ID="uplAlarm" runat="server">
-                                <ContentTemplate>
-                                    <asp:Panel ID="pnlAlarm" runat="server">
-                                        <table class="PageHeader">
-                                            <tr>
-                                                <td><asp:Label ID="lblAlarmDetailheader" runat="server" CssClass="Caption" /></td>
-                                                <td class="Right"><asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="~/Images/Close.png" AlternateText="Close" OnClick="ImageButton1_Click" /></td>
-                                            </tr>
-                                        </table>
-                                        <asp:Panel ID="PanelAlarm" runat="server" CssClass="PopupBody">
-                                            <asp:GridView ID="GVAlarmDetail" runat="server" AutoGenerateColumns="false" CssClass="Grid" OnRowDataBound="GVAlarmDetail_ItemDataBound">
-                                                <Columns>
-                                                    <asp:BoundField DataField="AlarmLogDateTime" HeaderText="Date Time" />
-                                                    <asp:BoundField DataField="AlarmEvent" HeaderText="Alarm" />
-                                                    <asp:BoundField DataField="AcknowledgedOn" HeaderText="Acknowledged On" />
-                                                    <asp:BoundField DataField="UserName" HeaderText="Acknowledged By" />
-                                                    <asp:BoundField DataField="Comments" HeaderText="Comments" />
-                                                </Columns>
-                                            </asp:GridView>
-                                        </asp:Panel>
-                                    </asp:Panel>
-                                </ContentTemplate>
-                            </asp:UpdatePanel>
-                        </div>
                     </div>
                 </ContentTemplate>
+                <Triggers><asp:PostBackTrigger ControlID="btnDblclickRow" /></Triggers>
             </asp:UpdatePanel>
+            <div id="divAlarm" runat="server" class="Popup">
+                <asp:UpdatePanel ID="uplAlarm" runat="server">
+                    <ContentTemplate>
+                        <asp:Panel ID="pnlAlarm" runat="server">
+                            <table class="PageHeader">
+                                <tr>
+                                    <td><asp:Label ID="lblAlarmDetailheader" runat="server" CssClass="Caption" /></td>
+                                    <td class="Right"><asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="~/Images/Close.png" AlternateText="Close" OnClick="ImageButton1_Click" /></td>
+                                </tr>
+                            </table>
+                            <asp:Panel ID="PanelAlarm" runat="server" CssClass="PopupBody">
+                                <asp:GridView ID="GVAlarmDetail" runat="server" AutoGenerateColumns="false" CssClass="Grid" OnRowDataBound="GVAlarmDetail_ItemDataBound">
+                                    <Columns>
+                                        <asp:BoundField DataField="AlarmLogDateTime" HeaderText="Date Time" />
+                                        <asp:BoundField DataField="AlarmEvent" HeaderText="Alarm" />
+                                        <asp:BoundField DataField="AcknowledgedOn" HeaderText="Acknowledged On" />
+                                        <asp:BoundField DataField="UserName" HeaderText="Acknowledged By" />
+                                        <asp:BoundField DataField="Comments" HeaderText="Comments" />
+                                    </Columns>
+                                </asp:GridView>
+                            </asp:Panel>
+                        </asp:Panel>
+                    </ContentTemplate>
+                </asp:UpdatePanel>
+            </div>
         </div>
     </form>
 </body>

@@ -16,7 +16,7 @@
                         <td class="Company"><asp:Literal ID="litCompany" runat="server" /></td>
                         <td>Business Unit: <asp:Label ID="lblBUnit" runat="server" /><br />Department: <asp:Label ID="lblBranch" runat="server" /></td>
                         <td>User: <asp:Label ID="lbluname" runat="server" /><br /><asp:Label ID="lbldate" runat="server" /></td>
-                        <td><img id="imgCommunication" runat="server" src="../Images/CommunicationGreen.png" alt="" /> <asp:Label ID="lblRegisterInfo" runat="server" /></td>
+                        <td><img id="imgCommunication" runat="server" src="../Images/CommunicationRed.png" alt="" /> <asp:Label ID="lblRegisterInfo" runat="server" /></td>
                         <td class="Links">
                             <a href="AppDetail.aspx" target="Details">Home</a> |
                             <a href="../App_Admin/ChangePassword.aspx" target="Details">Change Password</a> |

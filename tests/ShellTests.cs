@@ -21,6 +21,12 @@ namespace iERP.Tests
             browser.Get("/App_System/App_TOP.aspx");
             foreach (string text in new[] { "Demo Laboratory", "Administrator", "Main Unit", "Main Laboratory" })
                 Assert.Contains(text, browser.Html);
+            var tick = new Dictionary<string, string> { { "__EVENTTARGET", "Timer1" }, { "__EVENTARGUMENT", "" } };
+            browser.Post(tick);
+            Assert.Contains("Communication Offline", browser.Html);
+            Assert.DoesNotContain("TimeOutRedirect();", browser.Html);
+            new iERP_DataLayer().ExcuteNonSQL("UPDATE UserLogMaster SET LastActivityDateTime = DATE_SUB(NOW(), INTERVAL 20 MINUTE) WHERE UserId = 1");
+            Assert.Contains("TimeOutRedirect();", browser.Post(tick).Html);
         }
 
         [Fact]

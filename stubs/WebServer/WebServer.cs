@@ -20,7 +20,7 @@ namespace WebServer
     [Serializable]
     public class RequestData
     {
-        public string Method, RawUrl, Path, Query, Protocol, RemoteAddress, LocalAddress;
+        public string Method, RawUrl, Path, FilePath, PathInfo = "", Query, Protocol, RemoteAddress, LocalAddress;
         public int RemotePort, LocalPort;
         public string[] HeaderNames, HeaderValues;
         public byte[] Body;
@@ -135,9 +135,14 @@ namespace WebServer
                     if (File.Exists(Path.Combine(physical, doc))) { path += doc; break; }
             }
 
+            // Path info after a file, as in /Page.aspx/PageMethod.
+            string filePath = path;
+            for (int slash = path.IndexOf('/', 1); slash > 0 && !File.Exists(Path.Combine(root, path.TrimStart('/'))); slash = path.IndexOf('/', slash + 1))
+                if (File.Exists(Path.Combine(root, path.Substring(1, slash - 1)))) { filePath = path.Substring(0, slash); break; }
+
             var data = new RequestData
             {
-                Method = req.HttpMethod, RawUrl = raw, Path = path, Query = query,
+                Method = req.HttpMethod, RawUrl = raw, Path = path, FilePath = filePath, PathInfo = path.Substring(filePath.Length), Query = query,
                 Protocol = "HTTP/" + req.ProtocolVersion.ToString(2),
                 RemoteAddress = req.RemoteEndPoint.Address.ToString(), RemotePort = req.RemoteEndPoint.Port,
                 LocalAddress = req.LocalEndPoint.Address.ToString(), LocalPort = req.LocalEndPoint.Port,
@@ -207,9 +212,9 @@ namespace WebServer
         public override string GetHttpVersion() { return req.Protocol; }
         public override string GetRawUrl() { return req.RawUrl; }
         public override string GetUriPath() { Started = true; return req.Path; }
-        public override string GetFilePath() { return req.Path; }
-        public override string GetFilePathTranslated() { return MapPath(req.Path); }
-        public override string GetPathInfo() { return ""; }
+        public override string GetFilePath() { return req.FilePath; }
+        public override string GetFilePathTranslated() { return MapPath(req.FilePath); }
+        public override string GetPathInfo() { return req.PathInfo; }
         public override string GetAppPath() { return "/"; }
         public override string GetAppPathTranslated() { return HttpRuntime.AppDomainAppPath; }
         public override string GetQueryString() { return req.Query; }
