@@ -302,7 +302,7 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
                 GenFunction.AlertUser(ex.Message.ToString(), this.Page);
             }
 
-          string username = System.Web.HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
+          string username = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
           string[] words;
           string cusername;
 

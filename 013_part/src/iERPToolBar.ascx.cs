@@ -475,7 +475,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
             }
             txtFromDate.Text =  GenFunction.FormatDate(System.DateTime.Now);
             txtToDate.Text =  GenFunction.FormatDate(System.DateTime.Now);
-            string StrUserName = HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
+            string StrUserName = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
             string[] psplit = StrUserName.Split(new Char[] { '\\' });
             string strPrinter = "";
             for (int j = 0; j < psplit.Length; j++)
@@ -2054,7 +2054,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
     }
     protected void cmbPrinters_SelectedIndexChanged(object sender, EventArgs e)
     {
-        string StrUserName = HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
+        string StrUserName = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
         string[] psplit = StrUserName.Split(new Char[] { '\\' });
         string strPrinter = "";
         for (int j = 0; j < psplit.Length; j++)

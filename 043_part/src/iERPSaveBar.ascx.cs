@@ -408,7 +408,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
             {
                 GenFunction.AlertUser(ie.Message.ToString(), this.Page);
             }
-            string name = System.Web.HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
+            string name = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
             char[] delimiterChars = { '\\' };
             string[] words = name.Split(delimiterChars);
             string w1 = "";

@@ -315,7 +315,7 @@ public class iERPPrintBar : System.Web.UI.UserControl
                     GenFunction.AlertUser(ex.Message.ToString(), this.Page);
                 }
 
-                string LogUserInfo = System.Web.HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
+                string LogUserInfo = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
                 string[] str = LogUserInfo.Split(new char[] { '\\' });
                 string UserInfo = "";
                 for (int i = 0; i < str.Length; i++)
