@@ -5,7 +5,7 @@ cd "$(dirname "$0")" && source scripts/services.sh
 build && dotnet build tests -v q -nologo || exit 1
 start_mariadb && load_db fresh || exit 1
 mariadb iERP < tests/fixtures.sql || exit 1
-stop_services; trap stop_services EXIT
+stop_services; trap stop_services EXIT; trap exit INT TERM
 start_services || { cat "$RUN"/*.log; exit 1; }
 mono tests/bin/xunit.console.exe tests/bin/iERP.Tests.dll -parallel none -noappdomain | tee "$RUN/tests.log"
 status=${PIPESTATUS[0]}
