@@ -80,6 +80,7 @@ namespace iERP.Tests
         [Fact]
         public void ChangePasswordChecksTheOldOneAndReplacesIt()
         {
+            Assert.EndsWith("/App_Admin/ChangePassword.aspx", new Browser().Login("expired", "Right@1").Location);
             Browser browser = new Browser().Login("changer", "Right@1");
             Assert.DoesNotContain("PASSWORD CHANGED SUCCESSFULLY", ChangePassword(browser, "Wrong@1", "New@2").Html);
             Assert.Contains("PASSWORD CHANGED SUCCESSFULLY", ChangePassword(browser, "Right@1", "New@2").Html);
