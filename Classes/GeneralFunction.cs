@@ -43,8 +43,7 @@ public class GeneralFunction
         {
             if (control is TextBox) ((TextBox)control).Text = "";
             else if (control is HiddenField) ((HiddenField)control).Value = "0";
-            else if (control is ListControl && !(control is CheckBoxList)) ((ListControl)control).ClearSelection();
-            else if (control is CheckBoxList) ((CheckBoxList)control).ClearSelection();
+            else if (control is ListControl) ((ListControl)control).ClearSelection();
             else if (control is CheckBox) ((CheckBox)control).Checked = false;
             else if (control is HtmlInputText) ((HtmlInputText)control).Value = "";
             if (control.HasControls() && !(control is UserControl)) ClearAllControl(control, page);
@@ -144,7 +143,7 @@ public class GeneralFunction
     {
         try
         {
-            DataTable table = new iERP_DataLayer().GetDataSetSql(sql).Tables[0];
+            DataTable table = new iERP_DataLayer().GetDataTableSql(sql);
             if (field == "") return table.Rows.Count > 0 ? "true" : "false";
             return table.Rows.Count > 0 ? Convert.ToString(table.Rows[0][field]) : "";
         }

@@ -163,12 +163,12 @@ public class iERP_DataLayer
 
     public void ExecuteSql(string sql)
     {
-        Run(sql, CommandType.Text, null, cmd => cmd.ExecuteNonQuery());
+        ExcuteNonSQL(sql);
     }
 
     public void ExecuteSqlNonQuery(string sql)
     {
-        Run(sql, CommandType.Text, null, cmd => cmd.ExecuteNonQuery());
+        ExcuteNonSQL(sql);
     }
 
     public void ExecuteNonQuery(string proc, SqlParameter[] parameters)
