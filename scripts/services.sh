@@ -27,13 +27,14 @@ start_mariadb() {
     echo "MariaDB does not start" >&2; return 1
 }
 
-# load_db [fresh]: creates and loads iERP and iERP_Archive when missing (always, with "fresh").
+# load_db [fresh]: creates and loads iERP and iERP_Archive when missing (always, with "fresh"):
+# the core files first, then every other db/*.sql in name order.
 load_db() {
     for db in iERP iERP_Archive; do
         [ "$1" = fresh ] && mariadb -e "DROP DATABASE IF EXISTS $db"
         if ! mariadb -e "USE $db" 2>/dev/null; then
             mariadb -e "CREATE DATABASE $db" &&
-            cat db/tables.sql db/procedures.sql db/seed.sql db/shell.sql | mariadb "$db" || return 1
+            cat db/tables.sql db/procedures.sql db/seed.sql db/shell.sql $(ls db/*.sql | grep -v -e /tables.sql -e /procedures.sql -e /seed.sql -e /shell.sql) | mariadb "$db" || return 1
         fi
     done
     mariadb <<'SQL'
