@@ -6,7 +6,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <h2>iERP</h2>
+        <h2><%: Session["CompanyName"] %></h2>
         <p>Laboratory instrument monitoring.</p>
     </form>
 </body>

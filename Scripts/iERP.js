@@ -53,3 +53,38 @@ function opn(id, module) {
     $id('hdnModuleName').value = module;
     parent.frames[2].location = 'SideMenu.aspx?MENUNAME=' + encodeURIComponent(module);
 }
+
+// Runs f once the page is read: script blocks registered by the server run before the body exists.
+function whenLoaded(f) { if (document.readyState == 'loading') document.addEventListener('DOMContentLoaded', f); else f(); }
+
+// A control inside a bar (a user control), by the end of its client id.
+function $bar(id) { return document.querySelector('[id$="' + id + '"]'); }
+
+// Bar buttons: the action's text shows while the page posts back.
+function barAction(text) { var l = $bar('lblloading'); if (l) l.innerHTML = text; return true; }
+function editRecord() { return barAction('...Editing...'); }
+function saveRecord() { return barAction('...Saving...'); }
+function refreshRecord() { return barAction('...Refreshing...'); }
+function deleteRecord() { return confirm('Are you sure to delete?') && barAction('...Deleting...'); }
+
+// The bars' re-login popup.
+function ShowdivLogin() { whenLoaded(function () { $bar('divLogin').style.display = 'block'; $bar('txtPassword').focus(); }); }
+function HidedivLogin() { $bar('divLogin').style.display = 'none'; }
+function validateLogin() {
+    if ($bar('txtLoginName').value == '' || $bar('txtPassword').value == '') { alert('PLEASE ENTER THE LOGIN NAME AND PASSWORD !'); return false; }
+    return true;
+}
+
+// The image upload popup; t is the kind of image asked for.
+function showdivImg(t) { whenLoaded(function () { $id('TType').value = t; $id('divImg').style.display = 'block'; }); return false; }
+function hidedivImg() { whenLoaded(function () { $id('divImg').style.display = 'none'; }); }
+
+// Mono writes the page's indentation into multi-line text boxes: it is no part of their text.
+function trimTextAreas() {
+    var a = document.getElementsByTagName('textarea');
+    for (var i = 0; i < a.length; i++) a[i].value = a[i].value.replace(/^\t+/, '');
+}
+whenLoaded(function () {
+    trimTextAreas();
+    if (window.Sys && Sys.WebForms) Sys.WebForms.PageRequestManager.getInstance().add_endRequest(trimTextAreas);
+});

@@ -19,13 +19,13 @@ namespace iERP.Tests
 
         public Browser Get(string url)
         {
-            return Send(url, null);
+            return Send(url, null, null);
         }
 
         /// <summary>Follows the redirect the last answer asked for.</summary>
         public Browser Follow()
         {
-            return Send(new System.Uri(new System.Uri(Url), Location).ToString(), null);
+            return Send(new System.Uri(new System.Uri(Url), Location).ToString(), null, null);
         }
 
         /// <summary>Logs in through the login form.</summary>
@@ -35,20 +35,43 @@ namespace iERP.Tests
                 { "txtUserName", name }, { "txtPassword", password }, { "ImgBtnLogin.x", "10" }, { "ImgBtnLogin.y", "10" } });
         }
 
-        /// <summary>Posts the last page's form back with its hidden fields and the given ones.</summary>
-        public Browser Post(Dictionary<string, string> fields)
+        /// <summary>
+        /// Posts the last page's form back as a browser does, with the values its enabled fields
+        /// hold and the given ones; with a file, as multipart with the file under fileField.
+        /// </summary>
+        public Browser Post(Dictionary<string, string> fields, string fileField = null, string fileName = null, byte[] file = null)
         {
             var form = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"hidden\"[^>]*>"))
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*>|<select[^>]*>[\\s\\S]*?</select>|<textarea[^>]*>[\\s\\S]*?</textarea>"))
             {
-                string name = Attr(m.Value, "name");
-                if (name != null) form[name] = HttpUtility.HtmlDecode(Attr(m.Value, "value") ?? "");
+                string tag = Regex.Match(m.Value, "^<[^>]*>").Value, name = Attr(tag, "name"), type = Attr(tag, "type") ?? "text";
+                if (name == null || tag.Contains("disabled=") || Regex.IsMatch(type, "submit|image|button|file")) continue;
+                if ((type == "checkbox" || type == "radio") && !tag.Contains("checked")) continue;
+                string value = Attr(tag, "value") ?? (type == "checkbox" || type == "radio" ? "on" : "");
+                if (tag.StartsWith("<select"))
+                {
+                    Match option = Regex.Match(m.Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
+                    value = (option.Success ? option : Regex.Match(m.Value, "<option[^>]*value=\"([^\"]*)\"")).Groups[1].Value;
+                }
+                else if (tag.StartsWith("<textarea")) value = Regex.Replace(Regex.Match(m.Value, ">([\\s\\S]*)</").Groups[1].Value, "^\r?\n\t*", "");
+                form[name] = HttpUtility.HtmlDecode(value);
             }
             foreach (var f in fields) form[f.Key] = f.Value;
-            var body = new StringBuilder();
-            foreach (var f in form) body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value));
             Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"");
-            return Send(new System.Uri(new System.Uri(Url), HttpUtility.HtmlDecode(action.Groups[1].Value)).ToString(), body.ToString());
+            string url = new System.Uri(new System.Uri(Url), HttpUtility.HtmlDecode(action.Groups[1].Value)).ToString();
+            if (file == null)
+            {
+                var body = new StringBuilder();
+                foreach (var f in form) body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value));
+                return Send(url, Encoding.UTF8.GetBytes(body.ToString()), "application/x-www-form-urlencoded");
+            }
+            var data = new MemoryStream();
+            System.Action<string> write = text => { byte[] b = Encoding.UTF8.GetBytes(text); data.Write(b, 0, b.Length); };
+            foreach (var f in form) write("--b\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+            write("--b\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            data.Write(file, 0, file.Length);
+            write("\r\n--b--\r\n");
+            return Send(url, data.ToArray(), "multipart/form-data; boundary=b");
         }
 
         private static string Attr(string tag, string name)
@@ -57,17 +80,16 @@ namespace iERP.Tests
             return m.Success ? m.Groups[1].Value : null;
         }
 
-        private Browser Send(string url, string body)
+        private Browser Send(string url, byte[] data, string contentType)
         {
             Url = url.StartsWith("http") ? url : Root + url.TrimStart('/');
             var request = (HttpWebRequest)WebRequest.Create(Url);
             request.CookieContainer = cookies;
             request.AllowAutoRedirect = false;
-            if (body != null)
+            if (data != null)
             {
                 request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
-                byte[] data = Encoding.UTF8.GetBytes(body);
+                request.ContentType = contentType;
                 using (Stream s = request.GetRequestStream()) s.Write(data, 0, data.Length);
             }
             HttpWebResponse response;

@@ -31,3 +31,7 @@ BEGIN
   SET ReturnId = LAST_INSERT_ID(), ReturnMessage = 'Record Saved';
 END //
 DELIMITER ;
+
+-- Company and application setup: a user that the changed wrong-password count blocks.
+INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, BusinessUnitId, BranchId, UserStatus, PasswordChangedOn) VALUES
+  (106, 'YkcimMZ321OuzWcSvwXEyw==', 'Locker', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 0, NOW());
