@@ -14,7 +14,9 @@ function HighLightRow(row, on) {
 }
 
 // A click on an instrument with alarms: its id and name go to the server, which opens the alarm list.
+// With a row index alone (a toolbar's search grid) the server opens that row's record.
 function editDblclickRow(id, name) {
+    if (name === undefined) { tbField('hdnRecordRows').value = id; tbField('btnDblclickRow').click(); return; }
     $id('hdnEquipmentMasterId').value = id;
     $id('hdnEquipmentName').value = name;
     $id('btnDblclickRow').click();
@@ -53,3 +55,71 @@ function opn(id, module) {
     $id('hdnModuleName').value = module;
     parent.frames[2].location = 'SideMenu.aspx?MENUNAME=' + encodeURIComponent(module);
 }
+
+// Toolbar (UserControl/iERPToolBar.ascx): its fields are found by the end of their ids.
+function tbField(name) { return document.querySelector('[id$="_' + name + '"]'); }
+function onReady(f) { if (document.readyState == 'loading') document.addEventListener('DOMContentLoaded', f); else f(); }
+function ShowPopup(id) { onReady(function () { $id(id).style.display = 'block'; }); }
+function HidePopup(id) { $id(id).style.display = 'none'; return false; }
+function ShowdivLogin() { ShowPopup('divLogin'); }
+function ShowPnlAttach() { ShowPopup('divAttach'); }
+
+// The Add postback must not report an empty search grid.
+function addRecord() { tbField('hdnAddClick').value = '1'; return true; }
+function editRecord() { return true; }
+function saveRecord() { return true; }
+function findRecord() { return true; }
+function refreshRecord() { return true; }
+function deleteRecord() { return confirm('Delete the selected record(s)?'); }
+
+// The server rebuilds the filter list on each postback and selects the posted index again.
+function SearchOption(combo) { tbField('hdnSearchComboValue').value = combo.selectedIndex; }
+
+// The ticked rows of the search grid: their keys (first column after the tick) and row numbers.
+function CheckRecord(box) {
+    var boxes = box.closest('table').querySelectorAll('input[type=checkbox]'), keys = [], rows = [];
+    for (var i = 0; i < boxes.length; i++) {
+        if (!boxes[i].checked) continue;
+        keys.push(boxes[i].closest('tr').cells[1].textContent.trim());
+        rows.push(i);
+    }
+    tbField('hdnRecordKeys').value = keys.join(',');
+    tbField('hdnRecordRows').value = rows.join(',');
+}
+
+function CheckGridPageSize(box) { box.value = box.value.replace(/[^0-9]/g, ''); return true; }
+
+// The chosen file's name (without its folder) is the attachment's caption.
+function PopPnlAttach() {
+    var name = tbField('ImgTL').value.replace(/^.*[\\\/]/, '');
+    if (name == '') { alert('Please Select File....'); return false; }
+    tbField('txtFileCaption').value = name;
+    return true;
+}
+
+function CheckDocumentSelection(button) {
+    if (tbField('GVAttach') == null || tbField('GVAttach').querySelector('input[type=checkbox]:checked') == null) {
+        alert('Please Select Document...');
+        return false;
+    }
+    return confirm('Delete the selected document(s)?');
+}
+
+function validateLogin() {
+    if (tbField('txtLoginName').value == '' || tbField('txtPassword').value == '') {
+        alert('PLEASE ENTER LOGIN NAME AND PASSWORD !');
+        return false;
+    }
+    return true;
+}
+
+// Text boxes for numbers: digits only; for phone numbers: digits and a leading +.
+function jm_numbermask(box) { box.value = box.value.replace(/[^0-9]/g, ''); return true; }
+function jm_plusmask(box) { box.value = box.value.replace(/[^0-9+]/g, '').replace(/(.)\+/g, '$1'); return true; }
+
+// The search grid takes the frame's height; the attachments open again after an upload.
+onReady(function () {
+    var height = tbField('hdnScreenheight'), attach = tbField('hdnAttachFlag');
+    if (height) height.value = document.documentElement.clientHeight;
+    if (attach && attach.value == '1') { attach.value = ''; ShowPnlAttach(); }
+});

@@ -51,6 +51,25 @@ namespace iERP.Tests
             return Send(new System.Uri(new System.Uri(Url), HttpUtility.HtmlDecode(action.Groups[1].Value)).ToString(), body.ToString());
         }
 
+        /// <summary>Posts the form back as multipart/form-data, with one file in fileField.</summary>
+        public Browser PostFile(Dictionary<string, string> fields, string fileField, string fileName, byte[] content)
+        {
+            string boundary = "----iERPTest" + System.Guid.NewGuid().ToString("N");
+            var body = new MemoryStream();
+            System.Action<string> write = text => { byte[] b = Encoding.UTF8.GetBytes(text); body.Write(b, 0, b.Length); };
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"hidden\"[^>]*>"))
+            {
+                string name = Attr(m.Value, "name");
+                if (name != null && !fields.ContainsKey(name)) fields[name] = HttpUtility.HtmlDecode(Attr(m.Value, "value") ?? "");
+            }
+            foreach (var f in fields) write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+            write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            body.Write(content, 0, content.Length);
+            write("\r\n--" + boundary + "--\r\n");
+            Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"");
+            return Send(new System.Uri(new System.Uri(Url), HttpUtility.HtmlDecode(action.Groups[1].Value)).ToString(), body.ToArray(), "multipart/form-data; boundary=" + boundary);
+        }
+
         private static string Attr(string tag, string name)
         {
             Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
@@ -59,15 +78,19 @@ namespace iERP.Tests
 
         private Browser Send(string url, string body)
         {
+            return Send(url, body == null ? null : Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded");
+        }
+
+        private Browser Send(string url, byte[] data, string contentType)
+        {
             Url = url.StartsWith("http") ? url : Root + url.TrimStart('/');
             var request = (HttpWebRequest)WebRequest.Create(Url);
             request.CookieContainer = cookies;
             request.AllowAutoRedirect = false;
-            if (body != null)
+            if (data != null)
             {
                 request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
-                byte[] data = Encoding.UTF8.GetBytes(body);
+                request.ContentType = contentType;
                 using (Stream s = request.GetRequestStream()) s.Write(data, 0, data.Length);
             }
             HttpWebResponse response;

@@ -8,8 +8,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using iERP.GenConn;
-using iERP.DBConn;
 
 public partial class BranchMaster : System.Web.UI.Page
 {

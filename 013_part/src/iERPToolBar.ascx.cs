@@ -40,6 +40,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Refresh = 7,
         Print = 8,
         Attach = 9,
+        ButView = Find,
+        ButEdit = Edit,
 
     }
     #endregion
@@ -61,7 +63,9 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Add = 1,
         Edit = 2,
         Delete = 3,
-        Find = 4
+        Find = 4,
+        ActFind = Find,
+        da_None = 5
     }
 
     public string Caption

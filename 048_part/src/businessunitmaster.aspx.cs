@@ -319,7 +319,7 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
     {
         bool isSuccess = false;
 
-        long lnRec = EDEL.ExecuteUpdateData(EDEL, this.Page, true, iERPToolBar1.MainTable + "_Manage", iERPToolBar1.PageMode, out ReturnMessage);
+        long lnRec = EDEL.ExecuteUpdateData(EDEL, this.Page, true, iERPToolBar1.MainTable + "_Manage", iERPToolBar1.PageMode, ref ReturnMessage);
 
         if (lnRec != 0)
             isSuccess = true;
