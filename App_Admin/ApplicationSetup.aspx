@@ -6,8 +6,6 @@
     <title>Application Setup</title>
     <script type="text/javascript" src="../Scripts/iERP.js"></script>
     <script type="text/javascript">
-        // Digits only.
-        function jm_numbermask(box) { box.value = box.value.replace(/[^0-9]/g, ''); return true; }
         function validateTestmail() {
             if ($id('txtTestEmail').value.replace(/\s/g, '') == '') { alert('PLEASE ENTER THE TEST E-MAIL ADDRESS !'); return false; }
             return true;

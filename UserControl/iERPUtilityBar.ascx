@@ -26,7 +26,7 @@
         <tr><td colspan="2"><div id="ErrorMsg" runat="server" visible="false" class="ErrorMsg"><asp:Label ID="lblError" runat="server" /></div></td></tr>
         <tr><td></td><td>
             <asp:Button ID="btnLogin" runat="server" Text="Login" OnClick="btnLogin_Click" />
-            <input type="button" value="Cancel" onclick="HidedivLogin();" />
+            <input type="button" value="Cancel" onclick="HidePopup('divLogin');" />
         </td></tr>
     </table>
 </div>
