@@ -53,3 +53,15 @@ function opn(id, module) {
     $id('hdnModuleName').value = module;
     parent.frames[2].location = 'SideMenu.aspx?MENUNAME=' + encodeURIComponent(module);
 }
+
+// Number boxes: keeps digits, one decimal point (none when decimals is 0, at most decimals digits
+// after it when above 0) and, when negatives are allowed, a leading minus.
+function extractNumber(obj, decimals, allowNegative) {
+    var v = obj.value, neg = (allowNegative === true || allowNegative == 'True') && v.charAt(0) == '-';
+    v = v.replace(/[^0-9.]/g, '');
+    var i = v.indexOf('.');
+    if (i >= 0) v = decimals == 0 ? v.substring(0, i) : v.substring(0, i + 1) + v.substring(i + 1).replace(/\./g, '').substring(0, decimals > 0 ? decimals : v.length);
+    v = (neg ? '-' : '') + v;
+    if (obj.value != v) obj.value = v;
+    return true;
+}

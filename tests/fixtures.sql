@@ -31,3 +31,23 @@ BEGIN
   SET ReturnId = LAST_INSERT_ID(), ReturnMessage = 'Record Saved';
 END //
 DELIMITER ;
+
+-- Live monitoring: a humidity chamber with its channel values (temperature above its upper limit),
+-- I/O states and running hours, a thaw unit whose diagnosis failed, and two services.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus, EquipmentTypeGroup, Version,
+  TempratureLowerLowerLimit, TempratureLowerLimit, TempratureSetValue, TempratureUpperLimit, TempratureUpperUpperLimit,
+  HumidityLowerLowerLimit, HumidityLowerLimit, HumiditySetValue, HumidityUpperLimit, HumidityUpperUpperLimit, CommunicationFailure) VALUES
+  (701, 1, 1, 'Stability Chamber', 'HCT1H1', 0, 'HC', 500, 15, 20, 25, 30, 35, 40, 50, 60, 70, 80, 0),
+  (702, 1, 1, 'Thaw Unit', 'TCT1', 0, 'TC', 300, 0, 2, 4, 8, 0, 0, 0, 0, 0, 0, 1);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis,
+  ParameterColorCode, ParameterRealValue, RealValueTime, SoakTime, ElaspsedSoakTime) VALUES
+  (701, 1, 'Chamber Temp', 'Deg C', 'T', 0, 'FF0000', '32.5', NOW(), NULL, NULL),
+  (701, 2, 'Chamber RH', '%RH', 'H', 1, '0000FF', '61.2', NOW(), NULL, NULL),
+  (702, 1, 'Thaw Temp', 'Deg C', 'T', 0, '00AA00', '3.5', NOW(), '02:00', '00:45');
+INSERT INTO EquipmentIOStatus (EquipmentMasterId, EquipmentTypeGroup, IOType, IONo, IOName, IOValue, StatusOn) VALUES
+  (701, '', 'I', 1, NULL, 'OPEN', NOW()), (701, '', 'I', 2, NULL, 'ON', NOW()),
+  (701, '', 'O', 1, NULL, 'ON', NOW()), (701, '', 'O', 3, NULL, 'OFF', NOW());
+INSERT INTO EquipmentComponentRunningHours (EquipmentMasterId, ComponentCode, ComponentStatus, RunHours, StatusOn) VALUES
+  (701, 'COMP1', 'ON', 1234.5, NOW()), (701, 'COMP2', 'OFF', 87, NOW()), (701, 'HH1', 'ON', 456.7, NOW());
+INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn) VALUES
+  (1, 'DONGLE SERVICE', 'FAILED', NOW()), (1, 'COMMUNICATION SERVICE', 'RUNNING', NOW());

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="OnlineGraphData" %><html><head id="Head1" runat="server"></head><body><form id="form1" runat="server"></form></body></html>
