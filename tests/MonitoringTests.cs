@@ -48,5 +48,44 @@ namespace iERP.Tests
             Sql("UPDATE EquipmentMasterParameter SET ParameterRealValue = '4.25' WHERE EquipmentMasterId = 702");
             Assert.StartsWith("&value=4.25|<", Regex.Match(browser.Get("/App_System/OnlineGraphData.aspx").Html, "&value=.{6}").Value);
         }
+        [Fact]
+        public void IOStatusListsTheInputsAndOutputsAndQueuesItsRequests()
+        {
+            Browser browser = Admin().Get("/App_System/IOStatus.aspx?PgAccess=11111&Eid=701");
+            Assert.Matches("class=\"real-time-summary-Red\"><span[^>]*>OPEN</span></td></tr>\\s*<tr><td><span[^>]*>Door</span>", browser.Html);
+            Assert.Matches("class=\"real-time-summary-text2\"><span[^>]*>ON</span></td></tr>\\s*<tr><td><span[^>]*>Compressor</span>", browser.Html);
+            browser.Get("/App_System/IOStatus.aspx?PgAccess=11111&Eid=701");
+            Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 701 AND SettingParameterType = 'IO' AND Status = 'P' AND UserId = 1"));
+
+            browser.Get("/App_System/IOStatus.aspx?PgAccess=11111&Eid=702");
+            Assert.Equal(3, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 702 AND SettingParameterType IN ('IO', 'IOCS', 'IOCSP') AND Status = 'P'"));
+            Sql("UPDATE EquipmentMasterWrite SET SettingParameterValue = 'SOAKING' WHERE EquipmentMasterId = 702 AND SettingParameterType = 'IOCS'");
+            browser.Post(new Dictionary<string, string> { { "__EVENTTARGET", "tmrTemp" }, { "__EVENTARGUMENT", "" } });
+            Assert.Contains("id=\"lblCycleStatus\">SOAKING</span>", browser.Html);
+            Assert.Contains("id=\"lblSoakTime\">02:00</span>", browser.Html);
+        }
+
+        [Fact]
+        public void ComponentRunningHoursResetQueuesOneRequestAndCancelMarksIt()
+        {
+            Browser browser = Admin().Get("/App_System/ComponentRunningHours.aspx?PgAccess=11111&Eid=701");
+            Assert.Matches("Compressor 1</span></td></tr>\\s*<tr><td[^>]*class=\"real-time-summary-text2\"><span[^>]*>ON</span></td></tr>\\s*<tr><td><span[^>]*>1234.5</span>", browser.Html);
+            Assert.Matches("class=\"real-time-summary-Red\"><span[^>]*>OFF</span></td></tr>\\s*<tr><td><span[^>]*>87.0</span>", browser.Html);
+
+            browser.Post(new Dictionary<string, string> { { "DLCRH$ctl03$chkId", "on" }, { "btnReset", "Reset" } });
+            Assert.Contains("Request To Reset Running Hours of Stability Chamber Sent Successfully", browser.Html);
+            var request = LoginTests.Query("SELECT EquipmentMasterWriteId, SettingParameterLabel, SettingParameterValue FROM EquipmentMasterWrite WHERE EquipmentMasterId = 701 AND SettingParameterType = 'RSRHRHH1'");
+            Assert.Equal(1, request.Rows.Count);
+            Assert.Equal("HH1", request.Rows[0]["SettingParameterLabel"]);
+            Assert.Equal("0", request.Rows[0]["SettingParameterValue"]);
+
+            string id = request.Rows[0]["EquipmentMasterWriteId"].ToString();
+            Match row = Regex.Match(browser.Html, "name=\"(GVEquipmentWriteStatus\\$ctl\\d+\\$chkId)\" /></td><td>" + id + "</td>");
+            Assert.True(row.Success);
+            browser.Post(new Dictionary<string, string> { { row.Groups[1].Value, "on" }, { "BtnCancel", "Cancel" } });
+            Assert.Contains("Record Cancelled Successfully", browser.Html);
+            Assert.Matches("<td>" + id + "</td>.*<td>HH1</td><td>RSRHRHH1</td><td>0</td><td>CANCELED</td>", browser.Html);
+            Assert.Equal("C", LoginTests.Query("SELECT Status FROM EquipmentMasterWrite WHERE EquipmentMasterWriteId = " + id).Rows[0][0]);
+        }
     }
 }
