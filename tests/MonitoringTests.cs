@@ -87,5 +87,44 @@ namespace iERP.Tests
             Assert.Matches("<td>" + id + "</td>.*<td>HH1</td><td>RSRHRHH1</td><td>0</td><td>CANCELED</td>", browser.Html);
             Assert.Equal("C", LoginTests.Query("SELECT Status FROM EquipmentMasterWrite WHERE EquipmentMasterWriteId = " + id).Rows[0][0]);
         }
+        [Fact]
+        public void SystemDiagnosisShowsInstrumentsAndServicesResetsAndRequestsRestarts()
+        {
+            Sql("UPDATE EquipmentMaster SET CommunicationFailure = 1 WHERE EquipmentMasterId = 702");
+            Sql("UPDATE ServiceStatus SET ServiceStatus = 'FAILED' WHERE ServiceName = 'DONGLE SERVICE'");
+            Browser browser = Admin().Get("/App_Admin/SystemDiagnosis.aspx?PgAccess=11111");
+            Assert.Contains("<td>701</td><td>Stability Chamber</td><td style=\"color:Green;font-weight:bold;\">Online</td>", browser.Html);
+            Assert.Contains("<td>2</td><td>Incubator 2</td><td style=\"color:Red;font-weight:bold;\">Offline</td>", browser.Html);
+            Assert.Contains("<td>702</td><td>Thaw Unit</td><td style=\"color:Red;font-weight:bold;\">Offline</td>", browser.Html);
+            Assert.Contains("<td style=\"color:Red;\">DONGLE SERVICE</td><td>FAILED</td>", browser.Html);
+
+            browser.Post(new Dictionary<string, string> { { "imgBtnReset.x", "1" }, { "imgBtnReset.y", "1" } });
+            Assert.Contains("Equipment Reset Successfully", browser.Html);
+            Assert.Contains("<td>702</td><td>Thaw Unit</td><td style=\"color:Green;font-weight:bold;\">Online</td>", browser.Html);
+            Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMaster WHERE CommunicationFailure <> 0 AND BranchId = 1"));
+            Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM ServiceStatus WHERE BusinessUnitId = 1 AND ServiceStatus <> ''"));
+
+            browser.Post(new Dictionary<string, string> { { "imgbtnStartStop.x", "1" }, { "imgbtnStartStop.y", "1" } });
+            Assert.Contains("title=\"Start Diagnosis\" src=\"../Images/Start.png\"", browser.Html);
+            Assert.Contains("\"enabled\":false", browser.Html);
+
+            browser.Post(new Dictionary<string, string> { { "imgBtnStartStopServerService.x", "1" }, { "imgBtnStartStopServerService.y", "1" } });
+            Assert.Contains("Server Service will be restart", browser.Html);
+            Assert.Equal(1, LoginTests.Count("SELECT ServiceRestart FROM ApplicationSetup"));
+            browser.Post(new Dictionary<string, string> { { "cmbBusinessUnitId", "1" }, { "imgBtnStartStopLocalService.x", "1" }, { "imgBtnStartStopLocalService.y", "1" } });
+            Assert.Contains("Local Service will be restart", browser.Html);
+            Assert.Equal(1, LoginTests.Count("SELECT ServiceRestart FROM BusinessUnit WHERE BusinessUnitId = 1"));
+        }
+
+        [Fact]
+        public void OldDiagnosisListsTheDevicesAndQueuesTheirDiagnosisOnReset()
+        {
+            Browser browser = Admin().Get("/App_Admin/Systemdiagnosis_old.aspx?PgAccess=11111");
+            Assert.Contains("<td>701</td><td>Stability Chamber</td><td style=\"color:Green;font-weight:bold;\">Online</td>", browser.Html);
+            Assert.Contains("<td>2</td><td>Incubator 2</td><td style=\"color:Red;font-weight:bold;\">Offline</td>", browser.Html);
+            browser.Post(new Dictionary<string, string> { { "BtnReset", "Reset" } });
+            Assert.Contains("Device Reset Successfully", browser.Html);
+            Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 701 AND SettingParameterType = 'SYD' AND Status = 'P'"));
+        }
     }
 }
