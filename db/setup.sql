@@ -38,11 +38,13 @@ BEGIN
   END IF;
 END //
 
+-- The setup row (ApplicationSetupId NULL or 0 = the first) with the company's name.
 CREATE PROCEDURE ApplicationSetup_ListData(IN ApplicationSetupId int)
 BEGIN
   SELECT a.*, (SELECT c.CompanyName FROM CompanyMaster c ORDER BY c.CompanyId LIMIT 1) AS CompanyName
   FROM ApplicationSetup a
-  WHERE a.ApplicationSetupId = IFNULL(ApplicationSetupId, a.ApplicationSetupId);
+  WHERE IFNULL(ApplicationSetupId, 0) = 0 OR a.ApplicationSetupId = ApplicationSetupId
+  ORDER BY a.ApplicationSetupId LIMIT 1;
 END //
 
 -- Times come as yyyy/MM/d H:m; the SMTP password comes encrypted.
