@@ -56,7 +56,7 @@ namespace iERP.Tests
                 else if (tag.StartsWith("<textarea")) value = Regex.Replace(Regex.Match(m.Value, ">([\\s\\S]*)</").Groups[1].Value, "^\r?\n\t*", "");
                 form[name] = HttpUtility.HtmlDecode(value);
             }
-            foreach (var f in fields) form[f.Key] = f.Value;
+            foreach (var f in fields) if (f.Value == null) form.Remove(f.Key); else form[f.Key] = f.Value;
             Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"");
             string url = new System.Uri(new System.Uri(Url), HttpUtility.HtmlDecode(action.Groups[1].Value)).ToString();
             if (file == null)

@@ -55,3 +55,15 @@ INSERT INTO EquipmentComponentRunningHours (EquipmentMasterId, ComponentCode, Co
   (701, 'COMP1', 'ON', 1234.5, NOW()), (701, 'COMP2', 'OFF', 87, NOW()), (701, 'HH1', 'ON', 456.7, NOW());
 INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn) VALUES
   (1, 'DONGLE SERVICE', 'FAILED', NOW()), (1, 'COMMUNICATION SERVICE', 'RUNNING', NOW());
+
+-- Data archive: a department of its own with an instrument whose logged values and alarms lie on
+-- both sides of 01-Mar-2024.
+INSERT INTO BranchMaster (BranchId, BusinessUnitId, BranchName, ArchiveMonth) VALUES (150, 1, 'Archive Lab', 3);
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
+  (150, 1, 150, 'Archive Freezer', 'TCT1', 0);
+CREATE TABLE EquipmentMasterLog_150 (
+  EquipmentMasterLogId bigint NOT NULL AUTO_INCREMENT PRIMARY KEY, EquipmentMasterId bigint, LogDateTime datetime, SensorValue1 varchar(10));
+INSERT INTO EquipmentMasterLog_150 (EquipmentMasterId, LogDateTime, SensorValue1) VALUES
+  (150, '2024-02-10 10:00', '-20.5'), (150, '2024-06-10 10:00', '-19.5');
+INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
+  (150, '2024-02-11 10:00', 'Early Alarm'), (150, '2024-06-11 10:00', 'Late Alarm');

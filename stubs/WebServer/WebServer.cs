@@ -186,6 +186,7 @@ namespace WebServer
                 if (!wr.Started && Unloading) throw new AppDomainUnloadedException();
                 if (DateTime.UtcNow > until) return new ResponseData { Status = 500, Description = "Request timed out" };
             }
+            if (wr.ClosedAt >= 0) wr.Output.SetLength(wr.ClosedAt);
             wr.Response.Body = wr.Output.ToArray();
             return wr.Response;
         }
@@ -197,6 +198,7 @@ namespace WebServer
         readonly Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public readonly ResponseData Response = new ResponseData();
         public readonly MemoryStream Output = new MemoryStream();
+        public long ClosedAt = -1;
         public readonly ManualResetEvent Done = new ManualResetEvent(false);
 
         public WorkerRequest(RequestData r) : base(r.Path.TrimStart('/'), r.Query, TextWriter.Null)
@@ -327,6 +329,7 @@ namespace WebServer
         }
         public override void FlushResponse(bool finalFlush) { }
         public override void EndOfRequest() { Done.Set(); }
-        public override void CloseConnection() { }
+        // Response.Close: what the page writes after it is not sent.
+        public override void CloseConnection() { if (ClosedAt < 0) ClosedAt = Output.Length; }
     }
 }

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace iERP.Tests
+{
+    /// <summary>Data archive, database backup and download, task master.</summary>
+    public class UtilityTests
+    {
+        private const string Tasks = "/App_Admin/TaskMaster.aspx?SearchCode=TaskMasterSearch&MNC=ADM09&MNN=Task+Master&PgAccess=11111";
+
+        private static Browser Admin(string page)
+        {
+            return new Browser().Login("admin", "Admin@123").Get(page);
+        }
+
+        private static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
+            return form;
+        }
+
+        /// <summary>The name of the user grid's check box in the row of the user.</summary>
+        private static string UserBox(Browser browser, string userId)
+        {
+            return Regex.Match(browser.Html, "name=\"(GVUser\\$ctl\\d+\\$chkUser)\"[^>]*/></td><td>" + userId + "</td>").Groups[1].Value;
+        }
+
+        [Fact]
+        public void ArchiveMovesTheDepartmentsEarlierLogsAndAlarms()
+        {
+            Browser browser = Admin("/App_Admin/DataArchive.aspx?PgAccess=11111&MNC=UTL02");
+            browser.Post(Fields("__EVENTTARGET", "cmbBranchId", "cmbBranchId", "150"));
+            Assert.Contains("value=\"01-Mar-2024\"", browser.Html);
+            Assert.Contains("Database Sync. Successfully...", browser.Post(Fields("btnArchive", "Archive")).Html);
+            Assert.Equal("-19.5", LoginTests.Query("SELECT SensorValue1 FROM iERP.EquipmentMasterLog_150").Rows[0][0]);
+            Assert.Equal("-20.5", LoginTests.Query("SELECT SensorValue1 FROM iERP_Archive.EquipmentMasterLog_150").Rows[0][0]);
+            Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM iERP.EquipmentMasterLog_150"));
+            Assert.Equal("Late Alarm", LoginTests.Query("SELECT AlarmEvent FROM iERP.EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 150").Rows[0][0]);
+            Assert.Equal("Early Alarm", LoginTests.Query("SELECT AlarmEvent FROM iERP_Archive.EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 150").Rows[0][0]);
+        }
+
+        [Fact]
+        public void BackupWritesTheDumpThatDownloadReturns()
+        {
+            Browser browser = Admin("/App_Admin/DBBackup.aspx").Post(Fields("BtnSubmit", "Start Backup"));
+            Assert.EndsWith("/App_Admin/DBBackupWait.aspx", browser.Location);
+            Assert.Contains("url=BackUpDataBase.aspx", browser.Follow().Html);
+            browser.Get("/App_Admin/BackUpDataBase.aspx");
+            Assert.Contains("Database Backup Successfull...", browser.Html);
+            Assert.Contains("iERP.bak", browser.Html);
+            browser.Post(Fields("btnDownDB", "Download"));
+            Assert.Contains("CREATE TABLE `UserMaster`", browser.Html);
+            Assert.EndsWith("-- Dump completed", Regex.Replace(browser.Html, " on .*\\s*$", ""));
+        }
+
+        [Fact]
+        public void TaskIsAddedWithItsUsersChangedAndDeleted()
+        {
+            Browser browser = Admin(Tasks);
+            var task = Fields("txtTaskName", "Calibrate probes", "txtTaskStartDate", "14-Dec-2026", "txtFromHour", "08", "txtTaskEndDate", "15-Dec-2026",
+                "txtTaskDetails", System.Uri.EscapeDataString("<b>Check</b> every probe"), "iERPToolBar1$ibtSave.x", "1", "iERPToolBar1$ibtSave.y", "1");
+            Assert.Contains("Please Select Atleast One User !..", browser.Post(task).Html);
+            task[UserBox(browser, "101")] = "on";
+            task[UserBox(browser, "105")] = "on";
+            Assert.Contains("Task Saved Successfully", browser.Post(task).Html);
+            string id = LoginTests.Query("SELECT TaskMasterId FROM TaskMaster WHERE TaskName = 'Calibrate probes'").Rows[0][0].ToString();
+            Assert.Equal(2, LoginTests.Count("SELECT COUNT(*) FROM TaskMasterDetails WHERE TaskMasterId = " + id + " AND TaskUserId IN (101, 105)"));
+
+            browser.Post(Fields("iERPToolBar1$ibtFind.x", "1", "iERPToolBar1$ibtFind.y", "1"));
+            string row = Regex.Match(browser.Html, "editDblclickRow\\((\\d+)\\);\"(?:(?!</tr>)[\\s\\S])*class=\"hiddencol\"[^>]*>" + id + "<").Groups[1].Value;
+            browser.Post(Fields("iERPToolBar1$hdnRecordRows", row, "iERPToolBar1$btnDblclickRow", ""));
+            Assert.Contains("value=\"Calibrate probes\"", browser.Html);
+            Assert.Contains("value=\"08\"", browser.Html);
+            Assert.Contains("><b>Check</b> every probe</div>", browser.Html);
+            Assert.Matches("checked=\"checked\"[^>]*/></td><td>105<", browser.Html);
+            browser.Post(Fields(UserBox(browser, "101"), null, UserBox(browser, "106"), "on", "iERPToolBar1$ibtSave.x", "1", "iERPToolBar1$ibtSave.y", "1"));
+            Assert.Equal("105,106", LoginTests.Query("SELECT GROUP_CONCAT(TaskUserId ORDER BY TaskUserId) FROM TaskMasterDetails WHERE TaskMasterId = " + id).Rows[0][0]);
+
+            browser.Post(Fields("iERPToolBar1$ibtFind.x", "1", "iERPToolBar1$ibtFind.y", "1"));
+            browser.Post(Fields("iERPToolBar1$hdnRecordKeys", id, "iERPToolBar1$ibtDelete.x", "1", "iERPToolBar1$ibtDelete.y", "1"));
+            Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM TaskMaster WHERE TaskMasterId = " + id));
+        }
+    }
+}
