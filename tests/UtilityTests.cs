@@ -62,11 +62,11 @@ namespace iERP.Tests
             var task = Fields("txtTaskName", "Calibrate probes", "txtTaskStartDate", "14-Dec-2026", "txtFromHour", "08", "txtTaskEndDate", "15-Dec-2026",
                 "txtTaskDetails", System.Uri.EscapeDataString("<b>Check</b> every probe"), "iERPToolBar1$ibtSave.x", "1", "iERPToolBar1$ibtSave.y", "1");
             Assert.Contains("Please Select Atleast One User !..", browser.Post(task).Html);
-            task[UserBox(browser, "101")] = "on";
+            task[UserBox(browser, "104")] = "on";
             task[UserBox(browser, "105")] = "on";
             Assert.Contains("Task Saved Successfully", browser.Post(task).Html);
             string id = LoginTests.Query("SELECT TaskMasterId FROM TaskMaster WHERE TaskName = 'Calibrate probes'").Rows[0][0].ToString();
-            Assert.Equal(2, LoginTests.Count("SELECT COUNT(*) FROM TaskMasterDetails WHERE TaskMasterId = " + id + " AND TaskUserId IN (101, 105)"));
+            Assert.Equal(2, LoginTests.Count("SELECT COUNT(*) FROM TaskMasterDetails WHERE TaskMasterId = " + id + " AND TaskUserId IN (104, 105)"));
 
             browser.Post(Fields("iERPToolBar1$ibtFind.x", "1", "iERPToolBar1$ibtFind.y", "1"));
             string row = Regex.Match(browser.Html, "editDblclickRow\\((\\d+)\\);\"(?:(?!</tr>)[\\s\\S])*class=\"hiddencol\"[^>]*>" + id + "<").Groups[1].Value;
@@ -75,8 +75,8 @@ namespace iERP.Tests
             Assert.Contains("value=\"08\"", browser.Html);
             Assert.Contains("><b>Check</b> every probe</div>", browser.Html);
             Assert.Matches("checked=\"checked\"[^>]*/></td><td>105<", browser.Html);
-            browser.Post(Fields(UserBox(browser, "101"), null, UserBox(browser, "106"), "on", "iERPToolBar1$ibtSave.x", "1", "iERPToolBar1$ibtSave.y", "1"));
-            Assert.Equal("105,106", LoginTests.Query("SELECT GROUP_CONCAT(TaskUserId ORDER BY TaskUserId) FROM TaskMasterDetails WHERE TaskMasterId = " + id).Rows[0][0]);
+            browser.Post(Fields(UserBox(browser, "104"), null, UserBox(browser, "1"), "on", "iERPToolBar1$ibtSave.x", "1", "iERPToolBar1$ibtSave.y", "1"));
+            Assert.Equal("1,105", LoginTests.Query("SELECT GROUP_CONCAT(TaskUserId ORDER BY TaskUserId) FROM TaskMasterDetails WHERE TaskMasterId = " + id).Rows[0][0]);
 
             browser.Post(Fields("iERPToolBar1$ibtFind.x", "1", "iERPToolBar1$ibtFind.y", "1"));
             browser.Post(Fields("iERPToolBar1$hdnRecordKeys", id, "iERPToolBar1$ibtDelete.x", "1", "iERPToolBar1$ibtDelete.y", "1"));

@@ -67,3 +67,10 @@ INSERT INTO EquipmentMasterLog_150 (EquipmentMasterId, LogDateTime, SensorValue1
   (150, '2024-02-10 10:00', '-20.5'), (150, '2024-06-10 10:00', '-19.5');
 INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
   (150, '2024-02-11 10:00', 'Early Alarm'), (150, '2024-06-11 10:00', 'Late Alarm');
+
+-- The example page of the user controls: a lift group of two lifts, one with parameters.
+INSERT INTO ProductCategory (ProductCategoryId, ProductCategoryName, GroupState) VALUES (160, 'Tower Lifts', 'Running');
+INSERT INTO ProductMaster (ProductId, ProductCategoryId, ProductName, BookType, BusinessUnitId, BranchId, FontColorName, BGColorName) VALUES
+  (160, 160, 'Lift A', 'LFT', 1, 1, 'White', 'Red'), (161, 160, 'Lift B', 'LFT', 1, 1, 'Black', 'LightGreen');
+INSERT INTO ProductParameter (ProductId, ParameterName, ParameterUnit, ParameterValue, FontColorName, BGColorName) VALUES
+  (160, 'Load', 'kg', '640', 'White', 'Red'), (160, 'Floor', '', '7', '', '');

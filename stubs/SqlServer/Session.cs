@@ -302,6 +302,7 @@ sealed class Session
         string file = m.Groups[4].Success ? m.Groups[4].Value.Replace("''", "'")
             : Tds.ToStr(ps?.FirstOrDefault(p => p.ParameterName.Equals(m.Groups[5].Value, StringComparison.OrdinalIgnoreCase))?.Value
                         ?? throw new InvalidOperationException($"Must declare the scalar variable \"{m.Groups[5].Value}\"."));
+        file = file.Replace('\\', '/'); // a path in SQL Server's own (Windows) form
         var b = new MySqlConnectionStringBuilder(mysqlBase);
         var psi = new ProcessStartInfo("mariadb-dump") { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
         foreach (var a in new[] { "--host=" + (b.Server == "" ? "127.0.0.1" : b.Server), "--port=" + b.Port, "--user=" + user,

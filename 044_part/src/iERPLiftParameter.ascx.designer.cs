@@ -1,0 +1,4 @@
+public partial class iERPLiftParameter
+{
+    protected global::System.Web.UI.WebControls.GridView GVLiftStatus;
+}
