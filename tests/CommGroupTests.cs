@@ -13,31 +13,17 @@ namespace iERP.Tests
         private const string Department = "/App_Admin/BranchMaster.aspx?MDC=ADM&MNC=Administration&MNC=ADM03&MNN=Department&PgAccess=11111&SearchCode=BranchMasterSearch";
         private const string Bar = "iERPToolBar1$";
 
-        /// <summary>The fields a browser sends: text boxes, ticked boxes, chosen options, text areas; then the given ones.</summary>
-        private static Dictionary<string, string> Form(Browser b, params string[] pairs)
+        /// <summary>The given fields; Browser.Post adds the rest of what a browser sends.</summary>
+        private static Dictionary<string, string> Form(params string[] pairs)
         {
             var form = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(b.Html, "<input[^>]*type=\"(text|radio|checkbox)\"[^>]*>"))
-            {
-                Match name = Regex.Match(m.Value, "\\sname=\"([^\"]*)\""), value = Regex.Match(m.Value, "\\svalue=\"([^\"]*)\"");
-                if (name.Success && (m.Groups[1].Value == "text" || m.Value.Contains("checked")))
-                    form[name.Groups[1].Value] = value.Success ? HttpUtility.HtmlDecode(value.Groups[1].Value) : m.Groups[1].Value == "text" ? "" : "on";
-            }
-            foreach (Match m in Regex.Matches(b.Html, "<select[^>]*name=\"([^\"]*)\"[^>]*>([\\s\\S]*?)</select>"))
-            {
-                Match o = Regex.Match(m.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
-                if (!o.Success) o = Regex.Match(m.Groups[2].Value, "value=\"([^\"]*)\"");
-                if (o.Success) form[m.Groups[1].Value] = HttpUtility.HtmlDecode(o.Groups[1].Value);
-            }
-            foreach (Match m in Regex.Matches(b.Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>([\\s\\S]*?)</textarea>"))
-                form[m.Groups[1].Value] = HttpUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
             for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
             return form;
         }
 
         private static Browser Click(Browser b, string button, params string[] pairs)
         {
-            var form = Form(b, pairs);
+            var form = Form(pairs);
             form[Bar + button + ".x"] = "4";
             form[Bar + button + ".y"] = "4";
             return b.Post(form);
@@ -59,7 +45,7 @@ namespace iERP.Tests
 
         private static Browser DoubleClick(Browser b, string[] row)
         {
-            return b.Post(Form(b, Bar + "hdnRecordRows", row[0], Bar + "btnDblclickRow", ""));
+            return b.Post(Form(Bar + "hdnRecordRows", row[0], Bar + "btnDblclickRow", ""));
         }
 
         private static string Value(Browser b, string id)
@@ -161,13 +147,13 @@ namespace iERP.Tests
             Click(b, "ibtRefresh");
             Click(b, "ibtAttach", Bar + "hdnRecordKeys", "1");
             Assert.Contains("ShowPnlAttach();", b.Html);
-            b.Post(Form(b, Bar + "txtFileCaption", "manual.txt", Bar + "btnAttachSave", "Upload"), Bar + "ImgTL", "manual.txt", Encoding.UTF8.GetBytes("calibration manual"));
+            b.Post(Form(Bar + "txtFileCaption", "manual.txt", Bar + "btnAttachSave", "Upload"), Bar + "ImgTL", "manual.txt", Encoding.UTF8.GetBytes("calibration manual"));
             Assert.Contains("<a href=\"../UploadDocuments/BusinessUnit-1-manual.txt\" target=\"_blank\">manual</a>", b.Html);
             Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM AttachDocument WHERE TableName = 'BusinessUnit' AND DocumentId = 1 AND FileCaption = 'manual'"));
             Assert.Equal("calibration manual", new Browser().Get("/UploadDocuments/BusinessUnit-1-manual.txt").Html);
 
             string box = Regex.Match(b.Html, "name=\"(iERPToolBar1\\$GVAttach\\$[^\"]*)\"").Groups[1].Value;
-            b.Post(Form(b, box, "on", Bar + "btnAttachDelete", "Delete"));
+            b.Post(Form(box, "on", Bar + "btnAttachDelete", "Delete"));
             Assert.DoesNotContain("BusinessUnit-1-manual.txt", b.Html);
             Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM AttachDocument WHERE TableName = 'BusinessUnit'"));
             Assert.NotEqual(200, new Browser().Get("/UploadDocuments/BusinessUnit-1-manual.txt").Status);
