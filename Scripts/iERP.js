@@ -150,3 +150,13 @@ function extractNumber(obj, decimals, allowNegative) {
     if (obj.value != v) obj.value = v;
     return true;
 }
+
+// Logs: the alarm search needs both dates; the data log graph opens in its popup (CloseWindow
+// closes it again); the print bar's Print needs no check.
+function ValidateSearch() {
+    if ($id('txtFromDate').value == '' || $id('txtToDate').value == '') { alert('Please Enter From and To Date...'); return false; }
+    return true;
+}
+function validateRecord() { return true; }
+function ShowPnlGraph() { ShowPopup('divGraph'); }
+function CloseWindow() { whenLoaded(function () { $id('divGraph').style.display = 'none'; }); }

@@ -50,6 +50,7 @@ namespace iERP.Tests
                 string value = Attr(tag, "value") ?? (type == "checkbox" || type == "radio" ? "on" : "");
                 if (tag.StartsWith("<select"))
                 {
+                    if (!m.Value.Contains("<option")) continue; // a list without items is not posted
                     Match option = Regex.Match(m.Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
                     value = (option.Success ? option : Regex.Match(m.Value, "<option[^>]*value=\"([^\"]*)\"")).Groups[1].Value;
                 }

@@ -55,3 +55,26 @@ INSERT INTO EquipmentComponentRunningHours (EquipmentMasterId, ComponentCode, Co
   (701, 'COMP1', 'ON', 1234.5, NOW()), (701, 'COMP2', 'OFF', 87, NOW()), (701, 'HH1', 'ON', 456.7, NOW());
 INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn) VALUES
   (1, 'DONGLE SERVICE', 'FAILED', NOW()), (1, 'COMMUNICATION SERVICE', 'RUNNING', NOW());
+
+-- Logs: an instrument with four channels, its log table (the columns the instrument configuration
+-- gives it) with six values in the morning of 1 June 2025, and three alarms, one of them later.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
+  (600, 1, 1, 'Log Chamber', 'HCT1H1', 0);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis, ParameterColorCode) VALUES
+  (600, 1, 'Shelf Temp', 'Deg C', 'T', 0, '#FF0000'), (600, 2, 'Shelf RH', '%RH', 'H', 1, '#0000FF'),
+  (600, 3, 'Door Temp', 'Deg C', 'T', 0, '#00AA00'), (600, 4, 'Door RH', '%RH', 'H', 1, '#AA00AA');
+SET @columns = (WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 32)
+  SELECT CONCAT(GROUP_CONCAT(CONCAT('SensorValue', i, ' varchar(10) NULL') ORDER BY i), ',',
+                GROUP_CONCAT(CONCAT('SensorLowerValue', i, ' varchar(10) NULL') ORDER BY i), ',',
+                GROUP_CONCAT(CONCAT('SensorUpperValue', i, ' varchar(10) NULL') ORDER BY i), ',',
+                GROUP_CONCAT(CONCAT('SensorAlarmType', i, ' varchar(5) NULL') ORDER BY i)) FROM n);
+SET @sql = CONCAT('CREATE TABLE EquipmentMasterLog_600 (EquipmentMasterId bigint NOT NULL, LogDateTime datetime NOT NULL, ', @columns, ')');
+PREPARE s FROM @sql;
+EXECUTE s;
+DEALLOCATE PREPARE s;
+INSERT INTO EquipmentMasterLog_600 (EquipmentMasterId, LogDateTime, SensorValue1, SensorValue2, SensorValue3, SensorValue4) VALUES
+  (600, '2025-06-01 10:00:10', '25.1', '60.1', '24.1', '55.1'), (600, '2025-06-01 10:10:10', '25.2', '60.2', '24.2', '55.2'),
+  (600, '2025-06-01 10:20:10', '25.3', '60.3', '24.3', '55.3'), (600, '2025-06-01 10:30:10', '25.4', '60.4', '24.4', '55.4'),
+  (600, '2025-06-01 10:40:10', '25.5', '60.5', '24.5', '55.5'), (600, '2025-06-01 10:50:10', '25.6', '60.6', '24.6', '55.6');
+INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
+  (600, '2025-06-01 10:15', 'Shelf Temp High Alarm'), (600, '2025-06-01 10:35', 'Shelf RH Low Alarm'), (600, '2025-06-03 08:00', 'Door Open Alarm');

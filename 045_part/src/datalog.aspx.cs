@@ -461,7 +461,7 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
         Session["ChannelNameStr"] = strCh.Trim(',');
 
         Session["EquipmentMasterId"] = Convert.ToString(cmbInstrument.SelectedValue);
-        Session["EquipmentNm"] = Convert.ToString(cmbInstrument.Text);
+        Session["EquipmentNm"] = Convert.ToString(cmbInstrument.SelectedItem.Text);
         ucChart1.CreateChart();
         ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "jsCall", "ShowPnlGraph();", true);
     }

@@ -15,6 +15,7 @@ namespace AjaxControlToolkit
             base.OnPreRender(e);
             Control target = NamingContainer.FindControl(TargetControlID);
             Control button = string.IsNullOrEmpty(PopupButtonID) ? target : NamingContainer.FindControl(PopupButtonID);
+            if (!button.Visible) return; // a hidden popup button is not rendered
             string script = "(function(){var t=document.getElementById('" + target.ClientID + "'),b=document.getElementById('" + button.ClientID + "');" +
                 "var p=document.createElement('input');p.type='date';p.style.position='absolute';p.style.visibility='hidden';b.parentNode.insertBefore(p,b);" +
                 "var m=['Jan','Feb','Mar','Apr','May','Jun','Jul','Aug','Sep','Oct','Nov','Dec'];" +

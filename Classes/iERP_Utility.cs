@@ -1,0 +1,4 @@
+// ManageDataLog imports this namespace but uses nothing of it.
+namespace iERP_Utility
+{
+}
