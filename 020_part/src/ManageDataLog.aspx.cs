@@ -780,6 +780,12 @@ public partial class ManageDataLog : System.Web.UI.Page
                     cmbToHours.Enabled = false;
                     cmbToMins.Enabled = false;
                 }
+                else if (Request.QueryString["LogType"].ToString() == "AL")
+                {
+                    txtFromDate.Enabled = true;
+                    cmbFromHours.Enabled = true;
+                    cmbFromMins.Enabled = true;
+                }
                 BtnSubmit.Visible = false;
                 BindData();
             }
