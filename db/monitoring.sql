@@ -107,7 +107,7 @@ BEGIN
   SELECT p.EquipmentMasterParameterId, p.EquipmentMasterId, p.EquipmentMasterParameterNo, p.ParameterName, p.ParameterUnit,
          p.ParameterType, p.ParameterAxis, p.ParameterColorCode, p.ParameterRealValue, p.RealValueTime,
          p.ParameterLowerLimit, p.ParameterSetValue, p.ParameterUpperLimit, p.SoakTime, p.ElaspsedSoakTime,
-         p.RealLux, p.RealUV, p.RealSpeed, p.RealTime, p.SCHStatus
+         p.RealLux, p.RealUV, p.RealSpeed, p.RealTime, p.SCHStatus, p.ParameterResolution, p.ParameterColor
   FROM EquipmentMasterParameter p
   WHERE p.EquipmentMasterId = EquipmentMasterId
     AND (IFNULL(ParameterName, '') = '' OR p.ParameterName = ParameterName)

@@ -61,7 +61,37 @@ CREATE TABLE EquipmentMaster (
   SetSCHSpeed double NOT NULL DEFAULT 0,
   SetSCHTime double NOT NULL DEFAULT 0,
   CommunicationFailure tinyint NOT NULL DEFAULT 0,
-  EquipmentStatus tinyint NOT NULL DEFAULT 0
+  EquipmentStatus tinyint NOT NULL DEFAULT 0,
+  -- instrument configuration and settings
+  EquipmentId varchar(15) NOT NULL DEFAULT '0.0.0.0', EquipmnetLogRate int NOT NULL DEFAULT 1,
+  ActiveChannel int NOT NULL DEFAULT 0, PLCCode varchar(20) NULL, PLCTotalSensor int NOT NULL DEFAULT 0,
+  DoorAccessType char(1) NOT NULL DEFAULT 'N', BiometricIPAddress varchar(15) NULL,
+  BiometricBannerText varchar(100) NULL, DoorAccessUserNameDisplay tinyint NOT NULL DEFAULT 0,
+  EquipmentAccessUserName varchar(1000) NULL, EquipmentAccessUserCode varchar(500) NULL,
+  TempraturePIDCycleTime double NOT NULL DEFAULT 0, TempraturePIDKP double NOT NULL DEFAULT 0,
+  TempraturePIDOutputPower double NOT NULL DEFAULT 0, TempraturePIDTD double NOT NULL DEFAULT 0,
+  TempraturePIDTI double NOT NULL DEFAULT 0, TempraturePIDTS double NOT NULL DEFAULT 0,
+  TempratureCooling varchar(5) NOT NULL DEFAULT '0', HumidityPIDCycleTime double NOT NULL DEFAULT 0,
+  HumidityPIDKP double NOT NULL DEFAULT 0, HumidityPIDOutputPower double NOT NULL DEFAULT 0,
+  HumidityPIDTD double NOT NULL DEFAULT 0, HumidityPIDTI double NOT NULL DEFAULT 0,
+  HumidityPIDTS double NOT NULL DEFAULT 0, HumidityCooling varchar(5) NOT NULL DEFAULT '0',
+  TempratureSetValue2 double NOT NULL DEFAULT 0, TempratureLowerLimit2 double NOT NULL DEFAULT 0,
+  TempratureUpperLimit2 double NOT NULL DEFAULT 0, TempratureSetValue3 double NOT NULL DEFAULT 0,
+  TempratureLowerLimit3 double NOT NULL DEFAULT 0, TempratureUpperLimit3 double NOT NULL DEFAULT 0,
+  TempratureSetValue4 double NOT NULL DEFAULT 0, TempratureLowerLimit4 double NOT NULL DEFAULT 0,
+  TempratureUpperLimit4 double NOT NULL DEFAULT 0, SoakTime1 varchar(10) NOT NULL DEFAULT '0:0',
+  SoakTime2 varchar(10) NOT NULL DEFAULT '0:0', SoakTime3 varchar(10) NOT NULL DEFAULT '0:0',
+  SoakTime4 varchar(10) NOT NULL DEFAULT '0:0', RampTime1 int NOT NULL DEFAULT 0,
+  RampTime2 int NOT NULL DEFAULT 0, RampTime3 int NOT NULL DEFAULT 0, RampTime4 int NOT NULL DEFAULT 0,
+  LowerRange double NOT NULL DEFAULT 0, HigherRange double NOT NULL DEFAULT 0, NoOfCycles int NOT NULL DEFAULT 0,
+  MeasuredLUXIntensity double NOT NULL DEFAULT 0, MeasuredUVIntensity double NOT NULL DEFAULT 0,
+  SetSCHLowAlarm double NOT NULL DEFAULT 0, SetSCHHighAlarm double NOT NULL DEFAULT 0,
+  CO2SetValue double NOT NULL DEFAULT 0, CO2LowerLimit double NOT NULL DEFAULT 0,
+  CO2HigherLimit double NOT NULL DEFAULT 0, O2SetValue double NOT NULL DEFAULT 0,
+  O2LowerLimit double NOT NULL DEFAULT 0, O2HigherLimit double NOT NULL DEFAULT 0,
+  SterilizationSetValue double NOT NULL DEFAULT 0, SterilizationSetTime int NOT NULL DEFAULT 0,
+  CO2HidePanel tinyint NOT NULL DEFAULT 0, ParameterLowLimit varchar(100) NOT NULL DEFAULT '',
+  ParameterHighLimit varchar(100) NOT NULL DEFAULT ''
 );
 
 -- One row per channel; ParameterRealValue is the live value the field service writes.
@@ -85,7 +115,8 @@ CREATE TABLE EquipmentMasterParameter (
   RealTime varchar(20) NULL,
   SCHStatus varchar(20) NULL,
   ParameterRealValue varchar(20) NULL,
-  RealValueTime datetime NULL
+  RealValueTime datetime NULL,
+  ParameterResolution tinyint NOT NULL DEFAULT 1, ParameterColor varchar(30) NULL, ParameterAlert tinyint NOT NULL DEFAULT 0
 );
 
 -- An alarm is pending until AcknowledgedOn is set.

@@ -55,3 +55,12 @@ INSERT INTO EquipmentComponentRunningHours (EquipmentMasterId, ComponentCode, Co
   (701, 'COMP1', 'ON', 1234.5, NOW()), (701, 'COMP2', 'OFF', 87, NOW()), (701, 'HH1', 'ON', 456.7, NOW());
 INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn) VALUES
   (1, 'DONGLE SERVICE', 'FAILED', NOW()), (1, 'COMMUNICATION SERVICE', 'RUNNING', NOW());
+
+-- Instrument configuration and settings: a humidity chamber with its two channels.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentTypeGroup, Version, EquipmentStatus,
+  EquipmentId, EquipmnetLogRate, ActiveChannel, TempratureSetValue, HumiditySetValue) VALUES
+  (900, 1, 1, 'Settings Chamber', 'HCT1H1', 'HC', 300, 0, '10.0.0.90', 5, 2, 25, 60);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis,
+  ParameterColor, ParameterColorCode, ParameterLowerLimit, ParameterUpperLimit) VALUES
+  (900, 1, 'Temperature 1', 'Deg C', 'T', 0, 'Red', '#FF0000', 20, 30),
+  (900, 2, 'Humidity 2', '%RH', 'H', 1, 'Blue', '#0000FF', 50, 70);

@@ -65,7 +65,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Delete = 3,
         Find = 4,
         ActFind = Find,
-        da_None = 5
+        da_None = 5,
+        actSearch = Find
     }
 
     public string Caption

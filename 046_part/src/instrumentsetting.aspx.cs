@@ -353,7 +353,7 @@ public class InstrumentSetting : System.Web.UI.Page
             ScriptManager.RegisterStartupScript(this.Page, Page.GetType(), "jsCall", "resizeObject();",true);
         }
 
-        iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Save, false);
+        iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Save, iERPToolBar1.PageMode == "E");
     }
     #endregion
 
