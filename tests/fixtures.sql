@@ -97,3 +97,12 @@ INSERT INTO EquipmentMasterLog_600 (EquipmentMasterId, LogDateTime, SensorValue1
   (600, '2025-06-01 10:40:10', '25.5', '60.5', '24.5', '55.5'), (600, '2025-06-01 10:50:10', '25.6', '60.6', '24.6', '55.6');
 INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
   (600, '2025-06-01 10:15', 'Shelf Temp High Alarm'), (600, '2025-06-01 10:35', 'Shelf RH Low Alarm'), (600, '2025-06-03 08:00', 'Door Open Alarm');
+
+-- Instrument configuration and settings: a humidity chamber with its two channels.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentTypeGroup, Version, EquipmentStatus,
+  EquipmentId, EquipmnetLogRate, ActiveChannel, TempratureSetValue, HumiditySetValue) VALUES
+  (900, 1, 1, 'Settings Chamber', 'HCT1H1', 'HC', 300, 0, '10.0.0.90', 5, 2, 25, 60);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis,
+  ParameterColor, ParameterColorCode, ParameterLowerLimit, ParameterUpperLimit) VALUES
+  (900, 1, 'Temperature 1', 'Deg C', 'T', 0, 'Red', '#FF0000', 20, 30),
+  (900, 2, 'Humidity 2', '%RH', 'H', 1, 'Blue', '#0000FF', 50, 70);

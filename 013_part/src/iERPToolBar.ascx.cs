@@ -66,7 +66,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Find = 4,
         ActFind = Find,
         da_None = 5,
-        New = Add
+        New = Add,
+        actSearch = Find
     }
 
     public string Caption
