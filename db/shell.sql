@@ -61,7 +61,10 @@ CREATE TABLE EquipmentMaster (
   SetSCHSpeed double NOT NULL DEFAULT 0,
   SetSCHTime double NOT NULL DEFAULT 0,
   CommunicationFailure tinyint NOT NULL DEFAULT 0,
-  EquipmentStatus tinyint NOT NULL DEFAULT 0
+  EquipmentStatus tinyint NOT NULL DEFAULT 0,
+  EquipmentId varchar(15) NULL,
+  DoorAccessType char(1) NULL,
+  BiometricIPAddress varchar(15) NULL
 );
 
 -- One row per channel; ParameterRealValue is the live value the field service writes.

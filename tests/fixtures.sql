@@ -55,3 +55,13 @@ INSERT INTO EquipmentComponentRunningHours (EquipmentMasterId, ComponentCode, Co
   (701, 'COMP1', 'ON', 1234.5, NOW()), (701, 'COMP2', 'OFF', 87, NOW()), (701, 'HH1', 'ON', 456.7, NOW());
 INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn) VALUES
   (1, 'DONGLE SERVICE', 'FAILED', NOW()), (1, 'COMMUNICATION SERVICE', 'RUNNING', NOW());
+
+-- Instrument status, alarm e-mail/SMS setup, biometric date sync: two instruments to (de)activate,
+-- two shakers (a type no other instrument has) and two biometric door readers beside one without.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus, EquipmentId,
+  DoorAccessType, BiometricIPAddress) VALUES
+  (951, 1, 1, 'Status Fridge A', 'TCT1', 0, '10.0.9.51', 'N', NULL), (952, 1, 1, 'Status Fridge B', 'TCT1', 1, '10.0.9.52', 'N', NULL),
+  (957, 1, 1, 'Shaker One', 'SH1', 0, '10.0.9.57', 'N', NULL), (958, 1, 1, 'Shaker Two', 'SH1', 0, '10.0.9.58', 'N', NULL),
+  (961, 1, 1, 'Door Reader One', 'TCT1', 0, '10.0.9.61', 'B', '10.0.19.61'),
+  (962, 1, 1, 'Door Reader Two', 'TCT1', 0, '10.0.9.62', 'B', '10.0.19.62'),
+  (963, 1, 1, 'Keypad Room', 'TCT1', 0, '10.0.9.63', 'P', NULL);

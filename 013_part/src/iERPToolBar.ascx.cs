@@ -42,6 +42,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Attach = 9,
         ButView = Find,
         ButEdit = Edit,
+        EditByIDFIND = 10,
 
     }
     #endregion
@@ -65,7 +66,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Delete = 3,
         Find = 4,
         ActFind = Find,
-        da_None = 5
+        da_None = 5,
+        ClearAll = 6
     }
 
     public string Caption
