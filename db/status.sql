@@ -50,7 +50,7 @@ JOIN (SELECT 1 AS AlarmCode, 'Temperature High' AS AlarmName, '' AS Kind UNION A
       UNION ALL SELECT 6, 'Humidity High', 'H' UNION ALL SELECT 7, 'Humidity Low', 'H'
       UNION ALL SELECT 8, 'Lux Low', 'PS' UNION ALL SELECT 9, 'UV Low', 'PS'
       UNION ALL SELECT 10, 'CO2 High', 'CO' UNION ALL SELECT 11, 'CO2 Low', 'CO') a
-  ON a.Kind = '' OR (a.Kind = 'H' AND t.EquipmentType LIKE '%H1') OR t.EquipmentType LIKE CONCAT(a.Kind, '%')
+  ON a.Kind = '' OR (a.Kind = 'H' AND t.EquipmentType LIKE '%T1H1') OR t.EquipmentType LIKE CONCAT(a.Kind, '%')
 ORDER BY t.EquipmentType, a.AlarmCode;
 
 INSERT INTO ProjectSearch (SearchCode, SearchName, SearchColumns, SearchFilter, Searchkey, SearchQuery, SearchTable) VALUES
