@@ -106,3 +106,13 @@ INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParamete
   ParameterColor, ParameterColorCode, ParameterLowerLimit, ParameterUpperLimit) VALUES
   (900, 1, 'Temperature 1', 'Deg C', 'T', 0, 'Red', '#FF0000', 20, 30),
   (900, 2, 'Humidity 2', '%RH', 'H', 1, 'Blue', '#0000FF', 50, 70);
+
+-- Instrument status, alarm e-mail/SMS setup, biometric date sync: two instruments to (de)activate,
+-- two shakers (a type no other instrument has) and two biometric door readers beside one without.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus, EquipmentId,
+  DoorAccessType, BiometricIPAddress) VALUES
+  (951, 1, 1, 'Status Fridge A', 'TCT1', 0, '10.0.9.51', 'N', NULL), (952, 1, 1, 'Status Fridge B', 'TCT1', 1, '10.0.9.52', 'N', NULL),
+  (957, 1, 1, 'Shaker One', 'SH1', 0, '10.0.9.57', 'N', NULL), (958, 1, 1, 'Shaker Two', 'SH1', 0, '10.0.9.58', 'N', NULL),
+  (961, 1, 1, 'Door Reader One', 'TCT1', 0, '10.0.9.61', 'B', '10.0.19.61'),
+  (962, 1, 1, 'Door Reader Two', 'TCT1', 0, '10.0.9.62', 'B', '10.0.19.62'),
+  (963, 1, 1, 'Keypad Room', 'TCT1', 0, '10.0.9.63', 'P', NULL);

@@ -42,6 +42,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Attach = 9,
         ButView = Find,
         ButEdit = Edit,
+        EditByIDFIND = 10,
 
     }
     #endregion
@@ -67,7 +68,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         ActFind = Find,
         da_None = 5,
         New = Add,
-        actSearch = Find
+        actSearch = Find,
+        ClearAll = 6
     }
 
     public string Caption
