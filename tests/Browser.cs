@@ -37,7 +37,7 @@ namespace iERP.Tests
 
         /// <summary>
         /// Posts the last page's form back as a browser does, with the values its enabled fields
-        /// hold and the given ones; with a file, as multipart with the file under fileField.
+        /// hold and the given ones (a null value leaves the field out); with a file, as multipart with the file under fileField.
         /// </summary>
         public Browser Post(Dictionary<string, string> fields, string fileField = null, string fileName = null, byte[] file = null)
         {
@@ -51,12 +51,13 @@ namespace iERP.Tests
                 if (tag.StartsWith("<select"))
                 {
                     Match option = Regex.Match(m.Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
+                    if (!option.Success && (tag.Contains("multiple") || !m.Value.Contains("<option"))) continue;
                     value = (option.Success ? option : Regex.Match(m.Value, "<option[^>]*value=\"([^\"]*)\"")).Groups[1].Value;
                 }
                 else if (tag.StartsWith("<textarea")) value = Regex.Replace(Regex.Match(m.Value, ">([\\s\\S]*)</").Groups[1].Value, "^\r?\n\t*", "");
                 form[name] = HttpUtility.HtmlDecode(value);
             }
-            foreach (var f in fields) form[f.Key] = f.Value;
+            foreach (var f in fields) if (f.Value == null) form.Remove(f.Key); else form[f.Key] = f.Value;
             Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"");
             string url = new System.Uri(new System.Uri(Url), HttpUtility.HtmlDecode(action.Groups[1].Value)).ToString();
             if (file == null)

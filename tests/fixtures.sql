@@ -55,3 +55,12 @@ INSERT INTO EquipmentComponentRunningHours (EquipmentMasterId, ComponentCode, Co
   (701, 'COMP1', 'ON', 1234.5, NOW()), (701, 'COMP2', 'OFF', 87, NOW()), (701, 'HH1', 'ON', 456.7, NOW());
 INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn) VALUES
   (1, 'DONGLE SERVICE', 'FAILED', NOW()), (1, 'COMMUNICATION SERVICE', 'RUNNING', NOW());
+
+-- Users and user groups: a department of its own, administrative and application users there and in the
+-- login's department, and an application user (groupviewer / Right@1) whose group the rights test sets.
+INSERT INTO BranchMaster (BranchId, BusinessUnitId, BranchName) VALUES (800, 1, 'Far Laboratory');
+INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, BusinessUnitId, BranchId, UserType, PasswordChangedOn) VALUES
+  (800, 'x800', 'Far Admin', 'x', 2, 1, 800, 'A', NOW()),
+  (801, 'x801', 'Near App', 'x', 3, 1, 1, 'D', NOW()),
+  (802, 'x802', 'Far App', 'x', 3, 1, 800, 'D', NOW()),
+  (803, 'mKEK3ORmoI3307JF/SdqWQ==', 'Group Viewer', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 'D', NOW());

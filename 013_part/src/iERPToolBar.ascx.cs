@@ -65,7 +65,9 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Delete = 3,
         Find = 4,
         ActFind = Find,
-        da_None = 5
+        da_None = 5,
+        NoRecord = Find,
+        ToolBarAdd = Add
     }
 
     public string Caption

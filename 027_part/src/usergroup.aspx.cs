@@ -9,8 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
-//Importing Database Class Name
-using iERPDuty;
 public partial class UserGroup : System.Web.UI.Page
 {
 
