@@ -110,6 +110,20 @@ namespace iERP.Tests
             Assert.Contains("disabled", Input(b, "txtLoginName"));
             Assert.Contains("disabled", Input(b, "txtUserName"));
 
+            b.Get(AdminUsers);
+            Click(b, "ibtAdd", Bar + "hdnAddClick", "1");
+            b.Post(new Dictionary<string, string> { { "__EVENTTARGET", "cmbBusinessUnitId" }, { "cmbBusinessUnitId", "1" } });
+            b.Post(new Dictionary<string, string> { { "__EVENTTARGET", "cmbBranchId" }, { "cmbBranchId", "800" } });
+            Assert.Matches("<select[^>]*name=\"lstAccessibleBranchId\"[\\s\\S]*>Main Laboratory</option>", b.Html);
+            Click(b, "ibtSave", "txtUserName", "Far Chief", "txtLoginName", "farchief", "txtUserPassword", "Chief@1", "cmbUserGroupId", "2", "lstAccessibleBranchId", "1");
+            Assert.Contains("alert('Record Saved Successfully...');", b.Html);
+            var chief = LoginTests.Query("SELECT UserId, UserType, BranchId, AccessibleBranchId FROM UserMaster WHERE UserName = 'Far Chief'").Rows[0];
+            Assert.Equal(new object[] { "A", 800L, "1" }, new[] { chief[1], chief[2], chief[3] });
+            Click(b, "ibtFind");
+            Assert.Contains("Far Chief", Rows(b).ConvertAll(r => r[2]));
+            Click(b, "ibtDelete", Bar + "hdnRecordKeys", chief[0].ToString());
+            Assert.Contains("alert('Admin User Delete Successfully...');", b.Html);
+
             names = Rows(b.Get(AppUsers)).ConvertAll(r => r[2]);
             Assert.Contains("Near App", names);
             Assert.DoesNotContain("Far App", names);
