@@ -50,8 +50,9 @@ namespace iERP.Tests
                 string value = Attr(tag, "value") ?? (type == "checkbox" || type == "radio" ? "on" : "");
                 if (tag.StartsWith("<select"))
                 {
+                    if (!m.Value.Contains("<option")) continue; // a list without items is not posted
                     Match option = Regex.Match(m.Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
-                    if (!option.Success && (tag.Contains("multiple") || !m.Value.Contains("<option"))) continue;
+                    if (!option.Success && tag.Contains("multiple")) continue; // nor a multiple list with nothing chosen
                     value = (option.Success ? option : Regex.Match(m.Value, "<option[^>]*value=\"([^\"]*)\"")).Groups[1].Value;
                 }
                 else if (tag.StartsWith("<textarea")) value = Regex.Replace(Regex.Match(m.Value, ">([\\s\\S]*)</").Groups[1].Value, "^\r?\n\t*", "");

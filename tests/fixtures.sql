@@ -56,6 +56,57 @@ INSERT INTO EquipmentComponentRunningHours (EquipmentMasterId, ComponentCode, Co
 INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn) VALUES
   (1, 'DONGLE SERVICE', 'FAILED', NOW()), (1, 'COMMUNICATION SERVICE', 'RUNNING', NOW());
 
+-- Data archive: a department of its own with an instrument whose logged values and alarms lie on
+-- both sides of 01-Mar-2024.
+INSERT INTO BranchMaster (BranchId, BusinessUnitId, BranchName, ArchiveMonth) VALUES (150, 1, 'Archive Lab', 3);
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
+  (150, 1, 150, 'Archive Freezer', 'TCT1', 0);
+CREATE TABLE EquipmentMasterLog_150 (
+  EquipmentMasterLogId bigint NOT NULL AUTO_INCREMENT PRIMARY KEY, EquipmentMasterId bigint, LogDateTime datetime, SensorValue1 varchar(10));
+INSERT INTO EquipmentMasterLog_150 (EquipmentMasterId, LogDateTime, SensorValue1) VALUES
+  (150, '2024-02-10 10:00', '-20.5'), (150, '2024-06-10 10:00', '-19.5');
+INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
+  (150, '2024-02-11 10:00', 'Early Alarm'), (150, '2024-06-11 10:00', 'Late Alarm');
+
+-- The example page of the user controls: a lift group of two lifts, one with parameters.
+INSERT INTO ProductCategory (ProductCategoryId, ProductCategoryName, GroupState) VALUES (160, 'Tower Lifts', 'Running');
+INSERT INTO ProductMaster (ProductId, ProductCategoryId, ProductName, BookType, BusinessUnitId, BranchId, FontColorName, BGColorName) VALUES
+  (160, 160, 'Lift A', 'LFT', 1, 1, 'White', 'Red'), (161, 160, 'Lift B', 'LFT', 1, 1, 'Black', 'LightGreen');
+INSERT INTO ProductParameter (ProductId, ParameterName, ParameterUnit, ParameterValue, FontColorName, BGColorName) VALUES
+  (160, 'Load', 'kg', '640', 'White', 'Red'), (160, 'Floor', '', '7', '', '');
+
+-- Logs: an instrument with four channels, its log table (the columns the instrument configuration
+-- gives it) with six values in the morning of 1 June 2025, and three alarms, one of them later.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
+  (600, 1, 1, 'Log Chamber', 'HCT1H1', 0);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis, ParameterColorCode) VALUES
+  (600, 1, 'Shelf Temp', 'Deg C', 'T', 0, '#FF0000'), (600, 2, 'Shelf RH', '%RH', 'H', 1, '#0000FF'),
+  (600, 3, 'Door Temp', 'Deg C', 'T', 0, '#00AA00'), (600, 4, 'Door RH', '%RH', 'H', 1, '#AA00AA');
+SET @columns = (WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 32)
+  SELECT CONCAT(GROUP_CONCAT(CONCAT('SensorValue', i, ' varchar(10) NULL') ORDER BY i), ',',
+                GROUP_CONCAT(CONCAT('SensorLowerValue', i, ' varchar(10) NULL') ORDER BY i), ',',
+                GROUP_CONCAT(CONCAT('SensorUpperValue', i, ' varchar(10) NULL') ORDER BY i), ',',
+                GROUP_CONCAT(CONCAT('SensorAlarmType', i, ' varchar(5) NULL') ORDER BY i)) FROM n);
+SET @sql = CONCAT('CREATE TABLE EquipmentMasterLog_600 (EquipmentMasterId bigint NOT NULL, LogDateTime datetime NOT NULL, ', @columns, ')');
+PREPARE s FROM @sql;
+EXECUTE s;
+DEALLOCATE PREPARE s;
+INSERT INTO EquipmentMasterLog_600 (EquipmentMasterId, LogDateTime, SensorValue1, SensorValue2, SensorValue3, SensorValue4) VALUES
+  (600, '2025-06-01 10:00:10', '25.1', '60.1', '24.1', '55.1'), (600, '2025-06-01 10:10:10', '25.2', '60.2', '24.2', '55.2'),
+  (600, '2025-06-01 10:20:10', '25.3', '60.3', '24.3', '55.3'), (600, '2025-06-01 10:30:10', '25.4', '60.4', '24.4', '55.4'),
+  (600, '2025-06-01 10:40:10', '25.5', '60.5', '24.5', '55.5'), (600, '2025-06-01 10:50:10', '25.6', '60.6', '24.6', '55.6');
+INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
+  (600, '2025-06-01 10:15', 'Shelf Temp High Alarm'), (600, '2025-06-01 10:35', 'Shelf RH Low Alarm'), (600, '2025-06-03 08:00', 'Door Open Alarm');
+
+-- Instrument configuration and settings: a humidity chamber with its two channels.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentTypeGroup, Version, EquipmentStatus,
+  EquipmentId, EquipmnetLogRate, ActiveChannel, TempratureSetValue, HumiditySetValue) VALUES
+  (900, 1, 1, 'Settings Chamber', 'HCT1H1', 'HC', 300, 0, '10.0.0.90', 5, 2, 25, 60);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis,
+  ParameterColor, ParameterColorCode, ParameterLowerLimit, ParameterUpperLimit) VALUES
+  (900, 1, 'Temperature 1', 'Deg C', 'T', 0, 'Red', '#FF0000', 20, 30),
+  (900, 2, 'Humidity 2', '%RH', 'H', 1, 'Blue', '#0000FF', 50, 70);
+
 -- Users and user groups: a department of its own, administrative and application users there and in the
 -- login's department, and an application user (groupviewer / Right@1) whose group the rights test sets.
 INSERT INTO BranchMaster (BranchId, BusinessUnitId, BranchName) VALUES (800, 1, 'Far Laboratory');
