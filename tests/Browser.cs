@@ -37,7 +37,7 @@ namespace iERP.Tests
 
         /// <summary>
         /// Posts the last page's form back as a browser does, with the values its enabled fields
-        /// hold and the given ones; with a file, as multipart with the file under fileField.
+        /// hold and the given ones (a null value leaves the field out); with a file, as multipart with the file under fileField.
         /// </summary>
         public Browser Post(Dictionary<string, string> fields, string fileField = null, string fileName = null, byte[] file = null)
         {
@@ -52,6 +52,7 @@ namespace iERP.Tests
                 {
                     if (!m.Value.Contains("<option")) continue; // a list without items is not posted
                     Match option = Regex.Match(m.Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
+                    if (!option.Success && tag.Contains("multiple")) continue; // nor a multiple list with nothing chosen
                     value = (option.Success ? option : Regex.Match(m.Value, "<option[^>]*value=\"([^\"]*)\"")).Groups[1].Value;
                 }
                 else if (tag.StartsWith("<textarea")) value = Regex.Replace(Regex.Match(m.Value, ">([\\s\\S]*)</").Groups[1].Value, "^\r?\n\t*", "");

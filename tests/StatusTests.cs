@@ -31,6 +31,14 @@ namespace iERP.Tests
             return b.Post(form);
         }
 
+        /// <summary>The instruments of the department's home page.</summary>
+        private static string HomePage()
+        {
+            var names = new System.Text.StringBuilder();
+            foreach (System.Data.DataRow row in LoginTests.Query("Execute EquipmentMaster_HomePage_Display 1, 1").Rows) names.Append(row["EquipmentName"]).Append(',');
+            return names.ToString();
+        }
+
         private static string States()
         {
             return LoginTests.Count("SELECT SUM(EquipmentStatus * IF(EquipmentMasterId = 951, 10, 1)) FROM EquipmentMaster WHERE EquipmentMasterId IN (951, 952)").ToString();
@@ -49,14 +57,14 @@ namespace iERP.Tests
                 Login(b, "Admin@123", Box(b, "951"), "on", Box(b, "952"), "on", "rblAction", "2");
                 Assert.Equal("22", States());
                 Assert.Equal(2, LoginTests.Count("SELECT COUNT(*) FROM EquipmentAuditTrail WHERE EquipmentMasterId IN (951, 952) AND NewValue = 'Not Active' AND Comments = 'Moved to store' AND UserId = 1"));
-                Assert.DoesNotContain("Status Fridge", new Browser().Login("admin", "Admin@123").Get("/App_System/AppDetail.aspx").Html);
+                Assert.DoesNotContain("Status Fridge", HomePage());
 
                 b.Post(new Dictionary<string, string> { { "rblStatus", "2" }, { "__EVENTTARGET", "rblStatus" } });
                 Assert.Contains(">Status Fridge A</td>", b.Html);
                 Assert.DoesNotContain(">Cold Room 1</td>", b.Html);
                 Login(b, "Admin@123", Box(b, "951"), "on", Box(b, "952"), "on", "rblAction", "0");
                 Assert.Equal("0", States());
-                Assert.Contains("Status Fridge B", new Browser().Login("admin", "Admin@123").Get("/App_System/AppDetail.aspx").Html);
+                Assert.Contains("Status Fridge B", HomePage());
             }
             finally
             {

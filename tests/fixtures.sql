@@ -116,3 +116,12 @@ INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, Equipm
   (961, 1, 1, 'Door Reader One', 'TCT1', 0, '10.0.9.61', 'B', '10.0.19.61'),
   (962, 1, 1, 'Door Reader Two', 'TCT1', 0, '10.0.9.62', 'B', '10.0.19.62'),
   (963, 1, 1, 'Keypad Room', 'TCT1', 0, '10.0.9.63', 'P', NULL);
+
+-- Users and user groups: a department of its own, administrative and application users there and in the
+-- login's department, and an application user (groupviewer / Right@1) whose group the rights test sets.
+INSERT INTO BranchMaster (BranchId, BusinessUnitId, BranchName) VALUES (800, 1, 'Far Laboratory');
+INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, BusinessUnitId, BranchId, UserType, PasswordChangedOn) VALUES
+  (800, 'x800', 'Far Admin', 'x', 2, 1, 800, 'A', NOW()),
+  (801, 'x801', 'Near App', 'x', 3, 1, 1, 'D', NOW()),
+  (802, 'x802', 'Far App', 'x', 3, 1, 800, 'D', NOW()),
+  (803, 'mKEK3ORmoI3307JF/SdqWQ==', 'Group Viewer', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 'D', NOW());

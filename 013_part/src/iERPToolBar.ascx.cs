@@ -69,7 +69,9 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         da_None = 5,
         New = Add,
         actSearch = Find,
-        ClearAll = 6
+        ClearAll = 6,
+        NoRecord = Find,
+        ToolBarAdd = Add
     }
 
     public string Caption
