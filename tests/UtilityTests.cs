@@ -27,18 +27,31 @@ namespace iERP.Tests
             return Regex.Match(browser.Html, "name=\"(GVUser\\$ctl\\d+\\$chkUser)\"[^>]*/></td><td>" + userId + "</td>").Groups[1].Value;
         }
 
-        [Fact]
-        public void ArchiveMovesTheDepartmentsEarlierLogsAndAlarms()
+        /// <summary>Instrument 150's page of the live (0) or archive (1) database, searched over 2024.</summary>
+        private static string Archived(Browser browser, string page, string button, string dbType)
         {
-            Browser browser = Admin("/App_Admin/DataArchive.aspx?PgAccess=11111&MNC=UTL02");
-            browser.Post(Fields("__EVENTTARGET", "cmbBranchId", "cmbBranchId", "150"));
+            browser.Get("/App_System/" + page + "?SearchCode=" + (page == "ADataLog.aspx" ? "AlarmLogSearch" : "DataLogSearch&LogType=AL") + "&DBType=" + dbType + "&MNC=LOG&PgAccess=11111");
+            browser.Post(Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "150"));
+            return browser.Post(Fields("txtFromDate", "01-Jan-2024", "txtToDate", "31-Dec-2024", button + ".x", "1", button + ".y", "1",
+                "GVDeviceParameter$ctl02$chkRecordId", "on")).Html;
+        }
+
+        [Fact]
+        public void ArchiveMovesTheDepartmentsEarlierLogsAndAlarmsWhichTheArchivedViewsList()
+        {
+            Browser browser = new Browser().Login("archivist", "Right@1").Get("/App_Admin/DataArchive.aspx?PgAccess=11111&MNC=UTL02");
             Assert.Contains("value=\"01-Mar-2024\"", browser.Html);
             Assert.Contains("Database Sync. Successfully...", browser.Post(Fields("btnArchive", "Archive")).Html);
-            Assert.Equal("-19.5", LoginTests.Query("SELECT SensorValue1 FROM iERP.EquipmentMasterLog_150").Rows[0][0]);
-            Assert.Equal("-20.5", LoginTests.Query("SELECT SensorValue1 FROM iERP_Archive.EquipmentMasterLog_150").Rows[0][0]);
             Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM iERP.EquipmentMasterLog_150"));
-            Assert.Equal("Late Alarm", LoginTests.Query("SELECT AlarmEvent FROM iERP.EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 150").Rows[0][0]);
-            Assert.Equal("Early Alarm", LoginTests.Query("SELECT AlarmEvent FROM iERP_Archive.EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 150").Rows[0][0]);
+            Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM iERP_Archive.EquipmentMasterLog_150"));
+            string alarms = Archived(browser, "ADataLog.aspx", "ibtFind", "1");
+            Assert.Contains("Early Alarm", alarms);
+            Assert.DoesNotContain("Late Alarm", alarms);
+            Assert.Contains("Late Alarm", Archived(browser, "ADataLog.aspx", "ibtFind", "0"));
+            string values = Archived(browser, "ManageDataLog.aspx", "ibtGraph", "1");
+            Assert.Contains("-20.5", values);
+            Assert.DoesNotContain("-19.5", values);
+            Assert.Contains("-19.5", Archived(browser, "ManageDataLog.aspx", "ibtGraph", "0"));
         }
 
         [Fact]

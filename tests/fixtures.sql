@@ -59,10 +59,13 @@ INSERT INTO ServiceStatus (BusinessUnitId, ServiceName, ServiceStatus, StatusOn)
 -- Data archive: a department of its own with an instrument whose logged values and alarms lie on
 -- both sides of 01-Mar-2024.
 INSERT INTO BranchMaster (BranchId, BusinessUnitId, BranchName, ArchiveMonth) VALUES (150, 1, 'Archive Lab', 3);
+INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, BusinessUnitId, BranchId, UserStatus, PasswordChangedOn) VALUES
+  (150, 'PAKRN593TAg94ROWQZfG1A==', 'Archivist', 'dYMAojFAqzYg4PvSTLMWSA==', 1, 1, 150, 0, NOW());
 INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
   (150, 1, 150, 'Archive Freezer', 'TCT1', 0);
-CREATE TABLE EquipmentMasterLog_150 (
-  EquipmentMasterLogId bigint NOT NULL AUTO_INCREMENT PRIMARY KEY, EquipmentMasterId bigint, LogDateTime datetime, SensorValue1 varchar(10));
+CALL EquipmentMasterLog_Create(150);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType) VALUES
+  (150, 1, 'Freezer Temp', 'Deg C', 'T');
 INSERT INTO EquipmentMasterLog_150 (EquipmentMasterId, LogDateTime, SensorValue1) VALUES
   (150, '2024-02-10 10:00', '-20.5'), (150, '2024-06-10 10:00', '-19.5');
 INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
