@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using System.Resources;
 using System.Xml;
 using System.Data.SqlClient;
-using iERP_Utility;
 
 public partial class ManageDataLog : System.Web.UI.Page
 {
