@@ -185,4 +185,25 @@ public class GeneralFunction
             new SqlParameter("@Comments", comments), new SqlParameter("@UserId", userId), new SqlParameter("@Remarks", remarks) });
     }
     #endregion
+    #region Reports
+    /// <summary>Sends the report as PDF, DOC or XLS into the response; RPT shows it in the viewer.</summary>
+    public void PrintReport(Page page, CrystalDecisions.CrystalReports.Engine.ReportDocument report, CrystalDecisions.Web.CrystalReportViewer viewer, string printOutput)
+    {
+        switch (printOutput.Trim().ToUpper())
+        {
+            case "PDF":
+                report.ExportToHttpResponse(CrystalDecisions.Shared.ExportFormatType.PortableDocFormat, page.Response, false, "Report");
+                break;
+            case "DOC":
+                report.ExportToHttpResponse(CrystalDecisions.Shared.ExportFormatType.WordForWindows, page.Response, true, "Report");
+                break;
+            case "XLS":
+                report.ExportToHttpResponse(CrystalDecisions.Shared.ExportFormatType.Excel, page.Response, true, "Report");
+                break;
+            default:
+                viewer.ReportSource = report;
+                break;
+        }
+    }
+    #endregion
 }

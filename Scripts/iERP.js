@@ -150,3 +150,10 @@ function extractNumber(obj, decimals, allowNegative) {
     if (obj.value != v) obj.value = v;
     return true;
 }
+
+// Reports: the toolbar's print popup; the bars' print buttons post back to the page, which checks
+// what is chosen; CloseWindow follows the MKT page's messages, whose page stays open.
+function ShowPnlPrint() { ShowPopup('divPrint'); }
+function validatePrint() { return true; }
+function validateRecord() { return true; }
+function CloseWindow() { return false; }

@@ -77,22 +77,27 @@
     <asp:Button ID="btnAttachDelete" runat="server" Text="Delete" OnClick="btnAttachDelete_Click" />
     <asp:Button ID="btnAttachReset" runat="server" Text="Reset" OnClick="btnAttachReset_Click" />
 </div>
-<asp:Panel ID="pnlPrintOption" runat="server" CssClass="Popup">
-    <asp:ListBox ID="lbxReports" runat="server" AutoPostBack="true" OnSelectedIndexChanged="lbxReports_SelectedIndexChanged" />
-    Size <asp:Label ID="lblReportSize" runat="server" /> <asp:Label ID="lblReportOrientation" runat="server" />
-    Printer <asp:DropDownList ID="cmbPrinters" runat="server" AutoPostBack="true" OnSelectedIndexChanged="cmbPrinters_SelectedIndexChanged" />
-    Paper <asp:DropDownList ID="cmbPageSize" runat="server" />
-    <asp:RadioButtonList ID="rltOrientation" runat="server" RepeatDirection="Horizontal">
-        <asp:ListItem Value="0" Text="Portrait" Selected="True" /><asp:ListItem Value="1" Text="Landscape" />
-    </asp:RadioButtonList>
-    Copies <asp:TextBox ID="txtNoOfCopies" runat="server" Text="1" Width="30" />
-    <asp:CheckBox ID="chkCollate" runat="server" Text="Collate" /> <asp:CheckBox ID="chkPrintMode" runat="server" Text="Print" />
-    <asp:RadioButton ID="rbtPDF" runat="server" GroupName="PrintOutput" Text="PDF" />
-    <asp:RadioButton ID="rbtDOC" runat="server" GroupName="PrintOutput" Text="DOC" />
-    <asp:RadioButton ID="rbtXLS" runat="server" GroupName="PrintOutput" Text="XLS" />
-    <asp:RadioButton ID="rbtRPT" runat="server" GroupName="PrintOutput" Text="Viewer" />
-    <asp:Button ID="btnPrintReport" runat="server" Text="Print" OnClick="btnPrintReport_Click" />
-</asp:Panel>
+<div id="divPrint" class="Popup" style="display:none">
+    <div class="Caption">Print <a href="#" onclick="return HidePopup('divPrint');">Close</a></div>
+    <asp:ListBox ID="lbxReports" runat="server" AutoPostBack="true" OnSelectedIndexChanged="lbxReports_SelectedIndexChanged" Rows="5" Width="300" />
+    <div>Size <asp:Label ID="lblReportSize" runat="server" /> <asp:Label ID="lblReportOrientation" runat="server" /></div>
+    <asp:Panel ID="pnlPrintOption" runat="server">
+        Printer <asp:DropDownList ID="cmbPrinters" runat="server" AutoPostBack="true" OnSelectedIndexChanged="cmbPrinters_SelectedIndexChanged" />
+        Paper <asp:DropDownList ID="cmbPageSize" runat="server" />
+        <asp:RadioButtonList ID="rltOrientation" runat="server" RepeatDirection="Horizontal">
+            <asp:ListItem Value="0" Text="Portrait" Selected="True" /><asp:ListItem Value="1" Text="Landscape" />
+        </asp:RadioButtonList>
+        Copies <asp:TextBox ID="txtNoOfCopies" runat="server" Text="1" Width="30" />
+        <asp:CheckBox ID="chkCollate" runat="server" Text="Collate" /> <asp:CheckBox ID="chkPrintMode" runat="server" Text="Print" />
+    </asp:Panel>
+    <div>
+        <asp:RadioButton ID="rbtPDF" runat="server" GroupName="PrintOutput" Text="PDF" Checked="true" />
+        <asp:RadioButton ID="rbtDOC" runat="server" GroupName="PrintOutput" Text="DOC" />
+        <asp:RadioButton ID="rbtXLS" runat="server" GroupName="PrintOutput" Text="XLS" />
+        <asp:RadioButton ID="rbtRPT" runat="server" GroupName="PrintOutput" Text="Viewer" />
+        <asp:Button ID="btnPrintReport" runat="server" Text="Print" OnClick="btnPrintReport_Click" />
+    </div>
+</div>
 <div id="divLogin" class="Popup" style="display:none">
     <div class="Caption">Confirm with your login <a href="#" onclick="return HidePopup('divLogin');">Close</a></div>
     <div id="ErrorMsg" runat="server" visible="false" class="ErrorMsg"><asp:Label ID="lblError" runat="server" /></div>

@@ -50,10 +50,14 @@ BEGIN
   FROM ProjectSearch s WHERE s.SearchCode = SearchCode;
 END //
 
--- Until the reports are added: no report to print.
-CREATE PROCEDURE IF NOT EXISTS ProjectReports_Populate(IN BookType varchar(100), IN ReportType varchar(100), IN SearchCode varchar(50))
+-- The reports of a book (table ProjectReports in reports.sql) of the given types (csv), for the
+-- search code or for every one.
+CREATE PROCEDURE ProjectReports_Populate(IN BookType varchar(100), IN ReportType varchar(100), IN SearchCode varchar(50))
 BEGIN
-  SELECT 0 AS ReportId, '' AS ReportTitle LIMIT 0;
+  SELECT r.ReportId, r.ReportName FROM ProjectReports r
+  WHERE r.BookType = BookType AND FIND_IN_SET(r.ReportType, REPLACE(IFNULL(ReportType, ''), ' ', '')) > 0
+    AND (r.SearchCode = '' OR r.SearchCode = IFNULL(SearchCode, ''))
+  ORDER BY r.ReportId;
 END //
 
 -- Communication groups whose name / code holds the text ('' = all).

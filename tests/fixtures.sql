@@ -74,3 +74,20 @@ INSERT INTO ProductMaster (ProductId, ProductCategoryId, ProductName, BookType, 
   (160, 160, 'Lift A', 'LFT', 1, 1, 'White', 'Red'), (161, 160, 'Lift B', 'LFT', 1, 1, 'Black', 'LightGreen');
 INSERT INTO ProductParameter (ProductId, ParameterName, ParameterUnit, ParameterValue, FontColorName, BGColorName) VALUES
   (160, 'Load', 'kg', '640', 'White', 'Red'), (160, 'Floor', '', '7', '', '');
+
+-- Reports: an instrument with three channels, its log, alarms, an audit change and mails.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
+  (300, 1, 1, 'Walk-in Chamber', 'HCT1H1', 0);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis) VALUES
+  (300, 1, 'Chamber Temp', 'º C', 'T', 0), (300, 2, 'Chamber RH', '%RH', 'H', 1), (300, 3, 'Probe Temp', 'º C', 'T1', 0);
+CREATE TABLE EquipmentMasterLog_300 (
+  EquipmentMasterLogId bigint NOT NULL AUTO_INCREMENT PRIMARY KEY, EquipmentMasterId bigint, LogDateTime datetime,
+  SensorValue1 varchar(10), SensorValue2 varchar(10), SensorValue3 varchar(10));
+INSERT INTO EquipmentMasterLog_300 (EquipmentMasterId, LogDateTime, SensorValue1, SensorValue2, SensorValue3) VALUES
+  (300, '2026-11-10 10:00', '20', '55.5', '21.5'), (300, '2026-11-10 10:30', '25', '56.5', '22.5'),
+  (300, '2026-11-10 11:00', '30', '57.5', '23.5'), (300, '2026-11-12 10:00', '99', '99.9', '99.5');
+INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
+  (300, '2026-11-10 10:15', 'Chamber Temp HIGH ALARM'), (300, '2026-11-12 08:00', 'Door Open Alarm');
+INSERT INTO EmailLog (EquipmentMasterId, EmailDateTime, EmailToAddress, EmailSubject, EmailMessage, EmailStatus) VALUES
+  (300, '2026-11-10 09:00', 'qa@lab.test', 'Queued Report Mail', 'Test mail', 0),
+  (300, '2026-11-10 09:05', 'qa@lab.test', 'Sent Report Mail', 'Test mail', 1);

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace iERP.Tests
+{
+    /// <summary>Reports: toolbar print, report builder formats, alarm, data-log and MKT reports.</summary>
+    public class ReportTests
+    {
+        private const string CommGroup = "/App_Admin/BusinessUnitMaster.aspx?MDC=ADM&MNC=Administration&MNC=ADM02&MNN=Comm.+Group&PgAccess=11111&SearchCode=BusinessUnitSearch&BookType=";
+        private const string Department = "/App_Admin/BranchMaster.aspx?MDC=ADM&MNC=Administration&MNC=ADM03&MNN=Department&PgAccess=11111&SearchCode=BranchMasterSearch&BookType=";
+        private const string Builder = "/App_System/ReportBuilder.aspx?MDC=RPT&MNC=Reports&MNC=RPT01&MNN=Reports&PgAccess=11111&SearchCode=ReportSearch&DBType=0&BookType=";
+        private const string Viewer = "REPORTCOLUMNQUERY=&RECORDKEYS=&SEARCHVALUE=&PRINTERNAME=&PAPERSIZE=&ORIENTATION=0&NOCOPIES=1&COLLATE=false&PRINTMODE=false&STATUS=&EquipmentName=300&InstrumentName=Walk-in+Chamber";
+
+        private static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
+            return form;
+        }
+
+        private static Browser Admin(string page)
+        {
+            return new Browser().Login("admin", "Admin@123").Get(page);
+        }
+
+        /// <summary>The toolbar's Print, then the popup's Print with the given output, then the viewer.</summary>
+        private static Browser ToolbarPrint(string page, string output, params string[] pairs)
+        {
+            Browser browser = Admin(page);
+            var click = Fields(pairs);
+            click["iERPToolBar1$ibtPrint.x"] = "4";
+            click["iERPToolBar1$ibtPrint.y"] = "4";
+            Assert.Contains("ShowPnlPrint();", browser.Post(click).Html);
+            browser.Post(Fields("iERPToolBar1$PrintOutput", output, "iERPToolBar1$btnPrintReport", "Print"));
+            Assert.StartsWith("../ReportViewer.aspx?", browser.Location);
+            return browser.Follow();
+        }
+
+        /// <summary>Chooses a ReportBuilder format and prints it with the given fields.</summary>
+        private static Browser BuilderPrint(string book, string report, params string[] pairs)
+        {
+            Browser browser = Admin(Builder + book);
+            browser.Post(Fields("__EVENTTARGET", "cmbReports", "cmbReports", report));
+            var print = Fields(pairs);
+            print["lstLoginName"] = print.ContainsKey("lstLoginName") ? print["lstLoginName"] : null;
+            print["lstEquipmentName"] = print.ContainsKey("lstEquipmentName") ? print["lstEquipmentName"] : null;
+            print["iERPPrintBar1$ibtPrint.x"] = "4";
+            print["iERPPrintBar1$ibtPrint.y"] = "4";
+            browser.Post(print);
+            Assert.StartsWith("../ReportViewer.aspx?", browser.Location);
+            return browser.Follow();
+        }
+
+        [Fact]
+        public void CommGroupPrintGivesAPdfOfTheListedGroups()
+        {
+            Browser browser = ToolbarPrint(CommGroup, "rbtPDF");
+            Assert.StartsWith("%PDF-1.4", browser.Html);
+            Assert.Contains("(Comm. Group List) Tj", browser.Html);
+            Assert.Contains("(BU01 | Main Unit) Tj", browser.Html);
+            Assert.EndsWith("%%EOF\n", browser.Html);
+        }
+
+        [Fact]
+        public void DepartmentPrintGivesTheTickedRowsAsDocXlsAndInTheViewer()
+        {
+            Browser doc = ToolbarPrint(Department, "rbtDOC", "iERPToolBar1$hdnRecordKeys", "150");
+            Assert.Contains("Department  | Comm. Group\r\nArchive Lab | Main Unit\r\n", doc.Html);
+            Assert.DoesNotContain("Main Laboratory |", doc.Html);
+            Assert.Contains("Department\tComm. Group\r\nArchive Lab\tMain Unit\r\nMain Laboratory\tMain Unit\r\n", ToolbarPrint(Department, "rbtXLS").Html);
+            Assert.Contains("<tr><th>Department</th><th>Comm. Group</th></tr><tr><td>Archive Lab</td><td>Main Unit</td></tr><tr><td>Main Laboratory</td>",
+                ToolbarPrint(Department, "rbtRPT").Html);
+        }
+
+        [Fact]
+        public void PrintWithoutReportsAnswersReportNotAvailable()
+        {
+            Browser browser = Admin("/App_Admin/TaskMaster.aspx?SearchCode=TaskMasterSearch&MNC=ADM09&MNN=Task+Master&PgAccess=11111");
+            Assert.Contains("alert('Report Not Available...');", browser.Post(Fields("iERPToolBar1$ibtPrint.x", "4", "iERPToolBar1$ibtPrint.y", "4")).Html);
+        }
+
+        [Fact]
+        public void UserAuditTrailOfTodayListsTheAdminsLogins()
+        {
+            Browser browser = BuilderPrint("UAT", "3", "txtFromDate", DateTime.Today.ToString("dd-MMM-yyyy"), "lstLoginName", "1", "PrintOutput", "rbtXLS");
+            Assert.Contains("Date Time\tLogin Name\tUser Name\tActivity", browser.Html);
+            Assert.Matches(DateTime.Today.ToString("dd-MM-yyyy") + " \\d\\d:\\d\\d\tadmin\tAdministrator\tUser Logged In", browser.Html);
+            Assert.DoesNotContain("operator", browser.Html);
+        }
+
+        [Fact]
+        public void AlarmAuditTrailListsTheInstrumentsAlarmsOfTheRange()
+        {
+            Browser browser = BuilderPrint("AAT", "6", "txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026", "lstEquipmentName", "300", "PrintOutput", "rbtXLS");
+            Assert.Contains("10-11-2026 10:15\tWalk-in Chamber\tChamber Temp HIGH ALARM\tPending", browser.Html);
+            Assert.DoesNotContain("Door Open", browser.Html);
+        }
+
+        [Fact]
+        public void EmailAuditTrailListsTheQueuedMails()
+        {
+            Browser browser = BuilderPrint("EMAT", "27", "txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026", "rdEmailStatus", "0", "PrintOutput", "rbtXLS");
+            Assert.Contains("10-11-2026 09:00\tWalk-in Chamber\tqa@lab.test\tQueued Report Mail\tTest mail\tQueued", browser.Html);
+            Assert.DoesNotContain("Sent Report Mail", browser.Html);
+        }
+
+        [Fact]
+        public void AlarmLogPrintListsTheInstrumentsAlarmsOfTheRange()
+        {
+            Browser browser = Admin("/DatalogReportViewer.aspx?RND=1&REPORTID=8&REPORTQUERY=AlarmAuditTrail_rpt&REPORTFROMDATE=2026/11/10+00:00:00&REPORTTODATE=2026/11/11+23:59:59&PRINTOUTPUT=PDF&"
+                + Viewer + "&Parameter=&ParameterName=&ActionMode=&TotalParameter=&ReportType=AL&ReviewApproveType=3");
+            Assert.StartsWith("%PDF-1.4", browser.Html);
+            Assert.Contains("(DeviceName: Walk-in Chamber) Tj", browser.Html);
+            Assert.Matches("\\(10-11-2026 10:15 \\| Walk-in Chamber \\| Chamber Temp HIGH ALARM \\| Pending", browser.Html);
+            Assert.DoesNotContain("Door Open", browser.Html);
+        }
+
+        [Fact]
+        public void DataLogReportGivesTheChosenChannelsUnderTheirNames()
+        {
+            Browser browser = Admin("/ReportViewer.aspx?RND=1&REPORTID=9&REPORTQUERY=EquipmentMasterLog_rpt&REPORTFROMDATE=10-Nov-2026+00:00&REPORTTODATE=11-Nov-2026+23:59&PRINTOUTPUT=XLS&"
+                + Viewer + "&FilterParameter=&Channel=,1,3,&TotalChannel=2&Duration=0&LogType=D&ReviewApproveType=0");
+            Assert.Contains("Date Time\tChamber Temp\tProbe Temp\r\n10-11-2026 10:00\t20\t21.5\r\n10-11-2026 10:30\t25\t22.5\r\n10-11-2026 11:00\t30\t23.5\r\n", browser.Html);
+            Assert.DoesNotContain("99", browser.Html);
+        }
+
+        [Fact]
+        public void MktOfTwentyTwentyFiveAndThirtyDegrees()
+        {
+            Browser browser = Admin("/App_System/MKT.aspx?MDC=LOG&MNC=Logs&MNC=LOG07&MNN=MKT&PgAccess=11111&SearchCode=MKTSearch&DBType=0&BookType=");
+            browser.Post(Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
+            Assert.DoesNotContain("Chamber RH", browser.Html);
+            string box = Regex.Match(browser.Html, "name=\"([^\"]*chkRecordId)\"").Groups[1].Value;
+            browser.Post(Fields(box, "on", "txtFromDate", "10-Nov-2026", "txtToDate", "10-Nov-2026", "iERPUtilityBar1$ibtPrint.x", "4", "iERPUtilityBar1$ibtPrint.y", "4"));
+            Assert.Contains("REPORTID=12", browser.Location);
+            Assert.Contains("(MTKValue1: 25.86) Tj", browser.Follow().Html);
+        }
+    }
+}
