@@ -137,5 +137,34 @@ namespace iERP.Tests
             Assert.Contains("REPORTID=12", browser.Location);
             Assert.Contains("(MTKValue1: 25.86) Tj", browser.Follow().Html);
         }
+
+        private static string DataLog(string query)
+        {
+            return Admin("/ReportViewer.aspx?RND=1&REPORTQUERY=EquipmentMasterLog_rpt&REPORTFROMDATE=10-Nov-2026+00:00&REPORTTODATE=12-Nov-2026+23:59&"
+                + Viewer + "&FilterParameter=&LogType=D&" + query).Html;
+        }
+
+        [Fact]
+        public void LogRowsFollowTheStepTheApprovedRangesAndTheMovingMean()
+        {
+            string hourly = DataLog("REPORTID=9&PRINTOUTPUT=XLS&Channel=,2,&TotalChannel=1&Duration=60&ReviewApproveType=0");
+            Assert.Contains("Date Time\tChamber RH\r\n10-11-2026 10:00\t55.5\r\n10-11-2026 11:00\t57.5\r\n12-11-2026 10:00\t99.9\r\n", hourly);
+            string approved = DataLog("REPORTID=9&PRINTOUTPUT=XLS&Channel=,1,&TotalChannel=1&Duration=0&ReviewApproveType=2&ReviewedApproved=A");
+            Assert.EndsWith("Date Time\tChamber Temp\r\n10-11-2026 10:00\t20\r\n10-11-2026 10:30\t25\r\n", approved);
+            string moving = DataLog("REPORTID=12&PRINTOUTPUT=PDF&Parameter=,1,&ParameterName=,Chamber+Temp,&ActionMode=1&TotalParameter=1&ReportType=MKT");
+            Assert.Contains("(AvgValue1: 62.00) Tj", moving);
+            Assert.Contains("(12-11-2026 00:00 | 99.00   |", moving);
+        }
+
+        [Fact]
+        public void ReportBuilderWantsAFormatAndAtMostAYear()
+        {
+            Browser browser = Admin(Builder + "SMSAT");
+            Assert.Contains("alert('Format Not Selected...');", browser.Post(Fields("iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4")).Html);
+            browser.Post(Fields("__EVENTTARGET", "cmbReports", "cmbReports", "28"));
+            browser.Post(Fields("txtFromDate", "10-Nov-2025", "txtToDate", "11-Nov-2026", "lstLoginName", null, "iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4"));
+            Assert.Null(browser.Location);
+            Assert.Contains("alert('Invalid Date Range...');", browser.Html);
+        }
     }
 }

@@ -91,3 +91,5 @@ INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime,
 INSERT INTO EmailLog (EquipmentMasterId, EmailDateTime, EmailToAddress, EmailSubject, EmailMessage, EmailStatus) VALUES
   (300, '2026-11-10 09:00', 'qa@lab.test', 'Queued Report Mail', 'Test mail', 0),
   (300, '2026-11-10 09:05', 'qa@lab.test', 'Sent Report Mail', 'Test mail', 1);
+INSERT INTO EquipmentMasterLogReviewApprove (EquipmentMasterId, LogType, ReviewedApproved, FromDateTime, ToDateTime, UserId, Comments, ActionOn) VALUES
+  (300, 'D', 'A', '2026-11-10 10:00', '2026-11-10 10:30', 1, 'Approved for reports', '2026-11-11 09:00');
