@@ -159,4 +159,8 @@ function ValidateSearch() {
 }
 function validateRecord() { return true; }
 function ShowPnlGraph() { ShowPopup('divGraph'); }
-function CloseWindow() { whenLoaded(function () { $id('divGraph').style.display = 'none'; }); }
+function CloseWindow() { whenLoaded(function () { var g = $id('divGraph'); if (g) g.style.display = 'none'; }); }
+// Reports: the toolbar's print popup; the bars' print buttons post back to the page, which checks
+// what is chosen.
+function ShowPnlPrint() { ShowPopup('divPrint'); }
+function validatePrint() { return true; }

@@ -80,36 +80,6 @@ BEGIN
   DEALLOCATE PREPARE s;
 END //
 
--- LogDateTime and SensorValue1..32 of an instrument from ReportFromDate to ReportToDate (whole
--- minutes): the channels of the csv Channel (',1,3,'; empty = all), the others NULL. Duration: a
--- step in minutes, the first value of each step ('' or 0 = every value). ReviewApproveType:
--- 0 values not reviewed, 1 reviewed and not approved, 2 all.
-CREATE PROCEDURE EquipmentMasterLog_rpt(
-  IN qsrReportFromDate datetime, IN qsrReportToDate datetime, IN qsrEquipmentName varchar(10), IN qsrFilterParameter varchar(100),
-  IN qsrDuration varchar(10), IN qsrReviewApproveType int, IN qsrChannel varchar(4000))
-BEGIN
-  DECLARE vId bigint DEFAULT IFNULL(CAST(NULLIF(TRIM(qsrEquipmentName), '') AS UNSIGNED), 0);
-  DECLARE vStep int DEFAULT IFNULL(CAST(NULLIF(TRIM(qsrDuration), '') AS UNSIGNED), 0);
-  DECLARE vChannel varchar(4000) DEFAULT REPLACE(IFNULL(qsrChannel, ''), ' ', '');
-  DECLARE vColumns text DEFAULT '';
-  DECLARE i int DEFAULT 1;
-  WHILE i <= 32 DO
-    SET vColumns = CONCAT(vColumns, ', ', IF(TRIM(BOTH ',' FROM vChannel) = '' OR FIND_IN_SET(i, vChannel) > 0,
-                                           CONCAT('l.SensorValue', i), 'NULL'), ' AS SensorValue', i);
-    SET i = i + 1;
-  END WHILE;
-  SET @vFrom = IFNULL(qsrReportFromDate, '1000-01-01'), @vTo = IFNULL(qsrReportToDate, '9999-12-31 23:58');
-  SET @sql = CONCAT('SELECT l.LogDateTime', vColumns, ' FROM EquipmentMasterLog_', vId, ' l',
-    ' WHERE l.LogDateTime >= @vFrom AND l.LogDateTime < @vTo + INTERVAL 1 MINUTE',
-    IF(IFNULL(qsrReviewApproveType, 2) IN (0, 1), CONCAT(' AND EquipmentMasterLog_State(', vId, ', l.LogDateTime) = ', qsrReviewApproveType), ''),
-    IF(vStep > 0, CONCAT(' AND l.LogDateTime IN (SELECT MIN(s.LogDateTime) FROM EquipmentMasterLog_', vId, ' s',
-                         ' WHERE s.LogDateTime >= @vFrom GROUP BY TIMESTAMPDIFF(MINUTE, @vFrom, s.LogDateTime) DIV ', vStep, ')'), ''),
-    ' ORDER BY l.LogDateTime');
-  PREPARE s FROM @sql;
-  EXECUTE s;
-  DEALLOCATE PREPARE s;
-END //
-
 -- Review (hdnReviewedApproved R) of the values not reviewed, or approval (A) of the reviewed ones,
 -- of instrument cmbInstrument from hdnFromDateTime to hdnToDateTime ('dd/MM/yyyy HH:mm').
 CREATE PROCEDURE EquipmentMasterLogReviewApprove_Manage(

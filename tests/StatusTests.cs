@@ -110,7 +110,7 @@ namespace iERP.Tests
                 Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM EquipmentAlarmConfig WHERE EquipmentMasterId = 958"));
 
                 OpenAlarms(b, "Shaker One");
-                Assert.Equal(3, Regex.Matches(b.Html, "<input[^>]*checked=\"checked\"[^>]*>").Count);
+                Assert.Equal(3, Regex.Matches(b.Html, "Chk(Email|SMS)Status\\$\\d+\" checked=\"checked\"").Count);
                 Assert.Matches("ChkEmailStatus\\$1\" checked=\"checked\"", b.Html);
                 Assert.Matches("ChkSMSStatus\\$2\" checked=\"checked\"", b.Html);
 

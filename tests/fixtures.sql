@@ -128,3 +128,22 @@ INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, 
   (801, 'x801', 'Near App', 'x', 3, 1, 1, 'D', NOW()),
   (802, 'x802', 'Far App', 'x', 3, 1, 800, 'D', NOW()),
   (803, 'mKEK3ORmoI3307JF/SdqWQ==', 'Group Viewer', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 'D', NOW());
+
+-- Reports: an instrument with three channels, its log, alarms, an audit change and mails.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
+  (300, 1, 1, 'Walk-in Chamber', 'HCT1H1', 0);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis) VALUES
+  (300, 1, 'Chamber Temp', 'º C', 'T', 0), (300, 2, 'Chamber RH', '%RH', 'H', 1), (300, 3, 'Probe Temp', 'º C', 'T1', 0);
+CREATE TABLE EquipmentMasterLog_300 (
+  EquipmentMasterLogId bigint NOT NULL AUTO_INCREMENT PRIMARY KEY, EquipmentMasterId bigint, LogDateTime datetime,
+  SensorValue1 varchar(10), SensorValue2 varchar(10), SensorValue3 varchar(10));
+INSERT INTO EquipmentMasterLog_300 (EquipmentMasterId, LogDateTime, SensorValue1, SensorValue2, SensorValue3) VALUES
+  (300, '2026-11-10 10:00', '20', '55.5', '21.5'), (300, '2026-11-10 10:30', '25', '56.5', '22.5'),
+  (300, '2026-11-10 11:00', '30', '57.5', '23.5'), (300, '2026-11-12 10:00', '99', '99.9', '99.5');
+INSERT INTO EquipmentMasterAlarmAuditTrail (EquipmentMasterId, AlarmLogDateTime, AlarmEvent) VALUES
+  (300, '2026-11-10 10:15', 'Chamber Temp HIGH ALARM'), (300, '2026-11-12 08:00', 'Door Open Alarm');
+INSERT INTO EmailLog (EquipmentMasterId, EmailDateTime, EmailToAddress, EmailSubject, EmailMessage, EmailStatus) VALUES
+  (300, '2026-11-10 09:00', 'qa@lab.test', 'Queued Report Mail', 'Test mail', 0),
+  (300, '2026-11-10 09:05', 'qa@lab.test', 'Sent Report Mail', 'Test mail', 1);
+INSERT INTO EquipmentMasterLogReviewApprove (EquipmentMasterId, LogType, ReviewedApproved, FromDateTime, ToDateTime, UserId, Comments, ActionOn) VALUES
+  (300, 'D', 'A', '2026-11-10 10:00', '2026-11-10 10:30', 1, 'Approved for reports', '2026-11-11 09:00');
