@@ -85,15 +85,15 @@ BEGIN
   ORDER BY e.EquipmentName, e.EquipmentMasterId;
 END //
 
--- One instrument, or (EquipmentMasterId 0) those of a branch and business unit (0 = all);
--- EquipmentStatus as for EquipmentMaster_Populate.
+-- One instrument, or (EquipmentMasterId 0) those of a branch and business unit (0 = all); none
+-- without an EquipmentMasterId; EquipmentStatus as for EquipmentMaster_Populate.
 CREATE PROCEDURE EquipmentMaster_ListData(IN EquipmentMasterId bigint, IN BranchId bigint, IN BusinessUnitId bigint, IN EquipmentStatus bigint)
 BEGIN
   SELECT e.*, b.BranchName,
          (SELECT MAX(p.RealValueTime) FROM EquipmentMasterParameter p WHERE p.EquipmentMasterId = e.EquipmentMasterId) AS LastValueTime
   FROM EquipmentMaster e
   LEFT JOIN BranchMaster b ON b.BranchId = e.BranchId
-  WHERE (IFNULL(EquipmentMasterId, 0) = 0 OR e.EquipmentMasterId = EquipmentMasterId)
+  WHERE (EquipmentMasterId = 0 OR e.EquipmentMasterId = EquipmentMasterId)
     AND (IFNULL(BranchId, 0) = 0 OR e.BranchId = BranchId)
     AND (IFNULL(BusinessUnitId, 0) = 0 OR e.BusinessUnitId = BusinessUnitId)
     AND (IFNULL(EquipmentStatus, 2) <> 0 OR e.EquipmentStatus <> 2)

@@ -125,3 +125,15 @@ INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, 
   (801, 'x801', 'Near App', 'x', 3, 1, 1, 'D', NOW()),
   (802, 'x802', 'Far App', 'x', 3, 1, 800, 'D', NOW()),
   (803, 'mKEK3ORmoI3307JF/SdqWQ==', 'Group Viewer', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 'D', NOW());
+
+-- Import of data and alarm logs: an instrument with four channels (the third one without decimals)
+-- and its log table, and another instrument whose address a mismatching file carries.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentTypeGroup, EquipmentStatus,
+  EquipmentId, EquipmnetLogRate, ActiveChannel) VALUES
+  (501, 1, 1, 'Import Chamber', 'HCT2H2', 'HC', 0, '10.0.5.1', 10, 4), (502, 1, 1, 'Import Other', 'TCT1', 'TC', 0, '10.0.5.2', 5, 1);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType,
+  ParameterResolution, ParameterLowerLimit, ParameterUpperLimit) VALUES
+  (501, 1, 'Temperature 1', 'Deg C', 'T', 1, 20, 30), (501, 2, 'Temperature 2', 'Deg C', 'T', 1, 20, 30),
+  (501, 3, 'Humidity 3', '%RH', 'H', 0, 50, 70), (501, 4, 'Humidity 4', '%RH', 'H', 1, 50, 70),
+  (502, 1, 'Temperature 1', 'Deg C', 'T', 1, 2, 8);
+CALL EquipmentMasterLog_Create(501);

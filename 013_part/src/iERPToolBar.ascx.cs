@@ -71,7 +71,10 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         actSearch = Find,
         ClearAll = 6,
         NoRecord = Find,
-        ToolBarAdd = Add
+        ToolBarAdd = Add,
+        Load = Refresh,
+        Open = Refresh,
+        Save = Refresh
     }
 
     public string Caption

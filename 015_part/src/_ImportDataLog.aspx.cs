@@ -351,8 +351,8 @@ public partial class ImportDataLog : System.Web.UI.Page
                         {
                             objSqlParam[(intVar + 1)].Value = Convert.ToDecimal(strTempVal) * Convert.ToDecimal(ChannelResolution[intVar - 1]);
                         }
-                        objSqlParam[(intVar + 1) + (32)].Value = Convert.ToDecimal(objDS.Tables[0].Rows[intCounter]["SensorLowerValue" + intVar]);
-                        objSqlParam[(intVar + 1) + (32 * 2)].Value = Convert.ToDecimal(objDS.Tables[0].Rows[intCounter]["SensorUpperValue" + intVar]);
+                        objSqlParam[(intVar + 1) + (32)].Value = Convert.ToDecimal(objDS.Tables[0].Rows[intCounter]["SensorLowerValue" + intVar] as string ?? "0");
+                        objSqlParam[(intVar + 1) + (32 * 2)].Value = Convert.ToDecimal(objDS.Tables[0].Rows[intCounter]["SensorUpperValue" + intVar] as string ?? "0");
                         objSqlParam[(intVar + 1) + (32 * 3)].Value = Convert.ToString(objDS.Tables[0].Rows[intCounter]["SensorAlarmType" + intVar]);
                     }
                     objSqlParam[130].Value = "";

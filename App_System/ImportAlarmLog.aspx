@@ -1,0 +1,48 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ImportAlarmLog" %>
+<%@ Register Src="~/UserControl/iERPToolBar.ascx" TagPrefix="uc" TagName="iERPToolBar" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <title>Import Alarm Log</title>
+    <script type="text/javascript" src="../Scripts/iERP.js"></script>
+    <script type="text/javascript">
+        function validateImport() {
+            if (!/\.NEC$/i.test($id('ImpFU').value)) { alert('Please Select Alarm File Only...'); return false; }
+            return true;
+        }
+    </script>
+</head>
+<body>
+    <form id="Form1" runat="server" enctype="multipart/form-data">
+        <ajax:ToolkitScriptManager ID="ToolkitScriptManager1" runat="server" />
+        <uc:iERPToolBar ID="iERPToolBar1" runat="server" />
+        <asp:HiddenField ID="hdnUserId" runat="server" />
+        <asp:HiddenField ID="hdnBusinessUnitId" runat="server" />
+        <asp:HiddenField ID="hdnBranchId" runat="server" />
+        <asp:HiddenField ID="hdnRecordKeyId" runat="server" Value="0" />
+        <asp:HiddenField ID="hdnEquipmentId" runat="server" />
+        <asp:HiddenField ID="hdnEquipmentType" runat="server" />
+        <asp:HiddenField ID="hdnLoginComments" runat="server" />
+        <asp:HiddenField ID="hdnGRowCount" runat="server" Value="0" />
+        <div id="divMainBody" runat="server" class="MainBody">
+            <div id="divChildBody" runat="server">
+                <table>
+                    <tr><td class="Caption">Instrument</td><td><asp:TextBox ID="txtEquipmentName" runat="server" ReadOnly="true" CssClass="TextBox" /></td></tr>
+                    <tr><td class="Caption">Address (IP)</td><td><asp:TextBox ID="txtEquipmentId1" runat="server" ReadOnly="true" Width="35" /> . <asp:TextBox ID="txtEquipmentId2" runat="server" ReadOnly="true" Width="35" /> . <asp:TextBox ID="txtEquipmentId3" runat="server" ReadOnly="true" Width="35" /> . <asp:TextBox ID="txtEquipmentId4" runat="server" ReadOnly="true" Width="35" /></td></tr>
+                    <tr><td class="Caption">Log Rate (min)</td><td><asp:TextBox ID="txtEquipmnetLogRate" runat="server" ReadOnly="true" Width="50" /></td></tr>
+                    <tr><td class="Caption">Active Channels</td><td><asp:TextBox ID="txtActiveChannel" runat="server" ReadOnly="true" Width="50" /></td></tr>
+                    <tr><td class="Caption">Status</td><td><asp:TextBox ID="txtStatus" runat="server" ReadOnly="true" /></td></tr>
+                    <tr><td class="Caption">Alarm File (.NEC)</td><td><asp:FileUpload ID="ImpFU" runat="server" /> <asp:Button ID="BtnImport" runat="server" Text="Import" OnClick="BtnImport_Click" /></td></tr>
+                </table>
+            </div>
+            Rows <asp:TextBox ID="txtGridPageSize" runat="server" Width="30" MaxLength="3" /> Records <asp:Label ID="lblreccount" runat="server" Text="0" />
+            <asp:Panel ID="pnlGridDevice" runat="server" ScrollBars="Auto">
+                <asp:GridView ID="GVDevice" runat="server" CssClass="Grid" AutoGenerateColumns="false" AllowPaging="true" OnPageIndexChanging="ChangePage" OnRowDataBound="ItemDataBound">
+                    <Columns><asp:BoundField DataField="EquipmentMasterId" HeaderText="Id" /><asp:BoundField DataField="AlarmLogDateTime" HeaderText="Date Time" /><asp:BoundField DataField="AlarmEvent" HeaderText="Alarm" /></Columns>
+                </asp:GridView>
+            </asp:Panel>
+        </div>
+        <asp:Timer ID="tmrDataLog" runat="server" Enabled="false" Interval="1000" OnTick="tmrDataLog_Tick" />
+    </form>
+</body>
+</html>
