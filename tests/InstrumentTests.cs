@@ -33,6 +33,7 @@ namespace iERP.Tests
         /// <summary>Opens the instrument named in the toolbar's search grid for editing (double click on its row).</summary>
         private static Browser Open(Browser b, string name)
         {
+            Click(b, Bar + "ibtFind", Bar + "txtSearch", name);
             Match row = Regex.Match(b.Html, "editDblclickRow\\((\\d+)\\);\"[^>]*>(?:(?!</tr>)[\\s\\S])*?>" + Regex.Escape(name) + "</td>");
             Assert.True(row.Success, name + " is not listed");
             return Post(b, Bar + "hdnRecordRows", row.Groups[1].Value, Bar + "btnDblclickRow", "");

@@ -147,3 +147,15 @@ INSERT INTO EmailLog (EquipmentMasterId, EmailDateTime, EmailToAddress, EmailSub
   (300, '2026-11-10 09:05', 'qa@lab.test', 'Sent Report Mail', 'Test mail', 1);
 INSERT INTO EquipmentMasterLogReviewApprove (EquipmentMasterId, LogType, ReviewedApproved, FromDateTime, ToDateTime, UserId, Comments, ActionOn) VALUES
   (300, 'D', 'A', '2026-11-10 10:00', '2026-11-10 10:30', 1, 'Approved for reports', '2026-11-11 09:00');
+
+-- Import of data and alarm logs: an instrument with four channels (the third one without decimals)
+-- and its log table, and another instrument whose address a mismatching file carries.
+INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentTypeGroup, EquipmentStatus,
+  EquipmentId, EquipmnetLogRate, ActiveChannel) VALUES
+  (501, 1, 1, 'Import Chamber', 'HCT2H2', 'HC', 0, '10.0.5.1', 10, 4), (502, 1, 1, 'Import Other', 'TCT1', 'TC', 0, '10.0.5.2', 5, 1);
+INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType,
+  ParameterResolution, ParameterLowerLimit, ParameterUpperLimit) VALUES
+  (501, 1, 'Temperature 1', 'Deg C', 'T', 1, 20, 30), (501, 2, 'Temperature 2', 'Deg C', 'T', 1, 20, 30),
+  (501, 3, 'Humidity 3', '%RH', 'H', 0, 50, 70), (501, 4, 'Humidity 4', '%RH', 'H', 1, 50, 70),
+  (502, 1, 'Temperature 1', 'Deg C', 'T', 1, 2, 8);
+CALL EquipmentMasterLog_Create(501);
