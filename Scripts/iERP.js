@@ -164,3 +164,10 @@ function CloseWindow() { whenLoaded(function () { var g = $id('divGraph'); if (g
 // what is chosen.
 function ShowPnlPrint() { ShowPopup('divPrint'); }
 function validatePrint() { return true; }
+
+// The toolbar's search box: Enter searches again with the text typed (once the key is handled).
+function popup_drug() {
+    if (event.keyCode != 13) return;
+    event.preventDefault();
+    setTimeout(function () { tbField('ibtRefresh').click(); }, 0);
+}

@@ -179,7 +179,13 @@ namespace WebServer
         {
             if (Unloading) throw new AppDomainUnloadedException();
             var wr = new WorkerRequest(data);
-            HttpRuntime.ProcessRequest(wr);
+            try { HttpRuntime.ProcessRequest(wr); }
+            catch (ThreadAbortException)
+            {
+                // Mono lets the Response.End of an error page's redirect escape: what was sent stands.
+                Thread.ResetAbort();
+                wr.Done.Set();
+            }
             DateTime until = DateTime.UtcNow.AddMinutes(10);
             while (!wr.Done.WaitOne(100))
             {
