@@ -112,8 +112,11 @@ namespace iERP.Tests
         [Fact]
         public void AlarmLogPrintListsTheInstrumentsAlarmsOfTheRange()
         {
-            Browser browser = Admin("/DatalogReportViewer.aspx?RND=1&REPORTID=8&REPORTQUERY=AlarmAuditTrail_rpt&REPORTFROMDATE=2026/11/10+00:00:00&REPORTTODATE=2026/11/11+23:59:59&PRINTOUTPUT=PDF&"
-                + Viewer + "&Parameter=&ParameterName=&ActionMode=&TotalParameter=&ReportType=AL&ReviewApproveType=3");
+            Browser browser = Admin("/App_System/ADataLog.aspx?SearchCode=AlarmLogSearch&DBType=0&MNC=LOG,LOG01&MNN=Alarm+Log&PgAccess=11111");
+            browser.Post(Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
+            browser.Post(Fields("txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026", "iERPUtilityBar1$ibtPrint.x", "4", "iERPUtilityBar1$ibtPrint.y", "4"));
+            Assert.Contains("/DatalogReportViewer.aspx?", browser.Location);
+            browser.Follow();
             Assert.StartsWith("%PDF-1.4", browser.Html);
             Assert.Contains("(DeviceName: Walk-in Chamber) Tj", browser.Html);
             Assert.Matches("\\(10-11-2026 10:15 \\| Walk-in Chamber \\| Chamber Temp HIGH ALARM \\| Pending", browser.Html);
@@ -123,10 +126,13 @@ namespace iERP.Tests
         [Fact]
         public void DataLogReportGivesTheChosenChannelsUnderTheirNames()
         {
-            Browser browser = Admin("/ReportViewer.aspx?RND=1&REPORTID=9&REPORTQUERY=EquipmentMasterLog_rpt&REPORTFROMDATE=10-Nov-2026+00:00&REPORTTODATE=11-Nov-2026+23:59&PRINTOUTPUT=XLS&"
-                + Viewer + "&FilterParameter=&Channel=,1,3,&TotalChannel=2&Duration=0&LogType=D&ReviewApproveType=0");
-            Assert.Contains("Date Time\tChamber Temp\tProbe Temp\r\n10-11-2026 10:00\t20\t21.5\r\n10-11-2026 10:30\t25\t22.5\r\n10-11-2026 11:00\t30\t23.5\r\n", browser.Html);
-            Assert.DoesNotContain("99", browser.Html);
+            Browser browser = Admin("/App_System/DataLog.aspx?SearchCode=DataLogSearch&DBType=0&MNC=LOG,LOG06&PgAccess=11111&LogType=AL");
+            browser.Post(Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
+            browser.Post(Fields("GVDeviceParameter$ctl03$chkRecordId", null, "txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026",
+                "iERPDataLogPrintBar1$ibtPrint.x", "4", "iERPDataLogPrintBar1$ibtPrint.y", "4"));
+            Assert.Contains("/ReportViewer.aspx?", browser.Location);
+            Assert.Contains("(Date Time        | Chamber Temp | Probe Temp) Tj", browser.Follow().Html);
+            Assert.Contains("(10-11-2026 10:00 | 20           | 21.5) Tj", browser.Html);
         }
 
         [Fact]

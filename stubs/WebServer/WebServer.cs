@@ -64,7 +64,9 @@ namespace WebServer
             while (true)
             {
                 HttpListenerContext ctx = listener.GetContext();
-                ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+                // A thread of its own: an abort that Mono leaves pending on a thread (Response.End)
+                // must not fall on the next request.
+                new Thread(() => Serve(ctx)) { IsBackground = true }.Start();
             }
         }
 
@@ -155,13 +157,26 @@ namespace WebServer
             data.Body = ms.ToArray();
 
             Host h = host;
-            try { return h.Process(data); }
+            var sink = new ResponseSink();
+            try { return h.Process(data, sink); }
+            catch (ThreadAbortException) when (sink.Response != null)
+            {
+                // Mono can deliver a request's Response.End abort only as the call returns across
+                // the domains: the response is in the sink.
+                return sink.Response;
+            }
             catch (AppDomainUnloadedException) { }
             catch (System.Runtime.Remoting.RemotingException) { }
             // The application domain was recycled (e.g. a change in bin/ or web.config): start a new one.
-            lock (hostLock) { if (host == h) CreateHost(); h = host; }
-            return h.Process(data);
+            lock (hostLock) { if (host == h) { Console.Error.WriteLine("WebServer: new application domain"); CreateHost(); } h = host; }
+            return h.Process(data, sink);
         }
+    }
+
+    /// <summary>Receives the response in the listener's domain before Process returns.</summary>
+    public class ResponseSink : MarshalByRefObject
+    {
+        public ResponseData Response;
     }
 
     // Lives in the ASP.NET application domain.
@@ -175,25 +190,29 @@ namespace WebServer
             System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         static bool Unloading { get { return unloading != null && (bool)unloading.GetValue(null, null); } }
 
-        public ResponseData Process(RequestData data)
+        public ResponseData Process(RequestData data, ResponseSink sink)
         {
             if (Unloading) throw new AppDomainUnloadedException();
             var wr = new WorkerRequest(data);
-            try { HttpRuntime.ProcessRequest(wr); }
+            DateTime until = DateTime.UtcNow.AddMinutes(10);
+            try
+            {
+                HttpRuntime.ProcessRequest(wr);
+                while (!wr.Done.WaitOne(100))
+                {
+                    if (!wr.Started && Unloading) throw new AppDomainUnloadedException();
+                    if (DateTime.UtcNow > until) return new ResponseData { Status = 500, Description = "Request timed out" };
+                }
+            }
             catch (ThreadAbortException)
             {
-                // Mono lets the Response.End of an error page's redirect escape: what was sent stands.
+                // Response.End can abort the thread that started the request, while it runs the
+                // request or waits for it: the response was ended, what was sent stands.
                 Thread.ResetAbort();
-                wr.Done.Set();
-            }
-            DateTime until = DateTime.UtcNow.AddMinutes(10);
-            while (!wr.Done.WaitOne(100))
-            {
-                if (!wr.Started && Unloading) throw new AppDomainUnloadedException();
-                if (DateTime.UtcNow > until) return new ResponseData { Status = 500, Description = "Request timed out" };
             }
             if (wr.ClosedAt >= 0) wr.Output.SetLength(wr.ClosedAt);
             wr.Response.Body = wr.Output.ToArray();
+            sink.Response = wr.Response;
             return wr.Response;
         }
     }
