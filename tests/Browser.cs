@@ -17,6 +17,14 @@ namespace iERP.Tests
         public int Status { get; private set; }
         public string Url { get; private set; }
 
+        /// <summary>Name, value pairs as the fields of a post.</summary>
+        public static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
+            return form;
+        }
+
         public Browser Get(string url)
         {
             return Send(url, null, null);

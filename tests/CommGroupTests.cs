@@ -14,16 +14,9 @@ namespace iERP.Tests
         private const string Bar = "iERPToolBar1$";
 
         /// <summary>The given fields; Browser.Post adds the rest of what a browser sends.</summary>
-        private static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
-
         private static Browser Click(Browser b, string button, params string[] pairs)
         {
-            var form = Form(pairs);
+            var form = Browser.Fields(pairs);
             form[Bar + button + ".x"] = "4";
             form[Bar + button + ".y"] = "4";
             return b.Post(form);
@@ -45,7 +38,7 @@ namespace iERP.Tests
 
         private static Browser DoubleClick(Browser b, string[] row)
         {
-            return b.Post(Form(Bar + "hdnRecordRows", row[0], Bar + "btnDblclickRow", ""));
+            return b.Post(Browser.Fields(Bar + "hdnRecordRows", row[0], Bar + "btnDblclickRow", ""));
         }
 
         private static string Value(Browser b, string id)
@@ -101,7 +94,7 @@ namespace iERP.Tests
         [Fact]
         public void DepartmentIsAddedShownAgainEditedAndDeleted()
         {
-            new iERP_DataLayer().ExcuteNonSQL("UPDATE ApplicationSetup SET EmailSystem = 0, SMSSystem = 0");
+            LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 0, SMSSystem = 0");
             try
             {
                 Browser b = Admin().Get(Department);
@@ -136,7 +129,7 @@ namespace iERP.Tests
             }
             finally
             {
-                new iERP_DataLayer().ExcuteNonSQL("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
+                LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
             }
         }
 
@@ -147,13 +140,13 @@ namespace iERP.Tests
             Click(b, "ibtRefresh");
             Click(b, "ibtAttach", Bar + "hdnRecordKeys", "1");
             Assert.Contains("ShowPnlAttach();", b.Html);
-            b.Post(Form(Bar + "txtFileCaption", "manual.txt", Bar + "btnAttachSave", "Upload"), Bar + "ImgTL", "manual.txt", Encoding.UTF8.GetBytes("calibration manual"));
+            b.Post(Browser.Fields(Bar + "txtFileCaption", "manual.txt", Bar + "btnAttachSave", "Upload"), Bar + "ImgTL", "manual.txt", Encoding.UTF8.GetBytes("calibration manual"));
             Assert.Contains("<a href=\"../UploadDocuments/BusinessUnit-1-manual.txt\" target=\"_blank\">manual</a>", b.Html);
             Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM AttachDocument WHERE TableName = 'BusinessUnit' AND DocumentId = 1 AND FileCaption = 'manual'"));
             Assert.Equal("calibration manual", new Browser().Get("/UploadDocuments/BusinessUnit-1-manual.txt").Html);
 
             string box = Regex.Match(b.Html, "name=\"(iERPToolBar1\\$GVAttach\\$[^\"]*)\"").Groups[1].Value;
-            b.Post(Form(box, "on", Bar + "btnAttachDelete", "Delete"));
+            b.Post(Browser.Fields(box, "on", Bar + "btnAttachDelete", "Delete"));
             Assert.DoesNotContain("BusinessUnit-1-manual.txt", b.Html);
             Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM AttachDocument WHERE TableName = 'BusinessUnit'"));
             Assert.NotEqual(200, new Browser().Get("/UploadDocuments/BusinessUnit-1-manual.txt").Status);
@@ -162,7 +155,7 @@ namespace iERP.Tests
         [Fact]
         public void AlertPanelsFollowTheApplicationSetup()
         {
-            new iERP_DataLayer().ExcuteNonSQL("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 0");
+            LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 0");
             try
             {
                 string page = Admin().Get(Department).Html;
@@ -171,7 +164,7 @@ namespace iERP.Tests
             }
             finally
             {
-                new iERP_DataLayer().ExcuteNonSQL("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
+                LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
             }
         }
 

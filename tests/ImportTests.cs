@@ -12,13 +12,6 @@ namespace iERP.Tests
         private const string AlarmPage = "/App_System/ImportAlarmLog.aspx?MDC=LOG&MNC=Logs&MNC=LOG09&MNN=Import+Alarm+Log&PgAccess=11111&SearchCode=ImportAlarmLogSearch";
         private const string Bar = "iERPToolBar1$";
 
-        private static Dictionary<string, string> Form(params string[] fields)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-            return form;
-        }
-
         private static byte[] File(string name)
         {
             return System.IO.File.ReadAllBytes(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../" + name));
@@ -27,29 +20,24 @@ namespace iERP.Tests
         /// <summary>The page with the instrument chosen in the toolbar's search grid.</summary>
         private static Browser Open(string page)
         {
-            Browser b = new Browser().Login("admin", "Admin@123").Get(page).Post(Form(Bar + "ibtFind.x", "1", Bar + "ibtFind.y", "1"));
+            Browser b = new Browser().Login("admin", "Admin@123").Get(page).Post(Browser.Fields(Bar + "ibtFind.x", "1", Bar + "ibtFind.y", "1"));
             Match row = Regex.Match(b.Html, "editDblclickRow\\((\\d+)\\);\"[^>]*>(?:(?!</tr>)[\\s\\S])*?>Import Chamber</td>");
             Assert.True(row.Success);
-            b.Post(Form(Bar + "hdnRecordRows", row.Groups[1].Value, Bar + "btnDblclickRow", ""));
+            b.Post(Browser.Fields(Bar + "hdnRecordRows", row.Groups[1].Value, Bar + "btnDblclickRow", ""));
             Assert.Contains("value=\"Import Chamber\"", b.Html);
             return b;
         }
 
         private static Browser Import(Browser b, string fileName, byte[] file)
         {
-            return b.Post(Form("__EVENTTARGET", "BtnImport", "__EVENTARGUMENT", ""), "ImpFU", fileName, file);
+            return b.Post(Browser.Fields("__EVENTTARGET", "BtnImport", "__EVENTARGUMENT", ""), "ImpFU", fileName, file);
         }
 
         /// <summary>Save starts the timer; its tick stores the preview.</summary>
         private static Browser Save(Browser b)
         {
-            b.Post(Form(Bar + "ibtSave.x", "1", Bar + "ibtSave.y", "1"));
-            return b.Post(Form("__EVENTTARGET", "tmrDataLog", "__EVENTARGUMENT", ""));
-        }
-
-        private static void Sql(string sql)
-        {
-            new iERP_DataLayer().ExcuteNonSQL(sql);
+            b.Post(Browser.Fields(Bar + "ibtSave.x", "1", Bar + "ibtSave.y", "1"));
+            return b.Post(Browser.Fields("__EVENTTARGET", "tmrDataLog", "__EVENTARGUMENT", ""));
         }
 
         private static string Alert(Browser b)
@@ -74,7 +62,7 @@ namespace iERP.Tests
                 Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterLog_501 WHERE LogDateTime = '2026-11-05 10:30' AND SensorValue1 = '25.3' AND SensorValue3 = '27.0' AND SensorValue4 = '-5.0' AND SensorLowerValue1 = '20' AND SensorUpperValue4 = '70' AND SensorAlarmType1 = 'LH'"));
                 Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM UserAuditTrail WHERE UserId = 1 AND AuditText LIKE 'Data Log Imported Successfully%'"));
 
-                Sql("UPDATE EquipmentMasterLog_501 SET SensorValue1 = '99.9' WHERE LogDateTime = '2026-11-05 10:00'");
+                LoginTests.Execute("UPDATE EquipmentMasterLog_501 SET SensorValue1 = '99.9' WHERE LogDateTime = '2026-11-05 10:00'");
                 Assert.Equal("Import Successfull", Alert(Import(b, "501.NEC", File("ImportDataLog.NEC"))));
                 Assert.NotEqual("Records Added Successfully", Alert(Save(b)));
                 Assert.Equal(5, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterLog_501"));
@@ -82,8 +70,8 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("DELETE FROM EquipmentMasterLog_501");
-                Sql("DELETE FROM UserAuditTrail WHERE AuditText LIKE 'Data Log Imported%'");
+                LoginTests.Execute("DELETE FROM EquipmentMasterLog_501");
+                LoginTests.Execute("DELETE FROM UserAuditTrail WHERE AuditText LIKE 'Data Log Imported%'");
             }
         }
 
@@ -111,15 +99,15 @@ namespace iERP.Tests
                 Assert.Equal(2, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 501 AND AcknowledgedOn IS NULL"));
 
                 b.Get("/App_System/ADataLog.aspx?SearchCode=AlarmLogSearch&DBType=0&MNC=LOG,LOG01&MNN=Alarm+Log&PgAccess=11111")
-                    .Post(Form("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "501"))
-                    .Post(Form("ibtFind.x", "1", "ibtFind.y", "1", "txtFromDate", "05-Nov-2026", "txtToDate", "06-Nov-2026"));
+                    .Post(Browser.Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "501"))
+                    .Post(Browser.Fields("ibtFind.x", "1", "ibtFind.y", "1", "txtFromDate", "05-Nov-2026", "txtToDate", "06-Nov-2026"));
                 Assert.Contains("<td>05-11-2026 10:05</td><td>TEMPERATURE 1 HIGH ALARM</td><td>Pending</td>", b.Html);
                 Assert.Contains("<td>05-11-2026 10:25</td><td>HUMIDITY 3 LOW ALARM</td><td>Pending</td>", b.Html);
             }
             finally
             {
-                Sql("DELETE FROM EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 501");
-                Sql("DELETE FROM UserAuditTrail WHERE AuditText LIKE 'Alarm Log Imported%'");
+                LoginTests.Execute("DELETE FROM EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 501");
+                LoginTests.Execute("DELETE FROM UserAuditTrail WHERE AuditText LIKE 'Alarm Log Imported%'");
             }
         }
     }

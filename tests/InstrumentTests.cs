@@ -12,16 +12,9 @@ namespace iERP.Tests
         private const string Setting = "/App_Admin/InstrumentSetting.aspx?MDC=INS&MNC=Instruments&MNC=INS02&MNN=Instrument+Settings&PgAccess=11111&SearchCode=EquipmentMasterParameterSearch";
         private const string Bar = "iERPToolBar1$";
 
-        private static void Sql(string sql)
-        {
-            new iERP_DataLayer().ExcuteNonSQL(sql);
-        }
-
         private static Browser Post(Browser b, params string[] pairs)
         {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
-            return b.Post(form);
+            return b.Post(Browser.Fields(pairs));
         }
 
         private static Browser Click(Browser b, string button, params string[] pairs)
@@ -73,7 +66,7 @@ namespace iERP.Tests
                 Assert.Equal(3, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0 AND Status = 'SP' AND BusinessUnitId = 1 AND SettingParameterValue = '10.0.0.91' AND SettingParameterType IN ('PLCC', 'PLCTS', 'PLCV')"));
                 Tick(b, "tmrCheckInstrument");
                 Assert.DoesNotContain("Equipment Recognized", b.Html);
-                Sql("UPDATE EquipmentMasterWrite SET Status = 'SD', SettingParameterValue = CASE SettingParameterType WHEN 'PLCC' THEN 'DC' WHEN 'PLCTS' THEN '4' ELSE '401' END WHERE Status = 'SP'");
+                LoginTests.Execute("UPDATE EquipmentMasterWrite SET Status = 'SD', SettingParameterValue = CASE SettingParameterType WHEN 'PLCC' THEN 'DC' WHEN 'PLCTS' THEN '4' ELSE '401' END WHERE Status = 'SP'");
                 Tick(b, "tmrCheckInstrument");
                 Assert.Contains("alert('Equipment Recognized Successfully');", b.Html);
                 Assert.Equal("DCT2T2", Value(b, "txtEquipmentType"));
@@ -99,10 +92,10 @@ namespace iERP.Tests
             finally
             {
                 foreach (System.Data.DataRow r in LoginTests.Query("SELECT EquipmentMasterId FROM EquipmentMaster WHERE EquipmentName LIKE 'Dual Chamber 9%'").Rows)
-                    Sql("DROP TABLE IF EXISTS EquipmentMasterLog_" + r[0]);
-                Sql("DELETE FROM EquipmentMasterParameter WHERE EquipmentMasterId IN (SELECT EquipmentMasterId FROM EquipmentMaster WHERE EquipmentName LIKE 'Dual Chamber 9%')");
-                Sql("DELETE FROM EquipmentMaster WHERE EquipmentName LIKE 'Dual Chamber 9%'");
-                Sql("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0");
+                    LoginTests.Execute("DROP TABLE IF EXISTS EquipmentMasterLog_" + r[0]);
+                LoginTests.Execute("DELETE FROM EquipmentMasterParameter WHERE EquipmentMasterId IN (SELECT EquipmentMasterId FROM EquipmentMaster WHERE EquipmentName LIKE 'Dual Chamber 9%')");
+                LoginTests.Execute("DELETE FROM EquipmentMaster WHERE EquipmentName LIKE 'Dual Chamber 9%'");
+                LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0");
             }
         }
 
@@ -114,13 +107,13 @@ namespace iERP.Tests
             {
                 Click(b, Bar + "ibtAdd", Bar + "hdnAddClick", "1");
                 CheckAvailability(b, "10.0.0.92");
-                Sql("UPDATE EquipmentMasterWrite SET Status = 'F' WHERE Status = 'SP' AND SettingParameterType = 'PLCV'");
+                LoginTests.Execute("UPDATE EquipmentMasterWrite SET Status = 'F' WHERE Status = 'SP' AND SettingParameterType = 'PLCV'");
                 Tick(b, "tmrCheckInstrument");
                 Assert.Contains("alert('Equipment Not Recognized, Please Try Again');", b.Html);
                 Assert.Equal("", Value(b, "txtEquipmentType"));
                 Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0 AND Status = 'F'"));
 
-                Sql("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0");
+                LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0");
                 CheckAvailability(b, "10.0.0.92");
                 Assert.Contains("id=\"divCheckInstrument\"", b.Html);
                 Click(b, "imgbtnBreakCheck");
@@ -130,7 +123,7 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0");
+                LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0");
             }
         }
 
@@ -170,10 +163,10 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("UPDATE EquipmentMasterParameter SET ParameterName = 'Temperature 1', ParameterUnit = 'Deg C', ParameterLowerLimit = 20, ParameterUpperLimit = 30, ParameterColor = 'Red', ParameterColorCode = '#FF0000' WHERE EquipmentMasterId = 900 AND EquipmentMasterParameterNo = 1");
-                Sql("UPDATE EquipmentMaster SET TempratureSetValue = 25 WHERE EquipmentMasterId = 900");
-                Sql("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 900");
-                Sql("DELETE FROM EquipmentAuditTrail WHERE EquipmentMasterId = 900");
+                LoginTests.Execute("UPDATE EquipmentMasterParameter SET ParameterName = 'Temperature 1', ParameterUnit = 'Deg C', ParameterLowerLimit = 20, ParameterUpperLimit = 30, ParameterColor = 'Red', ParameterColorCode = '#FF0000' WHERE EquipmentMasterId = 900 AND EquipmentMasterParameterNo = 1");
+                LoginTests.Execute("UPDATE EquipmentMaster SET TempratureSetValue = 25 WHERE EquipmentMasterId = 900");
+                LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 900");
+                LoginTests.Execute("DELETE FROM EquipmentAuditTrail WHERE EquipmentMasterId = 900");
             }
         }
 
@@ -190,7 +183,7 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 900");
+                LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 900");
             }
         }
     }

@@ -16,6 +16,11 @@ namespace iERP.Tests
             return new iERP_DataLayer().GetDataSetSql(sql).Tables[0];
         }
 
+        public static void Execute(string sql)
+        {
+            new iERP_DataLayer().ExcuteNonSQL(sql);
+        }
+
         public static int Count(string sql)
         {
             return System.Convert.ToInt32(Query(sql).Rows[0][0]);

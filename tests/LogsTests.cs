@@ -11,16 +11,9 @@ namespace iERP.Tests
         private const string DataLog = "/App_System/ManageDataLog.aspx?SearchCode=DataLogSearch&DBType=0&MNC=LOG,LOG03&PgAccess=11111&LogType=";
         private const string DataLogReport = "/App_System/DataLog.aspx?SearchCode=DataLogSearch&DBType=0&MNC=LOG,LOG06&PgAccess=11111&LogType=AL";
 
-        private static Dictionary<string, string> Form(params string[] fields)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-            return form;
-        }
-
         private static Dictionary<string, string> Click(string button, params string[] fields)
         {
-            var form = Form(fields);
+            var form = Browser.Fields(fields);
             form[button + ".x"] = "1";
             form[button + ".y"] = "1";
             return form;
@@ -29,12 +22,7 @@ namespace iERP.Tests
         /// <summary>The page with instrument 600 chosen.</summary>
         private static Browser Instrument(string page)
         {
-            return new Browser().Login("admin", "Admin@123").Get(page).Post(Form("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "600"));
-        }
-
-        private static void Sql(string sql)
-        {
-            new iERP_DataLayer().ExcuteNonSQL(sql);
+            return new Browser().Login("admin", "Admin@123").Get(page).Post(Browser.Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "600"));
         }
 
         [Fact]
@@ -49,10 +37,10 @@ namespace iERP.Tests
 
                 browser.Post(Click("iERPUtilityBar1$ibtSave"));
                 Assert.Contains("ShowdivLogin();", browser.Html);
-                browser.Post(Form("iERPUtilityBar1$txtPassword", "Admin@123", "iERPUtilityBar1$btnLogin", "Login"));
+                browser.Post(Browser.Fields("iERPUtilityBar1$txtPassword", "Admin@123", "iERPUtilityBar1$btnLogin", "Login"));
                 Assert.Contains("alert('Please Select Record...')", browser.Html);
 
-                var ticked = Form("GVSearch$ctl02$chkRecordId", "on", "GVSearch$ctl03$chkRecordId", "on", "iERPUtilityBar1$txtComments", "Door closed again", "iERPUtilityBar1$btnLogin", "Login");
+                var ticked = Browser.Fields("GVSearch$ctl02$chkRecordId", "on", "GVSearch$ctl03$chkRecordId", "on", "iERPUtilityBar1$txtComments", "Door closed again", "iERPUtilityBar1$btnLogin", "Login");
                 ticked["iERPUtilityBar1$txtPassword"] = "Wrong@1";
                 browser.Post(ticked);
                 Assert.Contains("INVALID LOGIN NAME OR PASSWORD !", browser.Html);
@@ -71,17 +59,17 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("UPDATE EquipmentMasterAlarmAuditTrail SET AcknowledgedBy = NULL, AcknowledgedOn = NULL, Comments = NULL WHERE EquipmentMasterId = 600");
-                Sql("DELETE FROM FollowUp WHERE EquipmentMasterId = 600");
+                LoginTests.Execute("UPDATE EquipmentMasterAlarmAuditTrail SET AcknowledgedBy = NULL, AcknowledgedOn = NULL, Comments = NULL WHERE EquipmentMasterId = 600");
+                LoginTests.Execute("DELETE FROM FollowUp WHERE EquipmentMasterId = 600");
             }
         }
 
         /// <summary>Print, then the REVIEW/APPROVE button opens the login panel; Save signs with it.</summary>
         private static Browser Sign(Browser browser, string button, string password)
         {
-            browser.Post(Form("BtnPrint1", "Print")).Post(Form(button, button, "hdnShowHidePnl", "1"));
+            browser.Post(Browser.Fields("BtnPrint1", "Print")).Post(Browser.Fields(button, button, "hdnShowHidePnl", "1"));
             Assert.Contains("id=\"txtUserName\"", browser.Html);
-            return browser.Post(Form("txtPassword", password, "txtComment", "Values in range", "btnSave1", "Save"));
+            return browser.Post(Browser.Fields("txtPassword", password, "txtComment", "Values in range", "btnSave1", "Save"));
         }
 
         [Fact]
@@ -93,11 +81,11 @@ namespace iERP.Tests
                 Browser browser = Instrument(DataLog + "DL");
                 Assert.Contains("value=\"01-Jun-2025\" name=\"txtFromDate\" disabled=\"disabled\"", browser.Html);
                 Assert.Matches("cmbFromHours[^>]*>[\\s\\S]*?<option selected=\"selected\" value=\"10\">", browser.Html);
-                browser.Post(Form("txtToDate", "01-Jun-2025", "cmbToHours", "10", "cmbToMins", "30"));
+                browser.Post(Browser.Fields("txtToDate", "01-Jun-2025", "cmbToHours", "10", "cmbToMins", "30"));
                 Sign(browser, "BtnSubmit", "Wrong@1");
                 Assert.Contains("INVALID LOGIN NAME OR PASSWORD !", browser.Html);
                 Assert.Equal("000000", LoginTests.Query(states).Rows[0][0]);
-                browser.Post(Form("txtPassword", "Admin@123", "txtComment", "Values in range", "btnSave1", "Save"));
+                browser.Post(Browser.Fields("txtPassword", "Admin@123", "txtComment", "Values in range", "btnSave1", "Save"));
                 Assert.Contains("alert('Data Log of Log Chamber Reviewed From 01/06/2025 10:00 To 01/06/2025 10:30')", browser.Html);
                 Assert.Equal("111100", LoginTests.Query(states).Rows[0][0]);
                 Assert.Matches("cmbFromMins[^>]*>[\\s\\S]*?<option selected=\"selected\" value=\"40\">", Instrument(DataLog + "DL").Html);
@@ -114,8 +102,8 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("DELETE FROM EquipmentMasterLogReviewApprove WHERE EquipmentMasterId = 600");
-                Sql("DELETE FROM UserAuditTrail WHERE AuditText LIKE 'Data Log of Log Chamber%'");
+                LoginTests.Execute("DELETE FROM EquipmentMasterLogReviewApprove WHERE EquipmentMasterId = 600");
+                LoginTests.Execute("DELETE FROM UserAuditTrail WHERE AuditText LIKE 'Data Log of Log Chamber%'");
             }
         }
 

@@ -12,11 +12,6 @@ namespace iERP.Tests
             return new Browser().Login("admin", "Admin@123");
         }
 
-        private static void Sql(string sql)
-        {
-            new iERP_DataLayer().ExcuteNonSQL(sql);
-        }
-
         [Fact]
         public void RealTimeDisplayShowsTheValuesAgainstTheLimitsAndTheChartSeries()
         {
@@ -27,7 +22,7 @@ namespace iERP.Tests
             Assert.Contains("<th>Chamber Temp</th><th>Chamber RH</th>", browser.Html);
             Assert.Contains("u='OnlineGraphData.aspx'", browser.Html);
 
-            Sql("UPDATE EquipmentMasterParameter SET ParameterRealValue = '24.0' WHERE EquipmentMasterId = 701 AND EquipmentMasterParameterNo = 1");
+            LoginTests.Execute("UPDATE EquipmentMasterParameter SET ParameterRealValue = '24.0' WHERE EquipmentMasterId = 701 AND EquipmentMasterParameterNo = 1");
             browser.Post(new Dictionary<string, string> { { "__EVENTTARGET", "tmrTemp" }, { "__EVENTARGUMENT", "" } });
             Assert.Matches("class=\"real-time-summary-text2\"><span[^>]*>24.0</span>", browser.Html);
 
@@ -45,7 +40,7 @@ namespace iERP.Tests
             browser.Get("/App_System/RealTimeDisplay.aspx?PgAccess=11111&Eid=702");
             Assert.Contains("id=\"txtSoakTime\">02:00</span>", browser.Html);
             Assert.Matches("^&label=\\d\\d:\\d\\d:\\d\\d&value=3.5\\|<", browser.Get("/App_System/OnlineGraphData.aspx").Html);
-            Sql("UPDATE EquipmentMasterParameter SET ParameterRealValue = '4.25' WHERE EquipmentMasterId = 702");
+            LoginTests.Execute("UPDATE EquipmentMasterParameter SET ParameterRealValue = '4.25' WHERE EquipmentMasterId = 702");
             Assert.StartsWith("&value=4.25|<", Regex.Match(browser.Get("/App_System/OnlineGraphData.aspx").Html, "&value=.{6}").Value);
         }
         [Fact]
@@ -59,7 +54,7 @@ namespace iERP.Tests
 
             browser.Get("/App_System/IOStatus.aspx?PgAccess=11111&Eid=702");
             Assert.Equal(3, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 702 AND SettingParameterType IN ('IO', 'IOCS', 'IOCSP') AND Status = 'P'"));
-            Sql("UPDATE EquipmentMasterWrite SET SettingParameterValue = 'SOAKING' WHERE EquipmentMasterId = 702 AND SettingParameterType = 'IOCS'");
+            LoginTests.Execute("UPDATE EquipmentMasterWrite SET SettingParameterValue = 'SOAKING' WHERE EquipmentMasterId = 702 AND SettingParameterType = 'IOCS'");
             browser.Post(new Dictionary<string, string> { { "__EVENTTARGET", "tmrTemp" }, { "__EVENTARGUMENT", "" } });
             Assert.Contains("id=\"lblCycleStatus\">SOAKING</span>", browser.Html);
             Assert.Contains("id=\"lblSoakTime\">02:00</span>", browser.Html);
@@ -90,8 +85,8 @@ namespace iERP.Tests
         [Fact]
         public void SystemDiagnosisShowsInstrumentsAndServicesResetsAndRequestsRestarts()
         {
-            Sql("UPDATE EquipmentMaster SET CommunicationFailure = 1 WHERE EquipmentMasterId = 702");
-            Sql("UPDATE ServiceStatus SET ServiceStatus = 'FAILED' WHERE ServiceName = 'DONGLE SERVICE'");
+            LoginTests.Execute("UPDATE EquipmentMaster SET CommunicationFailure = 1 WHERE EquipmentMasterId = 702");
+            LoginTests.Execute("UPDATE ServiceStatus SET ServiceStatus = 'FAILED' WHERE ServiceName = 'DONGLE SERVICE'");
             Browser browser = Admin().Get("/App_Admin/SystemDiagnosis.aspx?PgAccess=11111");
             Assert.Contains("<td>701</td><td>Stability Chamber</td><td style=\"color:Green;font-weight:bold;\">Online</td>", browser.Html);
             Assert.Contains("<td>2</td><td>Incubator 2</td><td style=\"color:Red;font-weight:bold;\">Offline</td>", browser.Html);

@@ -13,13 +13,6 @@ namespace iERP.Tests
         private const string Builder = "/App_System/ReportBuilder.aspx?MDC=RPT&MNC=Reports&MNC=RPT01&MNN=Reports&PgAccess=11111&SearchCode=ReportSearch&DBType=0&BookType=";
         private const string Viewer = "REPORTCOLUMNQUERY=&RECORDKEYS=&SEARCHVALUE=&PRINTERNAME=&PAPERSIZE=&ORIENTATION=0&NOCOPIES=1&COLLATE=false&PRINTMODE=false&STATUS=&EquipmentName=300&InstrumentName=Walk-in+Chamber";
 
-        private static Dictionary<string, string> Fields(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
-
         private static Browser Admin(string page)
         {
             return new Browser().Login("admin", "Admin@123").Get(page);
@@ -29,11 +22,11 @@ namespace iERP.Tests
         private static Browser ToolbarPrint(string page, string output, params string[] pairs)
         {
             Browser browser = Admin(page);
-            var click = Fields(pairs);
+            var click = Browser.Fields(pairs);
             click["iERPToolBar1$ibtPrint.x"] = "4";
             click["iERPToolBar1$ibtPrint.y"] = "4";
             Assert.Contains("ShowPnlPrint();", browser.Post(click).Html);
-            browser.Post(Fields("iERPToolBar1$PrintOutput", output, "iERPToolBar1$btnPrintReport", "Print"));
+            browser.Post(Browser.Fields("iERPToolBar1$PrintOutput", output, "iERPToolBar1$btnPrintReport", "Print"));
             Assert.StartsWith("../ReportViewer.aspx?", browser.Location);
             return browser.Follow();
         }
@@ -42,8 +35,8 @@ namespace iERP.Tests
         private static Browser BuilderPrint(string book, string report, params string[] pairs)
         {
             Browser browser = Admin(Builder + book);
-            browser.Post(Fields("__EVENTTARGET", "cmbReports", "cmbReports", report));
-            var print = Fields(pairs);
+            browser.Post(Browser.Fields("__EVENTTARGET", "cmbReports", "cmbReports", report));
+            var print = Browser.Fields(pairs);
             print["lstLoginName"] = print.ContainsKey("lstLoginName") ? print["lstLoginName"] : null;
             print["lstEquipmentName"] = print.ContainsKey("lstEquipmentName") ? print["lstEquipmentName"] : null;
             print["iERPPrintBar1$ibtPrint.x"] = "4";
@@ -81,7 +74,7 @@ namespace iERP.Tests
         public void PrintWithoutReportsAnswersReportNotAvailable()
         {
             Browser browser = Admin("/App_Admin/TaskMaster.aspx?SearchCode=TaskMasterSearch&MNC=ADM09&MNN=Task+Master&PgAccess=11111");
-            Assert.Contains("alert('Report Not Available...');", browser.Post(Fields("iERPToolBar1$ibtPrint.x", "4", "iERPToolBar1$ibtPrint.y", "4")).Html);
+            Assert.Contains("alert('Report Not Available...');", browser.Post(Browser.Fields("iERPToolBar1$ibtPrint.x", "4", "iERPToolBar1$ibtPrint.y", "4")).Html);
         }
 
         [Fact]
@@ -113,8 +106,8 @@ namespace iERP.Tests
         public void AlarmLogPrintListsTheInstrumentsAlarmsOfTheRange()
         {
             Browser browser = Admin("/App_System/ADataLog.aspx?SearchCode=AlarmLogSearch&DBType=0&MNC=LOG,LOG01&MNN=Alarm+Log&PgAccess=11111");
-            browser.Post(Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
-            browser.Post(Fields("txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026", "iERPUtilityBar1$ibtPrint.x", "4", "iERPUtilityBar1$ibtPrint.y", "4"));
+            browser.Post(Browser.Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
+            browser.Post(Browser.Fields("txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026", "iERPUtilityBar1$ibtPrint.x", "4", "iERPUtilityBar1$ibtPrint.y", "4"));
             Assert.Contains("/DatalogReportViewer.aspx?", browser.Location);
             browser.Follow();
             Assert.StartsWith("%PDF-1.4", browser.Html);
@@ -127,8 +120,8 @@ namespace iERP.Tests
         public void DataLogReportGivesTheChosenChannelsUnderTheirNames()
         {
             Browser browser = Admin("/App_System/DataLog.aspx?SearchCode=DataLogSearch&DBType=0&MNC=LOG,LOG06&PgAccess=11111&LogType=AL");
-            browser.Post(Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
-            browser.Post(Fields("GVDeviceParameter$ctl03$chkRecordId", null, "txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026",
+            browser.Post(Browser.Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
+            browser.Post(Browser.Fields("GVDeviceParameter$ctl03$chkRecordId", null, "txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026",
                 "iERPDataLogPrintBar1$ibtPrint.x", "4", "iERPDataLogPrintBar1$ibtPrint.y", "4"));
             Assert.Contains("/ReportViewer.aspx?", browser.Location);
             Assert.Contains("(Date Time        | Chamber Temp | Probe Temp) Tj", browser.Follow().Html);
@@ -139,10 +132,10 @@ namespace iERP.Tests
         public void MktOfTwentyTwentyFiveAndThirtyDegrees()
         {
             Browser browser = Admin("/App_System/MKT.aspx?MDC=LOG&MNC=Logs&MNC=LOG07&MNN=MKT&PgAccess=11111&SearchCode=MKTSearch&DBType=0&BookType=");
-            browser.Post(Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
+            browser.Post(Browser.Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "300"));
             Assert.DoesNotContain("Chamber RH", browser.Html);
             string box = Regex.Match(browser.Html, "name=\"([^\"]*chkRecordId)\"").Groups[1].Value;
-            browser.Post(Fields(box, "on", "txtFromDate", "10-Nov-2026", "txtToDate", "10-Nov-2026", "iERPUtilityBar1$ibtPrint.x", "4", "iERPUtilityBar1$ibtPrint.y", "4"));
+            browser.Post(Browser.Fields(box, "on", "txtFromDate", "10-Nov-2026", "txtToDate", "10-Nov-2026", "iERPUtilityBar1$ibtPrint.x", "4", "iERPUtilityBar1$ibtPrint.y", "4"));
             Assert.Contains("REPORTID=12", browser.Location);
             Assert.Contains("(MTKValue1: 25.86) Tj", browser.Follow().Html);
         }
@@ -169,9 +162,9 @@ namespace iERP.Tests
         public void ReportBuilderWantsAFormatAndAtMostAYear()
         {
             Browser browser = Admin(Builder + "SMSAT");
-            Assert.Contains("alert('Format Not Selected...');", browser.Post(Fields("iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4")).Html);
-            browser.Post(Fields("__EVENTTARGET", "cmbReports", "cmbReports", "28"));
-            browser.Post(Fields("txtFromDate", "10-Nov-2025", "txtToDate", "11-Nov-2026", "lstLoginName", null, "iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4"));
+            Assert.Contains("alert('Format Not Selected...');", browser.Post(Browser.Fields("iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4")).Html);
+            browser.Post(Browser.Fields("__EVENTTARGET", "cmbReports", "cmbReports", "28"));
+            browser.Post(Browser.Fields("txtFromDate", "10-Nov-2025", "txtToDate", "11-Nov-2026", "lstLoginName", null, "iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4"));
             Assert.Null(browser.Location);
             Assert.Contains("alert('Invalid Date Range...');", browser.Html);
         }

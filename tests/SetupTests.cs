@@ -14,8 +14,8 @@ namespace iERP.Tests
 
         private static Dictionary<string, string> Click(string button, params string[] fields)
         {
-            var form = new Dictionary<string, string> { { button + ".x", "1" }, { button + ".y", "1" } };
-            for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+            var form = Browser.Fields(fields);
+            form[button + ".x"] = form[button + ".y"] = "1";
             return form;
         }
 
@@ -53,7 +53,7 @@ namespace iERP.Tests
             }
             finally
             {
-                new iERP_DataLayer().ExcuteNonSQL("UPDATE CompanyMaster SET CompanyName = 'Demo Laboratory', Address = 'Main Road', SystemImplemented = '2024-01-01'");
+                LoginTests.Execute("UPDATE CompanyMaster SET CompanyName = 'Demo Laboratory', Address = 'Main Road', SystemImplemented = '2024-01-01'");
             }
         }
 
@@ -77,7 +77,7 @@ namespace iERP.Tests
             finally
             {
                 File.Delete(file);
-                new iERP_DataLayer().ExcuteNonSQL("UPDATE CompanyMaster SET ImagePath_1x1 = NULL");
+                LoginTests.Execute("UPDATE CompanyMaster SET ImagePath_1x1 = NULL");
             }
         }
 
@@ -108,7 +108,7 @@ namespace iERP.Tests
             }
             finally
             {
-                new iERP_DataLayer().ExcuteNonSQL("UPDATE ApplicationSetup SET PasswordFrequency = 90, NoOfAttemps = 3, AutoLogOutTime = 10");
+                LoginTests.Execute("UPDATE ApplicationSetup SET PasswordFrequency = 90, NoOfAttemps = 3, AutoLogOutTime = 10");
             }
         }
 

@@ -25,7 +25,7 @@ namespace iERP.Tests
             browser.Post(tick);
             Assert.Contains("Communication Offline", browser.Html);
             Assert.DoesNotContain("TimeOutRedirect();", browser.Html);
-            new iERP_DataLayer().ExcuteNonSQL("UPDATE UserLogMaster SET LastActivityDateTime = DATE_SUB(NOW(), INTERVAL 20 MINUTE) WHERE UserId = 1");
+            LoginTests.Execute("UPDATE UserLogMaster SET LastActivityDateTime = DATE_SUB(NOW(), INTERVAL 20 MINUTE) WHERE UserId = 1");
             Assert.Contains("TimeOutRedirect();", browser.Post(tick).Html);
         }
 

@@ -11,11 +11,6 @@ namespace iERP.Tests
         private const string Alarms = "/App_Admin/EmailSMSSetup.aspx?MDC=INS&MNC=INS04&MNN=Alarm+Setup&PgAccess=11111&SearchCode=EquipmentAlarmSearch";
         private const string Biometric = "/App_Admin/BIOMetricDateSync.aspx?MDC=INS&MNC=INS05&MNN=Biometric+Date+Sync&PgAccess=11111&SearchCode=BiometricSearch";
 
-        private static void Sql(string sql)
-        {
-            new iERP_DataLayer().ExcuteNonSQL(sql);
-        }
-
         private static string Box(Browser b, string key)
         {
             return Regex.Match(b.Html, "name=\"([^\"]*chkRecordId)\"[^>]*/>\\s*</td><td[^>]*>" + key + "</td>").Groups[1].Value;
@@ -68,8 +63,8 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("UPDATE EquipmentMaster SET EquipmentStatus = IF(EquipmentMasterId = 951, 0, 1) WHERE EquipmentMasterId IN (951, 952)");
-                Sql("DELETE FROM EquipmentAuditTrail WHERE EquipmentMasterId IN (951, 952)");
+                LoginTests.Execute("UPDATE EquipmentMaster SET EquipmentStatus = IF(EquipmentMasterId = 951, 0, 1) WHERE EquipmentMasterId IN (951, 952)");
+                LoginTests.Execute("DELETE FROM EquipmentAuditTrail WHERE EquipmentMasterId IN (951, 952)");
             }
         }
 
@@ -95,8 +90,8 @@ namespace iERP.Tests
         [Fact]
         public void AlarmSetupSavesTheTicksAndGivesThemToTheType()
         {
-            Sql("UPDATE ApplicationSetup SET EmailSystem = 0, SMSSystem = 0");
-            Sql("UPDATE BranchMaster SET EmailSystem = 0, SMSSystem = 0 WHERE BranchId = 1");
+            LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 0, SMSSystem = 0");
+            LoginTests.Execute("UPDATE BranchMaster SET EmailSystem = 0, SMSSystem = 0 WHERE BranchId = 1");
             try
             {
                 Browser b = OpenAlarms(new Browser().Login("admin", "Admin@123"), "Shaker One");
@@ -122,30 +117,30 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("DELETE FROM EquipmentAlarmConfig WHERE EquipmentMasterId IN (957, 958)");
-                Sql("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
-                Sql("UPDATE BranchMaster SET EmailSystem = 1, SMSSystem = 1 WHERE BranchId = 1");
+                LoginTests.Execute("DELETE FROM EquipmentAlarmConfig WHERE EquipmentMasterId IN (957, 958)");
+                LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
+                LoginTests.Execute("UPDATE BranchMaster SET EmailSystem = 1, SMSSystem = 1 WHERE BranchId = 1");
             }
         }
 
         [Fact]
         public void AlarmListsAreOpenOnlyWhereSetupAndDepartmentSendThem()
         {
-            Sql("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 0");
-            Sql("UPDATE BranchMaster SET EmailSystem = 0, SMSSystem = 0 WHERE BranchId = 1");
+            LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 0");
+            LoginTests.Execute("UPDATE BranchMaster SET EmailSystem = 0, SMSSystem = 0 WHERE BranchId = 1");
             try
             {
                 Browser b = OpenAlarms(new Browser().Login("admin", "Admin@123"), "Shaker One");
                 Assert.Contains("ChkEmailStatus$0\" disabled=\"disabled\"", b.Html);
                 Assert.Contains("ChkSMSStatus$0\" value=", b.Html);
-                Sql("UPDATE BranchMaster SET SMSSystem = 1 WHERE BranchId = 1");
+                LoginTests.Execute("UPDATE BranchMaster SET SMSSystem = 1 WHERE BranchId = 1");
                 b = OpenAlarms(b, "Shaker One");
                 Assert.Contains("ChkSMSStatus$0\" disabled=\"disabled\"", b.Html);
             }
             finally
             {
-                Sql("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
-                Sql("UPDATE BranchMaster SET EmailSystem = 1, SMSSystem = 1 WHERE BranchId = 1");
+                LoginTests.Execute("UPDATE ApplicationSetup SET EmailSystem = 1, SMSSystem = 1");
+                LoginTests.Execute("UPDATE BranchMaster SET EmailSystem = 1, SMSSystem = 1 WHERE BranchId = 1");
             }
         }
 
@@ -179,8 +174,8 @@ namespace iERP.Tests
             }
             finally
             {
-                Sql("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId IN (961, 962) AND SettingParameterType = 'BIORTC'");
-                Sql("DELETE FROM EquipmentAuditTrail WHERE EquipmentMasterId IN (961, 962)");
+                LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId IN (961, 962) AND SettingParameterType = 'BIORTC'");
+                LoginTests.Execute("DELETE FROM EquipmentAuditTrail WHERE EquipmentMasterId IN (961, 962)");
             }
         }
     }

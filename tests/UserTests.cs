@@ -16,8 +16,8 @@ namespace iERP.Tests
 
         private static Browser Click(Browser b, string button, params string[] pairs)
         {
-            var form = new Dictionary<string, string> { { Bar + button + ".x", "4" }, { Bar + button + ".y", "4" } };
-            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
+            var form = Browser.Fields(pairs);
+            form[Bar + button + ".x"] = form[Bar + button + ".y"] = "4";
             return b.Post(form);
         }
 
@@ -143,7 +143,7 @@ namespace iERP.Tests
                 + id + " AND MenuShowRight + MenuAddRight + MenuEditRight + MenuDeleteRight + MenuShowPrint > 0 ORDER BY MenuCode").Rows.FirstColumn());
             try
             {
-                new iERP_DataLayer().ExcuteNonSQL("UPDATE UserMaster SET UserGroupId = " + id + " WHERE UserId = 803");
+                LoginTests.Execute("UPDATE UserMaster SET UserGroupId = " + id + " WHERE UserId = 803");
                 string menu = Menus("groupviewer");
                 MatchCollection links = Regex.Matches(menu, "href=\"([^\"]*)\" target=\"Details\"");
                 Assert.Equal(2, links.Count);
@@ -167,7 +167,7 @@ namespace iERP.Tests
             }
             finally
             {
-                new iERP_DataLayer().ExcuteNonSQL("UPDATE UserMaster SET UserGroupId = 3 WHERE UserId = 803");
+                LoginTests.Execute("UPDATE UserMaster SET UserGroupId = 3 WHERE UserId = 803");
             }
 
             Click(b, "ibtFind");
