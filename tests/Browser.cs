@@ -25,6 +25,15 @@ namespace iERP.Tests
             return form;
         }
 
+        /// <summary>The toolbar's search grid rows: row number, key, first and second shown column.</summary>
+        public List<string[]> SearchRows()
+        {
+            var rows = new List<string[]>();
+            foreach (Match m in Regex.Matches(Html, "ondblclick=\"editDblclickRow\\((\\d+)\\);\"[\\s\\S]*?class=\"hiddencol\"[^>]*>(\\d+)</td><td[^>]*>([^<]*)</td><td[^>]*>([^<]*)<"))
+                rows.Add(new[] { m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value, m.Groups[4].Value });
+            return rows;
+        }
+
         public Browser Get(string url)
         {
             return Send(url, null, null);

@@ -22,18 +22,9 @@ namespace iERP.Tests
             return b.Post(form);
         }
 
-        /// <summary>The search grid's rows: row number, key and the first shown column.</summary>
-        private static List<string[]> Rows(Browser b)
-        {
-            var rows = new List<string[]>();
-            foreach (Match m in Regex.Matches(b.Html, "ondblclick=\"editDblclickRow\\((\\d+)\\);\"[\\s\\S]*?class=\"hiddencol\"[^>]*>(\\d+)</td><td[^>]*>([^<]*)</td><td[^>]*>([^<]*)<"))
-                rows.Add(new[] { m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value, m.Groups[4].Value });
-            return rows;
-        }
-
         private static string[] Row(Browser b, string text)
         {
-            return Rows(b).Find(r => r[2] == text || r[3] == text);
+            return b.SearchRows().Find(r => r[2] == text || r[3] == text);
         }
 
         private static Browser DoubleClick(Browser b, string[] row)
@@ -57,7 +48,7 @@ namespace iERP.Tests
         public void CommGroupIsListedAddedFoundEditedAndDeleted()
         {
             Browser b = Admin().Get(CommGroup);
-            Assert.Contains("Main Unit", Rows(b).ConvertAll(r => r[3]));
+            Assert.Contains("Main Unit", b.SearchRows().ConvertAll(r => r[3]));
             Click(b, "ibtRefresh");
             Click(b, "ibtAdd", Bar + "hdnAddClick", "1");
             Assert.Contains(" Add... ", b.Html);
@@ -69,7 +60,7 @@ namespace iERP.Tests
 
             b.Get(CommGroup);
             Click(b, "ibtFind", Bar + "cmbSearch", "BusinessUnitName", Bar + "hdnSearchComboValue", "1", Bar + "txtSearch", "East");
-            List<string[]> found = Rows(b);
+            List<string[]> found = b.SearchRows();
             Assert.Single(found);
             Assert.Equal(new[] { "0", id, "BU" + id.PadLeft(2, '0'), "East Wing" }, found[0]);
 

@@ -21,18 +21,9 @@ namespace iERP.Tests
             return b.Post(form);
         }
 
-        /// <summary>The search grid's rows: row number, key, first and second shown column.</summary>
-        private static List<string[]> Rows(Browser b)
-        {
-            var rows = new List<string[]>();
-            foreach (Match m in Regex.Matches(b.Html, "ondblclick=\"editDblclickRow\\((\\d+)\\);\"[\\s\\S]*?class=\"hiddencol\"[^>]*>(\\d+)</td><td[^>]*>([^<]*)</td><td[^>]*>([^<]*)<"))
-                rows.Add(new[] { m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value, m.Groups[4].Value });
-            return rows;
-        }
-
         private static Browser Open(Browser b, string text)
         {
-            string[] row = Rows(b).Find(r => r[2] == text);
+            string[] row = b.SearchRows().Find(r => r[2] == text);
             return b.Post(new Dictionary<string, string> { { Bar + "hdnRecordRows", row[0] }, { Bar + "btnDblclickRow", "" } });
         }
 
@@ -99,7 +90,7 @@ namespace iERP.Tests
         public void AdministrativeUsersSpanDepartmentsApplicationUsersOnlyTheirOwnAndTheAdminStays()
         {
             Browser b = new Browser().Login("admin", "Admin@123").Get(AdminUsers);
-            List<string> names = Rows(b).ConvertAll(r => r[2]);
+            List<string> names = b.SearchRows().ConvertAll(r => r[2]);
             Assert.Contains("Far Admin", names);
             Assert.Contains("Administrator", names);
             Assert.DoesNotContain("Near App", names);
@@ -120,11 +111,11 @@ namespace iERP.Tests
             var chief = LoginTests.Query("SELECT UserId, UserType, BranchId, AccessibleBranchId FROM UserMaster WHERE UserName = 'Far Chief'").Rows[0];
             Assert.Equal(new object[] { "A", 800L, "1" }, new[] { chief[1], chief[2], chief[3] });
             Click(b, "ibtFind");
-            Assert.Contains("Far Chief", Rows(b).ConvertAll(r => r[2]));
+            Assert.Contains("Far Chief", b.SearchRows().ConvertAll(r => r[2]));
             Click(b, "ibtDelete", Bar + "hdnRecordKeys", chief[0].ToString());
             Assert.Contains("alert('Admin User Delete Successfully...');", b.Html);
 
-            names = Rows(b.Get(AppUsers)).ConvertAll(r => r[2]);
+            names = b.Get(AppUsers).SearchRows().ConvertAll(r => r[2]);
             Assert.Contains("Near App", names);
             Assert.DoesNotContain("Far App", names);
             Assert.DoesNotContain("Far Admin", names);
