@@ -25,6 +25,14 @@ namespace iERP.Tests
             return form;
         }
 
+        /// <summary>Posts the form back with the image button clicked and the given fields.</summary>
+        public Browser Click(string button, params string[] pairs)
+        {
+            var form = Fields(pairs);
+            form[button + ".x"] = form[button + ".y"] = "4";
+            return Post(form);
+        }
+
         /// <summary>The toolbar's search grid rows: row number, key, first and second shown column.</summary>
         public List<string[]> SearchRows()
         {

@@ -16,10 +16,7 @@ namespace iERP.Tests
         /// <summary>The given fields; Browser.Post adds the rest of what a browser sends.</summary>
         private static Browser Click(Browser b, string button, params string[] pairs)
         {
-            var form = Browser.Fields(pairs);
-            form[Bar + button + ".x"] = "4";
-            form[Bar + button + ".y"] = "4";
-            return b.Post(form);
+            return b.Click(Bar + button, pairs);
         }
 
         private static string[] Row(Browser b, string text)

@@ -19,8 +19,7 @@ namespace iERP.Tests
 
         private static Browser Click(Browser b, string button, params string[] pairs)
         {
-            var list = new List<string>(pairs) { button + ".x", "4", button + ".y", "4" };
-            return Post(b, list.ToArray());
+            return b.Click(button, pairs);
         }
 
         /// <summary>Opens the instrument named in the toolbar's search grid for editing (double click on its row).</summary>

@@ -16,9 +16,7 @@ namespace iERP.Tests
 
         private static Browser Click(Browser b, string button, params string[] pairs)
         {
-            var form = Browser.Fields(pairs);
-            form[Bar + button + ".x"] = form[Bar + button + ".y"] = "4";
-            return b.Post(form);
+            return b.Click(Bar + button, pairs);
         }
 
         private static Browser Open(Browser b, string text)

@@ -85,15 +85,7 @@ INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, Equipm
 INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis, ParameterColorCode) VALUES
   (600, 1, 'Shelf Temp', 'Deg C', 'T', 0, '#FF0000'), (600, 2, 'Shelf RH', '%RH', 'H', 1, '#0000FF'),
   (600, 3, 'Door Temp', 'Deg C', 'T', 0, '#00AA00'), (600, 4, 'Door RH', '%RH', 'H', 1, '#AA00AA');
-SET @columns = (WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 32)
-  SELECT CONCAT(GROUP_CONCAT(CONCAT('SensorValue', i, ' varchar(10) NULL') ORDER BY i), ',',
-                GROUP_CONCAT(CONCAT('SensorLowerValue', i, ' varchar(10) NULL') ORDER BY i), ',',
-                GROUP_CONCAT(CONCAT('SensorUpperValue', i, ' varchar(10) NULL') ORDER BY i), ',',
-                GROUP_CONCAT(CONCAT('SensorAlarmType', i, ' varchar(5) NULL') ORDER BY i)) FROM n);
-SET @sql = CONCAT('CREATE TABLE EquipmentMasterLog_600 (EquipmentMasterId bigint NOT NULL, LogDateTime datetime NOT NULL, ', @columns, ')');
-PREPARE s FROM @sql;
-EXECUTE s;
-DEALLOCATE PREPARE s;
+CALL EquipmentMasterLog_Create(600);
 INSERT INTO EquipmentMasterLog_600 (EquipmentMasterId, LogDateTime, SensorValue1, SensorValue2, SensorValue3, SensorValue4) VALUES
   (600, '2025-06-01 10:00:10', '25.1', '60.1', '24.1', '55.1'), (600, '2025-06-01 10:10:10', '25.2', '60.2', '24.2', '55.2'),
   (600, '2025-06-01 10:20:10', '25.3', '60.3', '24.3', '55.3'), (600, '2025-06-01 10:30:10', '25.4', '60.4', '24.4', '55.4'),
@@ -134,9 +126,7 @@ INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, Equipm
   (300, 1, 1, 'Walk-in Chamber', 'HCT1H1', 0);
 INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis) VALUES
   (300, 1, 'Chamber Temp', 'º C', 'T', 0), (300, 2, 'Chamber RH', '%RH', 'H', 1), (300, 3, 'Probe Temp', 'º C', 'T1', 0);
-CREATE TABLE EquipmentMasterLog_300 (
-  EquipmentMasterLogId bigint NOT NULL AUTO_INCREMENT PRIMARY KEY, EquipmentMasterId bigint, LogDateTime datetime,
-  SensorValue1 varchar(10), SensorValue2 varchar(10), SensorValue3 varchar(10));
+CALL EquipmentMasterLog_Create(300);
 INSERT INTO EquipmentMasterLog_300 (EquipmentMasterId, LogDateTime, SensorValue1, SensorValue2, SensorValue3) VALUES
   (300, '2026-11-10 10:00', '20', '55.5', '21.5'), (300, '2026-11-10 10:30', '25', '56.5', '22.5'),
   (300, '2026-11-10 11:00', '30', '57.5', '23.5'), (300, '2026-11-12 10:00', '99', '99.9', '99.5');
