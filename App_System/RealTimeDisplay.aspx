@@ -97,18 +97,11 @@
                             </asp:UpdatePanel>
                             <table class="real-time">
                                 <tr>
-                                    <td id="tdHLLA" runat="server" class="real-time-heading">Lower Lower Limit</td>
-                                    <td class="real-time-heading">Lower Limit</td>
-                                    <td class="real-time-heading">Set Value</td>
-                                    <td class="real-time-heading">Upper Limit</td>
-                                    <td id="tdHHHA" runat="server" class="real-time-heading">Upper Upper Limit</td>
-                                </tr>
-                                <tr>
-                                    <td><asp:Label ID="txtHumidityLowerLowerLimit" runat="server" /></td>
-                                    <td><asp:Label ID="txtHumidityLowerLimit" runat="server" /></td>
-                                    <td><asp:Label ID="txtHumiditySetValue" runat="server" /></td>
-                                    <td><asp:Label ID="txtHumidityUpperLimit" runat="server" /></td>
-                                    <td><asp:Label ID="txtHumidityUpperUpperLimit" runat="server" /></td>
+                                    <td id="tdHLLA" runat="server"><div class="real-time-heading">Lower Lower Limit</div><asp:Label ID="txtHumidityLowerLowerLimit" runat="server" /></td>
+                                    <td><div class="real-time-heading">Lower Limit</div><asp:Label ID="txtHumidityLowerLimit" runat="server" /></td>
+                                    <td><div class="real-time-heading">Set Value</div><asp:Label ID="txtHumiditySetValue" runat="server" /></td>
+                                    <td><div class="real-time-heading">Upper Limit</div><asp:Label ID="txtHumidityUpperLimit" runat="server" /></td>
+                                    <td id="tdHHHA" runat="server"><div class="real-time-heading">Upper Upper Limit</div><asp:Label ID="txtHumidityUpperUpperLimit" runat="server" /></td>
                                 </tr>
                             </table>
                         </td>

@@ -103,7 +103,7 @@ BEGIN
     INSERT INTO BusinessUnit (CompanyId, BusinessUnitName, ActivationKey)
     VALUES (IFNULL(sssCompanyId, 1), TRIM(txtBusinessUnitName), NULLIF(TRIM(txtActivationKey), ''));
     SET ReturnId = LAST_INSERT_ID();
-    UPDATE BusinessUnit b SET b.BusinessUnitCode = CONCAT('BU', LPAD(ReturnId, 2, '0')) WHERE b.BusinessUnitId = ReturnId;
+    UPDATE BusinessUnit b SET b.BusinessUnitCode = CONCAT('BU', LPAD(ReturnId, GREATEST(CHAR_LENGTH(ReturnId), 2), '0')) WHERE b.BusinessUnitId = ReturnId;
     SET ReturnMessage = 'Record Saved Successfully...';
   ELSE
     UPDATE BusinessUnit b SET b.BusinessUnitName = TRIM(txtBusinessUnitName), b.ActivationKey = NULLIF(TRIM(txtActivationKey), '')

@@ -42,6 +42,28 @@ namespace iERP.Tests
         }
 
         [Fact]
+        public void CommGroupsAboveNinetyNineGetCodesOfTheirOwn()
+        {
+            LoginTests.Execute("ALTER TABLE BusinessUnit AUTO_INCREMENT = 9527");
+            try
+            {
+                Browser b = Admin().Get(CommGroup);
+                foreach (string name in new[] { "Wing 9527", "Wing 9528" })
+                {
+                    Click(b, "ibtRefresh");
+                    Click(b, "ibtAdd", Bar + "hdnAddClick", "1");
+                    Click(b, "ibtSave", "txtBusinessUnitName", name);
+                }
+                Assert.Equal(new object[] { "BU9527", "BU9528" },
+                    LoginTests.Query("SELECT BusinessUnitCode FROM BusinessUnit WHERE BusinessUnitName LIKE 'Wing 95%' ORDER BY BusinessUnitId").Rows.FirstColumn());
+            }
+            finally
+            {
+                LoginTests.Execute("DELETE FROM BusinessUnit WHERE BusinessUnitName LIKE 'Wing 95%'");
+            }
+        }
+
+        [Fact]
         public void CommGroupIsListedAddedFoundEditedAndDeleted()
         {
             Browser b = Admin().Get(CommGroup);

@@ -22,5 +22,14 @@ namespace iERP.Tests
             Assert.Contains("minus-icon.jpg", browser.Html);
             Assert.Contains("Limits", browser.Html);
         }
+
+        [Fact]
+        public void LiftParameterGridOfABadGroupIdIsEmpty()
+        {
+            Browser browser = new Browser().Login("admin", "Admin@123").Get("/App_System/ControlsExample.aspx?MEC=LOG02&BookType=LFT&BuId=1&BId=1&GId=x1&LiftId=160");
+            Assert.Equal(200, browser.Status);
+            Assert.Contains(">Review Data Log</a>", browser.Html);
+            Assert.DoesNotContain(">640</td>", browser.Html);
+        }
     }
 }

@@ -80,7 +80,7 @@ namespace iERP.Tests
             {
                 Browser browser = Instrument(DataLog + "DL");
                 Assert.Contains("value=\"01-Jun-2025\" name=\"txtFromDate\" disabled=\"disabled\"", browser.Html);
-                Assert.Matches("cmbFromHours[^>]*>[\\s\\S]*?<option selected=\"selected\" value=\"10\">", browser.Html);
+                Assert.Matches("cmbFromHours\"[^>]*disabled=\"disabled\">[\\s\\S]*?<option selected=\"selected\" value=\"10\">", browser.Html);
                 browser.Post(Browser.Fields("txtToDate", "01-Jun-2025", "cmbToHours", "10", "cmbToMins", "30"));
                 Sign(browser, "BtnSubmit", "Wrong@1");
                 Assert.Contains("INVALID LOGIN NAME OR PASSWORD !", browser.Html);

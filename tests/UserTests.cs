@@ -50,6 +50,7 @@ namespace iERP.Tests
             Click(b, "ibtAdd", Bar + "hdnAddClick", "1");
             Assert.Contains(" Add... ", b.Html);
             Assert.Matches("<option selected=\"selected\" value=\"1\">Main Laboratory</option>", b.Html);
+            Assert.Matches("<select name=\"cmbBranchId\"[^>]*disabled=\"disabled\">", b.Html);
             Assert.Matches("value=\"90\"", Input(b, "txtPwdFrequency"));
             Click(b, "ibtSave", "txtUserName", "New Operator", "txtLoginName", "newop", "txtUserPassword", "Pass@123", "cmbUserGroupId", "3");
             Assert.Contains("alert('Record Saved Successfully...');", b.Html);

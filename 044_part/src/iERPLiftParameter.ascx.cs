@@ -29,10 +29,11 @@ public partial class iERPLiftParameter : System.Web.UI.UserControl
             // literal.
             string sBookType = (Request.QueryString["BookType"] ?? "").Replace("'", "''");
             long lBuId, lBId, lGId;
-            // If any identifier is missing or not numeric, an empty DataSet with no tables is
+            // If any identifier is missing or not numeric, a DataSet with one empty table is
             // returned and the grid shows nothing.
             if (!long.TryParse(Request.QueryString["BuId"], out lBuId) || !long.TryParse(Request.QueryString["BId"], out lBId) || !long.TryParse(Request.QueryString["GId"], out lGId))
             {
+                ds.Tables.Add();
                 objDBAccess = null;
                 return ds;
             }
