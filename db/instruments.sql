@@ -55,13 +55,7 @@ DELIMITER //
 -- The instruments of the branch (0 = all) whose name / address holds the text.
 CREATE PROCEDURE EquipmentMaster_Search(IN EquipmentName varchar(100), IN EquipmentId varchar(15), IN BranchId bigint)
 BEGIN
-  SELECT e.EquipmentMasterId, e.EquipmentName, e.EquipmentId, e.EquipmentType,
-         CASE e.EquipmentStatus WHEN 0 THEN 'Active' WHEN 1 THEN 'Offline' ELSE 'Not Active' END AS StatusText
-  FROM EquipmentMaster e
-  WHERE e.EquipmentName LIKE CONCAT('%', IFNULL(EquipmentName, ''), '%')
-    AND e.EquipmentId LIKE CONCAT('%', IFNULL(EquipmentId, ''), '%')
-    AND (IFNULL(BranchId, 0) = 0 OR e.BranchId = BranchId)
-  ORDER BY e.EquipmentName, e.EquipmentMasterId;
+  CALL EquipmentMaster_rpt(EquipmentName, EquipmentId, BranchId, '');
 END //
 
 -- The type of the given name, or the type an instrument reporting EquipmentTypeCode

@@ -31,6 +31,14 @@ INSERT INTO ProjectReports (ReportId, ReportCode, ReportName, ReportTitle, BookT
    'BusinessUnitName@NVARCHAR@100=(txtSearch),BusinessUnitCode@NVARCHAR@20=(txtSearch),hdnRecordKeys@NVARCHAR@4000=(hdnRecordKeys)', 'F', 'BusinessUnit_rpt.rpt'),
   (2, 'BR', 'Department List', 'Department List', 'BranchMaster', 'BranchMasterSearch', 'DC', 'BranchMaster_rpt',
    'BranchName@NVARCHAR@100=(txtSearch),BusinessUnitName@NVARCHAR@100=(txtSearch),hdnRecordKeys@NVARCHAR@4000=(hdnRecordKeys)', 'F', 'BranchMaster_rpt.rpt'),
+  (37, 'UM', 'User List', 'User List', 'UserMaster', 'UserMasterSearch', 'DC', 'UserMaster_rpt',
+   'UserName@NVARCHAR@100=(txtSearch),UserGroupName@NVARCHAR@100=(txtSearch),BranchName@NVARCHAR@100=(txtSearch),UserType@NVARCHAR@5=(hdnUserType),BranchId@NVARCHAR@20=(hdnBranchId),hdnRecordKeys@NVARCHAR@4000=(hdnRecordKeys)', 'F', 'UserMaster_rpt.rpt'),
+  (38, 'UG', 'User Group List', 'User Group List', 'UserGroup', 'UserGroupSearch', 'DC', 'UserGroup_rpt',
+   'UserGroupName@NVARCHAR@100=(txtSearch),Description@NVARCHAR@500=(txtSearch),hdnRecordKeys@NVARCHAR@4000=(hdnRecordKeys)', 'F', 'UserGroup_rpt.rpt'),
+  (39, 'EM', 'Instrument List', 'Instrument List', 'EquipmentMaster', 'EquipmentMasterSearch', 'DC', 'EquipmentMaster_rpt',
+   'EquipmentName@NVARCHAR@100=(txtSearch),EquipmentId@NVARCHAR@15=(txtSearch),BranchId@NVARCHAR@20=(hdnBranchId),hdnRecordKeys@NVARCHAR@4000=(hdnRecordKeys)', 'F', 'EquipmentMaster_rpt.rpt'),
+  (40, 'TM', 'Task List', 'Task List', 'TaskMaster', 'TaskMasterSearch', 'DC', 'TaskMaster_rpt',
+   'TaskName@NVARCHAR@100=(txtSearch),BranchId@NVARCHAR@20=(hdnBranchId),hdnRecordKeys@NVARCHAR@4000=(hdnRecordKeys)', 'F', 'TaskMaster_rpt.rpt'),
   (3, 'UAT', 'User Audit Trail', 'User Audit Trail', 'UAT', '', 'R', 'UserAuditTrail_rpt', '', 'P', 'UserAuditTrail_rpt.rpt'),
   (4, 'EAT', 'Instrument Audit Trail', 'Instrument Audit Trail', 'EAT', '', 'R', 'EquipmentAuditTrail_rpt', '', 'P', 'EquipmentAuditTrail_rpt.rpt'),
   (5, 'EATRA', 'Review and Approval Audit Trail', 'Review and Approval Audit Trail', 'EATRA', '', 'R', 'EquipmentMasterLogReviewApprove_rpt', '', 'P', 'ReviewApproveAuditTrail_rpt.rpt'),
@@ -107,6 +115,55 @@ BEGIN
   ORDER BY br.BranchName;
 END //
 
+-- Print lists of the toolbar books UserMaster (the page's user type), UserGroup, EquipmentMaster and
+-- TaskMaster: the rows of the search, or the ticked ones among them. The books' searches call them
+-- with no keys.
+CREATE PROCEDURE UserMaster_rpt(IN UserName varchar(100), IN UserGroupName varchar(100), IN BranchName varchar(100),
+  IN UserType varchar(5), IN BranchId bigint, IN hdnRecordKeys varchar(4000))
+BEGIN
+  SELECT u.UserId, u.UserName, g.UserGroupName, br.BranchName, ELT(u.UserStatus + 1, 'Active', 'Inactive', 'Blocked') AS StatusName
+  FROM UserMaster u
+  JOIN UserGroup g ON g.UserGroupId = u.UserGroupId
+  JOIN BranchMaster br ON br.BranchId = u.BranchId
+  WHERE u.UserType = IFNULL(UserType, 'A') AND (IFNULL(UserType, 'A') <> 'D' OR u.BranchId = BranchId)
+    AND u.UserName LIKE CONCAT('%', IFNULL(UserName, ''), '%')
+    AND g.UserGroupName LIKE CONCAT('%', IFNULL(UserGroupName, ''), '%')
+    AND br.BranchName LIKE CONCAT('%', IFNULL(BranchName, ''), '%')
+    AND (IFNULL(hdnRecordKeys, '') = '' OR FIND_IN_SET(u.UserId, REPLACE(hdnRecordKeys, ' ', '')) > 0)
+  ORDER BY u.UserName;
+END //
+
+CREATE PROCEDURE UserGroup_rpt(IN UserGroupName varchar(100), IN Description varchar(500), IN hdnRecordKeys varchar(4000))
+BEGIN
+  SELECT g.UserGroupId, g.UserGroupName, IFNULL(g.Description, '') AS Description FROM UserGroup g
+  WHERE g.UserGroupName LIKE CONCAT('%', IFNULL(UserGroupName, ''), '%')
+    AND IFNULL(g.Description, '') LIKE CONCAT('%', IFNULL(Description, ''), '%')
+    AND (IFNULL(hdnRecordKeys, '') = '' OR FIND_IN_SET(g.UserGroupId, REPLACE(hdnRecordKeys, ' ', '')) > 0)
+  ORDER BY g.UserGroupName;
+END //
+
+CREATE PROCEDURE EquipmentMaster_rpt(IN EquipmentName varchar(100), IN EquipmentId varchar(15), IN BranchId bigint, IN hdnRecordKeys varchar(4000))
+BEGIN
+  SELECT e.EquipmentMasterId, e.EquipmentName, e.EquipmentId, e.EquipmentType,
+         CASE e.EquipmentStatus WHEN 0 THEN 'Active' WHEN 1 THEN 'Offline' ELSE 'Not Active' END AS StatusText
+  FROM EquipmentMaster e
+  WHERE e.EquipmentName LIKE CONCAT('%', IFNULL(EquipmentName, ''), '%')
+    AND e.EquipmentId LIKE CONCAT('%', IFNULL(EquipmentId, ''), '%')
+    AND (IFNULL(BranchId, 0) = 0 OR e.BranchId = BranchId)
+    AND (IFNULL(hdnRecordKeys, '') = '' OR FIND_IN_SET(e.EquipmentMasterId, REPLACE(hdnRecordKeys, ' ', '')) > 0)
+  ORDER BY e.EquipmentName, e.EquipmentMasterId;
+END //
+
+CREATE PROCEDURE TaskMaster_rpt(IN TaskName varchar(100), IN BranchId bigint, IN hdnRecordKeys varchar(4000))
+BEGIN
+  SELECT t.TaskMasterId, t.TaskName, DATE_FORMAT(t.TaskStartDate, '%d-%b-%Y %H:%i') AS TaskStartDate,
+         DATE_FORMAT(t.TaskEndDate, '%d-%b-%Y %H:%i') AS TaskEndDate
+  FROM TaskMaster t
+  WHERE t.TaskName LIKE CONCAT('%', IFNULL(TaskName, ''), '%') AND (IFNULL(BranchId, 0) = 0 OR t.BranchId = BranchId)
+    AND (IFNULL(hdnRecordKeys, '') = '' OR FIND_IN_SET(t.TaskMasterId, REPLACE(hdnRecordKeys, ' ', '')) > 0)
+  ORDER BY t.TaskStartDate DESC;
+END //
+
 -- ReportBuilder formats. Dates come as the viewer's query string has them; UserName / EquipmentName are
 -- csv lists of ids ('' or 0 = all); FilterParameter is part of the text; OrderBy D = by date, else by name.
 CREATE PROCEDURE UserAuditTrail_rpt(
@@ -153,7 +210,7 @@ BEGIN
     AND (IFNULL(qsrBranchId, 0) = 0 OR e.BranchId = qsrBranchId)
     AND r.LogType = IFNULL(NULLIF(qsrLogType, ''), 'D')
     AND (IFNULL(qsrReviewedApproved, '') = '' OR FIND_IN_SET(r.ReviewedApproved, qsrReviewedApproved) > 0)
-  ORDER BY r.ActionOn, r.Id;
+  ORDER BY r.ActionOn, r.EquipmentMasterLogReviewApproveId;
 END //
 
 -- Alarms of the instruments in the range; UserName = the users who acknowledged them.

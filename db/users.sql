@@ -20,16 +20,7 @@ DELIMITER //
 CREATE PROCEDURE UserMaster_Search(IN UserName varchar(100), IN UserGroupName varchar(100), IN BranchName varchar(100),
   IN UserType varchar(5), IN BranchId bigint)
 BEGIN
-  SELECT u.UserId, u.UserName, g.UserGroupName, br.BranchName,
-         ELT(u.UserStatus + 1, 'Active', 'Inactive', 'Blocked') AS StatusName
-  FROM UserMaster u
-  JOIN UserGroup g ON g.UserGroupId = u.UserGroupId
-  JOIN BranchMaster br ON br.BranchId = u.BranchId
-  WHERE u.UserType = IFNULL(UserType, 'A') AND (IFNULL(UserType, 'A') <> 'D' OR u.BranchId = BranchId)
-    AND u.UserName LIKE CONCAT('%', IFNULL(UserName, ''), '%')
-    AND g.UserGroupName LIKE CONCAT('%', IFNULL(UserGroupName, ''), '%')
-    AND br.BranchName LIKE CONCAT('%', IFNULL(BranchName, ''), '%')
-  ORDER BY u.UserName;
+  CALL UserMaster_rpt(UserName, UserGroupName, BranchName, UserType, BranchId, '');
 END //
 
 CREATE PROCEDURE UserMaster_ListData(IN UserId bigint)
@@ -98,11 +89,7 @@ END //
 
 CREATE PROCEDURE UserGroup_Search(IN UserGroupName varchar(100), IN Description varchar(500))
 BEGIN
-  SELECT g.UserGroupId, g.UserGroupName, IFNULL(g.Description, '') AS Description
-  FROM UserGroup g
-  WHERE g.UserGroupName LIKE CONCAT('%', IFNULL(UserGroupName, ''), '%')
-    AND IFNULL(g.Description, '') LIKE CONCAT('%', IFNULL(Description, ''), '%')
-  ORDER BY g.UserGroupName;
+  CALL UserGroup_rpt(UserGroupName, Description, '');
 END //
 
 CREATE PROCEDURE UserGroup_ListData(IN UserGroupId bigint)

@@ -28,11 +28,7 @@ DELIMITER //
 
 CREATE PROCEDURE TaskMaster_Search(IN TaskName varchar(100), IN BranchId bigint)
 BEGIN
-  SELECT t.TaskMasterId, t.TaskName, DATE_FORMAT(t.TaskStartDate, '%d-%b-%Y %H:%i') AS TaskStartDate,
-         DATE_FORMAT(t.TaskEndDate, '%d-%b-%Y %H:%i') AS TaskEndDate
-  FROM TaskMaster t
-  WHERE t.TaskName LIKE CONCAT('%', IFNULL(TaskName, ''), '%') AND (IFNULL(BranchId, 0) = 0 OR t.BranchId = BranchId)
-  ORDER BY t.TaskStartDate DESC;
+  CALL TaskMaster_rpt(TaskName, BranchId, '');
 END //
 
 CREATE PROCEDURE TaskMaster_ListData(IN TaskMasterId bigint)

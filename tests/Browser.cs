@@ -62,7 +62,8 @@ namespace iERP.Tests
 
         /// <summary>
         /// Posts the last page's form back as a browser does, with the values its enabled fields
-        /// hold and the given ones (a null value leaves the field out); with a file, as multipart with the file under fileField.
+        /// hold and the given ones (a null value leaves the field out, one holding \0 posts each part, as a list with several
+        /// chosen); with a file, as multipart with the file under fileField.
         /// </summary>
         public Browser Post(Dictionary<string, string> fields, string fileField = null, string fileName = null, byte[] file = null)
         {
@@ -89,7 +90,8 @@ namespace iERP.Tests
             if (file == null)
             {
                 var body = new StringBuilder();
-                foreach (var f in form) body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value));
+                foreach (var f in form)
+                    foreach (string v in f.Value.Split('\0')) body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(v));
                 return Send(url, Encoding.UTF8.GetBytes(body.ToString()), "application/x-www-form-urlencoded");
             }
             var data = new MemoryStream();

@@ -71,10 +71,25 @@ namespace iERP.Tests
         }
 
         [Fact]
-        public void PrintWithoutReportsAnswersReportNotAvailable()
+        public void PrintOfUsersGroupsInstrumentsAndTasksListsTheSearchOrTheTickedRows()
         {
-            Browser browser = Admin("/App_Admin/TaskMaster.aspx?SearchCode=TaskMasterSearch&MNC=ADM09&MNN=Task+Master&PgAccess=11111");
-            Assert.Contains("alert('Report Not Available...');", browser.Post(Browser.Fields("iERPToolBar1$ibtPrint.x", "4", "iERPToolBar1$ibtPrint.y", "4")).Html);
+            // Page, a key to tick, its row, another row of the search, a row the search leaves out.
+            foreach (var book in new[] {
+                new[] { "/App_Admin/UserMaster.aspx?SearchCode=UserMasterSearch&Type=D&MNC=ADM06&MNN=Users&PgAccess=11111", "803", "Group Viewer", "Near App", "Far App" },
+                new[] { "/App_Admin/UserMaster.aspx?SearchCode=UserMasterSearch&Type=A&MNC=ADM05&MNN=Users&PgAccess=11111", "106", "Locker", "Changer", "Near App" },
+                new[] { "/App_Admin/UserGroup.aspx?SearchCode=UserGroupSearch&MNC=ADM07&MNN=Users&PgAccess=11111", "2", "Supervisor", "Operator", null },
+                new[] { "/App_Admin/InstrumentConfig.aspx?SearchCode=EquipmentMasterSearch&MNC=INS01&MNN=Instrument+Configuration&PgAccess=11111", "300", "Walk-in Chamber", "Cold Room 1", "Archive Freezer" },
+                new[] { "/App_Admin/TaskMaster.aspx?SearchCode=TaskMasterSearch&MNC=ADM09&MNN=Task+Master&PgAccess=11111", "170", "Weekly check", "Monthly audit", "Archive sweep" } })
+            {
+                string all = ToolbarPrint(book[0], "rbtPDF").Html;
+                Assert.StartsWith("%PDF-1.4", all);
+                Assert.Contains("(" + book[2], all);
+                Assert.Contains("(" + book[3], all);
+                if (book[4] != null) Assert.DoesNotContain(book[4], all);
+                string ticked = ToolbarPrint(book[0], "rbtPDF", "iERPToolBar1$hdnRecordKeys", book[1]).Html;
+                Assert.Contains("(" + book[2], ticked);
+                Assert.DoesNotContain("(" + book[3], ticked);
+            }
         }
 
         [Fact]
@@ -87,11 +102,20 @@ namespace iERP.Tests
         }
 
         [Fact]
-        public void AlarmAuditTrailListsTheInstrumentsAlarmsOfTheRange()
+        public void AlarmAuditTrailListsTheAlarmsOfTheTickedInstrumentsInTheRange()
         {
-            Browser browser = BuilderPrint("AAT", "6", "txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026", "lstEquipmentName", "300", "PrintOutput", "rbtXLS");
+            Browser browser = BuilderPrint("AAT", "6", "txtFromDate", "10-Nov-2026", "txtToDate", "03-Dec-2026", "lstEquipmentName", "300\02", "PrintOutput", "rbtXLS");
             Assert.Contains("10-11-2026 10:15\tWalk-in Chamber\tChamber Temp HIGH ALARM\tPending", browser.Html);
-            Assert.DoesNotContain("Door Open", browser.Html);
+            Assert.Contains("\tIncubator 2\tPower Failure", browser.Html);
+            Assert.DoesNotContain("Temperature High", browser.Html);
+        }
+
+        [Fact]
+        public void ReviewAndApprovalAuditTrailListsTheReviewsAndApprovalsWithUsersAndComments()
+        {
+            Browser browser = BuilderPrint("EATRA", "5", "txtFromDate", "10-Nov-2026", "txtToDate", "11-Nov-2026", "lstEquipmentName", "300", "PrintOutput", "rbtXLS");
+            Assert.Contains("10-11-2026 18:00\tWalk-in Chamber\tReviewed\t09-11-2026 08:00\t09-11-2026 09:00\tReviewed for reports\tOperator", browser.Html);
+            Assert.Contains("11-11-2026 09:00\tWalk-in Chamber\tApproved\t10-11-2026 10:00\t10-11-2026 10:30\tApproved for reports\tAdministrator", browser.Html);
         }
 
         [Fact]

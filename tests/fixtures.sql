@@ -121,7 +121,8 @@ INSERT INTO UserMaster (UserId, LoginName, UserName, UserPassword, UserGroupId, 
   (802, 'x802', 'Far App', 'x', 3, 1, 800, 'D', NOW()),
   (803, 'mKEK3ORmoI3307JF/SdqWQ==', 'Group Viewer', 'dYMAojFAqzYg4PvSTLMWSA==', 3, 1, 1, 'D', NOW());
 
--- Reports: an instrument with three channels, its log, alarms, an audit change and mails.
+-- Reports: an instrument with three channels, its log, alarms, an audit change, mails, a review and an
+-- approval; tasks of two departments.
 INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES
   (300, 1, 1, 'Walk-in Chamber', 'HCT1H1', 0);
 INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType, ParameterAxis) VALUES
@@ -136,7 +137,11 @@ INSERT INTO EmailLog (EquipmentMasterId, EmailDateTime, EmailToAddress, EmailSub
   (300, '2026-11-10 09:00', 'qa@lab.test', 'Queued Report Mail', 'Test mail', 0),
   (300, '2026-11-10 09:05', 'qa@lab.test', 'Sent Report Mail', 'Test mail', 1);
 INSERT INTO EquipmentMasterLogReviewApprove (EquipmentMasterId, LogType, ReviewedApproved, FromDateTime, ToDateTime, UserId, Comments, ActionOn) VALUES
-  (300, 'D', 'A', '2026-11-10 10:00', '2026-11-10 10:30', 1, 'Approved for reports', '2026-11-11 09:00');
+  (300, 'D', 'A', '2026-11-10 10:00', '2026-11-10 10:30', 1, 'Approved for reports', '2026-11-11 09:00'),
+  (300, 'D', 'R', '2026-11-09 08:00', '2026-11-09 09:00', 104, 'Reviewed for reports', '2026-11-10 18:00');
+INSERT INTO TaskMaster (TaskMasterId, TaskName, TaskStartDate, TaskEndDate, BusinessUnitId, BranchId, UserId) VALUES
+  (170, 'Weekly check', '2026-11-02 08:00', '2026-11-02 09:00', 1, 1, 1), (171, 'Monthly audit', '2026-11-30 08:00', '2026-11-30 12:00', 1, 1, 1),
+  (172, 'Archive sweep', '2026-11-03 08:00', '2026-11-03 09:00', 1, 150, 150);
 
 -- Import of data and alarm logs: an instrument with four channels (the third one without decimals)
 -- and its log table, and another instrument whose address a mismatching file carries.

@@ -212,7 +212,7 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         GetApplicationSetupDetails();
         GetBranchHeadeFooterDetails();
         if (Request.QueryString["EquipmentName"] != null && Request.QueryString["EquipmentName"] != string.Empty) {
-            EquipmentDataSource(Convert.ToInt64(Request.QueryString["EquipmentName"].ToString()));
+            EquipmentDataSource(Convert.ToInt64(Request.QueryString["EquipmentName"].ToString().Split('~')[0]));
         }
         hdnReportId.Value = Convert.ToString(Request.QueryString["REPORTID"]).Replace("^", "''");
         hdnReportFilter.Value = Convert.ToString(Request.QueryString["REPORTQUERY"]).Replace("^", "''");
