@@ -63,11 +63,7 @@ END //
 -- Communication groups whose name / code holds the text ('' = all).
 CREATE PROCEDURE BusinessUnit_Search(IN BusinessUnitName varchar(100), IN BusinessUnitCode varchar(20))
 BEGIN
-  SELECT b.BusinessUnitId, b.BusinessUnitCode, b.BusinessUnitName
-  FROM BusinessUnit b
-  WHERE b.BusinessUnitName LIKE CONCAT('%', IFNULL(BusinessUnitName, ''), '%')
-    AND IFNULL(b.BusinessUnitCode, '') LIKE CONCAT('%', IFNULL(BusinessUnitCode, ''), '%')
-  ORDER BY b.BusinessUnitName;
+  CALL BusinessUnit_rpt(BusinessUnitName, BusinessUnitCode, '');
 END //
 
 -- The group (all groups when BusinessUnitId is empty); with NotIn = 1 the departments of the other groups.
@@ -126,11 +122,7 @@ END //
 -- Departments whose name / group name holds the text ('' = all).
 CREATE PROCEDURE BranchMaster_Search(IN BranchName varchar(100), IN BusinessUnitName varchar(100))
 BEGIN
-  SELECT br.BranchId, br.BranchName, b.BusinessUnitName
-  FROM BranchMaster br JOIN BusinessUnit b ON b.BusinessUnitId = br.BusinessUnitId
-  WHERE br.BranchName LIKE CONCAT('%', IFNULL(BranchName, ''), '%')
-    AND b.BusinessUnitName LIKE CONCAT('%', IFNULL(BusinessUnitName, ''), '%')
-  ORDER BY br.BranchName;
+  CALL BranchMaster_rpt(BranchName, BusinessUnitName, '');
 END //
 
 -- The department (all when BranchId is empty); with NotIn = 1 the other departments (id, name).

@@ -96,6 +96,7 @@ BEGIN
 END //
 
 -- Toolbar lists: the rows the search shows (name or code holding the text) or only the ticked keys.
+-- The books' searches call them with no keys.
 CREATE PROCEDURE BusinessUnit_rpt(IN BusinessUnitName varchar(100), IN BusinessUnitCode varchar(20), IN hdnRecordKeys varchar(4000))
 BEGIN
   SELECT b.BusinessUnitId, b.BusinessUnitCode, b.BusinessUnitName FROM BusinessUnit b
@@ -115,9 +116,7 @@ BEGIN
   ORDER BY br.BranchName;
 END //
 
--- Print lists of the toolbar books UserMaster (the page's user type), UserGroup, EquipmentMaster and
--- TaskMaster: the rows of the search, or the ticked ones among them. The books' searches call them
--- with no keys.
+-- UserMaster lists only the page's user type.
 CREATE PROCEDURE UserMaster_rpt(IN UserName varchar(100), IN UserGroupName varchar(100), IN BranchName varchar(100),
   IN UserType varchar(5), IN BranchId bigint, IN hdnRecordKeys varchar(4000))
 BEGIN
