@@ -71,7 +71,7 @@ public partial class ADataLog : System.Web.UI.Page
         hdnUserId.Value = Convert.ToString(Session["UserId"] + string.Empty);
         hdnCompanyName.Value = Convert.ToString(Session["CompanyName"] + string.Empty);
 
-        ConfigurationManager.AppSettings.Set("DBType", Request.QueryString["DBType"].ToString());
+        Context.Items["DBType"] = Request.QueryString["DBType"].ToString();
 
        
         if (Request.QueryString["DBType"].ToString() == "1")
@@ -79,7 +79,7 @@ public partial class ADataLog : System.Web.UI.Page
             iERP_DataLayer EDEL = new iERP_DataLayer();
             if (EDEL.Check_SQLConnection() == false)
             {
-                ConfigurationManager.AppSettings.Set("DBType", "0");
+                Context.Items["DBType"] = "0";
                 ClientScript.RegisterStartupScript(typeof(Page), "MessagePopUp", "alert('Archive Database Not Available ,Please contact Administrator.'); self.parent.frames[3].location ='../NoArchiveDB.aspx';", true);
                 return;
             }
@@ -531,7 +531,7 @@ public partial class ADataLog : System.Web.UI.Page
 
     protected void btnUnload_Click(object sender, EventArgs e)
     {
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
     }
 
     protected void cmbInstrument_SelectedIndexChanged(object sender, EventArgs e)

@@ -143,7 +143,7 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         ((Control)iERPUtilityBar1).FindControl("tclRefresh").Visible = false;
         ((Control)iERPUtilityBar1).FindControl("tclPrint").Visible = false;
 
-        System.Configuration.ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         txtPasswordFrequency.Attributes.Add("onkeyup", "return jm_numbermask(this);");
         txtCommunicationPort.Attributes.Add("onkeyup", "return jm_numbermask(this);");
         txtEmailSMTPPort.Attributes.Add("onkeyup", "return jm_numbermask(this);");

@@ -47,7 +47,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         iERPSaveBar1.SaveBarExit += new EventHandler<SaveBarExitArgs>(SaveBar_Exit);
         iERPSaveBar1.MenuCode = Request.QueryString["MNC"].ToString();
         iERPSaveBar1.SearchCode = Request.QueryString["SearchCode"].ToString();
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         txtGridPageSize.Attributes.Add("onkeyup", "return CheckGridPageSize(this);");
         iERPSaveBar1.DisableSave = false;
         iERPSaveBar1.Caption = Request.QueryString["MNN"];

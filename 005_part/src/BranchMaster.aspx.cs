@@ -40,7 +40,7 @@ public partial class BranchMaster : System.Web.UI.Page
         iERPToolBar1.ToolBarRefresh += new EventHandler<ToolBarRefreshArgs>(ToolBar_Refresh);
         iERPToolBar1.ToolBarExit += new EventHandler<ToolBarExitArgs>(ToolBar_Exit);
 
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         txtEmailAlertDelay.Attributes.Add("onkeyup", "return jm_numbermask(this);");
         txtSMSAlertDelay.Attributes.Add("onkeyup", "return jm_numbermask(this);");
         txtmobileno1.Attributes.Add("onkeyup", "return jm_plusmask(this,0);");

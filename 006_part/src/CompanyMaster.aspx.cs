@@ -74,7 +74,7 @@ public partial class CompanyMaster : System.Web.UI.Page
         ((Control)iERPUtilityBar1.FindControl("tclRefresh")).Visible = false;
         #endregion
 
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         if (!IsPostBack)
         {

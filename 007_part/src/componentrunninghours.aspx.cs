@@ -32,7 +32,7 @@ public partial class ComponentRunningHours : System.Web.UI.Page
         string s_edit = PgAccess.Substring(1, 1);
         string s_delete = PgAccess.Substring(2, 1);
         string s_print = PgAccess.Substring(3, 1);
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         if (s_edit == "1" || s_delete == "1")
         {
             btnReset.Enabled = true;

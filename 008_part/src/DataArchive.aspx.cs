@@ -36,7 +36,7 @@ public partial class DataArchive : System.Web.UI.Page
         PgAccess.Substring(2, 1);
         PgAccess.Substring(3, 1);
 
-        System.Configuration.ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         btnArchive.Attributes.Add("onClick", "return Validate();");
 

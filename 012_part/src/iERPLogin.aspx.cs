@@ -30,7 +30,7 @@ public partial class iERPLogin : System.Web.UI.Page
 
         ImgBtnLogin.Attributes.Add("onClick", "return validate();");
 
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
        
         if (IsPostBack == false)
         {

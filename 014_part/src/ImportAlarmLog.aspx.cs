@@ -48,7 +48,7 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
         this.iERPToolBar1.ToolBarPrint += new EventHandler<ToolBarPrintArgs>(ToolBar_Print);
         this.iERPToolBar1.ToolBarRefresh += new EventHandler<ToolBarRefreshArgs>(ToolBar_Refresh);
         this.iERPToolBar1.ToolBarExit += new EventHandler<ToolBarExitArgs>(ToolBar_Exit);
-        System.Configuration.ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         iERPToolBar1.DisableAdd = true;
         iERPToolBar1.DisableDelete = true;
         iERPToolBar1.DisablePrint = true;

@@ -63,7 +63,7 @@ public partial class ImportDataLog : System.Web.UI.Page
         iERPToolBar1.ToolBarPrint += new EventHandler<ToolBarPrintArgs>(this.ToolBar_Print);
         iERPToolBar1.ToolBarRefresh += new EventHandler<ToolBarRefreshArgs>(this.ToolBar_Refresh);
         iERPToolBar1.ToolBarExit += new EventHandler<ToolBarExitArgs>(this.ToolBar_Exit);
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         iERPToolBar1.DisableAdd = true;
         iERPToolBar1.DisableDelete = true;
         iERPToolBar1.DisablePrint = true;

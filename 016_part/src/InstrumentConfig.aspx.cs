@@ -36,7 +36,7 @@ public partial class InstrumentConfig : System.Web.UI.Page
         iERPToolBar1.ToolBarPrint += new EventHandler<ToolBarPrintArgs>(ToolBar_Print);
         iERPToolBar1.ToolBarRefresh += new EventHandler<ToolBarRefreshArgs>(ToolBar_Refresh);
         iERPToolBar1.ToolBarExit += new EventHandler<ToolBarExitArgs>(ToolBar_Exit);
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         iERPToolBar1.DisableDelete = true;
         iERPToolBar1.FindControl("tclDelete").Visible = false;
         txtEquipmentId1.Attributes.Add("onkeyup", "return extractNumber(this,0,'False');");

@@ -57,7 +57,7 @@ public partial class InstrumentStatus : System.Web.UI.Page
         iERPSaveBar1.Caption = Request.QueryString["MNN"]; 
         hdnUserName.Value = Convert.ToString(Session["UserName"]);
         //set DataBase type and backup path                
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         btnLogin.Attributes.Add("onClick", "return validateLogin();");
 

@@ -31,7 +31,7 @@ public partial class IOStatus : System.Web.UI.Page
         string PgAccessC = PgAccess.Substring(2, 1);
         string PgAccessD = PgAccess.Substring(3, 1);
 
-        System.Configuration.ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         if (!IsPostBack)
         {

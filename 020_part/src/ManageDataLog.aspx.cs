@@ -65,7 +65,7 @@ public partial class ManageDataLog : System.Web.UI.Page
         iERPUtilityBar1.DisableDelete = true;
         iERPUtilityBar1.Caption = Request.QueryString["MNN"];
 
-        ConfigurationManager.AppSettings.Set("DBType", Request.QueryString["DBType"].ToString());
+        Context.Items["DBType"] = Request.QueryString["DBType"].ToString();
         iERPUtilityBar1.FindControl("tclEdit").Visible = false;
         iERPUtilityBar1.FindControl("tclDelete").Visible = false;
         if (Request.QueryString["DBType"].ToString() == "1")
@@ -74,7 +74,7 @@ public partial class ManageDataLog : System.Web.UI.Page
             if (!iERPDBL.Check_SQLConnection())
             {
 
-                ConfigurationManager.AppSettings.Set("DBType", "0");
+                Context.Items["DBType"] = "0";
                 ClientScript.RegisterStartupScript(typeof(Page), "MessagePopUp", "alert('Archive Database Not Available ,Please contact Administrator.'); self.parent.frames[3].location ='../NoArchiveDB.aspx';", true);
                 return;
             }
@@ -793,7 +793,7 @@ public partial class ManageDataLog : System.Web.UI.Page
     }
     protected void btnUnload_Click(object sender, EventArgs e)
     {
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
     }
     protected void imgbtnMinus_Click(object sender, ImageClickEventArgs e)
     {

@@ -46,9 +46,8 @@ public partial class RealTimeDisplay : System.Web.UI.Page
 
         string delete = PgAccess.Substring(3, 1);
 
-        // This writes the DBType application setting as "0" for the whole application on every
-        // load, not just for this request.
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        // This request works on the live database.
+        Context.Items["DBType"] = "0";
         // Every axis-range box is run through the same client-side number filter on each
         // keystroke.
         txtPLL.Attributes.Add("onkeyup", "return extractNumber(this,0,'True');");

@@ -45,13 +45,13 @@ public partial class ReportBuilder : System.Web.UI.Page
 
         this.iERPPrintBar1.FindControl("tclRefresh").Visible = false; 
 
-        ConfigurationManager.AppSettings.Set("DBType", Request.QueryString["DBType"].ToString());
+        Context.Items["DBType"] = Request.QueryString["DBType"].ToString();
         if (Request.QueryString["DBType"].ToString() == "1")
         {
             iERP_DataLayer _clsDBLayer = new iERP_DataLayer();  
             if (_clsDBLayer.Check_SQLConnection() == false)
             {
-                ConfigurationManager.AppSettings.Set("DBType", "0");  
+                Context.Items["DBType"] = "0";  
                 ClientScript.RegisterStartupScript(typeof(Page), "MessagePopUp", "alert('Archive Database Not Available ,Please contact Administrator.'); self.parent.frames[3].location ='../NoArchiveDB.aspx';", true);
                 return;
             }
@@ -498,6 +498,6 @@ public partial class ReportBuilder : System.Web.UI.Page
 
     protected void btnUnload_Click(object sender, EventArgs e)
     {
-        ConfigurationManager.AppSettings.Set("DBType", "0");  
+        Context.Items["DBType"] = "0";  
     }
 }

@@ -35,7 +35,7 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
         iERPToolBar1.ToolBarPrint += new System.EventHandler<ToolBarPrintArgs>(ToolBar_Print);
         iERPToolBar1.ToolBarRefresh += new System.EventHandler<ToolBarRefreshArgs>(ToolBar_Refresh);
         iERPToolBar1.ToolBarExit += new System.EventHandler<ToolBarExitArgs>(ToolBar_Exit);
-        System.Configuration.ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         if (!IsPostBack)
         {
             hdnUserId.Value = Session["UserId"].ToString();

@@ -54,7 +54,7 @@ public partial class UserGroup : System.Web.UI.Page
         iERPToolBar1.ToolBarExit += new EventHandler<ToolBarExitArgs>(ToolBar_Exit);
        
         //Database mode which database want to connect
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         //Checking Post Back event For First Load
         if (!IsPostBack)

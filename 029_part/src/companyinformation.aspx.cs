@@ -25,7 +25,7 @@ public partial class CompanyInformation : System.Web.UI.Page
     {
         this.Page .Header.DataBind();
         // This changes the shared AppSettings for the whole application, not just this request.
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         try
         {
             // A missing UserId session value converts to 0, and the visit is still logged.

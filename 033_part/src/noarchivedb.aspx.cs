@@ -48,9 +48,8 @@ public class NoArchiveDB : System.Web.UI.Page, IRequiresSessionState
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Header.DataBind();
-        // This changes the in-memory AppSettings collection for the whole application, not just
-        // this request, so later pages reading DBType see "0" too.
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        // This request works on the live database.
+        Context.Items["DBType"] = "0";
 
         // The first load needs no resize; only postbacks (e.g. from a modal pop-up) re-render the
         // content area.

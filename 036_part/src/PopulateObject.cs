@@ -34,14 +34,15 @@ public class PopulateObject
     
     }
     /// <summary>
-    /// Builds a new connection on each call and returns it closed. AppSettings "DBType" set to "0"
-    /// selects "ConnectionString"; any other value, or a missing key, selects "ConnectionString1".
+    /// Builds a new connection on each call and returns it closed. "DBType" "0", as the page set it
+    /// for this request or else from the AppSettings, selects "ConnectionString"; any other value, or a missing
+    /// key, selects "ConnectionString1".
     /// The caller owns the connection and must open and dispose it.
     /// </summary>
     public SqlConnection CreateSQLConnection()
     {
         SqlConnection objConn;
-        if (ConfigurationManager.AppSettings["DBType"] == "0")
+        if (Convert.ToString(HttpContext.Current?.Items["DBType"] ?? ConfigurationManager.AppSettings["DBType"]) == "0")
         {
             string strConStringHosting = string.Empty;
             strConStringHosting = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString;

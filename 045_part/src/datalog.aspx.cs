@@ -109,14 +109,14 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
         iERPDataLogPrintBar1.FindControl("tclRefresh").Visible = false;
          
         //Check Data Base Type
-        ConfigurationManager.AppSettings.Set("DBType", Request.QueryString["DBType"].ToString());
+        Context.Items["DBType"] = Request.QueryString["DBType"].ToString();
         if (Request.QueryString["DBType"].ToString() == "1")
         {
             iERP_DataLayer DataLayerObj = new iERP_DataLayer();
 
             if (!DataLayerObj.Check_SQLConnection())
             {
-                ConfigurationManager.AppSettings.Set("DBType", "0");
+                Context.Items["DBType"] = "0";
                 ClientScript.RegisterStartupScript(typeof(Page), "MessagePopUp", "alert('Archive Database Not Available ,Please contact Administrator.'); self.parent.frames[3].location ='../NoArchiveDB.aspx';", true);
                 return;
             }
@@ -676,6 +676,6 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
 
     protected void btnUnload_Click(object sender, EventArgs e)
     {
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
     }
 }

@@ -43,7 +43,7 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
 
         // Set Fields
         iERPToolBar1.Caption = Request.QueryString["MNN"].ToString();
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         if (!IsPostBack)
         {

@@ -33,7 +33,7 @@ public class BackUpDataBase : System.Web.UI.Page, IRequiresSessionState
         this.Page.Header.DataBind();
 
         //Add to Set ConfigApp setting key Value at page Load
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
 
         if (!IsPostBack)

@@ -35,7 +35,7 @@ public partial class SystemDiagnosis : System.Web.UI.Page
         string DeleteOk = PgAccess.Substring(2, 1);
         string PrintOk = PgAccess.Substring(3, 1);
 
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         if (IsPostBack == false)
         {

@@ -58,7 +58,7 @@ public partial class MKT : System.Web.UI.Page
         iERPUtilityBar1.DisableDelete = true;
         iERPUtilityBar1.DisableSave = true;
         iERPUtilityBar1.Caption = Request.QueryString["MNN"];
-        ConfigurationManager.AppSettings.Set("DBType", Request.QueryString["DBType"].ToString());
+        Context.Items["DBType"] = Request.QueryString["DBType"].ToString();
 
         //Added to accommodate Archive Viewer  19-Sep-2011 begin
 
@@ -70,7 +70,7 @@ public partial class MKT : System.Web.UI.Page
             iERP_DataLayer oConInfo = new iERP_DataLayer();
             if (oConInfo.Check_SQLConnection() == false)
             {
-                ConfigurationManager.AppSettings.Set("DBType", "0");
+                Context.Items["DBType"] = "0";
                 ClientScript.RegisterStartupScript(typeof(Page), "MessagePopUp", "alert('Archive Database Not Available ,Please contact Administrator.'); self.parent.frames[3].location ='../NoArchiveDB.aspx';", true);
                 return;
             }
@@ -371,7 +371,7 @@ public partial class MKT : System.Web.UI.Page
 
     protected void btnUnload_Click(object sender, EventArgs e)
     {
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
     }
 
     protected void chkRecordId_SelectedIndexChanged(object sender, EventArgs e)

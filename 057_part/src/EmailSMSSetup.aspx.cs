@@ -99,7 +99,7 @@ public class EmailSMSSetup : System.Web.UI.Page
         iERPToolBar1.ToolBarPrint += new EventHandler<ToolBarPrintArgs>(ToolBar_Print);
         iERPToolBar1.ToolBarRefresh += new EventHandler<ToolBarRefreshArgs>(ToolBar_Refresh);
         iERPToolBar1.ToolBarExit += new EventHandler<ToolBarExitArgs>(ToolBar_Exit);
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
 
         this.iERPToolBar1.FindControl("tclAdd").Visible = false;
         this.iERPToolBar1.FindControl("tclDelete").Visible = false;

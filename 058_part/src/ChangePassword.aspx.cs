@@ -42,7 +42,7 @@ public class ChangePassword : System.Web.UI.Page, System.Web.SessionState.IRequi
         BtnSubmit.Attributes.Add( "onClick" ,  "return validate();");
         lblUserName.Text = Session["UserName"].ToString();
         lblLoginName.Text = Session["LoginName"].ToString();
-        System.Configuration.ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         try
         {
             GenFunction.UpdateUserLogMaster(Convert.ToInt32(Session["UserId"]), Request.ServerVariables["REMOTE_HOST"].ToString(), "a");

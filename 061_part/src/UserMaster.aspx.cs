@@ -75,7 +75,7 @@ public partial class UserMaster : System.Web.UI.Page
         iERPToolBar1.ToolBarExit += new EventHandler<ToolBarExitArgs>(this.ToolBar_Exit);
 
 
-        ConfigurationManager.AppSettings.Set("DBType", "0");
+        Context.Items["DBType"] = "0";
         txtPwdFrequency.Attributes.Add("onkeyup", "return jm_numbermask(this);"); 
         if (!(IsPostBack))
         {
