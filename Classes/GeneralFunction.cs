@@ -153,6 +153,27 @@ public class GeneralFunction
         }
     }
 
+    /// <summary>
+    /// The rights of the session's user group on the page, as the left menu hands them on: show, add,
+    /// edit, delete and print, each "1" or "0". They are those of the group's menus that open this
+    /// page with the query values of this request; "00000" when there is none.
+    /// </summary>
+    public string PageAccess(Page page)
+    {
+        int[] rights = new int[5];
+        DataSet ds = new iERP_DataLayer().GetDataSet("ProjectAccess_PageAccess", new SqlParameter[] {
+            new SqlParameter("@UserGroupId", Convert.ToInt64(page.Session["UserGroupId"])),
+            new SqlParameter("@PageName", System.IO.Path.GetFileName(page.Request.FilePath)) });
+        foreach (DataRow row in ds.Tables[0].Rows)
+        {
+            string[] command = row["MenuCommand"].ToString().Split('?');
+            string[] pairs = command.Length > 1 ? command[1].Split('&') : new string[0];
+            if (!Array.TrueForAll(pairs, pair => page.Request.QueryString[pair.Split('=')[0]] == pair.Substring(pair.IndexOf('=') + 1))) continue;
+            for (int i = 0; i < rights.Length; i++) rights[i] |= Convert.ToInt32(row[i + 1]);
+        }
+        return string.Concat(rights);
+    }
+
     public void RecordExecute(string sql)
     {
         new iERP_DataLayer().ExecuteSqlNonQuery(sql);

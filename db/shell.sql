@@ -158,6 +158,15 @@ BEGIN
   ORDER BY pm.SortOrder, pm.MenuCode;
 END //
 
+-- The group's rights on the menus that open the page PageName (a file name such as UserGroup.aspx).
+CREATE PROCEDURE ProjectAccess_PageAccess(IN UserGroupId bigint, IN PageName varchar(100))
+BEGIN
+  SELECT pm.MenuCommand, a.MenuShowRight, a.MenuAddRight, a.MenuEditRight, a.MenuDeleteRight, a.MenuShowPrint
+  FROM ProjectMenu pm
+  JOIN ProjectAccess a ON a.MenuCode = pm.MenuCode AND a.UserGroupId = UserGroupId
+  WHERE SUBSTRING_INDEX(SUBSTRING_INDEX(pm.MenuCommand, '?', 1), '/', -1) = PageName;
+END //
+
 -- The menu row; MenuInformation is its help text (HTML).
 CREATE PROCEDURE ProjectMenu_ListData(IN MenuCode varchar(50))
 BEGIN
@@ -317,6 +326,8 @@ INSERT INTO ProjectMenu (MenuCode, ModuleCode, MenuGroup, MenuLevel, MenuName, M
    '<p>Queues a request to set the date and time of the chosen biometric door readers.</p>'),
   ('INS06', 'INS', '', 0, 'System Diagnosis', '../App_Admin/SystemDiagnosis.aspx', 'U', 6,
    '<p>Shows the communication state of the instruments and of the services, and resets them.</p>'),
+  ('INS07', 'INS', '', 0, 'Device Diagnosis', '../App_Admin/Systemdiagnosis_old.aspx', 'U', 7,
+   '<p>Shows the communication state of the devices and of the services; Reset queues a diagnosis of every device.</p>'),
   ('ADM01', 'ADM', '', 0, 'Company', '../App_Admin/CompanyMaster.aspx?SearchCode=CompanyMasterSearch', 'F', 1,
    '<p>Company name, address and the logos printed on the reports.</p>'),
   ('ADM02', 'ADM', '', 0, 'Comm. Group', '../App_Admin/BusinessUnitMaster.aspx?SearchCode=BusinessUnitSearch', 'F', 2,

@@ -81,6 +81,10 @@ namespace iERP.Tests
             Assert.Contains("Record Cancelled Successfully", browser.Html);
             Assert.Matches("<td>" + id + "</td>.*<td>HH1</td><td>RSRHRHH1</td><td>0</td><td>CANCELED</td>", browser.Html);
             Assert.Equal("C", LoginTests.Query("SELECT Status FROM EquipmentMasterWrite WHERE EquipmentMasterWriteId = " + id).Rows[0][0]);
+            Browser operatorUser = new Browser().Login("operator", "Right@1").Get("/App_System/ComponentRunningHours.aspx?PgAccess=11111&Eid=701");
+            Assert.Contains("disabled", UserTests.Input(operatorUser, "btnReset"));
+            operatorUser.Post(new Dictionary<string, string> { { "DLCRH$ctl03$chkId", "on" }, { "btnReset", "Reset" } });
+            Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 701 AND SettingParameterType = 'RSRHRHH1'"));
         }
         [Fact]
         public void SystemDiagnosisShowsInstrumentsAndServicesResetsAndRequestsRestarts()
@@ -120,6 +124,12 @@ namespace iERP.Tests
             browser.Post(new Dictionary<string, string> { { "BtnReset", "Reset" } });
             Assert.Contains("Device Reset Successfully", browser.Html);
             Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 701 AND SettingParameterType = 'SYD' AND Status = 'P'"));
+
+            Browser operatorUser = new Browser().Login("operator", "Right@1");
+            Assert.Contains("aspNetDisabled", UserTests.Input(operatorUser.Get("/App_Admin/SystemDiagnosis.aspx?PgAccess=11111"), "imgBtnReset"));
+            Assert.Contains("disabled", UserTests.Input(operatorUser.Get("/App_Admin/Systemdiagnosis_old.aspx?PgAccess=11111"), "BtnReset"));
+            operatorUser.Post(new Dictionary<string, string> { { "BtnReset", "Reset" } });
+            Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 701 AND SettingParameterType = 'SYD'"));
         }
     }
 }

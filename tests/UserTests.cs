@@ -25,7 +25,7 @@ namespace iERP.Tests
             return b.Post(new Dictionary<string, string> { { Bar + "hdnRecordRows", row[0] }, { Bar + "btnDblclickRow", "" } });
         }
 
-        private static string Input(Browser b, string name)
+        internal static string Input(Browser b, string name)
         {
             return Regex.Match(b.Html, "<input[^>]*name=\"" + Regex.Escape(name) + "\"[^>]*>").Value;
         }
@@ -143,6 +143,8 @@ namespace iERP.Tests
                 viewer.Get("/App_System/" + HttpUtility.HtmlDecode(links[1].Groups[1].Value));
                 Assert.Contains("Main Laboratory", viewer.Html);
                 Assert.Contains("CALVIVIOButtonAddDisable.png", Input(viewer, Bar + "ibtAdd"));
+                foreach (string page in new[] { Groups, AdminUsers })
+                    Assert.Contains("CALVIVIOButtonAddDisable.png", Input(viewer.Get(page), Bar + "ibtAdd"));
 
                 b.Get(Groups);
                 Click(b, "ibtFind");

@@ -36,7 +36,7 @@ public partial class ADataLog : System.Web.UI.Page
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
 
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
 
         String PGACView = PgAccess.Substring(0, 1);
         String PGACAdd = PgAccess.Substring(1, 1);

@@ -112,7 +112,7 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         {
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
 
         // For Reference
         string pgEdit = PgAccess.Substring(0, 1);

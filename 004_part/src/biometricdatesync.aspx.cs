@@ -35,7 +35,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         {
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string rights1 = PgAccess.Substring(0, 1);
         string rights5 = PgAccess.Substring(1, 1);
         string rights2 = PgAccess.Substring(2, 1);

@@ -22,7 +22,7 @@ public partial class BranchMaster : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Page.Header.DataBind();
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         String h1 = PgAccess.Substring(0, 1);
         String v1 = PgAccess.Substring(1, 1);
         String m1 = PgAccess.Substring(2, 1);

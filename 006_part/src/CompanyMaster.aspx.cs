@@ -33,7 +33,7 @@ public partial class CompanyMaster : System.Web.UI.Page
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
 
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
 
         #region UtilityBar Setting
 

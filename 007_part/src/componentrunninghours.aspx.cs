@@ -27,7 +27,7 @@ public partial class ComponentRunningHours : System.Web.UI.Page
         Page.Header.DataBind();
         if (Request.QueryString["MDN"] != null)
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string s_add = PgAccess.Substring(0, 1);
         string s_edit = PgAccess.Substring(1, 1);
         string s_delete = PgAccess.Substring(2, 1);
@@ -230,6 +230,7 @@ public partial class ComponentRunningHours : System.Web.UI.Page
     }
     protected void btnReset_Click(object sender, EventArgs e)
     {
+        if (!btnReset.Enabled) return;
         iERP_DataLayer ObjData = new iERP_DataLayer();
         SqlParameter[] ParamList = new SqlParameter[10];
         bool Selected = false;

@@ -30,7 +30,7 @@ public partial class DataArchive : System.Web.UI.Page
         if (Request.QueryString["MDN"] != null)
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
 
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         PgAccess.Substring(0, 1);
         PgAccess.Substring(1, 1);
         PgAccess.Substring(2, 1);

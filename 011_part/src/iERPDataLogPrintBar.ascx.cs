@@ -275,7 +275,7 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
         BookPrefix = Request.QueryString["BookPrefix"];
         BookKey = Request.QueryString["BookKey"];
         BookType = Request.QueryString["BookType"];
-        PageAccess = (string)Request.QueryString["PgAccess"].ToString();
+        PageAccess = new GeneralFunction().PageAccess(this.Page);
         SetButtonScript();
 
         ibtPrint.Attributes.Add("onClick", "return validateRecord();");

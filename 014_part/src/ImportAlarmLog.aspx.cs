@@ -29,7 +29,7 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Page.Header.DataBind();
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string PageAdd = PgAccess.Substring(0, 1);
         string PageEdit = PgAccess.Substring(1, 1);
         string PageDelete = PgAccess.Substring(2, 1);

@@ -42,7 +42,7 @@ public partial class ImportDataLog : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         Page.Header.DataBind();/// To refresh Page Title on start
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string blnCanAdd = PgAccess.Substring(0, 1);
         string blnCanEdit = PgAccess.Substring(1, 1);
         string blnCanDelete = PgAccess.Substring(2, 1);

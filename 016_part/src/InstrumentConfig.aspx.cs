@@ -21,7 +21,7 @@ public partial class InstrumentConfig : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         Page.Header.DataBind();
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string strDelete = PgAccess.Substring(2, 1);
         iERPToolBar1.Caption = Request.QueryString["MNN"];
         iERPToolBar1.MainTable = Request.QueryString["SearchCode"].Replace("Search", string.Empty);

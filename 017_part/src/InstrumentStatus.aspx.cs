@@ -38,7 +38,7 @@ public partial class InstrumentStatus : System.Web.UI.Page
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
         //set Page access value iERPSaveBar1.PageAccess =  (0 - No Access, 1 - Read, 4 - Update, 2 - Add, 8 - Delete)          
-        PgAccess = Request.QueryString["PgAccess"].ToString();       
+        PgAccess = new GeneralFunction().PageAccess(this.Page);       
         string delete = PgAccess.Substring(0, 1);
         string update = PgAccess.Substring(1, 1);
         string add = PgAccess.Substring(2, 1);

@@ -25,7 +25,7 @@ public partial class IOStatus : System.Web.UI.Page
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
 
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string PgAccessA = PgAccess.Substring(0, 1);
         string PgAccessB = PgAccess.Substring(1, 1);
         string PgAccessC = PgAccess.Substring(2, 1);

@@ -42,7 +42,7 @@ public partial class ManageDataLog : System.Web.UI.Page
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
 
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string strAccessNew = PgAccess.Substring(0, 1);
         string strAccessEdit = PgAccess.Substring(1, 1);
         string strAccessDelete = PgAccess.Substring(2, 1);

@@ -35,7 +35,7 @@ public partial class RealTimeDisplay : System.Web.UI.Page
 
         // The PgAccess query value is required and must be at least four characters long. Its
         // first four characters are read as the view, insert, update and delete flags.
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
 
 
         string view = PgAccess.Substring(0, 1);

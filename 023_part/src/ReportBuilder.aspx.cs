@@ -35,7 +35,7 @@ public partial class ReportBuilder : System.Web.UI.Page
     {
         Page.Header.DataBind();
 
-        PgAccess = Request.QueryString["PgAccess"].ToString().ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         this.iERPPrintBar1.PageAccess = PgAccess;
         this.iERPPrintBar1.PrintBarHelp += new EventHandler<PrintBarHelpArgs>(this.PrintBar_Help);
         this.iERPPrintBar1.PrintBarPrint += new EventHandler<PrintBarPrintArgs>(this.PrintBar_Print);

@@ -18,7 +18,7 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Page.Header.DataBind();
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         String PgAdd = PgAccess.Substring(0, 1);
         String PgEdit = PgAccess.Substring(1, 1);
         String PgDelete = PgAccess.Substring(2, 1);

@@ -30,7 +30,7 @@ public partial class UserGroup : System.Web.UI.Page
         Page.Header.DataBind();
 
         //Page Access Allow or not
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
 
         string PgAdd = PgAccess.Substring(0, 1);
         string PgView = PgAccess.Substring(1, 1);

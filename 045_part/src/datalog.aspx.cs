@@ -90,7 +90,7 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
 
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         PgAccess.Substring(0, 1);
         PgAccess.Substring(1, 1);
         PgAccess.Substring(2, 1);

@@ -223,7 +223,7 @@ public class InstrumentSetting : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Page.Header.DataBind();
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         char[] a1 = PgAccess.Substring(0, 1).ToCharArray();
         char[] a2 = PgAccess.Substring(1, 1).ToCharArray();
         char[] a3 = PgAccess.Substring(2, 1).ToCharArray();

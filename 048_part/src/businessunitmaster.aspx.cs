@@ -22,7 +22,7 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
     {
         this.Page.Header.DataBind();
 
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
 
         string iAdd = PgAccess.Substring(0, 1);
         string iEdit = PgAccess.Substring(1, 1);

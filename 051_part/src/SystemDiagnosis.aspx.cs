@@ -28,12 +28,13 @@ public partial class SystemDiagnosis : System.Web.UI.Page
     }
     protected void Page_Load(object sender, EventArgs e)
     {
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         Page.Header.DataBind();
         string AddOK = PgAccess.Substring(0, 1);
         string SaveOk = PgAccess.Substring(1, 1);
         string DeleteOk = PgAccess.Substring(2, 1);
         string PrintOk = PgAccess.Substring(3, 1);
+        imgBtnReset.Enabled = SaveOk == "1";
 
         Context.Items["DBType"] = "0";
 
@@ -340,6 +341,7 @@ public partial class SystemDiagnosis : System.Web.UI.Page
     }
     protected void imgBtnReset_Click(object sender, ImageClickEventArgs e)
     {
+        if (!imgBtnReset.Enabled) return;
         iERP_DataLayer dbLayer = new iERP_DataLayer();
         SqlParameter[] param = new SqlParameter[2];
         string EquipmentID = "";

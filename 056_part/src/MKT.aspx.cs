@@ -33,7 +33,7 @@ public partial class MKT : System.Web.UI.Page
         {
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
 
         string gAdd = PgAccess.Substring(0, 1);
         string gEdit = PgAccess.Substring(1, 1);

@@ -79,7 +79,7 @@ public class EmailSMSSetup : System.Web.UI.Page
     {
 
         this.Page.Header.DataBind();
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         PgAccess.Substring(0, 1);
         PgAccess.Substring(1, 1);
         PgAccess.Substring(2, 1);

@@ -17,12 +17,12 @@ public partial class SystemDiagnosis_Old : System.Web.UI.Page,System.Web.Session
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        PgAccess = Request.QueryString["PgAccess"].ToString();
+        PgAccess = new GeneralFunction().PageAccess(this.Page);
         string ch = PgAccess.Substring(0, 1);
         string re = PgAccess.Substring(1, 1);
         string up = PgAccess.Substring(2, 1);
         string del = PgAccess.Substring(3, 1);
-       
+        BtnReset.Enabled = up == "1";
         
         if (!IsPostBack)
         {
@@ -34,6 +34,7 @@ public partial class SystemDiagnosis_Old : System.Web.UI.Page,System.Web.Session
    
     protected void BtnReset_Click(object sender, EventArgs e)
     {
+        if (!BtnReset.Enabled) return;
         iERP_DataLayer DBGatewayObj = new iERP_DataLayer();
         SqlParameter[] pr = new SqlParameter[1];
         string Str = "";

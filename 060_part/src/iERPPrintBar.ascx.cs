@@ -287,7 +287,7 @@ public class iERPPrintBar : System.Web.UI.UserControl
             BookKey = Request.QueryString["BookKey"];
             BookType = Request.QueryString["BookType"];
 
-            PageAccess = Request.QueryString["PgAccess"].ToString();
+            PageAccess = new GeneralFunction().PageAccess(this.Page);
 
             SetButtonScript();
 

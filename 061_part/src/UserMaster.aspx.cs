@@ -43,7 +43,7 @@ public partial class UserMaster : System.Web.UI.Page
     {
         Page.Header.DataBind();
 
-            PgAccess = Request.QueryString["PgAccess"].ToString();
+            PgAccess = new GeneralFunction().PageAccess(this.Page);
             string AR, AD;
             AR = PgAccess.Substring(2, 1);
             AD = PgAccess.Substring(3, 1);
