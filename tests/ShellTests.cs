@@ -27,6 +27,13 @@ namespace iERP.Tests
             Assert.DoesNotContain("TimeOutRedirect();", browser.Html);
             LoginTests.Execute("UPDATE UserLogMaster SET LastActivityDateTime = DATE_SUB(NOW(), INTERVAL 20 MINUTE) WHERE UserId = 1");
             Assert.Contains("TimeOutRedirect();", browser.Post(tick).Html);
+
+            tick = new Dictionary<string, string> { { "__EVENTTARGET", "Timer1" }, { "HdnMemberId", "1" }, { "HdnGroupId", "1" }, { "HdnColorTheme", "Blue" } };
+            Browser operatorUser = new Browser().Login("operator", "Right@1").Get("/App_System/App_TOP.aspx").Post(tick);
+            Assert.DoesNotContain("Administration", operatorUser.Get("/App_System/LeftMenu.aspx").Html);
+            Browser expired = new Browser().Get("/App_System/App_TOP.aspx");
+            Assert.Contains("SESSION EXPIRED", expired.Post(tick).Html);
+            Assert.DoesNotContain("Administration", expired.Get("/App_System/LeftMenu.aspx").Html);
         }
 
         [Fact]

@@ -98,41 +98,7 @@ public partial class AppTOP : System.Web.UI.Page
             {
                 StartTime = Convert.ToDateTime(Session["LTime"]);
 
-                Session["UserName"] = lbluname.Text;
-                Session["LoginName"] = HdnMemberName.Value;
-                Session["UserId"] = HdnMemberId.Value;
-                Session["UserGroupId"] = HdnGroupId.Value;
-                Session["BusinessUnitId"] = HdnBusinessUnitId.Value;
                 Session["REPORTOPTION"] = "PDF";
-                Session["CompanyName"] = litCompany.Text;
-                Session["ColorTheme"] = HdnColorTheme.Value;
-                Session["ReportDocument"] = hdnReportDocument.Value;
-                Session["MENUNAME"] = hdnMenuName.Value;
-                Session["EquipmentMasterId"] = hdnEquipmentMasterId.Value;
-                Session["DefaultPage"] = hdnDefaultPage.Value;
-                Session["GATempData"] = hdnGATempData.Value;
-                Session["RegistrationInfo"] = hdnRegistrationInfo.Value;
-                Session["FLanguageId"] = hdnFLanguageId.Value;
-                Session["WEBSERVICE"] = hdnWEBSERVICE.Value;
-                Session["GRNQCDIRECT"] = hdnGRNQCDIRECT.Value;
-                Session["CLASS2NEW"] = hdnCLASS2NEW.Value;
-                Session["WODESIGNER"] = hdnWODESIGNER.Value;
-                Session["SALESCONSIGNEE"] = hdnSALESCONSIGNEE.Value;
-                Session["SALESPAYSCHEDULE"] = hdnSALESPAYSCHEDULE.Value;
-                Session["PURCHASECONSIGNEE"] = hdnPURCHASECONSIGNEE.Value;
-                Session["PURCHASEPAYSCHEDULE"] = hdnPURCHASEPAYSCHEDULE.Value;
-                Session["AGENT"] = hdnAGENT.Value;
-                Session["SALESMAN"] = hdnSALESMAN.Value;
-                Session["TRANSPORTER"] = hdnTRANSPORTER.Value;
-                Session["EXCISE"] = hdnEXCISE.Value;
-                Session["NEGATIVESTOCK"] = hdnNEGATIVESTOCK.Value;
-                Session["NEGATIVEPROMPT"] = hdnNEGATIVEPROMPT.Value;
-                Session["REPORTOUTPUT"] = hdnREPORTOUTPUT.Value;
-                Session["MONTHFROM"] = hdnMONTHFROM.Value;
-                Session["MONTHTO"] = hdnMONTHTO.Value;
-                Session["intTmrCounter"] = hdnintTmrCounter.Value;
-                Session["GVEquipmentDiagnosisTempData"] = hdnGVEquipmentDiagnosisTempData.Value;
-                Session["GVSYSTEMDIAGNOSISTempData"] = hdnGVSYSTEMDIAGNOSISTempData.Value;
 
                 lblBUnit.Text = Convert.ToString(Session["BusinessUnitName"]);
                 lblBranch.Text = Convert.ToString(Session["BranchName"]);
