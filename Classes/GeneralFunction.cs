@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.Web.Configuration;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -134,6 +135,21 @@ public class GeneralFunction
     public string Right(string text, int length)
     {
         return text.Substring(text.Length - length);
+    }
+
+    /// <summary>
+    /// True when the web server runs files of that name or refuses to serve them (pages, handlers,
+    /// services, code, configuration): a "*.ext" handler other than the static one matches it.
+    /// </summary>
+    public bool IsServerFile(string fileName)
+    {
+        HttpHandlersSection handlers = (HttpHandlersSection)WebConfigurationManager.GetSection("system.web/httpHandlers");
+        foreach (HttpHandlerAction handler in handlers.Handlers)
+        {
+            if (handler.Path.StartsWith("*.") && !handler.Type.Contains("StaticFileHandler")
+                && fileName.EndsWith(handler.Path.Substring(1), StringComparison.OrdinalIgnoreCase)) return true;
+        }
+        return false;
     }
     #endregion
 

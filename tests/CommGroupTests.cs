@@ -68,6 +68,7 @@ namespace iERP.Tests
         {
             Browser b = Admin().Get(CommGroup);
             Assert.Contains("Main Unit", b.SearchRows().ConvertAll(r => r[3]));
+            Assert.Contains("InformationPage.aspx?MENUCODE=Administration%2cADM02", Click(b, "ibtHelp").Html);
             Click(b, "ibtRefresh");
             Click(b, "ibtAdd", Bar + "hdnAddClick", "1");
             Assert.Contains(" Add... ", b.Html);
@@ -154,6 +155,9 @@ namespace iERP.Tests
             Assert.Contains("<a href=\"../UploadDocuments/BusinessUnit-1-manual.txt\" target=\"_blank\">manual</a>", b.Html);
             Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM AttachDocument WHERE TableName = 'BusinessUnit' AND DocumentId = 1 AND FileCaption = 'manual'"));
             Assert.Equal("calibration manual", new Browser().Get("/UploadDocuments/BusinessUnit-1-manual.txt").Html);
+            b.Post(Browser.Fields(Bar + "txtFileCaption", "manual.aspx", Bar + "btnAttachSave", "Upload"), Bar + "ImgTL", "manual.aspx", Encoding.UTF8.GetBytes("calibration manual"));
+            Assert.Contains("Please Select File....", b.Html);
+            Assert.NotEqual(200, new Browser().Get("/UploadDocuments/BusinessUnit-1-manual.aspx").Status);
 
             string box = Regex.Match(b.Html, "name=\"(iERPToolBar1\\$GVAttach\\$[^\"]*)\"").Groups[1].Value;
             b.Post(Browser.Fields(box, "on", Bar + "btnAttachDelete", "Delete"));

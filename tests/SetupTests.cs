@@ -24,12 +24,12 @@ namespace iERP.Tests
             return new Browser().Login("admin", "Admin@123").Get(page);
         }
 
-        private static byte[] Png(int width, int height)
+        private static byte[] Picture(int width, int height, ImageFormat format)
         {
             using (var image = new Bitmap(width, height))
             using (var data = new MemoryStream())
             {
-                image.Save(data, ImageFormat.Png);
+                image.Save(data, format);
                 return data.ToArray();
             }
         }
@@ -60,24 +60,46 @@ namespace iERP.Tests
         [Fact]
         public void LogoIsStoredOnlyWithinTheAllowedSize()
         {
-            string file = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../UploadImages/testlogo.png");
+            string file = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../UploadImages/testlogo.jpg");
             try
             {
                 Browser browser = Admin(Company);
-                browser.Post(Click("ImgOk", "txtFileCaption", "testlogo"), "ImgTL", "big.png", Png(301, 50));
+                browser.Post(Click("ImgOk", "txtFileCaption", "testlogo"), "ImgTL", "big.jpg", Picture(301, 50, ImageFormat.Jpeg));
                 Assert.Contains("maximum 300 width x 100 height in pixel. Please reselect the image.", browser.Html);
                 Assert.Contains("showdivImg('1');", browser.Html);
                 Assert.False(File.Exists(file));
-                browser.Post(Click("ImgOk", "txtFileCaption", "testlogo"), "ImgTL", "small.png", Png(50, 50));
-                Assert.Contains("src=\"../UploadImages/testlogo.png\"", browser.Html);
+                browser.Post(Click("ImgOk", "txtFileCaption", "testlogo"), "ImgTL", "small.png", Picture(50, 50, ImageFormat.Png));
+                Assert.Contains("showdivImg('1');", browser.Html);
+                Assert.False(File.Exists(Path.ChangeExtension(file, "png")));
+                browser.Post(Click("ImgOk", "txtFileCaption", "testlogo"), "ImgTL", "small.v2.jpg", Picture(50, 50, ImageFormat.Jpeg));
+                Assert.Contains("src=\"../UploadImages/testlogo.jpg\"", browser.Html);
                 browser.Post(Click("iERPUtilityBar1$ibtSave"));
-                Assert.Equal("testlogo.png", LoginTests.Query("SELECT ImagePath_1x1 FROM CompanyMaster").Rows[0][0]);
-                Assert.Equal(200, new Browser().Get("/UploadImages/testlogo.png").Status);
+                Assert.Equal("testlogo.jpg", LoginTests.Query("SELECT ImagePath_1x1 FROM CompanyMaster").Rows[0][0]);
+                Assert.Equal(200, new Browser().Get("/UploadImages/testlogo.jpg").Status);
             }
             finally
             {
                 File.Delete(file);
                 LoginTests.Execute("UPDATE CompanyMaster SET ImagePath_1x1 = NULL");
+            }
+        }
+
+        [Fact]
+        public void SetupImageIsStoredUnderItsCaptionWithItsFilesExtension()
+        {
+            string file = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../UploadImages/banner.png");
+            try
+            {
+                Browser browser = Admin(Setup);
+                browser.Post(Click("ImgOk", "txtFileCaption", "banner"), "ImgTL", "banner.aspx", Picture(50, 50, ImageFormat.Png));
+                Assert.Contains("Select File Name", browser.Html);
+                Assert.False(File.Exists(Path.ChangeExtension(file, "aspx")));
+                browser.Post(Click("ImgOk", "txtFileCaption", "banner"), "ImgTL", "banner.v2.png", Picture(50, 50, ImageFormat.Png));
+                Assert.Equal(200, new Browser().Get("/UploadImages/banner.png").Status);
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 

@@ -505,15 +505,15 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         
         if(imagearr.Length >1)
         {
-           strfilename= strfilename + "." + imagearr[1];
+           strfilename= strfilename + "." + imagearr[imagearr.Length - 1];
            
         }
         else if (fname.Length >1)
         {
-            strfilename = strfilename + "." + fname[1];
+            strfilename = strfilename + "." + fname[fname.Length - 1];
         }
 
-        if ((strfilename.Trim() == string.Empty) || (strfilename.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0))
+        if ((strfilename.Trim() == string.Empty) || (strfilename.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0) || iERPUtilityBar1.GenFunction.IsServerFile(strfilename))
         {
             iERPUtilityBar1.GenFunction.AlertUser("Select File Name", this.Page);
             return;

@@ -378,11 +378,19 @@ public partial class CompanyMaster : System.Web.UI.Page
 
             if (ParFileName.Length > 1)
             {
-                strFileName = strFileName + "." + ParFileName[1];
+                strFileName = strFileName + "." + ParFileName[ParFileName.Length - 1];
             }
             else if (ParFilesName.Length > 1)
             {
-                strFileName = strFileName + "." + ParFilesName[1];
+                strFileName = strFileName + "." + ParFilesName[ParFilesName.Length - 1];
+            }
+
+            string strExt = System.IO.Path.GetExtension(strFileName).ToLower();
+            if (strExt != ".jpg" && strExt != ".jpeg")
+            {
+                lblImgMsg.Style.Add("color", "red");
+                ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "jsCall", "showdivImg('1');", true);
+                return;
             }
 
             string iPath = MapPath("~/UploadImages/") + strFileName;

@@ -741,7 +741,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
             if (divSearch.Visible)
             {
                 ToolBarDeleteBulkArgs DBulkArgs = new ToolBarDeleteBulkArgs(ToolBarDeleteBulkArgs.ToolBarDeleteBulk.Delete);
-                ToolBarDeleteBulk(this, DBulkArgs);
+                ToolBarDeleteBulk?.Invoke(this, DBulkArgs);
                 if (DBulkArgs.handled)
                 {
                     RecordKey = "";
@@ -847,7 +847,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         if (ToolBarHelp != null)
         {
             string strInformationPagePath = Server.MapPath(@"../InformationPage.aspx");//real path where the file exists
-            string strInformationPage = "../InformationPage.aspx" + "?MENUCODE=" + MenuCode.ToString();
+            string strInformationPage = "../InformationPage.aspx" + "?MENUCODE=" + HttpUtility.UrlEncode(MenuCode.ToString());
             ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "Windowopen", "window.open('" + strInformationPage + "','', 'top=20,left=20,title=no,scrollbars=yes,resizable=yes,status=yes');", true);
         }
     }
@@ -1366,7 +1366,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
     }
     private void AttachDataBind()
     {
-        GVAttach.DataSource = AttachGridDataSource();
+        SqlDataReader reader = AttachGridDataSource();
+        GVAttach.DataSource = reader;
         try
         {
             GVAttach.DataBind();
@@ -1379,6 +1380,10 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         catch (Exception ex)
         {
             GenFunction.AlertUser(ex.Message.ToString(), this.Page);
+        }
+        finally
+        {
+            if (reader != null) reader.Dispose();
         }
     }
     protected void btnAttachReset_Click(object sender, EventArgs e)
@@ -1429,7 +1434,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         string strFileName = "";
         string FileName = txtFileCaption.Text;
         string[] psplit = FileName.Split(new Char[] { '.' });
-        if (txtFileCaption.Text == string.Empty || psplit[0] == string.Empty)
+        if (txtFileCaption.Text == string.Empty || psplit[0] == string.Empty || GenFunction.IsServerFile(FileName))
         {
             GenFunction.AlertUser("Please Select File....", this.Page);
             return;
