@@ -115,7 +115,7 @@ namespace iERP.Tests
                 LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0");
                 CheckAvailability(b, "10.0.0.92");
                 Assert.Contains("id=\"divCheckInstrument\"", b.Html);
-                Click(b, "imgbtnBreakCheck");
+                Click(b, "imgbtnBreakCheck", "hdnBusinessUnitId", "2");
                 Assert.Equal(0, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 0"));
                 Tick(b, "tmrCheckInstrument");
                 Assert.DoesNotContain("id=\"divCheckInstrument\"", b.Html);

@@ -58,6 +58,9 @@ namespace iERP.Tests
             browser.Post(new Dictionary<string, string> { { "__EVENTTARGET", "tmrTemp" }, { "__EVENTARGUMENT", "" } });
             Assert.Contains("id=\"lblCycleStatus\">SOAKING</span>", browser.Html);
             Assert.Contains("id=\"lblSoakTime\">02:00</span>", browser.Html);
+            LoginTests.Execute("DELETE FROM EquipmentMasterWrite WHERE EquipmentMasterId = 702 AND SettingParameterType = 'IO'");
+            browser.Post(Browser.Fields("__EVENTTARGET", "tmrTemp", "hdnBusinessUnitId", "2", "hdnBranchId", "2"));
+            Assert.Equal(1, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterWrite WHERE EquipmentMasterId = 702 AND SettingParameterType = 'IO' AND BusinessUnitId = 1 AND BranchId = 1"));
         }
 
         [Fact]

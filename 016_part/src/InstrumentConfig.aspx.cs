@@ -69,11 +69,11 @@ public partial class InstrumentConfig : System.Web.UI.Page
             hdnBreakCheck.Value = "0";
             divCheckInstrument.Visible = false;
         }
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             hdnEquipmentType.Value = "";
             hdnEquipmentPLCCode.Value = "";
             hdnEquipmentPLCTotalSensor.Value = "";

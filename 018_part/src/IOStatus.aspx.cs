@@ -33,6 +33,9 @@ public partial class IOStatus : System.Web.UI.Page
 
         Context.Items["DBType"] = "0";
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
             try
@@ -45,9 +48,6 @@ public partial class IOStatus : System.Web.UI.Page
                 GenFunction.AlertUser(ex.Message.ToString(), this.Page);
             }
 
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
 
             divEdit.Visible = false;
             UpdateRealValue();
