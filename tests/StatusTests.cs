@@ -54,7 +54,7 @@ namespace iERP.Tests
                 Assert.Equal(2, LoginTests.Count("SELECT COUNT(*) FROM EquipmentAuditTrail WHERE EquipmentMasterId IN (951, 952) AND NewValue = 'Not Active' AND Comments = 'Moved to store' AND UserId = 1"));
                 Assert.DoesNotContain("Status Fridge", HomePage());
 
-                b.Post(new Dictionary<string, string> { { "rblStatus", "2" }, { "__EVENTTARGET", "rblStatus" } });
+                b.Post(new Dictionary<string, string> { { "rblStatus", "2" }, { "__EVENTTARGET", "rblStatus" }, { "hdnSearchQuery", "NoSuchSearch" } });
                 Assert.Contains(">Status Fridge A</td>", b.Html);
                 Assert.DoesNotContain(">Cold Room 1</td>", b.Html);
                 Login(b, "Admin@123", Box(b, "951"), "on", Box(b, "952"), "on", "rblAction", "0");

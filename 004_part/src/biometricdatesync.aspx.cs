@@ -178,8 +178,8 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
                         iERPSaveBar1.BookType = iERPSaveBar1.MainTable;
                     }
                     string[] strSplitQry = strQryParams.Split('#');
-                    hdnSearchQuery.Value = strSplitQry[0].ToString();
-                    hdnSearchPara.Value = strSplitQry[1].ToString();
+                    ViewState["SearchQuery"] = hdnSearchQuery.Value = strSplitQry[0].ToString();
+                    ViewState["SearchPara"] = hdnSearchPara.Value = strSplitQry[1].ToString();
                     cmbSearch.Items.Clear();
                     cmbSearch.Items.Add("Search Option");
                     cmbSearch.Items[0].Value = "0";
@@ -316,7 +316,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
     {
         DataSet dsRecord = new DataSet();
         iERP_DataLayer objDAL = new iERP_DataLayer();        
-        string strPrams = hdnSearchPara.Value.ToString();
+        string strPrams = Convert.ToString(ViewState["SearchPara"]);
         string[] strArrQty = strPrams.Split(',');
         SqlParameter[] SqlParam = new SqlParameter[strArrQty.Length];
         for (int intRows = 0; intRows < strArrQty.Length; intRows++)
@@ -405,7 +405,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
                 }
             }
             lblRecCount.Text = "0";
-            dsRecord = objDAL.GetDataSet(hdnSearchQuery.Value.ToString(), SqlParam);
+            dsRecord = objDAL.GetDataSet(Convert.ToString(ViewState["SearchQuery"]), SqlParam);
             if (dsRecord.Tables[0].Rows.Count > 0)
             {
                 GVSearch.PageSize = Convert.ToInt32(txtGridPageSize.Text.ToString());

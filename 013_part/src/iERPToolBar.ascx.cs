@@ -1185,8 +1185,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                     if (BookType == null || BookType == "")
                         BookType = MainTable;
                     string[] p = strQuery.Split(new Char[] { '#' });
-                    hdnSearchQuery.Value = (string)p[0].ToString();
-                    hdnSearchPara.Value = (string)p[1].ToString();
+                    ViewState["SearchQuery"] = hdnSearchQuery.Value = (string)p[0].ToString();
+                    ViewState["SearchPara"] = hdnSearchPara.Value = (string)p[1].ToString();
                     cmbSearch.Items.Clear();
                     cmbSearch.Items.Add("Search Option");
                     cmbSearch.Items[0].Value = "0";
@@ -1596,7 +1596,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
 
         System.Data.DataSet objDs = new System.Data.DataSet();
         iERP_DataLayer objDataLayer = new iERP_DataLayer();
-        string strParamNames = hdnSearchPara.Value.ToString();
+        string strParamNames = Convert.ToString(ViewState["SearchPara"]);
         string[] lsarrNames = strParamNames.Split(new Char[] { ',' });
         System.Data.SqlClient.SqlParameter[] arrParam = new System.Data.SqlClient.SqlParameter[lsarrNames.Length];
         for (int i = 0; i < lsarrNames.Length; i++)
@@ -1676,7 +1676,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                 }
             }
             lblRecCount.Text = "0";
-            objDs = objDataLayer.GetDataSet(hdnSearchQuery.Value.ToString(), arrParam);
+            objDs = objDataLayer.GetDataSet(Convert.ToString(ViewState["SearchQuery"]), arrParam);
             if (objDs.Tables[0].Rows.Count > 0)
             {
                 this.GVSearch.PageSize = Convert.ToInt32(txtGridPageSize.Text.ToString());

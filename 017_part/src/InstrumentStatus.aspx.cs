@@ -289,8 +289,8 @@ public partial class InstrumentStatus : System.Web.UI.Page
 
 
                     string[] strSetting = strQuery.Split('#');
-                    hdnSearchQuery.Value = strSetting[0].ToString();
-                    hdnSearchPara.Value = strSetting[1].ToString();
+                    ViewState["SearchQuery"] = hdnSearchQuery.Value = strSetting[0].ToString();
+                    ViewState["SearchPara"] = hdnSearchPara.Value = strSetting[1].ToString();
                     cmbSearch.Items.Clear();
                     cmbSearch.Items.Add("Search Option");
                     cmbSearch.Items[0].Value = "0";
@@ -448,7 +448,7 @@ public partial class InstrumentStatus : System.Web.UI.Page
         DataSet tmpDS = new DataSet();
         iERP_DataLayer DL = new iERP_DataLayer();
         //Retrieve Set of Value From State Variable
-        string strValue = hdnSearchPara.Value.ToString();
+        string strValue = Convert.ToString(ViewState["SearchPara"]);
         string[] strarrNameCollection = strValue.Split(',');
 
         //Creating Object Required For Retrieving Data
@@ -540,7 +540,7 @@ public partial class InstrumentStatus : System.Web.UI.Page
                 }
             }
             lblRecCount.Text = "0";
-            tmpDS = DL.GetDataSet(hdnSearchQuery.Value.ToString(), spar);
+            tmpDS = DL.GetDataSet(Convert.ToString(ViewState["SearchQuery"]), spar);
             if (tmpDS.Tables[0].Rows.Count > 0)
             {
                 GVSearch.PageSize = Convert.ToInt32(txtGridPageSize.Text.ToString());
