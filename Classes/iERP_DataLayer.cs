@@ -96,12 +96,23 @@ public class iERP_DataLayer
     /// <summary>An open reader on a connection of its own, closed with the reader.</summary>
     public SqlDataReader GetDataReader(string sql)
     {
+        return GetDataReader(sql, null);
+    }
+
+    /// <summary>The same for SQL text, or for a procedure when it has parameters.</summary>
+    public SqlDataReader GetDataReader(string sqlOrProc, SqlParameter[] parameters)
+    {
         SqlConnection conn = NewConnection();
         try
         {
             conn.Open();
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            SqlCommand cmd = new SqlCommand(sqlOrProc, conn);
             cmd.CommandTimeout = 0;
+            if (parameters != null)
+            {
+                cmd.CommandType = CommandType.StoredProcedure;
+                cmd.Parameters.AddRange(parameters);
+            }
             return cmd.ExecuteReader(CommandBehavior.CloseConnection);
         }
         catch

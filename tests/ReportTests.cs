@@ -54,6 +54,17 @@ namespace iERP.Tests
             Assert.Contains("(Comm. Group List) Tj", browser.Html);
             Assert.Contains("(BU01 | Main Unit) Tj", browser.Html);
             Assert.EndsWith("%%EOF\n", browser.Html);
+            LoginTests.Execute("INSERT INTO BusinessUnit (BusinessUnitId, BusinessUnitCode, BusinessUnitName) VALUES (97, 'BU97', 'O''Brien Wing')");
+            try
+            {
+                browser = ToolbarPrint(CommGroup, "rbtPDF", "iERPToolBar1$cmbSearch", "BusinessUnitName", "iERPToolBar1$hdnSearchComboValue", "1", "iERPToolBar1$txtSearch", "O'Brien");
+                Assert.Contains("(BU97 | O'Brien Wing) Tj", browser.Html);
+                Assert.DoesNotContain("Main Unit", browser.Html);
+            }
+            finally
+            {
+                LoginTests.Execute("DELETE FROM BusinessUnit WHERE BusinessUnitId = 97");
+            }
         }
 
         [Fact]

@@ -35,7 +35,8 @@ public partial class ErrorPage : System.Web.UI.Page
         if (!(IsPostBack))
         {
             BindError();
-            BindServerVariables();
+            // Where the error happened and what the server holds is shown on the server itself only.
+            if (Request.IsLocal) BindServerVariables();
             LogError();
             this.DataBind();
         }
@@ -54,6 +55,8 @@ public partial class ErrorPage : System.Web.UI.Page
         row[0] = "Message";
         row[1] = Utilities.LastError.InnerException.Message;
         tblLastError.Rows.Add(row);
+        dgLastError.DataSource = tblLastError;
+        if (!Request.IsLocal) return;
         // StackTrace
         row = tblLastError.NewRow();
         row[0] = "StackTrace";

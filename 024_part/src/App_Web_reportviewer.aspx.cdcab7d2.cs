@@ -3,8 +3,12 @@
 using System;
 using System.Configuration;
 using System.Data;
+using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
+using System.Text;
+using System.Web;
 using CrystalDecisions.CrystalReports.Engine;
 
 /// <summary>
@@ -239,7 +243,7 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         DataSet reportData = new DataSet();
         iERP_DataLayer dataLayer = new iERP_DataLayer();
         SqlDataReader reader = null;
-        string reportListQuery = "Execute ProjectReports_ListData " + hdnReportId.Value;
+        string reportListQuery = "ProjectReports_ListData";
         string reportQuery = "";
         string subreportLocation = "";
         string subreportQuery = "";
@@ -248,25 +252,15 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         hdnRecordKeys.Value = hdnRecordKeys.Value.ToString().Replace("|", "'").Replace("~", ",");
         hdnReportColumnQuery.Value = Request.QueryString["REPORTCOLUMNQUERY"].ToString();
         try {
-            reader = dataLayer.GetDataReader(reportListQuery);
+            reader = dataLayer.GetDataReader(reportListQuery, new SqlParameter[] { new SqlParameter("@ReportId", hdnReportId.Value) });
             if (reader.HasRows) {
                 while (reader.Read()) {
                     if (reader["ReportFrom"].ToString().ToUpper() == "F") {
-                        reportQuery = "Execute " + reader["ReportProcedure"].ToString() + " " + hdnReportFilter.Value.ToString().Replace("|", "'").Replace("~", ",");
-                        reportData = dataLayer.GetDataSetSql(reportQuery);
+                        reportData = ProcedureData(dataLayer, reader["ReportProcedure"].ToString(), Convert.ToString(Request.QueryString["REPORTQUERY"]), '~', "^");
                     } else if (reader["ReportFrom"].ToString().ToUpper() == "R") {
-                        reportQuery = "Execute " + reader["ReportProcedure"].ToString() + " '" + hdnRecordKeys.Value.ToString().Replace("|", "'").Replace("~", ",") + "'";
-                        reportData = dataLayer.GetDataSetSql(reportQuery);
+                        reportData = dataLayer.GetDataSet(reader["ReportProcedure"].ToString(), dataLayer.GetSQLParameterFromProcedure(reader["ReportProcedure"].ToString(), new string[] { hdnRecordKeys.Value.ToString().Replace("|", "'").Replace("~", ",") }));
                     } else if (reader["ReportFrom"].ToString().ToUpper() == "C") {
-                        reportQuery = "Execute " + reader["ReportProcedure"].ToString() + " ";
-                        string[] columnValues = hdnReportColumnQuery.Value.ToString().Split(';');
-                        for (int columnIndex = 0; columnIndex < columnValues.Length; columnIndex++) {
-                            if (columnIndex > 0) {
-                                reportQuery += ",";
-                            }
-                            reportQuery += columnValues[columnIndex].ToString().Replace("|", "'").Replace("~", ",");
-                        }
-                        reportData = dataLayer.GetDataSetSql(reportQuery);
+                        reportData = ProcedureData(dataLayer, reader["ReportProcedure"].ToString(), hdnReportColumnQuery.Value.ToString(), ';', "''");
                     } else {
                         reportData = dataLayer.ExecuteReportData(this.Page, reader["ReportProcedure"].ToString());
                         if (reportData.Tables[0].Columns.Contains("LoginName")) {
@@ -389,10 +383,10 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                         report.SetParameterValue("@ReportType", 1);
                     }
                     if (report.ParameterFields["@ReportFromDate"] != null) {
-                        report.SetParameterValue("@ReportFromDate", Convert.ToDateTime(hdnFromDate.Value).ToString("dd-MM-yyyy HH:mm"));
+                        report.SetParameterValue("@ReportFromDate", DateTime.ParseExact(hdnFromDate.Value, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString("dd-MM-yyyy HH:mm"));
                     }
                     if (report.ParameterFields["@ReportToDate"] != null) {
-                        report.SetParameterValue("@ReportToDate", Convert.ToDateTime(hdnToDate.Value).ToString("dd-MM-yyyy HH:mm"));
+                        report.SetParameterValue("@ReportToDate", DateTime.ParseExact(hdnToDate.Value, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString("dd-MM-yyyy HH:mm"));
                     }
                     if (report.ParameterFields["@ReportUserName"] != null) {
                         if (hdnReportDisplayDateTime.Value == "Y") {
@@ -463,10 +457,10 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                     
                     if (reader["ReportFilename"].ToString().ToUpper() == "EQUIPMENTMASTERLOGMKT_RPT.RPT" || reader["ReportFilename"].ToString().ToUpper() == "EQUIPMENTMASTERLOGMOVINGMKT_RPT.RPT") {
                         if (report.ParameterFields["@ReportFromDate"] != null) {
-                            report.SetParameterValue("@ReportFromDate", Convert.ToDateTime(hdnFromDate.Value).ToString("dd-MM-yyyy"));
+                            report.SetParameterValue("@ReportFromDate", DateTime.ParseExact(hdnFromDate.Value, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString("dd-MM-yyyy"));
                         }
                         if (report.ParameterFields["@ReportToDate"] != null) {
-                            report.SetParameterValue("@ReportToDate", Convert.ToDateTime(hdnToDate.Value).ToString("dd-MM-yyyy"));
+                            report.SetParameterValue("@ReportToDate", DateTime.ParseExact(hdnToDate.Value, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString("dd-MM-yyyy"));
                         }
                         double mktValue = 0d;
                         double avgValue = 0d;
@@ -531,10 +525,10 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                     
                     if (reader["ReportFilename"].ToString().ToUpper() == "ALARMAUDITTRAIL_RPT.RPT") {
                         if (report.ParameterFields["@ReportFromDate"] != null) {
-                            report.SetParameterValue("@ReportFromDate", Convert.ToDateTime(hdnFromDate.Value).ToString("dd-MM-yyyy"));
+                            report.SetParameterValue("@ReportFromDate", DateTime.ParseExact(hdnFromDate.Value, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString("dd-MM-yyyy"));
                         }
                         if (report.ParameterFields["@ReportToDate"] != null) {
-                            report.SetParameterValue("@ReportToDate", Convert.ToDateTime(hdnToDate.Value).ToString("dd-MM-yyyy"));
+                            report.SetParameterValue("@ReportToDate", DateTime.ParseExact(hdnToDate.Value, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString("dd-MM-yyyy"));
                         }
                     }
                     
@@ -542,7 +536,7 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                 }
             }
         } catch (Exception ex) {
-            Response.Write(ex.Message);
+            Response.Write(HttpUtility.HtmlEncode(ex.Message));
         } finally {
             reportData.Dispose();
             if (reader != null) {
@@ -550,6 +544,29 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
             }
             dataLayer = null;
         }
+    }
+    
+    /// <summary>
+    /// The rows of the procedure called with the arguments of a print address: values between the
+    /// separators, text between | (a ~ in it for a comma, the quote token for a quote), each value
+    /// handed over as a parameter.
+    /// </summary>
+    private DataSet ProcedureData(iERP_DataLayer dataLayer, string procedure, string arguments, char separator, string quote) {
+        List<string> values = new List<string>();
+        StringBuilder value = new StringBuilder();
+        bool quoted = false;
+        foreach (char c in arguments) {
+            if (c == '|') {
+                quoted = !quoted;
+            } else if (c == separator && !quoted) {
+                values.Add(value.ToString().Replace(quote, "'"));
+                value.Clear();
+            } else {
+                value.Append(quoted && c == '~' ? ',' : c);
+            }
+        }
+        values.Add(value.ToString().Replace(quote, "'"));
+        return dataLayer.GetDataSet(procedure, dataLayer.GetSQLParameterFromProcedure(procedure, values.ToArray()));
     }
     
     private DataSet ParameterDataSource(long Id) {
