@@ -422,7 +422,8 @@ string cRecordKey, bool promptMessage)
 
     private void GVProjectAccessDataFill(long ReturnKeyId)
     {
-        DSPATempData = (DataSet)this.ViewState["DSPATempData"];
+        // A copy: the heading rows leave the saved rows only, the grid's data keeps them.
+        DSPATempData = ((DataSet)this.ViewState["DSPATempData"]).Copy();
 
         try
         {
@@ -567,7 +568,6 @@ string cRecordKey, bool promptMessage)
         }
 
         DSPATempData.AcceptChanges();
-        this.ViewState["DSPATempData"] = DSPATempData;
     }
 
     private DataSet GVProjectAccessDataSource()
@@ -617,6 +617,9 @@ string cRecordKey, bool promptMessage)
         {
             DataView dataView = new DataView(dsGVProjectAccessDataSource.Tables[0]);
             dataView.Sort = GVProjectAccessSortExpression(e);
+            DSPATempData = new DataSet();
+            DSPATempData.Tables.Add(dataView.ToTable());
+            this.ViewState["DSPATempData"] = DSPATempData;
             GVProjectAccess.DataSource = dataView;
             GVProjectAccess.DataBind();
         }
