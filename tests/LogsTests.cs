@@ -141,6 +141,19 @@ namespace iERP.Tests
 
             browser.Post(Click("iERPDataLogPrintBar1$ibtGraph", "txtFromDate", "01-Jun-2024", "txtToDate", "02-Jun-2024"));
             Assert.DoesNotContain("ChartPicture1.png", browser.Html);
+
+            LoginTests.Execute("INSERT INTO EquipmentMaster (EquipmentMasterId, BusinessUnitId, BranchId, EquipmentName, EquipmentType, EquipmentStatus) VALUES (610, 1, 1, 'Dry Cabinet', 'HCT1H1', 0)");
+            LoginTests.Execute("INSERT INTO EquipmentMasterParameter (EquipmentMasterId, EquipmentMasterParameterNo, ParameterName, ParameterUnit, ParameterType) VALUES (610, 1, 'Cabinet Pressure', 'Pa', 'P'), (610, 2, 'Cabinet RH', '%RH', 'H')");
+            try
+            {
+                browser.Get(DataLogReport).Post(Browser.Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "610"));
+                Assert.Contains("<option value=\"H\">Humidity</option>", browser.Html);
+            }
+            finally
+            {
+                LoginTests.Execute("DELETE FROM EquipmentMasterParameter WHERE EquipmentMasterId = 610");
+                LoginTests.Execute("DELETE FROM EquipmentMaster WHERE EquipmentMasterId = 610");
+            }
         }
     }
 }

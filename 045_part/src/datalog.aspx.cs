@@ -620,9 +620,9 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
                     if (row.Cells[9].Text == "H")
                     {
                         cmbParameterType.Items.Add("Humidity");
-                        cmbParameterType.Items[1].Value = "H";
+                        cmbParameterType.Items[cmbParameterType.Items.Count - 1].Value = "H";
                         cmbParameterType.Items.Add("Both");
-                        cmbParameterType.Items[2].Value = "B";
+                        cmbParameterType.Items[cmbParameterType.Items.Count - 1].Value = "B";
                     }
                 }
                 i++;
