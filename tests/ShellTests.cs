@@ -76,6 +76,15 @@ namespace iERP.Tests
             Assert.DoesNotContain("Power Failure", browser.Html);
             browser.Post(new Dictionary<string, string> { { "imgListView.x", "1" }, { "imgListView.y", "1" } });
             Assert.Matches("<td>3</td><td>Freezer 3</td>", browser.Html);
+            LoginTests.Execute("UPDATE EquipmentMaster SET EquipmentName = 'Cold Room 1''s' WHERE EquipmentMasterId = 1");
+            try
+            {
+                Assert.Contains("editDblclickRow(&#39;1&#39;,&#39;Cold Room 1\\u0027s&#39;);", Admin().Get("/App_System/AppDetail.aspx").Html);
+            }
+            finally
+            {
+                LoginTests.Execute("UPDATE EquipmentMaster SET EquipmentName = 'Cold Room 1' WHERE EquipmentMasterId = 1");
+            }
         }
 
         private static Browser ChangePassword(Browser browser, string oldPassword, string newPassword)

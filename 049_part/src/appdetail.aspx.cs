@@ -205,8 +205,12 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     {
         DataSet ds;
         ds = GridDataSource();
-        if (ds != null)
+        if (ds.Tables.Count > 0)
         {
+            for (int i = 0; i < ds.Tables.Count - 1; i++)
+            {
+                ds.Tables[0].Merge(ds.Tables[i + 1]);
+            }
             DataView dvSortedView = new DataView(ds.Tables[0]);
             dvSortedView.Sort = GetSortExpression(e);
             GVEquipmentDiagnosis.DataSource = dvSortedView;
@@ -350,7 +354,7 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
                 HtmlTableRow trPendingAlarm = (HtmlTableRow)e.Item.FindControl("trPendingAlarm");
                 HiddenField hdnEquipmentMasterId = (HiddenField)e.Item.FindControl("hdnEquipmentMasterId");
                 Label lblheader = (Label)e.Item.FindControl("lblheader");
-                trPendingAlarm.Attributes["onclick"] = "editDblclickRow('" + hdnEquipmentMasterId.Value + "','" + lblheader.Text + "');";
+                trPendingAlarm.Attributes["onclick"] = "editDblclickRow('" + hdnEquipmentMasterId.Value + "','" + HttpUtility.JavaScriptStringEncode(lblheader.Text) + "');";
                 trPendingAlarm.Style.Add("cursor", "pointer");
             }
 
