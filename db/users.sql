@@ -31,7 +31,8 @@ BEGIN
 END //
 
 -- Adds (hdnRecordKeyId 0) or changes a user; login and password arrive encrypted (hdnLoginName,
--- hdnUserPassword), hdnstatus 0 active / 1 inactive / 2 blocked. hdnUserId made the change.
+-- hdnUserPassword), hdnstatus 0 active / 1 inactive / 2 blocked. hdnUserId made the change. A change
+-- with no password typed keeps the stored one.
 CREATE PROCEDURE UserMaster_Manage(
   IN hdnRecordKeyId bigint, IN hdnUserId bigint, IN txtUserName varchar(100), IN hdnLoginName varchar(256),
   IN hdntxtLoginName varchar(100), IN hdnUserPassword varchar(256), IN txtUserPassword varchar(100),
@@ -45,7 +46,7 @@ BEGIN
     SET ReturnMessage = 'Please Enter User Name...';
   ELSEIF TRIM(IFNULL(hdntxtLoginName, '')) = '' THEN
     SET ReturnMessage = 'Please Enter Login Name...';
-  ELSEIF IFNULL(txtUserPassword, '') = '' THEN
+  ELSEIF vKey = 0 AND IFNULL(txtUserPassword, '') = '' THEN
     SET ReturnMessage = 'Please Enter Password...';
   ELSEIF IFNULL(cmbBranchId, 0) = 0 THEN
     SET ReturnMessage = 'Please Select Department...';
@@ -60,11 +61,12 @@ BEGIN
       SET ReturnId = LAST_INSERT_ID(), ReturnMessage = 'Record Saved Successfully...';
     ELSE
       UPDATE UserMaster u SET u.PasswordChangedOn = NOW()
-      WHERE u.UserId = vKey AND BINARY u.UserPassword <> BINARY hdnUserPassword;
+      WHERE u.UserId = vKey AND IFNULL(txtUserPassword, '') <> '' AND BINARY u.UserPassword <> BINARY hdnUserPassword;
       SET ReturnId = vKey, ReturnMessage = 'Record Updated Successfully...';
     END IF;
     UPDATE UserMaster u
-    SET u.LoginName = hdnLoginName, u.UserName = TRIM(txtUserName), u.UserPassword = hdnUserPassword,
+    SET u.LoginName = hdnLoginName, u.UserName = TRIM(txtUserName),
+        u.UserPassword = IF(IFNULL(txtUserPassword, '') = '', u.UserPassword, hdnUserPassword),
         u.UserGroupId = cmbUserGroupId, u.BusinessUnitId = cmbBusinessUnitId, u.BranchId = cmbBranchId,
         u.AccessibleBranchId = IFNULL(hdnAccessibleBranchId, ''), u.PasswordFrequency = IFNULL(txtPwdFrequency, 0),
         u.UserStatus = IFNULL(hdnstatus, 0), u.BlockStatus = IFNULL(hdnBlockStatus, 0),

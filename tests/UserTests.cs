@@ -67,6 +67,7 @@ namespace iERP.Tests
             b.Get(AppUsers);
             Open(b, "New Operator");
             Assert.Contains("value=\"newop\"", Input(b, "txtLoginName"));
+            Assert.DoesNotContain("Pass@123", b.Html);
             foreach (var status in new[] { new[] { "rdBtnDeActive", "USER IS INACTIVE !" }, new[] { "rdBtnBlocked", "USER IS BLOCKED !" }, new[] { "rdBtnActive", null } })
             {
                 Click(b, "ibtSave", "UserStatus", status[0]);

@@ -192,7 +192,7 @@ public partial class UserMaster : System.Web.UI.Page
                     hdnUserPassword.Value  =          DBReader["UserPassword"].ToString();
                     txtLoginName.Text      =          Cryptography.Decrypt(DBReader["LoginName"].ToString());
                     hdntxtLoginName.Value = txtLoginName.Text;
-                    txtUserPassword.Attributes.Add("value", Cryptography.Decrypt(DBReader["UserPassword"].ToString()));
+                    txtUserPassword.Attributes.Add("value", "");
                     txtUserName.Text       =          DBReader["UserName"].ToString();
                     #region Business Unit Selection
                     if (DBReader["BusinessUnitId"].ToString() == "")
