@@ -42,6 +42,9 @@ public partial class ComponentRunningHours : System.Web.UI.Page
             btnReset.Enabled = false;
         }
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
             try
@@ -50,9 +53,6 @@ public partial class ComponentRunningHours : System.Web.UI.Page
             }
             catch (Exception ex)
             { GenFunction.AlertUser(ex.Message.ToString(), Page); }
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=0~BranchId@Bigint@0=" + hdnBranchId.Value.ToString() + "", cmbInstrument, "Equipment");
             if (cmbInstrument.Items.Count > 1)
             {
@@ -434,7 +434,6 @@ public partial class ComponentRunningHours : System.Web.UI.Page
                 {
                     s_ObjData.ExecuteNonQuery("EquipmentMasterWrite_Status_Manage", s_InVarParams);
                     GenFunction.AlertUser("Record Cancelled Successfully", this.Page);
-                    BindEquipmentWriteStatus();
                 }
                 catch (Exception ex)
                 {
@@ -444,7 +443,8 @@ public partial class ComponentRunningHours : System.Web.UI.Page
 
             }
         }
-
+        if (Selected)
+            BindEquipmentWriteStatus();
 
         if (Selected == false)
             GenFunction.AlertUser("Select Atleast One Record To Cancel", this.Page);
