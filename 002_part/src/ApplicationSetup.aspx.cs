@@ -301,7 +301,7 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         }
         finally
         {
-            EDR.Dispose();
+            if (EDR != null) EDR.Dispose();
             EDAL = null;
         }
     }
@@ -698,7 +698,7 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         }
         finally
         {
-            EDR.Dispose();
+            if (EDR != null) EDR.Dispose();
             EDAL = null;
         }
     }

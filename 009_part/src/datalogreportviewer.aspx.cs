@@ -269,7 +269,7 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
         finally
         {
             gDS.Dispose();
-            rdr.Dispose();
+            if (rdr != null) rdr.Dispose();
             objDataLayer = null;
         }
     }
@@ -321,7 +321,7 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
         }
         finally
         {
-            rdr.Dispose();
+            if (rdr != null) rdr.Dispose();
             objDataLayer = null;
         }
     }
@@ -349,7 +349,7 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
         }
         finally
         {
-            rdr.Dispose();
+            if (rdr != null) rdr.Dispose();
             objDataLayer = null;
         }
     }

@@ -165,7 +165,7 @@ public partial class ImportDataLog : System.Web.UI.Page
         }
         finally
         {
-            dr.Dispose();
+            if (dr != null) dr.Dispose();
             objDL = null;
         }
     }

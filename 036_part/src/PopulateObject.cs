@@ -450,9 +450,9 @@ public class PopulateObject
         }
         finally
         {
-            // DR is a field, so a failure before ExecuteReader would leave it null or holding the
-            // reader from an earlier call when this Dispose runs.
-            DR.Dispose();
+            // DR is a field: a failure before ExecuteReader leaves it null, or holding the reader of
+            // an earlier call, which is already disposed.
+            if (DR != null) DR.Dispose();
             SqlComm.Dispose();
             objConn.Close();
             objConn.Dispose();
@@ -493,7 +493,7 @@ public class PopulateObject
         }
         finally
         {
-            DR.Dispose();
+            if (DR != null) DR.Dispose();
             SqlComm.Dispose();
             objConn.Close();
             objConn.Dispose();

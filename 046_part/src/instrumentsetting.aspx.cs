@@ -735,7 +735,7 @@ public class InstrumentSetting : System.Web.UI.Page
         }
         finally
         {
-            DR.Dispose();
+            if (DR != null) DR.Dispose();
             EDL = null;
         }
     }
