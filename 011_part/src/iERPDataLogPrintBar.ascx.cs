@@ -70,7 +70,7 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
             {
                 this.ViewState["PageAccess"] = String.Empty;
             }
-            return ((string)ViewState["PageAccess"]) != null ? ((string)ViewState["PageAccess"]) : "11111";
+            return !string.IsNullOrEmpty((string)ViewState["PageAccess"]) ? ((string)ViewState["PageAccess"]) : "11111";
         }
         set 
         {
@@ -368,6 +368,8 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
     {
         if (DataLogPrintBarRefresh != null)
         {
+            DataLogPrintBarRefreshArgs e = new DataLogPrintBarRefreshArgs(DataLogPrintBarRefreshArgs.DataLogPrintBarRefresh.Refresh);
+            this.DataLogPrintBarRefresh(this, e);
             SetButtons("F");
         }
     }

@@ -102,7 +102,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
             if (ViewState["PageAccess"] == null)
                 ViewState["PageAccess"] = string.Empty;
             string cs = (string)ViewState["PageAccess"];
-            if (cs != null)
+            if (!string.IsNullOrEmpty(cs))
                 return cs;
             else
                 return "11111";

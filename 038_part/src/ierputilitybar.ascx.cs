@@ -73,13 +73,12 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     // Set the property of the Page Access
     public string PageAccess
     {
-        // An unset PageAccess reads as "", not "11111". SetButtons then throws on Substring, so
-        // the access string must be assigned before the buttons are refreshed.
+        // An unset PageAccess reads as "11111".
         get
         {
             if (ViewState["PageAccess"] == null) { ViewState["PageAccess"] = string.Empty; }
             string sPageAccess = (string)ViewState["PageAccess"];
-            return sPageAccess != null ? sPageAccess : "11111";
+            return !string.IsNullOrEmpty(sPageAccess) ? sPageAccess : "11111";
         }
         set
         {

@@ -76,7 +76,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
             }
 
             string lcRetVal = ((string)ViewState["PageAccess"]);
-            return ((lcRetVal == null) ? "11111" : lcRetVal);
+            return (string.IsNullOrEmpty(lcRetVal) ? "11111" : lcRetVal);
         }
 
         set
@@ -375,8 +375,8 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
 
         lblCaption.Text = Caption;
 
-        MenuCode = Request.QueryString["MNC"].ToString();
-        SearchCode = Request.QueryString["SearchCode"].ToString();
+        MenuCode = Request.QueryString["MNC"] ?? "";
+        SearchCode = Request.QueryString["SearchCode"] ?? "";
         BookCode = Request.QueryString["BookCode"];
 
         SetMode(Request.QueryString["BookMode"]);

@@ -88,7 +88,7 @@ public class iERPPrintBar : System.Web.UI.UserControl
             {
                 ViewState["PageAccess"] = string.Empty;
             }
-            return (string)ViewState["PageAccess"] ?? "11111";
+            return string.IsNullOrEmpty((string)ViewState["PageAccess"]) ? "11111" : (string)ViewState["PageAccess"];
         }
         set
         {
@@ -367,6 +367,8 @@ public class iERPPrintBar : System.Web.UI.UserControl
     {
         if (PrintBarRefresh != null)
         {
+            PrintBarRefreshArgs e = new PrintBarRefreshArgs(PrintBarRefreshArgs.PrintBarRefresh.Refresh);
+            this.PrintBarRefresh(this, e);
             SetButtons("F");
         }
     }
