@@ -97,6 +97,9 @@ namespace iERP.Tests
                 Assert.Contains("<td>501</td><td>05-11-2026 10:25</td><td>Humidity 3 LOW ALARM</td>", b.Html);
                 Assert.Equal("Records Added Successfully", Alert(Save(b)));
                 Assert.Equal(2, LoginTests.Count("SELECT COUNT(*) FROM EquipmentMasterAlarmAuditTrail WHERE EquipmentMasterId = 501 AND AcknowledgedOn IS NULL"));
+                Assert.NotEqual("Records Added Successfully", Alert(Save(Import(b, "501.NEC", File("ImportAlarmLog.NEC")))));
+                Assert.Equal("Index was outside the bounds of the array.", Alert(Import(b, "501.NEC", new byte[] { 1, 2 })));
+                Assert.DoesNotContain("<td>501</td>", b.Html);
 
                 b.Get("/App_System/ADataLog.aspx?SearchCode=AlarmLogSearch&DBType=0&MNC=LOG,LOG01&MNN=Alarm+Log&PgAccess=11111")
                     .Post(Browser.Fields("__EVENTTARGET", "cmbInstrument", "cmbInstrument", "501"))

@@ -307,11 +307,8 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
                     procparam[3].Value = "";
                     procparam[4].Value = 0;
                     EDEL.ExecuteSP("EquipmentMasterAlarmAuditTrail_Manage", procparam, ref strReturnMessage, ref intReturn);
+                    // -9: the alarm was added; an alarm the instrument already has is not.
                     if (intReturn == -9)
-                    {
-                        intRetCountResult++;
-                    }
-                    else
                     {
                         intRetCountResult++;
                     }
@@ -579,8 +576,11 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
            BindUpdateData();
            iERPToolBar1.GenFunction.AlertUser("Import Successfull", this.Page);
         }
-        catch
+        catch (Exception ex)
         {
+            iERPToolBar1.GenFunction.AlertUser(ex.Message.ToString(), this.Page);
+            ((DataSet)Session["ImportData"]).Tables[0].Rows.Clear();
+            BindUpdateData();
         }
     }
 

@@ -359,6 +359,7 @@ public partial class ImportDataLog : System.Web.UI.Page
                     objSqlParam[131].Value = 0;
 
                     objDL.ExecuteSP("EquipmentMasterLog_Manage", objSqlParam, ref ErrMsg, ref intAffectedRecords);
+                    // -9: the row was added; the count holds the added rows and those with no time.
                     if (intAffectedRecords == -9)
                     {
                         intCountErrors++;
