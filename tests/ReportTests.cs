@@ -202,6 +202,19 @@ namespace iERP.Tests
             browser.Post(Browser.Fields("txtFromDate", "10-Nov-2025", "txtToDate", "11-Nov-2026", "lstLoginName", null, "iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4"));
             Assert.Null(browser.Location);
             Assert.Contains("alert('Invalid Date Range...');", browser.Html);
+
+            LoginTests.Execute("INSERT INTO ProjectReports (ReportId, ReportCode, ReportName, ReportTitle, BookType, ReportType, ReportProcedure, ReportFilename) " +
+                "VALUES (90, 'SMSX', 'SMS Summary', 'SMS Summary', 'SMSAT', 'R', 'SMSLog_rpt', 'SMSSummary_rpt.rpt')");
+            try
+            {
+                browser = Admin(Builder + "SMSAT").Post(Browser.Fields("__EVENTTARGET", "cmbReports", "cmbReports", "90"));
+                Assert.Contains("SMSSummary_rpt.rpt", browser.Html);
+                Assert.Contains("alert('Format Not Selected...');", browser.Post(Browser.Fields("iERPPrintBar1$ibtPrint.x", "4", "iERPPrintBar1$ibtPrint.y", "4")).Html);
+            }
+            finally
+            {
+                LoginTests.Execute("DELETE FROM ProjectReports WHERE ReportId = 90");
+            }
         }
     }
 }

@@ -368,7 +368,6 @@ public partial class ManageDataLog : System.Web.UI.Page
             }
 
             url = url + "&ParameterType=B";
-            url = url + "&REPORTQUERY=" + "EquipmentMasterLog_rpt" + "";
         }
         #endregion
 
@@ -1012,6 +1011,7 @@ public partial class ManageDataLog : System.Web.UI.Page
             strErrorArrIn[i] = "";
         }
         SPArray = iERPDataLayer1.GetSQLParameterFromProcedure("UserMaster_ReviewedApprovedLogin", strErrorArrIn);
+        iERP_DataLayer iERPDL = null;
         try
         {
             strErrorArrOut = iERPDataLayer1.ExecuteSPWithOutPut("UserMaster_ReviewedApprovedLogin", 3, 17, SPArray);
@@ -1021,7 +1021,7 @@ public partial class ManageDataLog : System.Web.UI.Page
 
                 hdnLoginComments.Value = ((TextBox)iERPUtilityBar1.FindControl("txtComments")).Text;
                 ReturnMessage = "";
-                iERP_DataLayer iERPDL = new iERP_DataLayer();
+                iERPDL = new iERP_DataLayer();
                 iERPDL.DataBeginTran();
 
                 if (SaveData(iERPDL))
@@ -1052,8 +1052,10 @@ public partial class ManageDataLog : System.Web.UI.Page
                 return;
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            if (iERPDL != null) iERPDL.DataRollback();
+            iERPUtilityBar1.GenFunction.AlertUser(ex.Message.ToString(), this.Page);
         }
         finally
         {

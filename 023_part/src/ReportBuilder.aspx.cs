@@ -238,8 +238,11 @@ public partial class ReportBuilder : System.Web.UI.Page
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                cmbReports.SelectedIndex = 0;
+                divReportOption.Visible = false;
+                this.iERPPrintBar1.GenFunction.AlertUser(ex.Message.ToString(), this.Page);
             }
             finally
             {
