@@ -306,6 +306,7 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
                 else
                 {
                     bResult = false;
+                    break;
                 }
             }
         }

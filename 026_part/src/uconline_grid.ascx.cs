@@ -41,7 +41,11 @@ public class ucOnline_Grid : System.Web.UI.UserControl
 
     private void BindData()
     {
-        GVOnline.DataSource = GridDataSource();
+        DataSet ds = GridDataSource();
+        GVOnline.DataSource = ds;
+        // A page after a sort keeps the sort's order.
+        if (ViewState["SortExpression"] != null && ds.Tables.Count > 0)
+            GVOnline.DataSource = new DataView(ds.Tables[0], "", ViewState["SortExpression"] + " " + ViewState["SortDirection"], DataViewRowState.CurrentRows);
         // This runs the query a second time and stores the result under the key that ItemDataBound
         // reads back.
         Session.Add("GATempEquipmentMasterParameter", GridDataSource());
@@ -75,7 +79,7 @@ public class ucOnline_Grid : System.Web.UI.UserControl
     {
         DataSet ds;
         ds = GridDataSource();
-        if (ds != null)
+        if (ds.Tables.Count > 0)
         {
             DataView dataView = new DataView(ds.Tables[0]);
             dataView.Sort = GetSortExpression(e);

@@ -74,8 +74,9 @@ public class UserControl_iERPLiftGroup : System.Web.UI.UserControl
                 aLift.HRef = "../MasterMonitoring/LiftMonitoring.aspx?GId=" + GroupName + "&BookType=" + hdnBookType.Value + "&BId=" + hdnBranchId.Value + "&BuId=" + hdnBusinessUnitId.Value;
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            new GeneralFunction().AlertUser(ex.Message, this.Page);
         }
         finally
         {
@@ -100,10 +101,13 @@ public class UserControl_iERPLiftGroup : System.Web.UI.UserControl
     protected void SortRecords(object sender, GridViewSortEventArgs e)
     {
         DataSet DS = GridDataSource();
-        if (DS != null)
+        if (DS.Tables.Count > 0)
         {
             DataView SortedView = new DataView(DS.Tables[0]);
             SortedView.Sort = GetSortExpression(e);
+            DataSet SortedDS = new DataSet();
+            SortedDS.Tables.Add(SortedView.ToTable());
+            Session["GATempDataGroup"] = SortedDS;
             GVLift.DataSource = SortedView;
             GVLift.DataBind();
         }
