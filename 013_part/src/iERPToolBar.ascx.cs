@@ -2147,6 +2147,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         Literal l = new Literal();
         for (int i = 0; i < gv.Controls.Count; i++)
         {
+            l = new Literal();
             if (gv.Controls[i].GetType() == typeof(LinkButton))
             {
                 l.Text = (gv.Controls[i] as LinkButton).Text;
@@ -2185,7 +2186,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                 gv.Controls.Remove(gv.Controls[i]);
                 gv.Controls.AddAt(i, l);
             }
-            if (gv.Controls[i].HasControls())
+            if (i < gv.Controls.Count && gv.Controls[i].HasControls())
             {
                 PrepareGridViewForExport(gv.Controls[i]);
             }

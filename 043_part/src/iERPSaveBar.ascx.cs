@@ -812,6 +812,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
         string name = String.Empty;
         for (int i = 0; i < gv.Controls.Count; i++)
         {
+            l = new Literal();
 
             if (gv.Controls[i].GetType() == typeof(LinkButton))
             {
@@ -851,7 +852,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
                 gv.Controls.Remove(gv.Controls[i]);
                 gv.Controls.AddAt(i, l);
             }
-            if (gv.Controls[i].HasControls())
+            if (i < gv.Controls.Count && gv.Controls[i].HasControls())
             {
                 PrepareGridViewForExport(gv.Controls[i]);
             }
