@@ -1399,6 +1399,7 @@ public class PopulateObject
         catch (Exception Ex)
         {
             Console.Write(Ex);
+            throw;
         }
         finally
         {
@@ -2062,13 +2063,11 @@ public class PopulateObject
         string strBookType = "";
         switch (cBookType.Trim().ToUpper())
         {
-            // The return value is assigned twice in this case, so it ends as "WO" even though both
-            // choices are listed.
             case "PI":
                 strBookType = "SO";
                 rList.Items.Add("Order");
                 rList.Items[rList.Items.Count - 1].Value = "SO";
-                strBookType = "WO";
+                strBookType = "SO,WO";
                 rList.Items.Add("Work Order");
                 rList.Items[rList.Items.Count - 1].Value = "WO";
                 break;
@@ -2239,9 +2238,7 @@ public class PopulateObject
         {
             SQLPM = SQLPM + "~";
         }
-        // Only the AccountType parameter reaches the procedure, because this line assigns the
-        // parameter string outright rather than appending to it.
-        SQLPM = "AccountType@NVarchar@100=" + AccountType + "";
+        SQLPM = SQLPM + "AccountType@NVarchar@100=" + AccountType + "";
 
         try
         {
