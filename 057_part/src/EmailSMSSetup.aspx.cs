@@ -425,14 +425,15 @@ public class EmailSMSSetup : System.Web.UI.Page
                         hdnRecordKeyId.Value = dsUpdate.Tables[0].Rows[i]["EquipmentMasterId"].ToString();
                         try
                         {
-                            EDEL.ExecuteUpdateData(EDEL, this.Page, false, "EquipmentAlarmConfig_Delete", this.iERPToolBar1.PageMode, ref this.ReturnMessage);
+                            if (EDEL.ExecuteUpdateData(EDEL, this.Page, false, "EquipmentAlarmConfig_Delete", this.iERPToolBar1.PageMode, ref this.ReturnMessage) == 0)
+                                return false;
                         }
                         catch
                         {
 
                         }
-                        SaveCheckboxValue(EDEL, ChkEmailStatus, "E");
-                        SaveCheckboxValue(EDEL, ChkSMSStatus, "S");
+                        if (!SaveCheckboxValue(EDEL, ChkEmailStatus, "E") || !SaveCheckboxValue(EDEL, ChkSMSStatus, "S"))
+                            return false;
                     }
                     iRet = true;
                     GenFunction.AlertUser("saved", this.Page);
@@ -454,16 +455,16 @@ public class EmailSMSSetup : System.Web.UI.Page
 
             try
             {
-                EDEL.ExecuteUpdateData(EDEL, this.Page, false, "EquipmentAlarmConfig_Delete", this.iERPToolBar1.PageMode, ref this.ReturnMessage);
+                if (EDEL.ExecuteUpdateData(EDEL, this.Page, false, "EquipmentAlarmConfig_Delete", this.iERPToolBar1.PageMode, ref this.ReturnMessage) == 0)
+                    return false;
             }
             catch
             {
 
             }
-            SaveCheckboxValue(EDEL, ChkEmailStatus, "E");
-            SaveCheckboxValue(EDEL, ChkSMSStatus, "S");
-            iRet = true;
-            GenFunction.AlertUser("Record Saved Sucessfully", this.Page);
+            iRet = SaveCheckboxValue(EDEL, ChkEmailStatus, "E") && SaveCheckboxValue(EDEL, ChkSMSStatus, "S");
+            if (iRet)
+                GenFunction.AlertUser("Record Saved Sucessfully", this.Page);
         }
 
         return (iRet);
@@ -471,7 +472,7 @@ public class EmailSMSSetup : System.Web.UI.Page
 
     private bool SaveCheckboxValue(iERP_DataLayer EDEL, CheckBoxList lstbox, string strAlarmType)
     {
-        bool iRet = false;
+        bool iRet = true;
         long iReturn = 0;
         string ReturnMessage = "";
         for (int i = 0; i < lstbox.Items.Count; i++)
@@ -515,11 +516,14 @@ public class EmailSMSSetup : System.Web.UI.Page
                     else
                     {
                         iRet = false;
+                        break;
                     }
                 }
                 catch (Exception ex)
                 {
                     GenFunction.AlertUser(ex.Message.ToString(), this.Page);
+                    iRet = false;
+                    break;
                 }
             }
         }
