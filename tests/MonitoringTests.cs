@@ -39,9 +39,9 @@ namespace iERP.Tests
             Assert.DoesNotContain("&value=", browser.Html);
             browser.Get("/App_System/RealTimeDisplay.aspx?PgAccess=11111&Eid=702");
             Assert.Contains("id=\"txtSoakTime\">02:00</span>", browser.Html);
-            Assert.Matches("^&label=\\d\\d:\\d\\d:\\d\\d&value=3.5\\|<", browser.Get("/App_System/OnlineGraphData.aspx").Html);
+            Assert.Matches("^&label=\\d\\d:\\d\\d:\\d\\d&value=3.5\\|$", browser.Get("/App_System/OnlineGraphData.aspx").Html);
             LoginTests.Execute("UPDATE EquipmentMasterParameter SET ParameterRealValue = '4.25' WHERE EquipmentMasterId = 702");
-            Assert.StartsWith("&value=4.25|<", Regex.Match(browser.Get("/App_System/OnlineGraphData.aspx").Html, "&value=.{6}").Value);
+            Assert.EndsWith("&value=4.25|", browser.Get("/App_System/OnlineGraphData.aspx").Html);
         }
         [Fact]
         public void IOStatusListsTheInputsAndOutputsAndQueuesItsRequests()

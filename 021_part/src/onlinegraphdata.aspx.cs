@@ -47,8 +47,9 @@ public partial class OnlineGraphData : System.Web.UI.Page
                         strParameter = strParameter + ds.Tables[0].Rows[i]["ParameterRealValue"].ToString() + "|";
                     }
                     // Nothing is written when the equipment has no parameters; the label is the
-                    // server's local time, e.g. "14:05:09".
+                    // server's local time, e.g. "14:05:09". The answer is the data alone.
                     Response.Write("&label=" + DateTime.Now.ToString("HH:mm:ss") + "&value=" + strParameter);
+                    Response.End();
                 }
             }
         }
