@@ -137,6 +137,7 @@ namespace iERP.Tests
                 Assert.Equal("%RH", Value(b, "GVDeviceParameter$ctl03$lblUnit"));
                 Assert.Contains("<option selected=\"selected\" value=\"Red\"", b.Html);
                 Post(b, "__EVENTTARGET", Name(b, "GVDeviceParameter$ctl02$chkRecordId"), Name(b, "GVDeviceParameter$ctl02$chkRecordId"), "on");
+                Assert.DoesNotContain("disabled", Regex.Match(b.Html, "<select[^>]*name=\"[^\"]*ctl02\\$cmbColors\"[^>]*>").Value);
                 string[] changes = { Name(b, "ctl02$lblParameterName"), "Shelf Temp", Name(b, "ctl02$lblUnit"), "DegC", Name(b, "ctl02$txtParameterLowerLimit"), "18.5",
                     Name(b, "ctl02$txtParameterUpperLimit"), "31", Name(b, "ctl02$cmbColors"), "Teal", Name(b, "txtTempratureSetValue"), "27" };
                 Click(b, Bar + "ibtSave", changes);

@@ -901,7 +901,7 @@ public class InstrumentSetting : System.Web.UI.Page
                 else
                 {
                     boolSave = false;
-                    break;
+                    return boolSave;
                 }
             }
         }
@@ -1163,6 +1163,9 @@ public class InstrumentSetting : System.Web.UI.Page
         {
             DataView DVDVPSortResult = new DataView(DSDVPSorting.Tables[0]);
             DVDVPSortResult.Sort = GetSortExpression(e);
+            DataSet DSDVPSorted = new DataSet();
+            DSDVPSorted.Tables.Add(DVDVPSortResult.ToTable());
+            Session["GATempData"] = DSDVPSorted;
             GVDeviceParameter.DataSource = DVDVPSortResult;
             GVDeviceParameter.DataBind();
         }
@@ -1464,7 +1467,7 @@ public class InstrumentSetting : System.Web.UI.Page
                 HtmlColorDropDown ColorList = (HtmlColorDropDown)row.FindControl("cmbColors");
                 if (chkSelectedCategoryVariation.Checked == true)
                 {
-                    ColorList.Attributes.Add("enabled", "enabled");
+                    ColorList.Attributes.Remove("disabled");
                 }
                 else
                 {

@@ -21,15 +21,6 @@ namespace UNLV.IAP.WebControls
             }
         }
 
-        // Enabled or disabled as the current request sets it ("enabled" or "disabled" attribute):
-        // the state set on an earlier request is not kept.
-        protected override void LoadViewState(object savedState)
-        {
-            base.LoadViewState(savedState);
-            Attributes.Remove("disabled");
-            Attributes.Remove("enabled");
-        }
-
         public string SelectedColorName
         {
             get { return SelectedValue; }
