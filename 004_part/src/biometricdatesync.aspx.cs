@@ -670,7 +670,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         BindEquipmentWriteStatus();
         intTimerStopEvent++;
     }
-    static int intTimerStopEvent;
+    int intTimerStopEvent { get { return Convert.ToInt32(ViewState["TimerStopEvent"]); } set { ViewState["TimerStopEvent"] = value; } }
     protected void BtnCancel_Click(object sender, EventArgs e)
     {
         bool blnSelect = false;
