@@ -21,6 +21,7 @@ namespace iERP.Tests
             browser.Get("/App_System/App_TOP.aspx");
             foreach (string text in new[] { "Demo Laboratory", "Administrator", "Main Unit", "Main Laboratory" })
                 Assert.Contains(text, browser.Html);
+            Assert.Contains("height: calc(100vh - 100px);", new Browser().Login("admin", "Admin@123").Get("/App_System/ToolbarEmpty.aspx").Html);
             var tick = new Dictionary<string, string> { { "__EVENTTARGET", "Timer1" }, { "__EVENTARGUMENT", "" } };
             browser.Post(tick);
             Assert.Contains("Communication Offline", browser.Html);
@@ -60,6 +61,7 @@ namespace iERP.Tests
         {
             Assert.Contains("Changes your own password", new Browser().Get("/InformationPage.aspx?MENUCODE=Utilities,UTL01").Html);
             Assert.Contains("Sorry, Information Not Available...", new Browser().Get("/InformationPage.aspx?MENUCODE=Utilities,NONE").Html);
+            Assert.Contains("Sorry, Information Not Available...", new Browser().Get("/InformationPage.aspx").Html);
         }
 
         [Fact]

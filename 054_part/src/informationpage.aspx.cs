@@ -20,7 +20,7 @@ public class InformationPage : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         bool isInfoExist = false;
-        string menuCode = Convert.ToString(Request.QueryString["MENUCODE"]);
+        string menuCode = Request.QueryString["MENUCODE"] ?? "";
         if (menuCode.ToString() != "")
         {
             DataSet ds = new DataSet();
