@@ -88,11 +88,11 @@ public partial class ADataLog : System.Web.UI.Page
 
         ibtFind.Attributes.Add("onClick", "return ValidateSearch();");
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
 
             txtGridPageSize.Text = ConfigurationManager.AppSettings["GridPageSize"].ToString();
 

@@ -150,11 +150,11 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         imgBtntestmail.Attributes.Add("onClick", "return validateTestmail();");
         imgBtnTestSMS.Attributes.Add("onClick", "return validateTestSMS();");
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
 
             // For Edit Operation, RecordKey value always 1
             hdnRecordKeyId.Value = "1";

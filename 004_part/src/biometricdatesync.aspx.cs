@@ -52,11 +52,11 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         iERPSaveBar1.DisableSave = false;
         iERPSaveBar1.Caption = Request.QueryString["MNN"];
         hdnUserName.Value = Convert.ToString(Session["UserName"]);
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             txtGridPageSize.Text = ConfigurationManager.AppSettings["GridPageSize"].ToString();
             hdnCurrentStatus.Value = "0";
             SearchBuildGrid();

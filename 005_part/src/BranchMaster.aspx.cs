@@ -49,11 +49,11 @@ public partial class BranchMaster : System.Web.UI.Page
         txtmobileno4.Attributes.Add("onkeyup", "return jm_plusmask(this,0);");
         txtmobileno5.Attributes.Add("onkeyup", "return jm_plusmask(this,0);");
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             iERPToolBar1.Caption = Request.QueryString["MNN"].ToString();
 
             // Fill DropDownList With DataSource

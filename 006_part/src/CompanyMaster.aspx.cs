@@ -76,11 +76,11 @@ public partial class CompanyMaster : System.Web.UI.Page
 
         Context.Items["DBType"] = "0";
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
 
             txtDate.Text = GenFunction.getFirstDate();
 

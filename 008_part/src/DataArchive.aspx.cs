@@ -40,11 +40,11 @@ public partial class DataArchive : System.Web.UI.Page
 
         btnArchive.Attributes.Add("onClick", "return Validate();");
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             string strPara = "BusinessUnitId@BIGINT@0=" + hdnBusinessUnitId.Value;
             FillObject.FillDropDown("BranchMaster_OfBusinessUnit", strPara, cmbBranchId, "Department Name");
             cmbBranchId.SelectedValue = hdnBranchId.Value;

@@ -62,11 +62,11 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
         JsValidateSubmit.Append(";");
         BtnImport.Attributes.Add("onclick", JsValidateSubmit.ToString());
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             iERPToolBar1.ToolBarAction(iERPToolBar.ToolBarActionArgs.Open);
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Save, true);
             pnlGridDevice.BackImageUrl = "~/Images/GrigImage.PNG";

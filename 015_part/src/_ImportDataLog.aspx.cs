@@ -80,11 +80,11 @@ public partial class ImportDataLog : System.Web.UI.Page
         BtnSaveClick.Append(";");
         BtnImport.Attributes.Add("onclick", BtnSaveClick.ToString());
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             iERPToolBar1.ToolBarAction(iERPToolBar.ToolBarActionArgs.Edit);
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Save, true);
             pnlGridDevice.BackImageUrl = "~/Images/GrigImage.PNG";

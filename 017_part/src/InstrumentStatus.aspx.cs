@@ -73,11 +73,11 @@ public partial class InstrumentStatus : System.Web.UI.Page
         txtSearch.Attributes["onKeyPress"] = "popup_drug()";
        
         #region selectandedit
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             //set grid page size
             txtGridPageSize.Text = ConfigurationManager.AppSettings["GridPageSize"].ToString();
             //set search data grid control

@@ -101,12 +101,12 @@ public partial class ManageDataLog : System.Web.UI.Page
             lblHeader.Text = "Approve Data Log";
 
         }
+        //To keep record keies to hiddenfield to be used across iERP_GridDL buttons, update,inser,delete of each row by 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            //To keep record keies to hiddenfield to be used across iERP_GridDL buttons, update,inser,delete of each row by 
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             txtFromDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now.AddDays(-1));
             txtToDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now);
             iERPUtilityBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), cmbInstrument, "Equipment");

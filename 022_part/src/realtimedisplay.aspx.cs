@@ -54,16 +54,16 @@ public partial class RealTimeDisplay : System.Web.UI.Page
         txtPUL.Attributes.Add("onkeyup", "return extractNumber(this,0,'True');");
         txtSLL.Attributes.Add("onkeyup", "return extractNumber(this,0,'True');");
         txtSUL.Attributes.Add("onkeyup", "return extractNumber(this,0,'True');");
+        // These session values must already be set, because ToString is called on them
+        // directly. The branch id is also parsed as a long in UpdateRealValue.
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
 
 
           
-            // These session values must already be set, because ToString is called on them
-            // directly. The branch id is also parsed as a long in UpdateRealValue.
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             // This refreshes the stored real values for the branch before the instrument list and
             // readings are loaded.
             UpdateRealValue();

@@ -36,11 +36,11 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
         iERPToolBar1.ToolBarRefresh += new System.EventHandler<ToolBarRefreshArgs>(ToolBar_Refresh);
         iERPToolBar1.ToolBarExit += new System.EventHandler<ToolBarExitArgs>(ToolBar_Exit);
         Context.Items["DBType"] = "0";
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             hdnUnitBranch.Value = "BusinessUnitId" + "@" + "BigInt" + "@" + "0" + "=" + hdnBusinessUnitId.Value.ToString() + "~" +
                                    "BranchId" + "@" + "BigInt" + "@" + "0" + "=" + hdnBranchId.Value.ToString() ;  
             iERPToolBar1.ToolBarAction(iERPToolBar.ToolBarActionArgs.New);

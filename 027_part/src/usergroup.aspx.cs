@@ -57,11 +57,11 @@ public partial class UserGroup : System.Web.UI.Page
         Context.Items["DBType"] = "0";
 
         //Checking Post Back event For First Load
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             iERPToolBar1.ToolBarAction(iERPToolBar.ToolBarActionArgs.ToolBarAdd);
            
             GVProjectAccessDataBind();

@@ -26,11 +26,11 @@ public class UserControl_iERPLiftGroup : System.Web.UI.UserControl
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             hdnBookType.Value = Convert.ToString(Request.QueryString["BookType"]);
             BindData();
         }

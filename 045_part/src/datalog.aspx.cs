@@ -131,11 +131,11 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
             StrValidation = "APPROVE";
         }
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             
             txtFromDate.Text = iERPDataLogPrintBar1.GenFunction.FormatDate(System.DateTime.Now.AddDays(-1));
             txtToDate.Text = iERPDataLogPrintBar1.GenFunction.FormatDate(System.DateTime.Now);

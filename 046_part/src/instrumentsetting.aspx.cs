@@ -339,11 +339,11 @@ public class InstrumentSetting : System.Web.UI.Page
             pnlWait.Visible = false;
         }
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (IsPostBack == false)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             iERPToolBar1.ToolBarAction(iERPToolBar.ToolBarActionArgs.actSearch);
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Find, true);
             BindEquipmentWriteStatus();

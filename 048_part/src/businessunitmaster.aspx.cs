@@ -45,11 +45,11 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
         iERPToolBar1.Caption = Request.QueryString["MNN"].ToString();
         Context.Items["DBType"] = "0";
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
 
             if (iERPToolBar1.GenFunction.RecordFind("Exec ApplicationSetup_ListData", "ActivationKeyType") == "S")
             {

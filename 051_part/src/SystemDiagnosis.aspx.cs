@@ -38,11 +38,11 @@ public partial class SystemDiagnosis : System.Web.UI.Page
 
         Context.Items["DBType"] = "0";
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (IsPostBack == false)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             FillObject.FillDropDown("BusinessUnit_Populate", cmbBusinessUnitId, "Comm. Group");
             hdnRecordKeyId.Value = "1";
             BindData();

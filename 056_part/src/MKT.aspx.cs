@@ -78,11 +78,11 @@ public partial class MKT : System.Web.UI.Page
         }
         //Added to accommodate Archive Viewer  19-Sep-2011 end
 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
             txtFromDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now.AddDays(-1));
             txtToDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now);
             iERPUtilityBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), cmbInstrument, "Equipment");

@@ -109,11 +109,11 @@ public class EmailSMSSetup : System.Web.UI.Page
         iERPToolBar1.DisableDelete = true;
         iERPToolBar1.DisablePrint = true;
 		
+        this.hdnUserId.Value = Session["UserId"].ToString();
+        this.hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        this.hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            this.hdnUserId.Value = Session["UserId"].ToString();
-            this.hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            this.hdnBranchId.Value = Session["BranchId"].ToString();
 
             iERPToolBar1.ToolBarAction(iERPToolBar.ToolBarActionArgs.ClearAll);
 

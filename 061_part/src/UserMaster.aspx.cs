@@ -77,11 +77,11 @@ public partial class UserMaster : System.Web.UI.Page
 
         Context.Items["DBType"] = "0";
         txtPwdFrequency.Attributes.Add("onkeyup", "return jm_numbermask(this);"); 
+        hdnUserId.Value = Session["UserId"].ToString();
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
         if (!(IsPostBack))
         {
-            hdnUserId.Value = Session["UserId"].ToString();
-            hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
-            hdnBranchId.Value = Session["BranchId"].ToString();
            
                 string strpwdvisible = "UserType@nvarchar@5=" + hdnUserType.Value ;
                 FillObject.FillDropDown("UserGroup_Populate", strpwdvisible, cmbUserGroupId, "Group");
