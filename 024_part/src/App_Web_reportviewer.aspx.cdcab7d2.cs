@@ -244,7 +244,6 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         iERP_DataLayer dataLayer = new iERP_DataLayer();
         SqlDataReader reader = null;
         string reportListQuery = "ProjectReports_ListData";
-        string reportQuery = "";
         string subreportLocation = "";
         string subreportQuery = "";
         hdnReportFilter.Value = hdnReportFilter.Value.ToString().Replace("|", "'").Replace("~", ",");
