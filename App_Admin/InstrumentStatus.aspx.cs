@@ -39,10 +39,10 @@ public partial class InstrumentStatus : System.Web.UI.Page
         }
         //set Page access value iERPSaveBar1.PageAccess =  (0 - No Access, 1 - Read, 4 - Update, 2 - Add, 8 - Delete)          
         PgAccess = new GeneralFunction().PageAccess(this.Page);       
-        string delete = PgAccess.Substring(0, 1);
-        string update = PgAccess.Substring(1, 1);
-        string add = PgAccess.Substring(2, 1);
-        string read = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
         iERPSaveBar1.PageAccess = PgAccess;
         iERPSaveBar1.SaveBarSave += new EventHandler<SaveBarSaveArgs>(SaveBar_Save);
         iERPSaveBar1.SaveBarHelp += new EventHandler<SaveBarHelpArgs>(SaveBar_Help);
