@@ -221,9 +221,7 @@ public partial class InstrumentStatus : System.Web.UI.Page
     #region Collect Record Keys
     private string CollectRecordKeys()
     {
-        string strRecordKey = "";
-        strRecordKey = hdnRecordKeys.Value;
-        return strRecordKey;
+        return hdnRecordKeys.Value;
     }
     #endregion
 
@@ -614,9 +612,7 @@ public partial class InstrumentStatus : System.Web.UI.Page
                     }
                     else if (ctr.GetType() == typeof(CheckBox))
                     {
-                        bool isChecked;
-                        isChecked = ((CheckBox)ctr).Checked;
-                        strValue = isChecked.ToString();
+                        strValue = ((CheckBox)ctr).Checked.ToString();
                     }
                     else if (ctr.GetType() == typeof(CheckBoxList))
                     {
@@ -821,7 +817,7 @@ public partial class InstrumentStatus : System.Web.UI.Page
 
             rowCheck.Checked = false;
 
-            if (Convert.ToInt32(rowIndex.ToString()) == Convert.ToInt32(hdnRecordRows.Value.ToString()))
+            if (rowIndex == Convert.ToInt32(hdnRecordRows.Value.ToString()))
             {
                 rowCheck.Checked = true;
                 hdnRecordKeys.Value = GR.Cells[1].Text.ToString();
