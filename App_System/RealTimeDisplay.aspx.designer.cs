@@ -736,30 +736,6 @@
         /// To modify move field declaration from designer file to code-behind file.
         /// </remarks>
         protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
-        
-        /// <summary>
-        /// Profile property.
-        /// </summary>
-        /// <remarks>
-        /// Auto-generated property.
-        /// </remarks>
-        protected System.Web.Profile.DefaultProfile Profile {
-            get {
-                return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
-            }
-        }
-        
-        /// <summary>
-        /// ApplicationInstance property.
-        /// </summary>
-        /// <remarks>
-        /// Auto-generated property.
-        /// </remarks>
-        protected new ASP.global_asax ApplicationInstance {
-            get {
-                return ((ASP.global_asax)(this.Context.ApplicationInstance));
-            }
-        }
     }
 
 #pragma warning restore 1591
