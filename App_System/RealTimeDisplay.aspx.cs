@@ -384,20 +384,20 @@ public partial class RealTimeDisplay : System.Web.UI.Page
                         // The dual-Y chart file is used only for the humidity groups. The chart is
                         // the session width minus 300 pixels wide and 400 pixels high. For
                         // example, a width of 1280 gives a 980-pixel chart.
-                        LitLine.Text = FusionCharts.RenderChart(@"../FusionCharts/RealTimeLineDY.swf", "", xmldata.ToString(), "myNext1", Convert.ToString(Convert.ToInt16(Session["SWidth"]) - 300), "400", false, false);
+                        LitLine.Text = FusionCharts.RenderChart(@"../FusionCharts/RealTimeLineDY.swf", "", xmldata, "myNext1", Convert.ToString(Convert.ToInt16(Session["SWidth"]) - 300), "400", false, false);
                     }
                     else
                     {
-                        LitLine.Text = FusionCharts.RenderChart(@"../FusionCharts/RealTimeLine.swf", "", xmldata.ToString(), "myNext1", Convert.ToString(Convert.ToInt16(Session["SWidth"]) - 300), "400", false, false);
+                        LitLine.Text = FusionCharts.RenderChart(@"../FusionCharts/RealTimeLine.swf", "", xmldata, "myNext1", Convert.ToString(Convert.ToInt16(Session["SWidth"]) - 300), "400", false, false);
                     }
                 }
                 else
                 {
-                    LitLine.Text = FusionCharts.RenderChart(@"../FusionCharts/RealTimeLine.swf", "", xmldata.ToString(), "myNext1", Convert.ToString(Convert.ToInt16(Session["SWidth"]) - 300), "400", false, false);
+                    LitLine.Text = FusionCharts.RenderChart(@"../FusionCharts/RealTimeLine.swf", "", xmldata, "myNext1", Convert.ToString(Convert.ToInt16(Session["SWidth"]) - 300), "400", false, false);
                 }
                 // The replot table is given the same width as the chart so that the range boxes
                 // line up under it.
-                tblReplot.Width = Unit.Pixel(Convert.ToInt32(Convert.ToInt32(Session["SWidth"]) - 300)).ToString();
+                tblReplot.Width = Unit.Pixel(Convert.ToInt32(Session["SWidth"]) - 300).ToString();
             }
 
 
@@ -572,7 +572,7 @@ public partial class RealTimeDisplay : System.Web.UI.Page
     public void BindDataT()
     {
 
-        short i = Convert.ToInt16(10);
+        short i = 10;
 
         string spPara = "";
         string spcmd = "";
@@ -727,7 +727,7 @@ public partial class RealTimeDisplay : System.Web.UI.Page
         {
             if (hdnEquipmenttypeGroup.Value != "SHC" && hdnEquipmenttypeGroup.Value != "CO2")
             {
-                short i = Convert.ToInt16(10);
+                short i = 10;
 
                 string spPara = "";
                 string spcmd = "";
