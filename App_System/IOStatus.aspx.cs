@@ -26,10 +26,10 @@ public partial class IOStatus : System.Web.UI.Page
         }
 
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        string PgAccessA = PgAccess.Substring(0, 1);
-        string PgAccessB = PgAccess.Substring(1, 1);
-        string PgAccessC = PgAccess.Substring(2, 1);
-        string PgAccessD = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
 
         Context.Items["DBType"] = "0";
 
