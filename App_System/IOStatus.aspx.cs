@@ -284,7 +284,7 @@ public partial class IOStatus : System.Web.UI.Page
     /// </summary>
     public void BindDataT()
     {
-        Int16 ddlVal = Convert.ToInt16(10);
+        Int16 pageSize = 10;
         string strParameter = "";
         string procName = "";
         try
@@ -319,7 +319,7 @@ public partial class IOStatus : System.Web.UI.Page
             }
 
             procName = "EquipmentMasterParameter_ListData";
-            FillObject.FillDataListLoad(procName, strParameter, DLParameterT, ddlVal);
+            FillObject.FillDataListLoad(procName, strParameter, DLParameterT, pageSize);
             int iRecords = DLParameterT.Items.Count;
 
             for (int i = 1; i <= 10; i++)
@@ -465,7 +465,7 @@ public partial class IOStatus : System.Web.UI.Page
         {
             if (hdnEquipmenttypeGroup.Value != "SHC")
             {
-                Int16 ddlVal = Convert.ToInt16(10);
+                Int16 pageSize = 10;
                 string strParameter = "";
                 string procName = "";
                 try
@@ -483,7 +483,7 @@ public partial class IOStatus : System.Web.UI.Page
                     }
 
                     procName = "EquipmentMasterParameter_ListData";
-                    FillObject.FillDataListLoad(procName, strParameter, DLParameterH, ddlVal);
+                    FillObject.FillDataListLoad(procName, strParameter, DLParameterH, pageSize);
                     int iRecords = DLParameterH.Items.Count;
 
                 }
