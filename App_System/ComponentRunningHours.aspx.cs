@@ -28,12 +28,12 @@ public partial class ComponentRunningHours : System.Web.UI.Page
         if (Request.QueryString["MDN"] != null)
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        string s_add = PgAccess.Substring(0, 1);
-        string s_edit = PgAccess.Substring(1, 1);
-        string s_delete = PgAccess.Substring(2, 1);
-        string s_print = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
         Context.Items["DBType"] = "0";
-        if (s_edit == "1" || s_delete == "1")
+        if (addRight == "1" || editRight == "1")
         {
             btnReset.Enabled = true;
         }
