@@ -235,8 +235,8 @@ public partial class ComponentRunningHours : System.Web.UI.Page
         SqlParameter[] ParamList = new SqlParameter[10];
         bool Selected = false;
         int TotalSelect = 0;
-        int a = 1;
-        int n = 0;
+        int itemNo = 1;
+        int selectedItemNo = 0;
         string hdnValue = string.Empty;
         try
         {
@@ -250,9 +250,9 @@ public partial class ComponentRunningHours : System.Web.UI.Page
                     Selected = true;
                     hdnValue = hdnValue+"" + 0 + ",";
                     TotalSelect +=1;
-                    n = a;
+                    selectedItemNo = itemNo;
                 } 
-                a++;
+                itemNo++;
             }
 
             if (Selected == false)
@@ -279,53 +279,53 @@ public partial class ComponentRunningHours : System.Web.UI.Page
             ParamList[4] = new SqlParameter("@UserId", SqlDbType.BigInt);
             ParamList[4].Value = Convert.ToInt64(hdnUserId.Value);
             ParamList[5] = new SqlParameter("@SettingParameterType", SqlDbType.NVarChar, 10);
-            if (n == 1)
+            if (selectedItemNo == 1)
             {
                 ParamList[5].Value = "RSRHRCOMP1";
             }
-            else if (n == 2)
+            else if (selectedItemNo == 2)
             {
                 ParamList[5].Value = "RSRHRCOMP2";
             }
-            else if (n == 3)
+            else if (selectedItemNo == 3)
             {
                 ParamList[5].Value = "RSRHRDH";
             }
-            else if (n == 4)
+            else if (selectedItemNo == 4)
             {
                 ParamList[5].Value = "RSRHRHH1";
             }
-            else if (n == 5)
+            else if (selectedItemNo == 5)
             {
                 ParamList[5].Value = "RSRHRHH2";
             }
-            else if (n == 6)
+            else if (selectedItemNo == 6)
             {
                 ParamList[5].Value = "RSRHRCM";
             }
 
             ParamList[6] = new SqlParameter("@SettingParameterLabel", SqlDbType.NVarChar, 100);
-            if (n == 1)
+            if (selectedItemNo == 1)
             {
                 ParamList[6].Value = "COMP1";
             }
-            else if (n == 2)
+            else if (selectedItemNo == 2)
             {
                 ParamList[6].Value = "COMP2";
             }
-            else if (n == 3)
+            else if (selectedItemNo == 3)
             {
                 ParamList[6].Value = "DH";
             }
-            else if (n == 4)
+            else if (selectedItemNo == 4)
             {
                 ParamList[6].Value = "HH1";
             }
-            else if (n == 5)
+            else if (selectedItemNo == 5)
             {
                 ParamList[6].Value = "HH2";
             }
-            else if (n == 6)
+            else if (selectedItemNo == 6)
             {
                 ParamList[6].Value = "CM";
             }
@@ -358,8 +358,8 @@ public partial class ComponentRunningHours : System.Web.UI.Page
         {
             if (e.Row.RowType == DataControlRowType.DataRow || e.Row.RowType == DataControlRowType.Separator)
             {
-                int r = e.Row.RowIndex;
-                if (r == -1)
+                int rowIndex = e.Row.RowIndex;
+                if (rowIndex == -1)
                     return;
                 CheckBox chk = (CheckBox)e.Row.Cells[0].Controls[1];
                 if (e.Row.Cells[8].Text.Trim().ToUpper() == "CANCELED" || e.Row.Cells[8].Text.Trim().ToUpper() == "DONE" || e.Row.Cells[8].Text.Trim().ToUpper() == "FAILED")
