@@ -30,11 +30,11 @@ public partial class SystemDiagnosis : System.Web.UI.Page
     {
         PgAccess = new GeneralFunction().PageAccess(this.Page);
         Page.Header.DataBind();
-        string AddOK = PgAccess.Substring(0, 1);
-        string SaveOk = PgAccess.Substring(1, 1);
-        string DeleteOk = PgAccess.Substring(2, 1);
-        string PrintOk = PgAccess.Substring(3, 1);
-        imgBtnReset.Enabled = SaveOk == "1";
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
+        imgBtnReset.Enabled = addRight == "1";
 
         Context.Items["DBType"] = "0";
 
