@@ -18,11 +18,11 @@ public partial class SystemDiagnosis_Old : System.Web.UI.Page,System.Web.Session
     protected void Page_Load(object sender, EventArgs e)
     {
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        string ch = PgAccess.Substring(0, 1);
-        string re = PgAccess.Substring(1, 1);
-        string up = PgAccess.Substring(2, 1);
-        string del = PgAccess.Substring(3, 1);
-        BtnReset.Enabled = up == "1";
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
+        BtnReset.Enabled = editRight == "1";
         
         if (!IsPostBack)
         {
