@@ -37,16 +37,16 @@ public partial class SystemDiagnosis_Old : System.Web.UI.Page,System.Web.Session
         if (!BtnReset.Enabled) return;
         iERP_DataLayer DBGatewayObj = new iERP_DataLayer();
         SqlParameter[] pr = new SqlParameter[1];
-        string Str = "";
+        string deviceIds = "";
         try
         {
             foreach (GridViewRow item in GVSYSTEMDIAGNOSIS.Rows)
             {
-                Str = Str + item.Cells[1].Text + ",";
+                deviceIds = deviceIds + item.Cells[1].Text + ",";
                 DeviceMasterWrite(item.Cells[1].Text);
             }
             pr[0] = new SqlParameter("@DeviceMasterId", SqlDbType.NVarChar, 500);
-            pr[0].Value = Str.TrimEnd(',');
+            pr[0].Value = deviceIds.TrimEnd(',');
             DBGatewayObj.ExecuteNonQuery("DeviceMasterOnlineStatus_Update", pr);
             DBGatewayObj.ExecuteSql("EXec ServiceStatus_Update ");
             GenFunction.AlertUser("Device Reset Successfully !!", this.Page);
