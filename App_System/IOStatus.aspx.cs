@@ -361,7 +361,7 @@ public partial class IOStatus : System.Web.UI.Page
         try
         {
             Label lblRealValue = (Label)e.Item.FindControl("lblParameterRealValue");
-            HiddenField hdnME_Type = (HiddenField)e.Item.FindControl("hdnParameterType");
+            HiddenField hdnParameterType = (HiddenField)e.Item.FindControl("hdnParameterType");
             HiddenField hdnSoakTime = (HiddenField)e.Item.FindControl("hdnSoakTime");
             HiddenField hdnElaspsedSoakTime = (HiddenField)e.Item.FindControl("hdnElaspsedSoakTime");
             HiddenField hdnSetValue = (HiddenField)e.Item.FindControl("hdnParameterSetValue");
@@ -399,9 +399,9 @@ public partial class IOStatus : System.Web.UI.Page
                 }
 
 
-                if ((hdnME_Type.Value == "T") || (hdnME_Type.Value == "T1"))//Display Temperature setting parameters only for T or T1 parameters
+                if ((hdnParameterType.Value == "T") || (hdnParameterType.Value == "T1"))//Display Temperature setting parameters only for T or T1 parameters
                 {
-                    if (hdnME_Type.Value == "T1")
+                    if (hdnParameterType.Value == "T1")
                     {
                         lblTempratureSettings.Text = "Chamber 1";
                     }
@@ -508,7 +508,7 @@ public partial class IOStatus : System.Web.UI.Page
         try
         {
             Label lblRealValue = (Label)e.Item.FindControl("lblParameterRealValue");
-            HiddenField hdnME_Type = (HiddenField)e.Item.FindControl("hdnParameterType");
+            HiddenField hdnParameterType = (HiddenField)e.Item.FindControl("hdnParameterType");
             HtmlTableCell td = (HtmlTableCell)e.Item.FindControl("td");
             if (lblRealValue != null)
             {
@@ -532,17 +532,17 @@ public partial class IOStatus : System.Web.UI.Page
                         }
                     }
                 }
-                if ((hdnME_Type.Value == "H") || (hdnME_Type.Value == "T2") || (hdnME_Type.Value == "T"))//Display Humidity setting parameters only for H, T2 or T parameters
+                if ((hdnParameterType.Value == "H") || (hdnParameterType.Value == "T2") || (hdnParameterType.Value == "T"))//Display Humidity setting parameters only for H, T2 or T parameters
                 {
-                    if (hdnME_Type.Value == "T2")
+                    if (hdnParameterType.Value == "T2")
                     {
                         lblHumiditySetting.Text = "Chamber 2";
                     }
-                    else if (hdnME_Type.Value == "H")
+                    else if (hdnParameterType.Value == "H")
                     {
                         lblHumiditySetting.Text = "Humidity";
                     }
-                    else if (hdnME_Type.Value == "T")
+                    else if (hdnParameterType.Value == "T")
                     {
                         lblHumiditySetting.Text = "Temperature";
                     }
