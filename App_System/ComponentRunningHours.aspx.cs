@@ -237,7 +237,7 @@ public partial class ComponentRunningHours : System.Web.UI.Page
         int TotalSelect = 0;
         int itemNo = 1;
         int selectedItemNo = 0;
-        string hdnValue = string.Empty;
+        string settingValue = string.Empty;
         try
         {
             foreach (DataListItem Item in DLCRH.Items)
@@ -248,7 +248,7 @@ public partial class ComponentRunningHours : System.Web.UI.Page
                 if (chkId.Checked == true)
                 {
                     Selected = true;
-                    hdnValue = hdnValue+"" + 0 + ",";
+                    settingValue = settingValue+"" + 0 + ",";
                     TotalSelect +=1;
                     selectedItemNo = itemNo;
                 } 
@@ -267,7 +267,7 @@ public partial class ComponentRunningHours : System.Web.UI.Page
             }
 
 
-            hdnValue = hdnValue.TrimEnd(',');
+            settingValue = settingValue.TrimEnd(',');
             ParamList[0] = new SqlParameter("@hdnBusinessUnitId", SqlDbType.BigInt);
             ParamList[0].Value = hdnBusinessUnitId.Value;
             ParamList[1] = new SqlParameter("@hdnBranchId", SqlDbType.BigInt);
@@ -330,7 +330,7 @@ public partial class ComponentRunningHours : System.Web.UI.Page
                 ParamList[6].Value = "CM";
             }
             ParamList[7] = new SqlParameter("@SettingParameterValue", SqlDbType.NVarChar, 50);
-            ParamList[7].Value = hdnValue;
+            ParamList[7].Value = settingValue;
             ParamList[8] = new SqlParameter("@Status", SqlDbType.NVarChar, 10);
             ParamList[8].Value = "P";
             ParamList[9] = new SqlParameter("@Comments", SqlDbType.NVarChar, 255);
