@@ -33,8 +33,8 @@ public partial class RealTimeDisplay : System.Web.UI.Page
         }
 
 
-        // The PgAccess query value is required and must be at least four characters long. Its
-        // first four characters are read as the view, insert, update and delete flags.
+        // The first four characters of the page rights are read as the view, insert, update and
+        // delete flags.
         PgAccess = new GeneralFunction().PageAccess(this.Page);
 
 
