@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
-using DataAccess;
 
 public partial class MKT : System.Web.UI.Page
 {

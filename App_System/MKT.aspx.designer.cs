@@ -1,6 +1,3 @@
-// MKT.aspx.cs imports this namespace; nothing of it is used.
-namespace DataAccess { }
-
 public partial class MKT
 {
     protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
