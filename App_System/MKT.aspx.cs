@@ -34,10 +34,10 @@ public partial class MKT : System.Web.UI.Page
         }
         PgAccess = new GeneralFunction().PageAccess(this.Page);
 
-        string gAdd = PgAccess.Substring(0, 1);
-        string gEdit = PgAccess.Substring(1, 1);
-        string gDelete = PgAccess.Substring(2, 1);
-        string gPrint = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
 
         iERPUtilityBar1.PageAccess = PgAccess;
         iERPUtilityBar1.UtilityBarSave += new EventHandler<UtilityBarSaveArgs>(UtilityBar_Save);
