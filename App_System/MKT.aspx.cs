@@ -185,7 +185,7 @@ public partial class MKT : System.Web.UI.Page
 
     private void OnPrintReport()
     {
-        bool isGridRecordCount = false;
+        bool isChannelChecked = false;
 
 
         if (Convert.ToDateTime(txtFromDate.Text) > Convert.ToDateTime(txtToDate.Text))
@@ -206,7 +206,7 @@ public partial class MKT : System.Web.UI.Page
 
             if (chk.Checked == true)
             {
-                isGridRecordCount = true;
+                isChannelChecked = true;
                 paramCount = paramCount + 1;
                 columnName = columnName + "," + GVR.Cells[9].Text;
                 param = param + "," + (GVR.RowIndex + 1).ToString();
@@ -215,7 +215,7 @@ public partial class MKT : System.Web.UI.Page
             }
         }
 
-        if (!isGridRecordCount)
+        if (!isChannelChecked)
         {
             string strScript = "<script language='javascript' type='text/javascript'>alert('Select One Channel...');  CloseWindow();</script>";
             ClientScript.RegisterStartupScript(this.GetType(), "myscript", strScript);
