@@ -84,7 +84,7 @@ public partial class MKT : System.Web.UI.Page
         {
             txtFromDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now.AddDays(-1));
             txtToDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now);
-            iERPUtilityBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), cmbInstrument, "Equipment");
+            iERPUtilityBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value, cmbInstrument, "Equipment");
             PanelSearchEntry.BackImageUrl = "~/Images/GrigImage.PNG";
         }
         else
@@ -256,7 +256,7 @@ public partial class MKT : System.Web.UI.Page
             Url = Url + "&REPORTID=" + "12";
             Url = Url + "&REPORTQUERY=" + "EquipmentMasterLog_rpt";
             Url = Url + "&REPORTCOLUMNQUERY=" + "";
-            Url = Url + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text.ToString()).ToString("dd/MM/yyyy");
+            Url = Url + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text).ToString("dd/MM/yyyy");
             Url = Url + "&REPORTTODATE=" + Convert.ToDateTime(txtToDate.Text).ToString("dd/MM/yyyy");
             Url = Url + "&RECORDKEYS=" + "";
             Url = Url + "&SEARCHVALUE=" + "";
@@ -275,7 +275,6 @@ public partial class MKT : System.Web.UI.Page
             Url = Url + "&ActionMode=" + cmbAction.SelectedValue;
             Url = Url + "&TotalParameter=" + paramCount;
             Url = Url + "&ReportType=" + "MKT";
-            Url = Url ?? "";
             Session["reportDocument"] = null;
 
             Response.Redirect(Url);
