@@ -43,10 +43,10 @@ public partial class ManageDataLog : System.Web.UI.Page
         }
 
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        string strAccessNew = PgAccess.Substring(0, 1);
-        string strAccessEdit = PgAccess.Substring(1, 1);
-        string strAccessDelete = PgAccess.Substring(2, 1);
-        string strAccessPrint = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
 
         iERPUtilityBar1.PageAccess = this.PgAccess;
 
