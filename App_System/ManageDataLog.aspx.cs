@@ -282,7 +282,7 @@ public partial class ManageDataLog : System.Web.UI.Page
 
     private void OnPrintReport()
     {
-        bool flag = false;
+        bool isChannelChecked = false;
         if (Convert.ToDateTime(txtFromDate.Text) > Convert.ToDateTime(txtToDate.Text))
         {
             iERPUtilityBar1.GenFunction.AlertUser("Invalid Date Range...", this.Page);
@@ -295,12 +295,12 @@ public partial class ManageDataLog : System.Web.UI.Page
             CheckBox cb = (CheckBox)gvrow.FindControl("chkRecordId");
             if (cb.Checked)
             {
-                flag = true;
+                isChannelChecked = true;
                 strChannelNo = strChannelNo + "," + (gvrow.RowIndex + 1);
                 iTotalChannel = iTotalChannel + 1;
             }
         }
-        if (!flag)
+        if (!isChannelChecked)
         {
             string script = "<script language='javascript' type='text/javascript'>alert('Select Atleast One Channel...');  CloseWindow();</script>";
             ClientScript.RegisterStartupScript(this.GetType(), "myscript", script);
@@ -436,7 +436,7 @@ public partial class ManageDataLog : System.Web.UI.Page
     {
         Session["GraphZoom"] = "0";
         Session["GraphCount"] = "0";
-        bool flag = false;
+        bool isChannelChecked = false;
         if (Convert.ToDateTime(txtFromDate.Text) > Convert.ToDateTime(txtToDate.Text))
         {
             iERPUtilityBar1.GenFunction.AlertUser("Invalid Date Range...", this.Page);
@@ -449,12 +449,12 @@ public partial class ManageDataLog : System.Web.UI.Page
             CheckBox cb = (CheckBox)gvrow.FindControl("chkRecordId");
             if (cb.Checked)
             {
-                flag = true;
+                isChannelChecked = true;
                 strChannelNo = strChannelNo + "," + (gvrow.RowIndex + 1);
                 iTotalChannel = iTotalChannel + 1;
             }
         }
-        if (!flag)
+        if (!isChannelChecked)
         {
             iERPUtilityBar1.GenFunction.AlertUser("Select Atleast One Channel...", this.Page);
             return;
