@@ -109,7 +109,7 @@ public partial class ManageDataLog : System.Web.UI.Page
         {
             txtFromDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now.AddDays(-1));
             txtToDate.Text = iERPUtilityBar1.GenFunction.FormatDate(DateTime.Now);
-            iERPUtilityBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), cmbInstrument, "Equipment");
+            iERPUtilityBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value, cmbInstrument, "Equipment");
             BtnSubmit.Visible = false;
             BtnSubmit.Text = StrValidation;
         }
@@ -259,7 +259,7 @@ public partial class ManageDataLog : System.Web.UI.Page
         {
             hdnReviewedApproved.Value = "A";
         }
-        hdnFromDateTime.Value = Convert.ToDateTime(txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd/MM/yyyy HH:mm");
+        hdnFromDateTime.Value = Convert.ToDateTime(txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd/MM/yyyy HH:mm");
         hdnToDateTime.Value = Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd/MM/yyyy HH:mm");
         hdnLoginComments.Value = txtComment.Text;
         long lngRecID = 0;
@@ -374,7 +374,7 @@ public partial class ManageDataLog : System.Web.UI.Page
         url = url + "&REPORTQUERY=" + "EquipmentMasterLog_rpt" + "";              
         url = url + "&REPORTCOLUMNQUERY=";
 
-        url = url + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text.ToString() + "  " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
+        url = url + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text + "  " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
         url = url + "&REPORTTODATE=" + Convert.ToDateTime(txtToDate.Text + "  " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd-MMM-yyyy HH:mm");
         url = url + "&RECORDKEYS=";
         url = url + "&SEARCHVALUE=";
@@ -415,10 +415,6 @@ public partial class ManageDataLog : System.Web.UI.Page
         {
             url = url + "&ReviewApproveType=" + 2;
             url = url + "&ReviewedApproved=" + "A";
-        }
-        if (url == null)
-        {
-            url = "";
         }
         Session["reportDocument"] = null;
 
@@ -503,7 +499,7 @@ public partial class ManageDataLog : System.Web.UI.Page
                         }
                         strCHArray[i] = "<dataset seriesName='" + GVDeviceParameter.Rows[Convert.ToInt16(Ch[i]) - 1].Cells[6].Text + "' color='" + GVDeviceParameter.Rows[Convert.ToInt16(Ch[i]) - 1].Cells[8].Text.Replace("#", "") + "'  parentYAxis='" + isPS + "'  renderAs='Line' lineThickness='3'>";
                     }
-                    strCategories = "<chart bgColor='ffffff'  showToolTip='0'  useRoundEdges='1' palette='2' showValues='0' divLineDecimalPrecision='1' limitsDecimalPrecision='1' PYAxisName='Primary' SYAxisName='Secondary' numberPrefix='' formatNumberScale='0' labelDisplay='AUTO' useEllipsesWhenOverflow='0' drawAnchors ='1' numVisiblePlot='" + ds.Tables[0].Rows.Count + "' caption='" + Convert.ToString(Session["CompanyName"]) + "' subCaption='Instrument Name : " + cmbInstrument.SelectedItem.Text + " From " + GenFunction.FormatNullableDateTimeWithOutSec(txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text) + " To :" + GenFunction.FormatNullableDateTimeWithOutSec(txtToDate.Text.ToString() + " " + cmbToHours.Text + ":" + cmbToMins.Text) + "'   >";
+                    strCategories = "<chart bgColor='ffffff'  showToolTip='0'  useRoundEdges='1' palette='2' showValues='0' divLineDecimalPrecision='1' limitsDecimalPrecision='1' PYAxisName='Primary' SYAxisName='Secondary' numberPrefix='' formatNumberScale='0' labelDisplay='AUTO' useEllipsesWhenOverflow='0' drawAnchors ='1' numVisiblePlot='" + ds.Tables[0].Rows.Count + "' caption='" + Convert.ToString(Session["CompanyName"]) + "' subCaption='Instrument Name : " + cmbInstrument.SelectedItem.Text + " From " + GenFunction.FormatNullableDateTimeWithOutSec(txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text) + " To :" + GenFunction.FormatNullableDateTimeWithOutSec(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text) + "'   >";
                     for (int j = 0; j < ds.Tables[0].Rows.Count; j++)
                     {
                         if (j == 0)
@@ -535,11 +531,11 @@ public partial class ManageDataLog : System.Web.UI.Page
                     string strUserId = Session["UserId"].ToString();
 
 
-                    if (File.Exists(Server.MapPath("..\\FusionCharts\\" + strUserId.ToString() + ".xml")))
+                    if (File.Exists(Server.MapPath("..\\FusionCharts\\" + strUserId + ".xml")))
                     {
-                        File.Delete(Server.MapPath("..\\FusionCharts\\" + strUserId.ToString() + ".xml"));
+                        File.Delete(Server.MapPath("..\\FusionCharts\\" + strUserId + ".xml"));
                     }
-                    StreamWriter strm = System.IO.File.CreateText(Server.MapPath("..\\FusionCharts\\" + strUserId.ToString() + ".xml"));
+                    StreamWriter strm = System.IO.File.CreateText(Server.MapPath("..\\FusionCharts\\" + strUserId + ".xml"));
                     strm.Write(strCategories);
                     strm.Close();
 
@@ -547,11 +543,11 @@ public partial class ManageDataLog : System.Web.UI.Page
 
                     if (IsPostBack)
                     {
-                        res = FusionCharts.RenderChartHTML("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId.ToString() + ".xml?" + System.Guid.NewGuid().ToString(), strCategories, "chart1", hdnGWidth.Value, hdnGHeight.Value, false);
+                        res = FusionCharts.RenderChartHTML("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId + ".xml?" + System.Guid.NewGuid().ToString(), strCategories, "chart1", hdnGWidth.Value, hdnGHeight.Value, false);
                     }
                     else
                     {
-                        res = FusionCharts.RenderChart("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId.ToString() + ".xml?" + System.Guid.NewGuid().ToString(), strCategories, "chart1", hdnGWidth.Value, hdnGHeight.Value, false, false);
+                        res = FusionCharts.RenderChart("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId + ".xml?" + System.Guid.NewGuid().ToString(), strCategories, "chart1", hdnGWidth.Value, hdnGHeight.Value, false, false);
                     }
 
                     Panel1.Controls.Clear();
@@ -589,7 +585,7 @@ public partial class ManageDataLog : System.Web.UI.Page
         try
         {
             qsaParam[0] = new SqlParameter("@qsrReportFromDate", SqlDbType.DateTime);
-            qsaParam[0].Value = Convert.ToDateTime(txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
+            qsaParam[0].Value = Convert.ToDateTime(txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
 
             qsaParam[1] = new SqlParameter("@qsrReportToDate", SqlDbType.DateTime);
             qsaParam[1].Value = Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd-MMM-yyyy HH:mm");
@@ -856,7 +852,7 @@ public partial class ManageDataLog : System.Web.UI.Page
             string strUserId = Session["UserId"].ToString();
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(Server.MapPath("..\\FusionCharts\\" + strUserId.ToString() + ".xml"));
+            doc.Load(Server.MapPath("..\\FusionCharts\\" + strUserId + ".xml"));
             XmlNodeList node = doc.GetElementsByTagName("chart");
             foreach (XmlNode xn in node)
             {
@@ -877,15 +873,15 @@ public partial class ManageDataLog : System.Web.UI.Page
                 xn.Attributes.Append(attr5);
 
             }
-            doc.Save(Server.MapPath("..\\FusionCharts\\" + strUserId.ToString() + ".xml"));
+            doc.Save(Server.MapPath("..\\FusionCharts\\" + strUserId + ".xml"));
             string res = "";
             if (IsPostBack)
             {
-                res = FusionCharts.RenderChartHTML("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId.ToString() + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false);
+                res = FusionCharts.RenderChartHTML("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false);
             }
             else
             {
-                res = FusionCharts.RenderChart("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId.ToString() + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false, false);
+                res = FusionCharts.RenderChart("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false, false);
             }
             Panel1.Controls.Clear();
             Panel1.Controls.Add(new LiteralControl(res));
@@ -903,7 +899,7 @@ public partial class ManageDataLog : System.Web.UI.Page
             string strUserId = Session["UserId"].ToString();
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(Server.MapPath("..\\FusionCharts\\" + strUserId.ToString() + ".xml"));
+            doc.Load(Server.MapPath("..\\FusionCharts\\" + strUserId + ".xml"));
             XmlNodeList node = doc.GetElementsByTagName("chart");
             foreach (XmlNode xn in node)
             {
@@ -929,16 +925,16 @@ public partial class ManageDataLog : System.Web.UI.Page
                     xn.Attributes.Append(attr5);
                 }
             }
-            doc.Save(Server.MapPath("..\\FusionCharts\\" + strUserId.ToString() + ".xml"));
+            doc.Save(Server.MapPath("..\\FusionCharts\\" + strUserId + ".xml"));
             string res = "";
             
             if (IsPostBack)
             {
-                res = FusionCharts.RenderChartHTML("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId.ToString() + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false);
+                res = FusionCharts.RenderChartHTML("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false);
             }
             else
             {
-                res = FusionCharts.RenderChart("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId.ToString() + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false, false);
+                res = FusionCharts.RenderChart("../FusionCharts/ScrollCombiDY2D.swf", "../FusionCharts/" + strUserId + ".xml?" + System.Guid.NewGuid().ToString(), "", "chart1", hdnGWidth.Value, hdnGHeight.Value, false, false);
             }
             Panel1.Controls.Clear();
             Panel1.Controls.Add(new LiteralControl(res));
@@ -965,7 +961,7 @@ public partial class ManageDataLog : System.Web.UI.Page
     protected void BtnSubmit_Click(object sender, EventArgs e)
     {
         txtUserName.Text = Convert.ToString(Session["LoginName"]);
-        if (Convert.ToString(hdnShowHidePnl.Value) == "1")
+        if (hdnShowHidePnl.Value == "1")
         {
             pnlLoginDetail.Visible = true;
         }
@@ -1003,9 +999,9 @@ public partial class ManageDataLog : System.Web.UI.Page
             txtComment.Focus();
             return;
         }
-        strErrorArrIn[0] = Cryptography.Encrypt(txtUserName.Text.ToString());
-        strErrorArrIn[1] = txtUserName.Text.ToString();
-        strErrorArrIn[2] = Cryptography.Encrypt(txtPassword.Text.ToString());
+        strErrorArrIn[0] = Cryptography.Encrypt(txtUserName.Text);
+        strErrorArrIn[1] = txtUserName.Text;
+        strErrorArrIn[2] = Cryptography.Encrypt(txtPassword.Text);
         for (int i = 3; i <= 16; i++)
         {
             strErrorArrIn[i] = "";
