@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using AjaxControlToolkit;
 using System.Web.Configuration;
-using System.Configuration;
 using System.Data.Common;
 
 public partial class ADataLog : System.Web.UI.Page
@@ -68,8 +67,8 @@ public partial class ADataLog : System.Web.UI.Page
         iERPUtilityBar1.FindControl("tclDelete").Visible = false;
 
         hdnUserName.Value = Session["UserName"].ToString() + string.Empty;
-        hdnUserId.Value = Convert.ToString(Session["UserId"] + string.Empty);
-        hdnCompanyName.Value = Convert.ToString(Session["CompanyName"] + string.Empty);
+        hdnUserId.Value = Session["UserId"] + string.Empty;
+        hdnCompanyName.Value = Session["CompanyName"] + string.Empty;
 
         Context.Items["DBType"] = Request.QueryString["DBType"].ToString();
 
@@ -101,7 +100,7 @@ public partial class ADataLog : System.Web.UI.Page
 
             iERPUtilityBar1.FillObject.FillDropDown("EquipmentMaster_Populate",
             "EquipmentStatus@TINYINT@0=2" + "~" +
-            "BranchId@Bigint@0=" + hdnBranchId.Value.ToString() + ""
+            "BranchId@Bigint@0=" + hdnBranchId.Value + ""
             , cmbInstrument, "Equipment");
 
             PanelSearchEntry.BackImageUrl = "~/Images/GrigImage.PNG";
@@ -237,8 +236,8 @@ public partial class ADataLog : System.Web.UI.Page
         {
             GVSearch.DataSource = DSTempData;
 
-            txtGridPageSize.Text = iERPUtilityBar1.GenFunction.TranslateGridCountNumber(txtGridPageSize.Text.ToString());
-            GVSearch.PageSize = Convert.ToInt32(txtGridPageSize.Text.ToString());
+            txtGridPageSize.Text = iERPUtilityBar1.GenFunction.TranslateGridCountNumber(txtGridPageSize.Text);
+            GVSearch.PageSize = Convert.ToInt32(txtGridPageSize.Text);
             GVSearch.DataBind();
             PanelSearchEntry.BackImageUrl = "";
             if (GVSearch.Rows.Count == 0)
@@ -264,7 +263,7 @@ public partial class ADataLog : System.Web.UI.Page
         long instrumentId;
         long.TryParse(hdnBranchId.Value, out branchId);
         long.TryParse(cmbInstrument.SelectedValue, out instrumentId);
-        SQLCommand = "Exec AlarmAuditTrail_rpt '" + System.Convert.ToDateTime(txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("yyyy/MM/dd HH:mm:00") + "','" + Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("yyyy/MM/dd HH:mm:59") + "'," + branchId.ToString() + ",'',"+ instrumentId.ToString() +",'',3";
+        SQLCommand = "Exec AlarmAuditTrail_rpt '" + System.Convert.ToDateTime(txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("yyyy/MM/dd HH:mm:00") + "','" + Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("yyyy/MM/dd HH:mm:59") + "'," + branchId.ToString() + ",'',"+ instrumentId.ToString() +",'',3";
            
         try
         {
@@ -388,7 +387,7 @@ public partial class ADataLog : System.Web.UI.Page
             if (ChkRecordId.Checked)
             {
                 isRowSelected = true;
-                hdnRecordIds.Value = hdnRecordIds.Value.ToString() + row.Cells[1].Text + ",";
+                hdnRecordIds.Value = hdnRecordIds.Value + row.Cells[1].Text + ",";
             }
         }
 
@@ -398,7 +397,7 @@ public partial class ADataLog : System.Web.UI.Page
             return false;
         }
 
-        hdnRecordIds.Value = hdnRecordIds.Value.ToString().Trim(',');
+        hdnRecordIds.Value = hdnRecordIds.Value.Trim(',');
 
         long arr;
 
@@ -444,7 +443,7 @@ public partial class ADataLog : System.Web.UI.Page
         reportPath += "&REPORTID=8";
         reportPath += "&REPORTQUERY=AlarmAuditTrail_rpt";
         reportPath += "&REPORTCOLUMNQUERY=";
-        reportPath += "&REPORTFROMDATE=" + System.Convert.ToDateTime( txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("yyyy/MM/dd HH:mm:00");
+        reportPath += "&REPORTFROMDATE=" + System.Convert.ToDateTime( txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("yyyy/MM/dd HH:mm:00");
 
         reportPath += "&REPORTTODATE=" + Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("yyyy/MM/dd HH:mm:59");
         reportPath += "&RECORDKEYS=";
@@ -467,10 +466,6 @@ public partial class ADataLog : System.Web.UI.Page
         reportPath += "&ReviewApproveType=3";
 
         Session["reportDocument"] = null;
-        reportPath = reportPath ?? "";
-        Session["reportDocument"] = null;
-
-        reportPath = reportPath ?? "";
         Response.Redirect(reportPath);
     }
 
