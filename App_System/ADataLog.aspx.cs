@@ -399,10 +399,10 @@ public partial class ADataLog : System.Web.UI.Page
 
         hdnRecordIds.Value = hdnRecordIds.Value.Trim(',');
 
-        long arr;
+        long returnId;
 
-        arr = EDEL.ExecuteUpdateData(EDEL, this.Page, false, "EquipmentMasterAlarmAuditTrail_Update", iERPUtilityBar1.PageMode, ref ReturnMessage);
-        if (arr != 0)
+        returnId = EDEL.ExecuteUpdateData(EDEL, this.Page, false, "EquipmentMasterAlarmAuditTrail_Update", iERPUtilityBar1.PageMode, ref ReturnMessage);
+        if (returnId != 0)
             isSaved = true;
 
         return isSaved;
@@ -414,9 +414,9 @@ public partial class ADataLog : System.Web.UI.Page
 
         EDEL.DataBeginTran();
 
-        Int64 arr = EDEL.ExecuteUpdateData(EDEL, this.Page, true, "FollowUp_Manage", "A", ref ReturnMessage);
+        Int64 returnId = EDEL.ExecuteUpdateData(EDEL, this.Page, true, "FollowUp_Manage", "A", ref ReturnMessage);
 
-        if (arr != 0)
+        if (returnId != 0)
         {
             EDEL.DataCommitTran();
         }
@@ -434,12 +434,12 @@ public partial class ADataLog : System.Web.UI.Page
             return;
         }
         Random rndno = new Random();
-        int v = rndno.Next(0, 1000);
+        int randomNo = rndno.Next(0, 1000);
        
         string reportPath = "";
 
         reportPath = reportPath + "../DatalogReportViewer.aspx";
-        reportPath += "?RND=" + v.ToString();
+        reportPath += "?RND=" + randomNo.ToString();
         reportPath += "&REPORTID=8";
         reportPath += "&REPORTQUERY=AlarmAuditTrail_rpt";
         reportPath += "&REPORTCOLUMNQUERY=";
