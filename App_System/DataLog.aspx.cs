@@ -65,17 +65,6 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
     private GeneralFunction GenFunction = new GeneralFunction();
     private PopulateObject FillObject = new PopulateObject();
 
-    // Create a reference to the profile for the current user.
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get { return (System.Web.Profile.DefaultProfile)Context.Profile; }
-    }
-    // Create a reference to the current instance of the Global ASAX.
-    protected ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)Context.ApplicationInstance; }
-    }
-
     protected void Page_PreInit(object sender, EventArgs e)
     {
         //Set Theme for the page based on settings in web.config
