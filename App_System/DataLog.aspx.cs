@@ -80,10 +80,6 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
         }
 
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        PgAccess.Substring(0, 1);
-        PgAccess.Substring(1, 1);
-        PgAccess.Substring(2, 1);
-        PgAccess.Substring(3, 1);
 
         //Event registration for Utility Bar Buttons
         iERPDataLogPrintBar1.PageAccess = PgAccess;
@@ -129,7 +125,7 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
             txtFromDate.Text = iERPDataLogPrintBar1.GenFunction.FormatDate(System.DateTime.Now.AddDays(-1));
             txtToDate.Text = iERPDataLogPrintBar1.GenFunction.FormatDate(System.DateTime.Now);
 
-            iERPDataLogPrintBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), cmbInstrument, "Equipment");
+            iERPDataLogPrintBar1.FillObject.FillDropDown("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value, cmbInstrument, "Equipment");
         }
         else
         {
@@ -198,7 +194,7 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
             }
             if (ctr.GetType() == typeof(HiddenField))
             {
-                (((HiddenField)ctr).Value) = "0";
+                ((HiddenField)ctr).Value = "0";
             }
         }
     }
@@ -226,7 +222,7 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
             hdnReviewedApproved.Value = "A";
         }
 
-        hdnFromDateTime.Value = Convert.ToDateTime(txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd/MM/yyyy HH:mm");
+        hdnFromDateTime.Value = Convert.ToDateTime(txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd/MM/yyyy HH:mm");
 
         hdnToDateTime.Value = Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd/MM/yyyy HH:mm");
 
@@ -335,7 +331,7 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
         }
 
         PrintUrl = PrintUrl + "&REPORTCOLUMNQUERY=";
-        PrintUrl = PrintUrl + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text.ToString() + "  " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
+        PrintUrl = PrintUrl + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text + "  " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
         PrintUrl = PrintUrl + "&REPORTTODATE=" + Convert.ToDateTime(txtToDate.Text + "  " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd-MMM-yyyy HH:mm");
         PrintUrl = PrintUrl + "&RECORDKEYS=";
         PrintUrl = PrintUrl + "&SEARCHVALUE=";
@@ -375,10 +371,6 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
         {
             PrintUrl = PrintUrl + "&ReviewApproveType=2";
             PrintUrl = PrintUrl + "&ReviewedApproved=R,A";
-        }
-        if (PrintUrl == null)
-        {
-            PrintUrl = "";
         }
         Session["reportDocument"] = null;
         Response.Redirect(PrintUrl);
@@ -496,7 +488,7 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
         try
         {
             sqlParamList[0] = new SqlParameter("@qsrReportFromDate", SqlDbType.DateTime);
-            sqlParamList[0].Value = Convert.ToDateTime(txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
+            sqlParamList[0].Value = Convert.ToDateTime(txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
             sqlParamList[1] = new SqlParameter("@qsrReportToDate", SqlDbType.DateTime);
             sqlParamList[1].Value = Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd-MMM-yyyy HH:mm");
 
