@@ -226,9 +226,9 @@ public class DataLog : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
 
         hdnToDateTime.Value = Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd/MM/yyyy HH:mm");
 
-        long lngRecordCount = EDEL.ExecuteUpdateData(EDEL, this.Page, true, "EquipmentMasterLogReviewApprove_Manage", iERPDataLogPrintBar1.PageMode, ref ReturnMessage);
+        long lngRecordId = EDEL.ExecuteUpdateData(EDEL, this.Page, true, "EquipmentMasterLogReviewApprove_Manage", iERPDataLogPrintBar1.PageMode, ref ReturnMessage);
 
-        if (lngRecordCount != 0)
+        if (lngRecordId != 0)
         {
             ret = true;
         }
