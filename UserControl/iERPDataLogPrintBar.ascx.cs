@@ -3,7 +3,6 @@ using System.Data;
 using System.Configuration;
 using System.Text;
 using System.Web;
-using System.Web.Profile;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -16,23 +15,6 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
 {
     public GeneralFunction GenFunction = new GeneralFunction();
     public PopulateObject FillObject = new PopulateObject();
-
-    #region "Properties/Variables"
-    protected new DefaultProfile Profile
-    {
-        get { 
-            return (DefaultProfile) this.Context.Profile; 
-        }
-    }
-
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return (ASP.global_asax)this.Context.ApplicationInstance;
-        }
-    }
-    #endregion
 
     #region "Events/Action"
     public enum DataLogPrintBarActionArgs { Refresh };
