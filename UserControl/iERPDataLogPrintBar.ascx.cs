@@ -449,8 +449,8 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
         ibtHelp.ImageUrl = "~/ToolBarIcon/" + "CALVIVIOButtonHelp" + sFooter.Trim() + ".png";
         ibtExit.ImageUrl = "~/ToolBarIcon/" + "CALVIVIOButtonExit" + sFooter.Trim() + ".png";
         ibtRefresh.Enabled = true;
-        String cPgmPerm = PageAccess.Substring(4, 1);
-        if (cPgmPerm == "0") { ibtPrint.Enabled = false; }
+        String printRight = PageAccess.Substring(4, 1);
+        if (printRight == "0") { ibtPrint.Enabled = false; }
 
         //--[Set Mode]---//
         SetMode(this.PageMode);
