@@ -250,8 +250,8 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
 
         lblCaption.Text = Caption;
         
-        MenuCode = (string)Request.QueryString["MNC"].ToString();
-        SearchCode = (string)Request.QueryString["SearchCode"].ToString();
+        MenuCode = Request.QueryString["MNC"].ToString();
+        SearchCode = Request.QueryString["SearchCode"].ToString();
         BookID = Request.QueryString["BookID"];
         BookCode = Request.QueryString["BookCode"];
         BookPrefix = Request.QueryString["BookPrefix"];
@@ -294,7 +294,7 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
           {
             if (cusername.Trim() != "")
             {
-              cusername = cusername + Convert.ToString("||");
+              cusername = cusername + "||";
             }
             cusername = cusername + words[index];
           }
@@ -371,7 +371,7 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
         if (DataLogPrintBarHelp != null)
         {
             string RelaPath = Server.MapPath("../InformationPage.aspx");
-            string pagename = "../InformationPage.aspx" + "?MENUCODE=" + HttpUtility.UrlEncode(this.MenuCode.ToString());
+            string pagename = "../InformationPage.aspx" + "?MENUCODE=" + HttpUtility.UrlEncode(this.MenuCode);
             ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "Windowopen", "window.open('" + pagename + "','', 'top=20,left=20,title=no,scrollbars=yes,resizable=yes,status=yes');", true);
         }
     }
@@ -436,7 +436,7 @@ public partial class iERPDataLogPrintBar : System.Web.UI.UserControl
             sFooter = sColor[1];
         }
 
-        if (sType.ToString().ToUpper() != "YELLOW")
+        if (sType.ToUpper() != "YELLOW")
         {
             lblCaption.ForeColor = System.Drawing.Color.AntiqueWhite;
             lblMode.ForeColor = System.Drawing.Color.AntiqueWhite;
