@@ -67,17 +67,15 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
         String lc_Report = Server.MapPath("Par");
 
         hdnUserId.Value = Convert.ToString(Session["UserId"]);
-        hdnBusinessUnitId.Value = Convert.ToString(Session["BusinessUnitId"].ToString());
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
        
-        hdnBranchId.Value = Convert.ToString(Session["BranchId"].ToString());
+        hdnBranchId.Value = Session["BranchId"].ToString();
       
-        hdnUserName.Value = Convert.ToString(Session["UserName"].ToString());
-        hdnCompanyName.Value = Convert.ToString(Convert.ToString(Session["CompanyName"]));
+        hdnUserName.Value = Session["UserName"].ToString();
+        hdnCompanyName.Value = Convert.ToString(Session["CompanyName"]);
 
         GetApplicationSetupDetails();
         GetBranchHeadeFooterDetails();
-
-        hdnReportId.Value = Convert.ToString(Request.QueryString["REPORTID"]).Replace("^", "''");
 
         hdnReportId.Value = Convert.ToString(Request.QueryString["REPORTID"]).Replace("^", "''");
         hdnReportFilter.Value = Convert.ToString(Request.QueryString["REPORTQUERY"]).Replace("^", "''");
@@ -85,7 +83,7 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
         if (Request.QueryString["REPORTFROMDATE"] == null
             || Request.QueryString["REPORTFROMDATE"] == "")
         {
-            hdnFromDate.Value = Convert.ToDateTime(DateTime.Today).ToString("yyyy-MM-dd HH:mm");
+            hdnFromDate.Value = DateTime.Today.ToString("yyyy-MM-dd HH:mm");
         }
         else
         {
@@ -94,7 +92,7 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
         if (Request.QueryString["REPORTTODATE"] == null
             || Request.QueryString["REPORTTODATE"] == "")
         {
-            hdnToDate.Value = Convert.ToDateTime(DateTime.Today).ToString("yyyy-MM-dd HH:mm");
+            hdnToDate.Value = DateTime.Today.ToString("yyyy-MM-dd HH:mm");
         }
         else
         {
@@ -116,9 +114,9 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
         String lc_Query = "Execute ProjectReports_ListData " + Convert.ToInt64(hdnReportId.Value).ToString();
         String Command = "";
         String lc_ReportSubQuery = "";
-        hdnReportFilter.Value = hdnReportFilter.Value.ToString().Replace("|", "'").Replace("~", ",");
-        hdnSearchValue.Value = hdnSearchValue.Value.ToString().Replace("|", "'").Replace("~", ",");
-        hdnRecordKeys.Value = hdnRecordKeys.Value.ToString().Replace("|", "'").Replace("~", ",");
+        hdnReportFilter.Value = hdnReportFilter.Value.Replace("|", "'").Replace("~", ",");
+        hdnSearchValue.Value = hdnSearchValue.Value.Replace("|", "'").Replace("~", ",");
+        hdnRecordKeys.Value = hdnRecordKeys.Value.Replace("|", "'").Replace("~", ",");
         hdnReportColumnQuery.Value = Request.QueryString["REPORTCOLUMNQUERY"].ToString();
 
         try
@@ -142,13 +140,13 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
                                 Command = Command.Substring(0, Command.IndexOf(";"));
                                 iERP_DataLayer objProLayer1 = new iERP_DataLayer();
                                 string lc_Param = "";
-                                if (Command.Trim().ToString() != string.Empty)
+                                if (Command.Trim() != string.Empty)
                                 {
                                     lc_Param = "";
                                     SqlParameter[] lSqlParameter = objProLayer1.GetSQLParameterFromProcedure(Command.Trim(), Page);
                                     for (int i = 0; i < lSqlParameter.Length; i++)
                                     {
-                                        if (lc_Param.Trim().ToString() != string.Empty)
+                                        if (lc_Param.Trim() != string.Empty)
                                         {
                                             lc_Param += ",";
                                         }
@@ -259,7 +257,7 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
                 }
 
             }
-            GenFunction.PrintReport(this.Page, iERPReportSource.ReportDocument, iERPReportViewer, Convert.ToString(Request.QueryString["PRINTOUTPUT"].ToString()));
+            GenFunction.PrintReport(this.Page, iERPReportSource.ReportDocument, iERPReportViewer, Request.QueryString["PRINTOUTPUT"].ToString());
 
         }
         catch (Exception Err)
