@@ -130,11 +130,11 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
                     iERPReportSource.Report.FileName = rdr["ReportPathname"].ToString() + "\\" + rdr["ReportFilename"];
                     iERPReportSource.ReportDocument.SetDataSource(gDS.Tables[0]);
                     this.Session["reportDocument"] = iERPReportSource.ReportDocument;
-                    for (int SubreportCount = 0; SubreportCount < iERPReportSource.ReportDocument.Subreports.Count; SubreportCount++)
+                    for (int subreportIndex = 0; subreportIndex < iERPReportSource.ReportDocument.Subreports.Count; subreportIndex++)
                     {
-                        for (int subReportTable = 0; subReportTable < iERPReportSource.ReportDocument.Subreports[SubreportCount].Database.Tables.Count; subReportTable++)
+                        for (int subReportTable = 0; subReportTable < iERPReportSource.ReportDocument.Subreports[subreportIndex].Database.Tables.Count; subReportTable++)
                         {
-                            Command = iERPReportSource.ReportDocument.Subreports[SubreportCount].Database.Tables[subReportTable].Location;
+                            Command = iERPReportSource.ReportDocument.Subreports[subreportIndex].Database.Tables[subReportTable].Location;
                             if (Command.IndexOf(";") > 0)
                             {
                                 Command = Command.Substring(0, Command.IndexOf(";"));
@@ -193,7 +193,7 @@ public class DatalogReportViewer : System.Web.UI.Page, System.Web.SessionState.I
 
 
                             UpdateImagesDataSet(gDSRptsub);
-                            iERPReportSource.ReportDocument.Subreports[SubreportCount].Database.Tables[subReportTable].SetDataSource(gDSRptsub.Tables[0]);
+                            iERPReportSource.ReportDocument.Subreports[subreportIndex].Database.Tables[subReportTable].SetDataSource(gDSRptsub.Tables[0]);
                         }
                     }
 
