@@ -21,24 +21,6 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
     private PopulateObject FillObject = new PopulateObject();
     
     /// <summary>
-    /// HttpApplicationInstance property.
-    /// </summary>
-    protected global::ASP.global_asax ApplicationInstance {
-        get {
-            return ((global::ASP.global_asax)(this.Context.ApplicationInstance));
-        }
-    }
-    
-    /// <summary>
-    /// Profile property.
-    /// </summary>
-    protected global::System.Web.Profile.DefaultProfile Profile {
-        get {
-            return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    
-    /// <summary>
     /// Head1 control.
     /// </summary>
     protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
