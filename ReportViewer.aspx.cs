@@ -180,7 +180,7 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
             try {
                 ReportDocument sessionReport = (ReportDocument)Session["reportDocument"];
                 if (sessionReport.Rows.Count > 0) {
-                    GenFunction.PrintReport(this.Page, sessionReport, iERPReportViewer, Convert.ToString(Request.QueryString["PRINTOUTPUT"].ToString()));
+                    GenFunction.PrintReport(this.Page, sessionReport, iERPReportViewer, Request.QueryString["PRINTOUTPUT"].ToString());
                     return;
                 }
                 Session["reportDocument"] = null;
@@ -191,10 +191,10 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         
         this.Page.Theme = ConfigurationManager.AppSettings["ColorTheme"];
         hdnUserId.Value = Convert.ToString(Session["UserId"]);
-        hdnBusinessUnitId.Value = Convert.ToString(Session["BusinessUnitId"].ToString());
-        hdnBranchId.Value = Convert.ToString(Session["BranchId"].ToString());
-        hdnUserName.Value = Convert.ToString(Session["UserName"].ToString());
-        hdnCompanyName.Value = Convert.ToString(Convert.ToString(Session["CompanyName"]));
+        hdnBusinessUnitId.Value = Session["BusinessUnitId"].ToString();
+        hdnBranchId.Value = Session["BranchId"].ToString();
+        hdnUserName.Value = Session["UserName"].ToString();
+        hdnCompanyName.Value = Convert.ToString(Session["CompanyName"]);
         GetApplicationSetupDetails();
         GetBranchHeadeFooterDetails();
         if (Request.QueryString["EquipmentName"] != null && Request.QueryString["EquipmentName"] != string.Empty) {
@@ -204,12 +204,12 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         hdnReportFilter.Value = Convert.ToString(Request.QueryString["REPORTQUERY"]).Replace("^", "''");
         hdnSearchValue.Value = Convert.ToString(Request.QueryString["SEARCHVALUE"]).Replace("^", "''");
         if (Request.QueryString["REPORTFROMDATE"] == null || Request.QueryString["REPORTFROMDATE"] == "") {
-            hdnFromDate.Value = Convert.ToDateTime(DateTime.Today).ToString("dd-MM-yyyy HH:mm");
+            hdnFromDate.Value = DateTime.Today.ToString("dd-MM-yyyy HH:mm");
         } else {
             hdnFromDate.Value = Convert.ToDateTime(Request.QueryString["REPORTFROMDATE"].ToString()).ToString("dd-MM-yyyy HH:mm");
         }
         if (Request.QueryString["REPORTTODATE"] == null || Request.QueryString["REPORTTODATE"] == "") {
-            hdnToDate.Value = Convert.ToDateTime(DateTime.Today).ToString("dd-MM-yyyy HH:mm");
+            hdnToDate.Value = DateTime.Today.ToString("dd-MM-yyyy HH:mm");
         } else {
             hdnToDate.Value = Convert.ToDateTime(Request.QueryString["REPORTTODATE"].ToString()).ToString("dd-MM-yyyy HH:mm");
         }
@@ -228,9 +228,9 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         string reportListQuery = "ProjectReports_ListData";
         string subreportLocation = "";
         string subreportQuery = "";
-        hdnReportFilter.Value = hdnReportFilter.Value.ToString().Replace("|", "'").Replace("~", ",");
-        hdnSearchValue.Value = hdnSearchValue.Value.ToString().Replace("|", "'").Replace("~", ",");
-        hdnRecordKeys.Value = hdnRecordKeys.Value.ToString().Replace("|", "'").Replace("~", ",");
+        hdnReportFilter.Value = hdnReportFilter.Value.Replace("|", "'").Replace("~", ",");
+        hdnSearchValue.Value = hdnSearchValue.Value.Replace("|", "'").Replace("~", ",");
+        hdnRecordKeys.Value = hdnRecordKeys.Value.Replace("|", "'").Replace("~", ",");
         hdnReportColumnQuery.Value = Request.QueryString["REPORTCOLUMNQUERY"].ToString();
         try {
             reader = dataLayer.GetDataReader(reportListQuery, new SqlParameter[] { new SqlParameter("@ReportId", hdnReportId.Value) });
@@ -239,9 +239,9 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                     if (reader["ReportFrom"].ToString().ToUpper() == "F") {
                         reportData = ProcedureData(dataLayer, reader["ReportProcedure"].ToString(), Convert.ToString(Request.QueryString["REPORTQUERY"]), '~', "^");
                     } else if (reader["ReportFrom"].ToString().ToUpper() == "R") {
-                        reportData = dataLayer.GetDataSet(reader["ReportProcedure"].ToString(), dataLayer.GetSQLParameterFromProcedure(reader["ReportProcedure"].ToString(), new string[] { hdnRecordKeys.Value.ToString().Replace("|", "'").Replace("~", ",") }));
+                        reportData = dataLayer.GetDataSet(reader["ReportProcedure"].ToString(), dataLayer.GetSQLParameterFromProcedure(reader["ReportProcedure"].ToString(), new string[] { hdnRecordKeys.Value.Replace("|", "'").Replace("~", ",") }));
                     } else if (reader["ReportFrom"].ToString().ToUpper() == "C") {
-                        reportData = ProcedureData(dataLayer, reader["ReportProcedure"].ToString(), hdnReportColumnQuery.Value.ToString(), ';', "''");
+                        reportData = ProcedureData(dataLayer, reader["ReportProcedure"].ToString(), hdnReportColumnQuery.Value, ';', "''");
                     } else {
                         reportData = dataLayer.ExecuteReportData(this.Page, reader["ReportProcedure"].ToString());
                         if (reportData.Tables[0].Columns.Contains("LoginName")) {
@@ -262,11 +262,11 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                                 subreportLocation = subreportLocation.Substring(0, subreportLocation.IndexOf(";"));
                                 iERP_DataLayer procedureLayer = new iERP_DataLayer();
                                 string parameterList = "";
-                                if (subreportLocation.Trim().ToString() != string.Empty) {
+                                if (subreportLocation.Trim() != string.Empty) {
                                     parameterList = "";
                                     SqlParameter[] parameters = procedureLayer.GetSQLParameterFromProcedure(subreportLocation.Trim(), this.Page);
                                     for (int parameterIndex = 0; parameterIndex < parameters.Length; parameterIndex++) {
-                                        if (parameterList.Trim().ToString() != string.Empty) {
+                                        if (parameterList.Trim() != string.Empty) {
                                             parameterList += ",";
                                         }
                                         if (parameters[parameterIndex].Precision == 0) {
@@ -469,7 +469,7 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                                     sumExp = 0d;
                                 }
                                 mktValue = kelvinMkt - 273d;
-                                deviation = Convert.ToDouble(kelvinMkt - 273d) - Convert.ToDouble(avgValue);
+                                deviation = kelvinMkt - 273d - avgValue;
                                 if (report.ParameterFields["@MTKValue" + valueIndex.ToString()] != null) {
                                     report.SetParameterValue("@MTKValue" + valueIndex.ToString(), mktValue);
                                 }
@@ -513,7 +513,7 @@ public partial class ReportViewer : System.Web.UI.Page, System.Web.SessionState.
                         }
                     }
                     
-                    GenFunction.PrintReport(this.Page, iERPReportSource.ReportDocument, iERPReportViewer, Convert.ToString(Request.QueryString["PRINTOUTPUT"].ToString()));
+                    GenFunction.PrintReport(this.Page, iERPReportSource.ReportDocument, iERPReportViewer, Request.QueryString["PRINTOUTPUT"].ToString());
                 }
             }
         } catch (Exception ex) {
