@@ -936,14 +936,14 @@ public partial class iERPToolBar : System.Web.UI.UserControl
     }
     protected void InitButtons(string PgAccess)
     {
-        string cAdd = PgAccess.Substring(0, 1);
-        string cEdit = PgAccess.Substring(1, 1);
-        string cDelete = PgAccess.Substring(2, 1);
-        string cPrint = PgAccess.Substring(3, 1);
-        if (cAdd == "0") ibtFind.Enabled = false;
-        if (cEdit == "0") ibtAdd.Enabled = false;
-        if (cDelete == "0") ibtEdit.Enabled = false;
-        if (cPrint == "0") ibtDelete.Enabled = false;
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
+        if (showRight == "0") ibtFind.Enabled = false;
+        if (addRight == "0") ibtAdd.Enabled = false;
+        if (editRight == "0") ibtEdit.Enabled = false;
+        if (deleteRight == "0") ibtDelete.Enabled = false;
         SetButtons(PageMode);
     }
     protected void SetButtons(string cAction)
