@@ -1173,20 +1173,20 @@ public partial class iERPToolBar : System.Web.UI.UserControl
             {
                 for (int i = 0; i < objDs.Tables[0].Rows.Count; i++)
                 {
-                    hdnSearchName.Value = (string)objDs.Tables[0].Rows[i]["SearchName"].ToString();
-                    string strType = (string)objDs.Tables[0].Rows[i]["SearchType"].ToString();
-                    string strGridColumn = (string)objDs.Tables[0].Rows[i]["SearchColumns"].ToString();
-                    string strSearch = (string)objDs.Tables[0].Rows[i]["SearchFilter"].ToString();
-                    string strBound = (string)objDs.Tables[0].Rows[i]["SearchBound"].ToString();
-                    hdnSearchDelete.Value = (string)objDs.Tables[0].Rows[i]["SearchDelete"].ToString();
-                    hdnSearchKey.Value = (string)objDs.Tables[0].Rows[i]["Searchkey"].ToString();
-                    string strQuery = (string)objDs.Tables[0].Rows[i]["SearchQuery"].ToString();
-                    MainTable = (string)objDs.Tables[0].Rows[i]["SearchTable"].ToString();
+                    hdnSearchName.Value = objDs.Tables[0].Rows[i]["SearchName"].ToString();
+                    string strType = objDs.Tables[0].Rows[i]["SearchType"].ToString();
+                    string strGridColumn = objDs.Tables[0].Rows[i]["SearchColumns"].ToString();
+                    string strSearch = objDs.Tables[0].Rows[i]["SearchFilter"].ToString();
+                    string strBound = objDs.Tables[0].Rows[i]["SearchBound"].ToString();
+                    hdnSearchDelete.Value = objDs.Tables[0].Rows[i]["SearchDelete"].ToString();
+                    hdnSearchKey.Value = objDs.Tables[0].Rows[i]["Searchkey"].ToString();
+                    string strQuery = objDs.Tables[0].Rows[i]["SearchQuery"].ToString();
+                    MainTable = objDs.Tables[0].Rows[i]["SearchTable"].ToString();
                     if (BookType == null || BookType == "")
                         BookType = MainTable;
                     string[] p = strQuery.Split(new Char[] { '#' });
-                    ViewState["SearchQuery"] = hdnSearchQuery.Value = (string)p[0].ToString();
-                    ViewState["SearchPara"] = hdnSearchPara.Value = (string)p[1].ToString();
+                    ViewState["SearchQuery"] = hdnSearchQuery.Value = p[0].ToString();
+                    ViewState["SearchPara"] = hdnSearchPara.Value = p[1].ToString();
                     cmbSearch.Items.Clear();
                     cmbSearch.Items.Add("Search Option");
                     cmbSearch.Items[0].Value = "0";
@@ -1220,9 +1220,9 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                             string strsList = hName[j].ToString();
                             String[] words = strsList.Split(new Char[] { '@' });
                             BoundField tFieldBound = new BoundField();
-                            tFieldBound.DataField = (string)words[0].ToString();
-                            tFieldBound.SortExpression = (string)words[0].ToString();
-                            tFieldBound.HeaderText = (string)words[1].ToString();
+                            tFieldBound.DataField = words[0].ToString();
+                            tFieldBound.SortExpression = words[0].ToString();
+                            tFieldBound.HeaderText = words[1].ToString();
                             tFieldBound.HeaderStyle.CssClass = "DGR_HEADER";
                             tFieldBound.HeaderStyle.Width = Unit.Percentage(Convert.ToInt32(words[3].ToString()));
                             tFieldBound.HeaderStyle.Wrap = false;
@@ -1236,7 +1236,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
 
                             this.GVSearch.Columns.Add(tFieldBound);
                             int nWidth = Convert.ToInt32(words[3].ToString());
-                            string nAlignment = (string)words[4].ToString();
+                            string nAlignment = words[4].ToString();
 
                             this.GVSearch.Columns[this.GVSearch.Columns.Count - 1].HeaderStyle.CssClass = "DGR_HEADER";
                             this.GVSearch.Columns[this.GVSearch.Columns.Count - 1].ItemStyle.Width = Unit.Percentage(nWidth);
@@ -1919,10 +1919,10 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                 {
                     for (int i = 0; i < objTable.Tables[0].Rows.Count; i++)
                     {
-                        hdnreportQuery.Value = (string)objTable.Tables[0].Rows[i]["ReportProcedure"].ToString();
-                        hdnreportPara.Value = (string)objTable.Tables[0].Rows[i]["ReportValue"].ToString();
-                        hdnreportFrom.Value = (string)objTable.Tables[0].Rows[i]["ReportFrom"].ToString();
-                        crpReport.Report.FileName = "~/" + (string)objTable.Tables[0].Rows[i]["ReportPathname"].ToString() + "/" + (string)objTable.Tables[0].Rows[i]["ReportFilename"].ToString();
+                        hdnreportQuery.Value = objTable.Tables[0].Rows[i]["ReportProcedure"].ToString();
+                        hdnreportPara.Value = objTable.Tables[0].Rows[i]["ReportValue"].ToString();
+                        hdnreportFrom.Value = objTable.Tables[0].Rows[i]["ReportFrom"].ToString();
+                        crpReport.Report.FileName = "~/" + objTable.Tables[0].Rows[i]["ReportPathname"].ToString() + "/" + objTable.Tables[0].Rows[i]["ReportFilename"].ToString();
 
                         crpReport.ReportDocument.Refresh();
                         lblReportSize.Text = (crpReport.ReportDocument.PrintOptions.PaperSize).ToString().Replace("Paper", "");
@@ -2281,11 +2281,11 @@ public partial class iERPToolBar : System.Web.UI.UserControl
             objDsBook = objDataLayer.GetDataSet("BookMaster_InfoData", arrParam);
             if (objDsBook.Tables[0].Rows.Count > 0)
             {
-                BookCode = (string)objDsBook.Tables[0].Rows[0]["BookCode"].ToString();
-                BookPrefix = (string)objDsBook.Tables[0].Rows[0]["BookPrefix"].ToString();
-                BookName = (string)objDsBook.Tables[0].Rows[0]["BookName"].ToString();
-                MainTable = (string)objDsBook.Tables[0].Rows[0]["BookTable"].ToString();
-                BookKey = (string)objDsBook.Tables[0].Rows[0]["BookKey"].ToString();
+                BookCode = objDsBook.Tables[0].Rows[0]["BookCode"].ToString();
+                BookPrefix = objDsBook.Tables[0].Rows[0]["BookPrefix"].ToString();
+                BookName = objDsBook.Tables[0].Rows[0]["BookName"].ToString();
+                MainTable = objDsBook.Tables[0].Rows[0]["BookTable"].ToString();
+                BookKey = objDsBook.Tables[0].Rows[0]["BookKey"].ToString();
             }
         }
         catch
