@@ -494,7 +494,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
             for (int j = 0; j < psplit.Length; j++)
             {
                 if (strPrinter.Trim() != "")
-                    strPrinter += Convert.ToString("||");
+                    strPrinter += "||";
 
                 strPrinter += psplit[j].ToString();
           
@@ -949,9 +949,8 @@ public partial class iERPToolBar : System.Web.UI.UserControl
     protected void SetButtons(string cAction)
     {
         string cColor = ConfigurationManager.AppSettings["ColorTheme"].ToString();
-        string colorValue = cColor;
 
-        string[] strTheme = colorValue.Split(new Char[] { '/' });
+        string[] strTheme = cColor.Split(new Char[] { '/' });
         string strblue = strTheme[0];
         string strFonColor = strTheme[0];
         if (strTheme.Length > 1)
@@ -1749,8 +1748,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                     }
                     else if (c.GetType() == typeof(CheckBox))
                     {
-                        bool bvalue = ((CheckBox)c).Checked;
-                        strReturn = bvalue.ToString();
+                        strReturn = ((CheckBox)c).Checked.ToString();
                     }
                     else if (c.GetType() == typeof(CheckBoxList))
                     {
@@ -1882,9 +1880,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
     }
     private string CollectRecordKeys()
     {
-        string ReturnKey = "";
-        ReturnKey = hdnRecordKeys.Value;
-        return ReturnKey;
+        return hdnRecordKeys.Value;
     }
 
     #endregion
@@ -1946,7 +1942,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
                             rltOrientation.SelectedIndex = 1;
                         }
 
-                        switch (objTable.Tables[0].Rows[i]["ReportOutPut"].ToString().Trim().ToUpper().ToUpper())
+                        switch (objTable.Tables[0].Rows[i]["ReportOutPut"].ToString().Trim().ToUpper())
                         {
                             case "PDF":
                                 rbtPDF.Checked = true;
@@ -2078,7 +2074,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         for (int j = 0; j < psplit.Length; j++)
         {
             if (strPrinter.Trim() != "")
-                strPrinter += Convert.ToString("||");
+                strPrinter += "||";
 
             strPrinter += psplit[j].ToString();
       
@@ -2308,7 +2304,7 @@ public partial class iERPToolBar : System.Web.UI.UserControl
             {
                 CheckBox c = ((CheckBox)GV.Cells[0].Controls[1]);
                 c.Checked = false;
-                if (Convert.ToInt32(indx.ToString()) == Convert.ToInt32(hdnRecordRows.Value.ToString()))
+                if (indx == Convert.ToInt32(hdnRecordRows.Value))
                 {
                     c.Checked = true;
                     hdnRecordKeys.Value = GV.Cells[1].Text.ToString();
