@@ -951,14 +951,14 @@ public partial class iERPToolBar : System.Web.UI.UserControl
         string cColor = ConfigurationManager.AppSettings["ColorTheme"].ToString();
 
         string[] strTheme = cColor.Split(new Char[] { '/' });
-        string strblue = strTheme[0];
+        string strThemeColor = strTheme[0];
         string strFonColor = strTheme[0];
         if (strTheme.Length > 1)
         {
             strFonColor = strTheme[1];
         }
 
-        if (strblue.ToString().ToUpper() != "YELLOW")
+        if (strThemeColor.ToUpper() != "YELLOW")
         {
             lblCaption.ForeColor = System.Drawing.Color.AntiqueWhite;
             lblMode.ForeColor = System.Drawing.Color.AntiqueWhite;
