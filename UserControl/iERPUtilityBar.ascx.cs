@@ -433,8 +433,8 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     {
         if (this.UtilityBarEdit != null)
         {
-            UtilityBarEditArgs e1 = new UtilityBarEditArgs(UtilityBarEditArgs.UtilityBarEdit.Edit);
-            UtilityBarEdit(this, e1);
+            UtilityBarEditArgs args = new UtilityBarEditArgs(UtilityBarEditArgs.UtilityBarEdit.Edit);
+            UtilityBarEdit(this, args);
         }
     }
 
@@ -459,8 +459,8 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
             }
 
 
-            UtilityBarSaveArgs e1 = new UtilityBarSaveArgs(UtilityBarSaveArgs.UtilityBarSave.Save);
-            UtilityBarSave(this, e1);
+            UtilityBarSaveArgs args = new UtilityBarSaveArgs(UtilityBarSaveArgs.UtilityBarSave.Save);
+            UtilityBarSave(this, args);
 
             // The buttons are refreshed after the handler runs, so any change it made to PageMode
             // or the Disable* flags shows up.
@@ -473,8 +473,8 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     {
         if (this.UtilityBarAttach != null)
         {
-            UtilityBarAttachArgs e1 = new UtilityBarAttachArgs(UtilityBarAttachArgs.UtilityBarAttach.Attach);
-            UtilityBarAttach(this, e1);
+            UtilityBarAttachArgs args = new UtilityBarAttachArgs(UtilityBarAttachArgs.UtilityBarAttach.Attach);
+            UtilityBarAttach(this, args);
             SetButtons(PageMode);
         }
     }
@@ -487,9 +487,9 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     {
         if (this.UtilityBarDelete != null)
         {
-            UtilityBarDeleteArgs e1 = new UtilityBarDeleteArgs(UtilityBarDeleteArgs.UtilityBarDelete.Delete);
-            UtilityBarDelete(this, e1);
-            if (e1.handled)
+            UtilityBarDeleteArgs args = new UtilityBarDeleteArgs(UtilityBarDeleteArgs.UtilityBarDelete.Delete);
+            UtilityBarDelete(this, args);
+            if (args.handled)
             {
                 RecordKey = "";
                 hdnRecordKeys.Value = "";
@@ -509,8 +509,8 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     {
         if (UtilityBarPrint != null)
         {
-            UtilityBarPrintArgs e1 = new UtilityBarPrintArgs(UtilityBarPrintArgs.UtilityBarPrint.Print);
-            UtilityBarPrint(this, e1);
+            UtilityBarPrintArgs args = new UtilityBarPrintArgs(UtilityBarPrintArgs.UtilityBarPrint.Print);
+            UtilityBarPrint(this, args);
         }
     }
 
@@ -518,12 +518,12 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     {
         if (this.UtilityBarRefresh != null)
         {
-            UtilityBarRefreshArgs e1 = new UtilityBarRefreshArgs(UtilityBarRefreshArgs.UtilityBarRefresh.Refresh);
-            UtilityBarRefresh(this, e1);
+            UtilityBarRefreshArgs args = new UtilityBarRefreshArgs(UtilityBarRefreshArgs.UtilityBarRefresh.Refresh);
+            UtilityBarRefresh(this, args);
 
             // The buttons are refreshed only if the handler reports that it dealt with the
             // refresh.
-            if (e1.handled)
+            if (args.handled)
             {
                 SetButtons(PageMode);
             }
@@ -554,11 +554,11 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     {
         if (this.UtilityBarExit != null)
         {
-            UtilityBarExitArgs e1 = new UtilityBarExitArgs(UtilityBarExitArgs.UtilityBarExit.Exit);
-            UtilityBarExit(this, e1);
+            UtilityBarExitArgs args = new UtilityBarExitArgs(UtilityBarExitArgs.UtilityBarExit.Exit);
+            UtilityBarExit(this, args);
             // The page redirects to the application detail page only when the handler sets
             // handled.
-            if (e1.handled)
+            if (args.handled)
             {
                 Response.Redirect("~/App_System/AppDetail.aspx");
             }
