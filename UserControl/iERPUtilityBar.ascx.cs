@@ -654,8 +654,7 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
 
         string style = ConfigurationManager.AppSettings["ColorTheme"].ToString();
 
-        string sStyle = style;
-        string[] sImageSet = sStyle.Split('/');
+        string[] sImageSet = style.Split('/');
         string style1 = sImageSet[0];
         string style2 = sImageSet[0];
 
@@ -861,15 +860,14 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
                     DbValue = ((RadioButton)ctr).Text;
                 else if (ctr.GetType() == typeof(CheckBox))
                 {
-                    Boolean val = ((CheckBox)ctr).Checked;
-                    DbValue = val.ToString();
+                    DbValue = ((CheckBox)ctr).Checked.ToString();
                 }
                 else if (ctr.GetType() == typeof(CheckBoxList))
                     DbValue = ((CheckBoxList)ctr).SelectedValue;
             }
             else
             {
-                Control ctrl = (Control)GenFunction.FindAllControl(Page, tVal);
+                Control ctrl = GenFunction.FindAllControl(Page, tVal);
                 if (ctrl != null)
                 {
                     if (ctrl.GetType() == typeof(TextBox))
@@ -958,11 +956,7 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
     private string CollectRecordKeys()
     {
 
-        string sRecordKeys = "";
-
-        sRecordKeys = hdnRecordKeys.Value;
-
-        return sRecordKeys;
+        return hdnRecordKeys.Value;
     }
 
     #endregion
@@ -1192,7 +1186,7 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
         hdnValidateLoginName.Value = Cryptography.Encrypt(txtLoginName.Text.Trim());
         hdnLoginPassword.Value = Cryptography.Encrypt(txtPassword.Text.Trim());
 
-        long ret = iERPData.ExecuteUpdateData(iERPData, (Control)this.Page, false, "UserMaster_LoginValidation", PageMode, ref ReError);
+        long ret = iERPData.ExecuteUpdateData(iERPData, this.Page, false, "UserMaster_LoginValidation", PageMode, ref ReError);
 
         // A return of -1 means the login was rejected. The panel reopens with the error text, and
         // save is not raised.
