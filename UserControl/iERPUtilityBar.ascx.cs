@@ -655,49 +655,49 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
         string style = ConfigurationManager.AppSettings["ColorTheme"].ToString();
 
         string[] sImageSet = style.Split('/');
-        string style1 = sImageSet[0];
-        string style2 = sImageSet[0];
+        string themeColor = sImageSet[0];
+        string imgstyle = sImageSet[0];
 
         if (sImageSet.Length > 1)
-            style2 = sImageSet[1];
+            imgstyle = sImageSet[1];
 
-        if (style1.ToString().ToUpper() != "YELLOW")
+        if (themeColor.ToUpper() != "YELLOW")
         {
             lblCaption.ForeColor = Color.AntiqueWhite;
             lblMode.ForeColor = Color.AntiqueWhite;
         }
 
-        // style2 is always blanked here, so the theme suffix read above never reaches an image
+        // imgstyle is always blanked here, so the theme suffix read above never reaches an image
         // name and every enabled icon uses the plain ".png" name.
-        style2 = "";
+        imgstyle = "";
 
-        ibtEdit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonEdit" + (style2.Trim()) + ".png";
+        ibtEdit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonEdit" + (imgstyle.Trim()) + ".png";
 
         if (SearchCode == "DataLogSearch")
         {
             if (Request.QueryString["LogType"] == "DL")
             {
-                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonReview" + (style2.Trim()) + ".png";
+                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonReview" + (imgstyle.Trim()) + ".png";
                 ibtSave.ToolTip = "Review";
             }
             else if (Request.QueryString["LogType"] == "RL")
             {
-                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonApprove" + (style2.Trim()) + ".png";
+                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonApprove" + (imgstyle.Trim()) + ".png";
                 ibtSave.ToolTip = "Approve";
             }
         }
         else
         {
-            ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonSave" + (style2.Trim()) + ".png";
+            ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonSave" + (imgstyle.Trim()) + ".png";
         }
 
-        ibtDelete.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonDelete" + (style2.Trim()) + ".png";
+        ibtDelete.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonDelete" + (imgstyle.Trim()) + ".png";
 
-        ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + (style2.Trim()) + ".png";
+        ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + (imgstyle.Trim()) + ".png";
 
-        ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + (style2.Trim()) + ".png";
-        ibtHelp.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonHelp" + (style2.Trim()) + ".png";
-        ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + (style2.Trim()) + ".png";
+        ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + (imgstyle.Trim()) + ".png";
+        ibtHelp.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonHelp" + (imgstyle.Trim()) + ".png";
+        ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + (imgstyle.Trim()) + ".png";
 
         // The four buttons are re-enabled first so that a right restored since the last call takes
         // effect. Print is not reset here, so once disabled it stays disabled.
@@ -764,21 +764,21 @@ public partial class iERPUtilityBar : System.Web.UI.UserControl
         if (SearchCode == "DataLogSearch")
         {
             if (Request.QueryString["LogType"] == "DL")
-                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonReview" + (ibtSave.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
+                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonReview" + (ibtSave.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
             else if (Request.QueryString["LogType"] == "RL")
-                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonApprove" + (ibtSave.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
+                ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonApprove" + (ibtSave.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
         }
         else
-            ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonSave" + (ibtSave.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
+            ibtSave.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonSave" + (ibtSave.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
 
         // The images are chosen only after all enable rules have run, so a disabled button always
         // shows its "Disable.png" variant.
-        ibtEdit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonEdit" + (ibtEdit.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
-        ibtDelete.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonDelete" + (ibtDelete.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
-        ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + (ibtPrint.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
-        ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + (ibtRefresh.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
-        ibtHelp.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonHelp" + (ibtHelp.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
-        ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + (ibtExit.Enabled == true ? (style2.Trim()) + ".png" : "Disable.png");
+        ibtEdit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonEdit" + (ibtEdit.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
+        ibtDelete.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonDelete" + (ibtDelete.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
+        ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + (ibtPrint.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
+        ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + (ibtRefresh.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
+        ibtHelp.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonHelp" + (ibtHelp.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
+        ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + (ibtExit.Enabled == true ? (imgstyle.Trim()) + ".png" : "Disable.png");
     }
 
     /// <summary>
