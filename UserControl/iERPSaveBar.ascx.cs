@@ -473,8 +473,8 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
             }
             else
             {
-                SaveBarSaveArgs ee = new SaveBarSaveArgs(SaveBarSaveArgs.SaveBarSave.Save);
-                this.SaveBarSave(this, ee);
+                SaveBarSaveArgs args = new SaveBarSaveArgs(SaveBarSaveArgs.SaveBarSave.Save);
+                this.SaveBarSave(this, args);
                 SetButtons(PageMode);
             }
         }
@@ -484,9 +484,9 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
     {
         if (SaveBarRefresh != null)
         {
-            SaveBarRefreshArgs rr = new SaveBarRefreshArgs(SaveBarRefreshArgs.SaveBarRefresh.Refresh);
-            this.SaveBarRefresh(this, rr);
-            if (rr.handled)
+            SaveBarRefreshArgs args = new SaveBarRefreshArgs(SaveBarRefreshArgs.SaveBarRefresh.Refresh);
+            this.SaveBarRefresh(this, args);
+            if (args.handled)
             {
                 SetButtons(PageMode);
             }
@@ -509,9 +509,9 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
     {
         if (SaveBarExit != null)
         {
-            SaveBarExitArgs ee = new SaveBarExitArgs(SaveBarExitArgs.SaveBarExit.Exit);
-            this.SaveBarExit(this, ee);
-            if (ee.handled)
+            SaveBarExitArgs args = new SaveBarExitArgs(SaveBarExitArgs.SaveBarExit.Exit);
+            this.SaveBarExit(this, args);
+            if (args.handled)
             {
                 Response.Redirect("~/App_System/AppDetail.aspx");
             }
@@ -976,9 +976,9 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
 
         if (Status > 0)
         {
-            SaveBarSaveArgs ee = new SaveBarSaveArgs(SaveBarSaveArgs.SaveBarSave.Save);
-            this.SaveBarSave(this, ee);
-            if (ee.handled)
+            SaveBarSaveArgs args = new SaveBarSaveArgs(SaveBarSaveArgs.SaveBarSave.Save);
+            this.SaveBarSave(this, args);
+            if (args.handled)
             {
                 SetButtons(PageMode);
             } 
