@@ -416,7 +416,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
             {
                 if (w1.Trim() != "")
                 {
-                    w1 = w1 + Convert.ToString("||");
+                    w1 = w1 + "||";
                 }
                 w1 = w1 + words[i];
             }
@@ -562,8 +562,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
 
         var ColorTheme = ConfigurationManager.AppSettings["ColorTheme"].ToString();
 
-        var TheVar = ColorTheme;
-        string[] words = TheVar.Split('/');
+        string[] words = ColorTheme.Split('/');
 
         var ThemeColor = words[0];
         var imgPath = words[0];
@@ -695,8 +694,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
                     }
                     else if (ctrl.GetType() == typeof(CheckBox))
                     {
-                        bool xx = ((CheckBox)ctrl).Checked;
-                        Value = xx.ToString();
+                        Value = ((CheckBox)ctrl).Checked.ToString();
                     }
                     else if (ctrl.GetType() == typeof(CheckBoxList))
                     {
@@ -790,11 +788,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
 
     private string CollectRecordKeys()
     {
-        string keys = "";
-
-        keys = this.hdnRecordKeys.Value;
-
-        return keys;
+        return this.hdnRecordKeys.Value;
     }
 
     protected void btnPrintReport_Click(object sender, EventArgs e)
