@@ -411,14 +411,14 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
             string name = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
             char[] delimiterChars = { '\\' };
             string[] words = name.Split(delimiterChars);
-            string w1 = "";
+            string ownerName = "";
             for (int i = 0; i < words.Length; i++)
             {
-                if (w1.Trim() != "")
+                if (ownerName.Trim() != "")
                 {
-                    w1 = w1 + "||";
+                    ownerName = ownerName + "||";
                 }
-                w1 = w1 + words[i];
+                ownerName = ownerName + words[i];
             }
 
         }
