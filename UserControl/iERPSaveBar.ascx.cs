@@ -497,11 +497,11 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
     {
         if (SaveBarHelp != null)
         {
-            string Page = Server.MapPath("../InformationPage.aspx");
+            string path = Server.MapPath("../InformationPage.aspx");
 
-            string Path;
-            Path = "../InformationPage.aspx?MENUCODE=" + HttpUtility.UrlEncode(MenuCode.ToString());
-            ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "Windowopen", "window.open('" + HttpUtility.JavaScriptStringEncode(Path) + "','', 'top=20,left=20,title=no,scrollbars=yes,resizable=yes,status=yes');", true);
+            string url;
+            url = "../InformationPage.aspx?MENUCODE=" + HttpUtility.UrlEncode(MenuCode.ToString());
+            ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "Windowopen", "window.open('" + HttpUtility.JavaScriptStringEncode(url) + "','', 'top=20,left=20,title=no,scrollbars=yes,resizable=yes,status=yes');", true);
         }
     }
 
