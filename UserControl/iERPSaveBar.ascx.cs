@@ -657,18 +657,18 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
     {
         string Value = "";
 
-        string Value1 = DataValue;
+        string inner = DataValue;
         switch (DataValue.Substring(0, 1))
         {
             case "|":
-                Value1 = Value1.Replace("|", ""); Value = Session[Value1].ToString(); break;
+                inner = inner.Replace("|", ""); Value = Session[inner].ToString(); break;
 
             case "[":
-                Value1 = Value1.Replace("[", ""); Value1 = Value1.Replace("]", ""); Value = Request.QueryString[Value1].ToString(); break;
+                inner = inner.Replace("[", ""); inner = inner.Replace("]", ""); Value = Request.QueryString[inner].ToString(); break;
 
             case "(":
-                Value1 = Value1.Replace("(", ""); Value1 = Value1.Replace(")", "");
-                Control ctrl = this.Page.FindControl(Value1);
+                inner = inner.Replace("(", ""); inner = inner.Replace(")", "");
+                Control ctrl = this.Page.FindControl(inner);
 
                 if (ctrl != null)
                 {
@@ -705,7 +705,7 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
                 {
                     Control ctrl1 = null;
 
-                    ctrl1 = GenFunction.FindAllControl(this.Page, Value1);
+                    ctrl1 = GenFunction.FindAllControl(this.Page, inner);
                     if (ctrl1 != null)
                     {
                         if (ctrl1.GetType() == typeof(TextBox))
@@ -741,17 +741,17 @@ public partial class iERPSaveBar : System.Web.UI.UserControl
                 break;
 
             case "{":
-                Value1 = Value1.Replace("{", ""); Value1 = Value1.Replace("}", ""); Value = Value1;
+                inner = inner.Replace("{", ""); inner = inner.Replace("}", ""); Value = inner;
                 break;
 
             case "<":
 
-                Value1 = Value1.Replace("<", ""); Value1 = Value1.Replace(">", "");
-                Value = ((string)ViewState[Value1]);
+                inner = inner.Replace("<", ""); inner = inner.Replace(">", "");
+                Value = ((string)ViewState[inner]);
                 break;
 
             default:
-                Value = Value1;
+                Value = inner;
                 break;
         }
 
