@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
-using System.Web.Profile;
 using System.Drawing;
 
 public class iERPPrintBar : System.Web.UI.UserControl
@@ -42,22 +41,6 @@ public class iERPPrintBar : System.Web.UI.UserControl
 
     public GeneralFunction GenFunction = new GeneralFunction();
     public PopulateObject FillObject = new PopulateObject();
-
-    protected new DefaultProfile Profile
-    {
-        get
-        {
-            return (DefaultProfile)Context.Profile;
-        }
-    }
-
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return (ASP.global_asax)Context.ApplicationInstance;
-        }
-    }
 
     public event EventHandler<PrintBarRefreshArgs> PrintBarRefresh = null;
     public event EventHandler<PrintBarPrintArgs> PrintBarPrint = null;
