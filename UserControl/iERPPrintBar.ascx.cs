@@ -305,7 +305,7 @@ public class iERPPrintBar : System.Web.UI.UserControl
                 {
                     if (UserInfo.Trim() != "")
                     {
-                        UserInfo += Convert.ToString("||");
+                        UserInfo += "||";
                     }
                     UserInfo += str[i];
                 }
@@ -342,7 +342,6 @@ public class iERPPrintBar : System.Web.UI.UserControl
         {
             PrintBarPrintArgs a = new PrintBarPrintArgs(PrintBarPrintArgs.PrintBarPrint.Print);
             PrintBarPrint(this, a);
-            bool _ = a.handled;
         }
 
     }
@@ -412,8 +411,7 @@ public class iERPPrintBar : System.Web.UI.UserControl
     }
     protected void SetButtons(string cAction)
     {
-        string ii = System.Configuration.ConfigurationManager.AppSettings["ColorTheme"].ToString();
-        string CurrTheme = ii;
+        string CurrTheme = System.Configuration.ConfigurationManager.AppSettings["ColorTheme"].ToString();
         string[] cThemes = CurrTheme.Split(new char[] { '/' });
         string cTheme = cThemes[0];
         string LocNumbering = cThemes[0];
