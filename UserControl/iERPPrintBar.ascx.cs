@@ -340,8 +340,8 @@ public class iERPPrintBar : System.Web.UI.UserControl
     {
         if (PrintBarPrint != null)
         {
-            PrintBarPrintArgs a = new PrintBarPrintArgs(PrintBarPrintArgs.PrintBarPrint.Print);
-            PrintBarPrint(this, a);
+            PrintBarPrintArgs args = new PrintBarPrintArgs(PrintBarPrintArgs.PrintBarPrint.Print);
+            PrintBarPrint(this, args);
         }
 
     }
@@ -349,8 +349,8 @@ public class iERPPrintBar : System.Web.UI.UserControl
     {
         if (PrintBarRefresh != null)
         {
-            PrintBarRefreshArgs e = new PrintBarRefreshArgs(PrintBarRefreshArgs.PrintBarRefresh.Refresh);
-            this.PrintBarRefresh(this, e);
+            PrintBarRefreshArgs args = new PrintBarRefreshArgs(PrintBarRefreshArgs.PrintBarRefresh.Refresh);
+            this.PrintBarRefresh(this, args);
             SetButtons("F");
         }
     }
@@ -370,9 +370,9 @@ public class iERPPrintBar : System.Web.UI.UserControl
     {
         if (PrintBarExit != null)
         {
-            PrintBarExitArgs a = new PrintBarExitArgs(PrintBarExitArgs.PrintBarExit.Exit);
-            PrintBarExit(this, a);
-            if (a.handled)
+            PrintBarExitArgs args = new PrintBarExitArgs(PrintBarExitArgs.PrintBarExit.Exit);
+            PrintBarExit(this, args);
+            if (args.handled)
             {
                 Response.Redirect("~/App_System/AppDetail.aspx");
             }
