@@ -386,19 +386,19 @@ public class iERPPrintBar : System.Web.UI.UserControl
 
     public void SetButtonMode(PrintBarButton Button, bool enable)
     {
-        string LocNumbering = "";
+        string imgstyle = "";
 
         String imgid;
         switch (Button)
         {
             case PrintBarButton.Print:
                 this.ibtPrint.Enabled = enable;
-                imgid = this.ibtPrint.Enabled ? LocNumbering.Trim() + ".png" : "Disable.png";
+                imgid = this.ibtPrint.Enabled ? imgstyle.Trim() + ".png" : "Disable.png";
                 this.ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + (imgid);
                 break;
             case PrintBarButton.Refresh:
                 this.ibtRefresh.Enabled = enable;
-                imgid = this.ibtRefresh.Enabled ? LocNumbering.Trim() + ".png" : "Disable.png";
+                imgid = this.ibtRefresh.Enabled ? imgstyle.Trim() + ".png" : "Disable.png";
                 this.ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + (imgid);
                 break;
             default:
@@ -414,21 +414,21 @@ public class iERPPrintBar : System.Web.UI.UserControl
         string CurrTheme = System.Configuration.ConfigurationManager.AppSettings["ColorTheme"].ToString();
         string[] cThemes = CurrTheme.Split(new char[] { '/' });
         string cTheme = cThemes[0];
-        string LocNumbering = cThemes[0];
+        string imgstyle = cThemes[0];
         if (cThemes.Length > 1)
         {
-            LocNumbering = cThemes[1];
+            imgstyle = cThemes[1];
         }
         if (cTheme.ToString().ToUpper() != "YELLOW")
         {
             this.lblCaption.ForeColor = System.Drawing.Color.AntiqueWhite;
             this.lblMode.ForeColor = System.Drawing.Color.AntiqueWhite;
         }
-        LocNumbering = "";
-        this.ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + LocNumbering.Trim() + ".png";
-        this.ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + LocNumbering.Trim() + ".png";
-        this.ibtHelp.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonHelp" + LocNumbering.Trim() + ".png";
-        this.ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + LocNumbering.Trim() + ".png";
+        imgstyle = "";
+        this.ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + imgstyle.Trim() + ".png";
+        this.ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + imgstyle.Trim() + ".png";
+        this.ibtHelp.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonHelp" + imgstyle.Trim() + ".png";
+        this.ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + imgstyle.Trim() + ".png";
         this.ibtRefresh.Enabled = true;
 
         string cAccess = this.PageAccess.Substring(4, 1);
@@ -437,16 +437,16 @@ public class iERPPrintBar : System.Web.UI.UserControl
             this.ibtPrint.Enabled = false;
         }
         this.SetMode(this.PageMode);
-        string imgid = this.ibtPrint.Enabled ? LocNumbering.Trim() + ".png" : "Disable.png";
+        string imgid = this.ibtPrint.Enabled ? imgstyle.Trim() + ".png" : "Disable.png";
         this.ibtPrint.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonPrint" + imgid;
 
-        imgid = this.ibtRefresh.Enabled ? LocNumbering.Trim() + ".png" : "Disable.png";
+        imgid = this.ibtRefresh.Enabled ? imgstyle.Trim() + ".png" : "Disable.png";
         this.ibtRefresh.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonRefresh" + imgid;
 
-        imgid = this.ibtHelp.Enabled ? LocNumbering.Trim() + ".png" : "Disable.png";
+        imgid = this.ibtHelp.Enabled ? imgstyle.Trim() + ".png" : "Disable.png";
         this.ibtHelp.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonHelp" + imgid;
 
-        imgid = this.ibtExit.Enabled ? LocNumbering.Trim() + ".png" : "Disable.png";
+        imgid = this.ibtExit.Enabled ? imgstyle.Trim() + ".png" : "Disable.png";
         this.ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + imgid;
     }
     protected void SetMode(string cMode)
