@@ -431,8 +431,8 @@ public class iERPPrintBar : System.Web.UI.UserControl
         this.ibtExit.ImageUrl = "~/ToolBarIcon/CALVIVIOButtonExit" + imgstyle.Trim() + ".png";
         this.ibtRefresh.Enabled = true;
 
-        string cAccess = this.PageAccess.Substring(4, 1);
-        if (cAccess == "0")
+        string printRight = this.PageAccess.Substring(4, 1);
+        if (printRight == "0")
         {
             this.ibtPrint.Enabled = false;
         }
