@@ -499,33 +499,33 @@ public class iERPPrintBar : System.Web.UI.UserControl
             sVal = sVal.Replace("(", "");
             sVal = sVal.Replace(")", "");
 
-            Control cntrlText = Page.FindControl(sVal);
+            Control ctrl = Page.FindControl(sVal);
 
-            if (cntrlText != null)
+            if (ctrl != null)
             {
-                if (cntrlText.GetType() == typeof(TextBox))
+                if (ctrl.GetType() == typeof(TextBox))
                 {
-                    retString = ((TextBox)cntrlText).Text;
+                    retString = ((TextBox)ctrl).Text;
                 }
-                else if (cntrlText.GetType() == typeof(DropDownList))
+                else if (ctrl.GetType() == typeof(DropDownList))
                 {
-                    retString = ((DropDownList)cntrlText).SelectedItem.Value;
+                    retString = ((DropDownList)ctrl).SelectedItem.Value;
                 }
-                else if (cntrlText.GetType() == typeof(RadioButtonList))
+                else if (ctrl.GetType() == typeof(RadioButtonList))
                 {
-                    retString = ((RadioButtonList)cntrlText).SelectedValue;
+                    retString = ((RadioButtonList)ctrl).SelectedValue;
                 }
-                else if (cntrlText.GetType() == typeof(RadioButton))
+                else if (ctrl.GetType() == typeof(RadioButton))
                 {
-                    retString = ((RadioButton)cntrlText).Text;
+                    retString = ((RadioButton)ctrl).Text;
                 }
-                else if (cntrlText.GetType() == typeof(CheckBox))
+                else if (ctrl.GetType() == typeof(CheckBox))
                 {
-                    retString = ((CheckBox)cntrlText).Checked.ToString();
+                    retString = ((CheckBox)ctrl).Checked.ToString();
                 }
-                else if (cntrlText.GetType() == typeof(CheckBoxList))
+                else if (ctrl.GetType() == typeof(CheckBoxList))
                 {
-                    retString = ((CheckBoxList)cntrlText).SelectedValue;
+                    retString = ((CheckBoxList)ctrl).SelectedValue;
                 }
             }
         }
