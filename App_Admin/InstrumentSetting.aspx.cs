@@ -224,10 +224,10 @@ public class InstrumentSetting : System.Web.UI.Page
     {
         this.Page.Header.DataBind();
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        char[] a1 = PgAccess.Substring(0, 1).ToCharArray();
-        char[] a2 = PgAccess.Substring(1, 1).ToCharArray();
-        char[] a3 = PgAccess.Substring(2, 1).ToCharArray();
-        char[] a4 = PgAccess.Substring(3, 1).ToCharArray();
+        char[] showRight = PgAccess.Substring(0, 1).ToCharArray();
+        char[] addRight = PgAccess.Substring(1, 1).ToCharArray();
+        char[] editRight = PgAccess.Substring(2, 1).ToCharArray();
+        char[] deleteRight = PgAccess.Substring(3, 1).ToCharArray();
 
         iERPToolBar1.Caption = Request.QueryString["MNN"];
         iERPToolBar1.MainTable = Request.QueryString["SearchCode"].Replace("Search", string.Empty);
