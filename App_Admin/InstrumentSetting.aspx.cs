@@ -728,9 +728,9 @@ public class InstrumentSetting : System.Web.UI.Page
 
 
         }
-        catch (Exception GENE)
+        catch (Exception ex)
         {
-            iERPToolBar1.GenFunction.AlertUser(iERPToolBar1.GenFunction.ReplaceASC(GENE.Message), this.Page);
+            iERPToolBar1.GenFunction.AlertUser(iERPToolBar1.GenFunction.ReplaceASC(ex.Message), this.Page);
             e.handled = false;
         }
         finally
