@@ -212,7 +212,7 @@ public class InstrumentSetting : System.Web.UI.Page
     string ReturnMessage = "";
     private DataSet DSPATempData;
     private static int intTimerStopEvent;
-    private static int Sensor;
+    private static int PLCVersion;
     #endregion
 
     #region Page Events
@@ -576,13 +576,13 @@ public class InstrumentSetting : System.Web.UI.Page
                     txtSterilizationSV.Text = DR["SterilizationSetValue"].ToString();
                     txtSterilizationTime.Text = DR["SterilizationSetTime"].ToString();
 
-                    Sensor = Convert.ToInt32(DR["Version"]);
-                    hdnVersion.Value = Sensor.ToString();
+                    PLCVersion = Convert.ToInt32(DR["Version"]);
+                    hdnVersion.Value = PLCVersion.ToString();
                     if (DR["CO2HidePanel"].ToString() != "0")
                     {
                         pnlO2Setting.Visible = true;
                     }
-                    if (Sensor > 400)
+                    if (PLCVersion > 400)
                     {
                         PnlHumLowerLowerLimit.Visible = true;
                         PnlHumUpperUpperLimit.Visible = true;
