@@ -485,14 +485,10 @@ public class InstrumentSetting : System.Web.UI.Page
 
                     try
                     {
-                        char[] a = { ':' };
-                        string[] str1 = DR["SoakTime1"].ToString().Split(a);
-                        char[] b = { ':' };
-                        string[] str2 = DR["SoakTime2"].ToString().Split(b);
-                        char[] c = { ':' };
-                        string[] str3 = DR["SoakTime3"].ToString().Split(c);
-                        char[] d = { ':' };
-                        string[] str4 = DR["SoakTime4"].ToString().Split(d);
+                        string[] str1 = DR["SoakTime1"].ToString().Split(':');
+                        string[] str2 = DR["SoakTime2"].ToString().Split(':');
+                        string[] str3 = DR["SoakTime3"].ToString().Split(':');
+                        string[] str4 = DR["SoakTime4"].ToString().Split(':');
 
                         txtSoakTimeH1.Text = str1[0];
                         txtSoakTimeM1.Text = str1[1];
