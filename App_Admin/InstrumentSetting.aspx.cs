@@ -485,19 +485,19 @@ public class InstrumentSetting : System.Web.UI.Page
 
                     try
                     {
-                        string[] str1 = DR["SoakTime1"].ToString().Split(':');
-                        string[] str2 = DR["SoakTime2"].ToString().Split(':');
-                        string[] str3 = DR["SoakTime3"].ToString().Split(':');
-                        string[] str4 = DR["SoakTime4"].ToString().Split(':');
+                        string[] soakTime1 = DR["SoakTime1"].ToString().Split(':');
+                        string[] soakTime2 = DR["SoakTime2"].ToString().Split(':');
+                        string[] soakTime3 = DR["SoakTime3"].ToString().Split(':');
+                        string[] soakTime4 = DR["SoakTime4"].ToString().Split(':');
 
-                        txtSoakTimeH1.Text = str1[0];
-                        txtSoakTimeM1.Text = str1[1];
-                        txtSoakTimeH2.Text = str2[0];
-                        txtSoakTimeM2.Text = str2[1];
-                        txtSoakTimeH3.Text = str3[0];
-                        txtSoakTimeM3.Text = str3[1];
-                        txtSoakTimeH4.Text = str4[0];
-                        txtSoakTimeM4.Text = str4[1];
+                        txtSoakTimeH1.Text = soakTime1[0];
+                        txtSoakTimeM1.Text = soakTime1[1];
+                        txtSoakTimeH2.Text = soakTime2[0];
+                        txtSoakTimeM2.Text = soakTime2[1];
+                        txtSoakTimeH3.Text = soakTime3[0];
+                        txtSoakTimeM3.Text = soakTime3[1];
+                        txtSoakTimeH4.Text = soakTime4[0];
+                        txtSoakTimeM4.Text = soakTime4[1];
                     }
                     catch (Exception ex)
                     {
