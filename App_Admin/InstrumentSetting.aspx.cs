@@ -523,25 +523,25 @@ public class InstrumentSetting : System.Web.UI.Page
                     txtHumidityUpperLimit.Text = DR["HumidityUpperLimit"].ToString();
                     txtHumiditySetValue.Text = DR["HumiditySetValue"].ToString();
 
-                    string[] LimitArr1 = DR["ParameterLowLimit"].ToString().Split('@');
-                    string[] LimitArr2= DR["ParameterHighLimit"].ToString().Split('@');
+                    string[] lowLimits = DR["ParameterLowLimit"].ToString().Split('@');
+                    string[] highLimits= DR["ParameterHighLimit"].ToString().Split('@');
                     hdnTempratureSetValueLL.Value = "0";
                     hdnTempratureSetValueHL.Value = "0";
                     hdnHumiditySetValueLL.Value = "0";
                     hdnHumiditySetValueHL.Value = "0";
 
-                    for (int j = 0; j < LimitArr1.Length; j++)
+                    for (int j = 0; j < lowLimits.Length; j++)
                     {
                         if (j == 0)
                         {
-                            hdnTempratureSetValueLL.Value = LimitArr1[j];
-                            hdnTempratureSetValueHL.Value = LimitArr2[j];
+                            hdnTempratureSetValueLL.Value = lowLimits[j];
+                            hdnTempratureSetValueHL.Value = highLimits[j];
 
                         }
                         if (j == 1)
                         {
-                            hdnHumiditySetValueLL.Value = LimitArr1[j];
-                            hdnHumiditySetValueHL.Value = LimitArr2[j];
+                            hdnHumiditySetValueLL.Value = lowLimits[j];
+                            hdnHumiditySetValueHL.Value = highLimits[j];
                             break;
                         }
                     }
