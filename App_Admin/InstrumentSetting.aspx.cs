@@ -882,11 +882,11 @@ public class InstrumentSetting : System.Web.UI.Page
                 hdnParameterColorCode.Value = oHCDD.SelectedColorHexValue;
 
                 TextBox txtParameterLowerLimit = (TextBox)GenFunction.GetObjectGridControls(row.Cells[8].Controls, "txtParameterLowerLimit");
-                hdnParameterLowerLimit.Value = txtParameterLowerLimit.Text.ToString();
+                hdnParameterLowerLimit.Value = txtParameterLowerLimit.Text;
                 TextBox txtParameterUpperLimit = (TextBox)GenFunction.GetObjectGridControls(row.Cells[9].Controls, "txtParameterUpperLimit");
-                hdnParameterUpperLimit.Value = txtParameterUpperLimit.Text.ToString();
+                hdnParameterUpperLimit.Value = txtParameterUpperLimit.Text;
                 DropDownList cmbParameterAxis = (DropDownList)GenFunction.GetObjectGridControls(row.Cells[11].Controls, "cmbParameterAxis");
-                hdnParameterAxis.Value = cmbParameterAxis.SelectedValue.ToString();
+                hdnParameterAxis.Value = cmbParameterAxis.SelectedValue;
                 hdnParameterAlert.Value = "0";
                 lRecCount = EDEL.ExecuteUpdateData(EDEL, this.Page, true, iERPToolBar1.MainTable + "_Manage", iERPToolBar1.PageMode, ref ReturnMessage);
                 if (lRecCount != 0)
@@ -1123,7 +1123,7 @@ public class InstrumentSetting : System.Web.UI.Page
     {
         iERP_DataLayer SEDL = new iERP_DataLayer();
         DataSet dsGDS = new DataSet();
-        if (Convert.ToString(hdnRecordKeyId.Value) != "")
+        if (hdnRecordKeyId.Value != "")
         {
             Session["EquipmentMasterId"] = hdnRecordKeyId.Value;
         }
@@ -1266,9 +1266,9 @@ public class InstrumentSetting : System.Web.UI.Page
         System.Web.UI.WebControls.GridViewRow Gr = (System.Web.UI.WebControls.GridViewRow)((Control)sender).NamingContainer;
         DropDownList ddLst = (DropDownList)Gr.Cells[5].Controls[1];
         TextBox txtParameterLowerLimit = (TextBox)Gr.Cells[8].Controls[1];
-        txtParameterLowerLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + ddLst.SelectedValue.ToString() + " );");
+        txtParameterLowerLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + ddLst.SelectedValue + " );");
         TextBox txtParameterUpperLimit = (TextBox)Gr.Cells[9].Controls[1];
-        txtParameterUpperLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + ddLst.SelectedValue.ToString() + " );");
+        txtParameterUpperLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + ddLst.SelectedValue + " );");
     }
 
     protected void btnEquipmentDetails_Click(object sender, ImageClickEventArgs e)
