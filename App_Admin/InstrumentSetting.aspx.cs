@@ -938,12 +938,12 @@ public class InstrumentSetting : System.Web.UI.Page
     }
     protected void SelectListBoxItems(string[] Str, ListBox Lst)
     {
-        foreach (string Str_Loopvariable in Str)
+        foreach (string itemValue in Str)
         {
             try
             {
-                if (Str_Loopvariable != "")
-                    Lst.Items.FindByValue(Str_Loopvariable).Selected = true;
+                if (itemValue != "")
+                    Lst.Items.FindByValue(itemValue).Selected = true;
             }
             catch
             {
