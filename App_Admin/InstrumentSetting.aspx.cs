@@ -1304,7 +1304,7 @@ public class InstrumentSetting : System.Web.UI.Page
             EDL = null;
         }
     }
-    protected void GetDeviceValue(string hdnRecordKeyId, string DeviceMasterParameterNo, string UserId, string SettingParameterType, string SettingParameterLabel)
+    protected void GetDeviceValue(string RecordKeyId, string DeviceMasterParameterNo, string UserId, string SettingParameterType, string SettingParameterLabel)
     {
         iERP_DataLayer EDL = new iERP_DataLayer();
         SqlParameter[]  prm = new SqlParameter[10];
@@ -1312,7 +1312,7 @@ public class InstrumentSetting : System.Web.UI.Page
         {
             prm[0] = new SqlParameter("@hdnBusinessUnitId", SqlDbType.BigInt); prm[0].Value = hdnBusinessUnitId.Value;
             prm[1] = new SqlParameter("@hdnBranchId", SqlDbType.BigInt); prm[1].Value = hdnBranchId.Value;
-            prm[2] = new SqlParameter("@EquipmentMasterId", SqlDbType.BigInt); prm[2].Value = hdnRecordKeyId;
+            prm[2] = new SqlParameter("@EquipmentMasterId", SqlDbType.BigInt); prm[2].Value = RecordKeyId;
             prm[3] = new SqlParameter("@EquipmentMasterParameterNo", SqlDbType.TinyInt); prm[3].Value = DeviceMasterParameterNo;
             prm[4] = new SqlParameter("@UserId", SqlDbType.BigInt); prm[4].Value = UserId;
             prm[5] = new SqlParameter("@SettingParameterType", SqlDbType.NVarChar, 10); prm[5].Value = SettingParameterType; //DI //AI
