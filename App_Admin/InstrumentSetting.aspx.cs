@@ -1459,9 +1459,9 @@ public class InstrumentSetting : System.Web.UI.Page
         {
             try
             {
-                CheckBox chkSelectedCategoryVariation = (CheckBox)row.Cells[0].Controls[1];
+                CheckBox chkRecordId = (CheckBox)row.Cells[0].Controls[1];
                 HtmlColorDropDown ColorList = (HtmlColorDropDown)row.FindControl("cmbColors");
-                if (chkSelectedCategoryVariation.Checked == true)
+                if (chkRecordId.Checked == true)
                 {
                     ColorList.Attributes.Remove("disabled");
                 }
