@@ -995,9 +995,9 @@ public class InstrumentSetting : System.Web.UI.Page
             GVEquipmentWriteStatus.DataBind();
             if (ds.Tables[0].Rows.Count != 0)
             {
-                for (int intsample = 0; intsample < ds.Tables[0].Rows.Count; intsample++)
+                for (int intRow = 0; intRow < ds.Tables[0].Rows.Count; intRow++)
                 {
-                    if (ds.Tables[0].Rows[intsample]["Status"].ToString() == "F")
+                    if (ds.Tables[0].Rows[intRow]["Status"].ToString() == "F")
                     {
                         hdnBreakCheck.Value = "1";
                         boolStatus=false;
@@ -1358,22 +1358,22 @@ public class InstrumentSetting : System.Web.UI.Page
             DsEquipmentMasterWrite = EDL.GetDataSet("EquipmentMasterWrite_SystemListData", prm);
             if (DsEquipmentMasterWrite.Tables[0].Rows.Count > 0)
             {
-                for (int intsample = 0; intsample < DsEquipmentMasterWrite.Tables[0].Rows.Count; intsample++)
+                for (int intRow = 0; intRow < DsEquipmentMasterWrite.Tables[0].Rows.Count; intRow++)
                 {
                     foreach (GridViewRow row in GVDeviceParameter.Rows)
                     {
                         TextBox txtParameterLowerLimit = (TextBox)row.Cells[8].FindControl("txtParameterLowerLimit");
                         TextBox txtParameterUpperLimit = (TextBox)row.Cells[9].FindControl("txtParameterUpperLimit");
                         
-                        if ((row.RowIndex + 1).ToString() == DsEquipmentMasterWrite.Tables[0].Rows[intsample]["EquipmentMasterParameterNo"].ToString())
+                        if ((row.RowIndex + 1).ToString() == DsEquipmentMasterWrite.Tables[0].Rows[intRow]["EquipmentMasterParameterNo"].ToString())
                         {
-                            if (DsEquipmentMasterWrite.Tables[0].Rows[intsample]["SettingParameterType"].ToString() == "ALL")
+                            if (DsEquipmentMasterWrite.Tables[0].Rows[intRow]["SettingParameterType"].ToString() == "ALL")
                             {
-                                txtParameterLowerLimit.Text = DsEquipmentMasterWrite.Tables[0].Rows[intsample]["SettingParameterValue"].ToString();
+                                txtParameterLowerLimit.Text = DsEquipmentMasterWrite.Tables[0].Rows[intRow]["SettingParameterValue"].ToString();
                             }
-                            else if (DsEquipmentMasterWrite.Tables[0].Rows[intsample]["SettingParameterType"].ToString() == "AUL")
+                            else if (DsEquipmentMasterWrite.Tables[0].Rows[intRow]["SettingParameterType"].ToString() == "AUL")
                             {
-                                txtParameterUpperLimit.Text = DsEquipmentMasterWrite.Tables[0].Rows[intsample]["SettingParameterValue"].ToString();
+                                txtParameterUpperLimit.Text = DsEquipmentMasterWrite.Tables[0].Rows[intRow]["SettingParameterValue"].ToString();
                             }
                         }
 
