@@ -860,20 +860,20 @@ public class InstrumentSetting : System.Web.UI.Page
                 hdnParameterName.Value = lblParameterName.Text;
                 Label lblUnit = (Label)GenFunction.GetObjectGridControls(row.Cells[4].Controls, "lblUnit");
                 hdnParameterUnit.Value = lblUnit.Text;
-                Label lblgvcmbParameterResolution = (Label)GenFunction.GetObjectGridControls(row.Cells[5].Controls, "lblParameterResolution");
-                if (lblgvcmbParameterResolution.Text == "1")
+                Label lblParameterResolution = (Label)GenFunction.GetObjectGridControls(row.Cells[5].Controls, "lblParameterResolution");
+                if (lblParameterResolution.Text == "1")
                 {
                     hdnParameterResolution.Value = "0";
                 }
-                if (lblgvcmbParameterResolution.Text == "0.1")
+                if (lblParameterResolution.Text == "0.1")
                 {
                     hdnParameterResolution.Value = "1";
                 }
-                if (lblgvcmbParameterResolution.Text == "0.01")
+                if (lblParameterResolution.Text == "0.01")
                 {
                     hdnParameterResolution.Value = "2";
                 }
-                if (lblgvcmbParameterResolution.Text == "0.001")
+                if (lblParameterResolution.Text == "0.001")
                 {
                     hdnParameterResolution.Value = "3";
                 }
@@ -1213,23 +1213,23 @@ public class InstrumentSetting : System.Web.UI.Page
                     Label lblUnit = (Label)e.Row.Cells[4].Controls[1];
                     lblUnit.Text = Convert.ToString(DSPATempData.Tables[0].Rows[ERowIndex]["ParameterUnit"]);
 
-                    Label lblgvcmbParameterResolution = (Label)e.Row.Cells[5].Controls[1];
-                    lblgvcmbParameterResolution.Text = Convert.ToString(DSPATempData.Tables[0].Rows[ERowIndex]["ParameterResolution"] );
-                    if (lblgvcmbParameterResolution.Text == "0")
+                    Label lblParameterResolution = (Label)e.Row.Cells[5].Controls[1];
+                    lblParameterResolution.Text = Convert.ToString(DSPATempData.Tables[0].Rows[ERowIndex]["ParameterResolution"] );
+                    if (lblParameterResolution.Text == "0")
                     {
-                        lblgvcmbParameterResolution.Text = "1";
+                        lblParameterResolution.Text = "1";
                     }
-                    else if (lblgvcmbParameterResolution.Text == "1")
+                    else if (lblParameterResolution.Text == "1")
                     {
-                        lblgvcmbParameterResolution.Text = "0.1";
+                        lblParameterResolution.Text = "0.1";
                     }
-                    else if (lblgvcmbParameterResolution.Text == "2")
+                    else if (lblParameterResolution.Text == "2")
                     {
-                        lblgvcmbParameterResolution.Text = "0.01";
+                        lblParameterResolution.Text = "0.01";
                     }
-                    else if (lblgvcmbParameterResolution.Text == "3")
+                    else if (lblParameterResolution.Text == "3")
                     {
-                        lblgvcmbParameterResolution.Text = "0.001";
+                        lblParameterResolution.Text = "0.001";
                     }
                     HtmlColorDropDown oHCDD = (HtmlColorDropDown)e.Row.Cells[6].Controls[1];
                     oHCDD.SelectedColorName = Convert.ToString(DSPATempData.Tables[0].Rows[ERowIndex]["ParameterColor"]);
