@@ -323,8 +323,7 @@ public partial class InstrumentConfig : System.Web.UI.Page
         e.handled = true;
         iERP_DataLayer dl = new iERP_DataLayer();
         hdnRecordKeyId.Value = iERPToolBar1.RecordKey.Split(',')[0];
-        int Del = DeleteData(dl, hdnRecordKeyId.Value, true);
-        e.handled =!Convert.ToBoolean(Del);
+        e.handled =!Convert.ToBoolean(DeleteData(dl, hdnRecordKeyId.Value, true));
     }
 
     void ToolBar_DeleteBulk(object sender, ToolBarDeleteBulkArgs e)
