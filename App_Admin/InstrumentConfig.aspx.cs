@@ -391,8 +391,8 @@ public partial class InstrumentConfig : System.Web.UI.Page
     private int DeleteData(iERP_DataLayer EDEL, string cRecordKey, bool promptMessage) {
         EDEL.DataBeginTran();
         int cnt = 0;
-        decimal EXECUTEQUERY_DELETE = EDEL.ExecuteDeleteData(EDEL, Page, promptMessage, iERPToolBar1.MainTable + "_Delete");
-        if (EXECUTEQUERY_DELETE != 0) {
+        decimal returnId = EDEL.ExecuteDeleteData(EDEL, Page, promptMessage, iERPToolBar1.MainTable + "_Delete");
+        if (returnId != 0) {
             EDEL.DataCommitTran();
         }
       else {
@@ -426,11 +426,11 @@ public partial class InstrumentConfig : System.Web.UI.Page
         hdnstatus.Value = "0";
         hdnAccessUserName.Value = txtaccessUseName1.Text + "," + txtaccessUseName2.Text + "," + txtaccessUseName3.Text + "," + txtaccessUseName4.Text + "," + txtaccessUseName5.Text + "," + txtaccessUseName6.Text + "," + txtaccessUseName7.Text + "," + txtaccessUseName8.Text + "," + txtaccessUseName9.Text + "," + txtaccessUseName10.Text+ "," + txtaccessUseName11.Text + "," + txtaccessUseName12.Text + "," + txtaccessUseName13.Text + "," + txtaccessUseName14.Text + "," + txtaccessUseName15.Text + "," + txtaccessUseName16.Text + "," + txtaccessUseName17.Text + "," + txtaccessUseName18.Text + "," + txtaccessUseName19.Text + "," + txtaccessUseName20.Text + "," + txtaccessUseName21.Text + "," + txtaccessUseName22.Text + "," + txtaccessUseName23.Text + "," + txtaccessUseName24.Text + "," + txtaccessUseName25.Text;
         hdnAccessUserCode.Value = txtaccessUseCode1.Text + "," + txtaccessUseCode2.Text + "," + txtaccessUseCode3.Text + "," + txtaccessUseCode4.Text + "," + txtaccessUseCode5.Text + "," + txtaccessUseCode6.Text + "," + txtaccessUseCode7.Text + "," + txtaccessUseCode8.Text + "," + txtaccessUseCode9.Text + "," + txtaccessUseCode10.Text + "," + txtaccessUseCode11.Text + "," + txtaccessUseCode12.Text + "," + txtaccessUseCode13.Text + "," + txtaccessUseCode14.Text + "," + txtaccessUseCode15.Text + "," + txtaccessUseCode16.Text + "," + txtaccessUseCode17.Text + "," + txtaccessUseCode18.Text + "," + txtaccessUseCode19.Text + "," + txtaccessUseCode20.Text + "," + txtaccessUseCode21.Text + "," + txtaccessUseCode22.Text + "," + txtaccessUseCode23.Text + "," + txtaccessUseCode24.Text + "," + txtaccessUseCode25.Text;
-        decimal EXECUTEQUERY = EDEL.ExecuteUpdateData(EDEL, Page, true, iERPToolBar1.MainTable + "_Manage", iERPToolBar1.PageMode, ref ReturnMessage);
-        if (EXECUTEQUERY != 0)
+        decimal returnId = EDEL.ExecuteUpdateData(EDEL, Page, true, iERPToolBar1.MainTable + "_Manage", iERPToolBar1.PageMode, ref ReturnMessage);
+        if (returnId != 0)
         {
             returnvalue =true;
-            hdnRecordKeyId.Value = EXECUTEQUERY.ToString();
+            hdnRecordKeyId.Value = returnId.ToString();
             if (cmbDoorAccessType.SelectedValue == "B")
             {
                 hdnUserId.Value = Convert.ToInt64(hdnUserId.Value).ToString();
