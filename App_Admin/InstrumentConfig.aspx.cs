@@ -569,7 +569,7 @@ public partial class InstrumentConfig : System.Web.UI.Page
 
     }
 
-    protected void GetDeviceValue(string hdnRecordKeyId, string DeviceMasterParameterNo,  string UserId, string SettingParameterType, string SettingParameterLabel, string SettingParameterValue, string Status, string Comments)
+    protected void GetDeviceValue(string RecordKeyId, string DeviceMasterParameterNo,  string UserId, string SettingParameterType, string SettingParameterLabel, string SettingParameterValue, string Status, string Comments)
     {
         iERP_DataLayer dl = new iERP_DataLayer();
         SqlParameter[] sqlpara = new SqlParameter[10];
@@ -580,7 +580,7 @@ public partial class InstrumentConfig : System.Web.UI.Page
             sqlpara[1] = new SqlParameter("@hdnBranchId", SqlDbType.BigInt);
             sqlpara[1].Value = hdnBranchId.Value;
             sqlpara[2] = new SqlParameter("@EquipmentMasterId", SqlDbType.BigInt);
-            sqlpara[2].Value = hdnRecordKeyId;
+            sqlpara[2].Value = RecordKeyId;
             sqlpara[3] = new SqlParameter("@EquipmentMasterParameterNo", SqlDbType.TinyInt);
             sqlpara[3].Value = DeviceMasterParameterNo;
             sqlpara[4] = new SqlParameter("@UserId", SqlDbType.BigInt);
