@@ -116,28 +116,27 @@ public class PopulateObject
     /// </summary>
     public SqlParameter[] GetSqlParameter(string Parameters)
     {
-        string strTemp = Parameters;
-        string[] strParameters = strTemp.Split('~');
+        string[] strParameters = Parameters.Split('~');
         SqlParameter[] SQLPm = new SqlParameter[strParameters.Length];
         string[] str1, str2;
         string Parameter, ParameterValue;
         for (int iCnt = 0; iCnt < strParameters.Length; iCnt++)
         {
-            Parameter = strParameters[iCnt].ToString();
+            Parameter = strParameters[iCnt];
             // Only the text between the first and second '=' is used as the value, so a value that
             // contains '=' is cut short at that character.
             str1 = Parameter.Split('=');
-            str2 = str1[0].ToString().Split('@');
-            ParameterValue = str1[1].ToString();
+            str2 = str1[0].Split('@');
+            ParameterValue = str1[1];
             // The size segment must be "0" or an integer string, because Convert.ToInt32 throws
             // FormatException on anything else.
-            if (str2[2].ToString() == "0")
+            if (str2[2] == "0")
             {
-                SQLPm[iCnt] = new SqlParameter("@" + str2[0].ToString().Trim(), GetSqlDbType(str2[1].ToString()));
+                SQLPm[iCnt] = new SqlParameter("@" + str2[0].Trim(), GetSqlDbType(str2[1]));
             }
             else
             {
-                SQLPm[iCnt] = new SqlParameter("@" + str2[0].ToString().Trim(), GetSqlDbType(str2[1].ToString()), Convert.ToInt32(str2[2].ToString()));
+                SQLPm[iCnt] = new SqlParameter("@" + str2[0].Trim(), GetSqlDbType(str2[1]), Convert.ToInt32(str2[2]));
             }
             // Every value is passed as a string; SqlClient converts it to the declared SqlDbType
             // when the command runs.
