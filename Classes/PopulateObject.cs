@@ -118,25 +118,25 @@ public class PopulateObject
     {
         string[] strParameters = Parameters.Split('~');
         SqlParameter[] SQLPm = new SqlParameter[strParameters.Length];
-        string[] str1, str2;
+        string[] strNameValue, strNameTypeSize;
         string Parameter, ParameterValue;
         for (int iCnt = 0; iCnt < strParameters.Length; iCnt++)
         {
             Parameter = strParameters[iCnt];
             // Only the text between the first and second '=' is used as the value, so a value that
             // contains '=' is cut short at that character.
-            str1 = Parameter.Split('=');
-            str2 = str1[0].Split('@');
-            ParameterValue = str1[1];
+            strNameValue = Parameter.Split('=');
+            strNameTypeSize = strNameValue[0].Split('@');
+            ParameterValue = strNameValue[1];
             // The size segment must be "0" or an integer string, because Convert.ToInt32 throws
             // FormatException on anything else.
-            if (str2[2] == "0")
+            if (strNameTypeSize[2] == "0")
             {
-                SQLPm[iCnt] = new SqlParameter("@" + str2[0].Trim(), GetSqlDbType(str2[1]));
+                SQLPm[iCnt] = new SqlParameter("@" + strNameTypeSize[0].Trim(), GetSqlDbType(strNameTypeSize[1]));
             }
             else
             {
-                SQLPm[iCnt] = new SqlParameter("@" + str2[0].Trim(), GetSqlDbType(str2[1]), Convert.ToInt32(str2[2]));
+                SQLPm[iCnt] = new SqlParameter("@" + strNameTypeSize[0].Trim(), GetSqlDbType(strNameTypeSize[1]), Convert.ToInt32(strNameTypeSize[2]));
             }
             // Every value is passed as a string; SqlClient converts it to the declared SqlDbType
             // when the command runs.
