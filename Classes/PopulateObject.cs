@@ -243,14 +243,14 @@ public class PopulateObject
         SqlComm = new SqlCommand(strStoredProc, objConn);
         SqlComm.CommandType = CommandType.StoredProcedure;
 
-        int str = 0;
+        int itemIndex = 0;
 
         Ddl.Items.Clear();
         if (strMessage != "")
         {
             Ddl.Items.Add("Select " + strMessage);
             Ddl.Items[0].Value = "0";
-            str = 1;
+            itemIndex = 1;
         }
         try
         {
@@ -273,12 +273,12 @@ public class PopulateObject
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
                 Ddl.Items.Add(ds.Tables[0].Rows[i][1].ToString());
-                Ddl.Items[str].Value = ds.Tables[0].Rows[i][0].ToString();
+                Ddl.Items[itemIndex].Value = ds.Tables[0].Rows[i][0].ToString();
                 for (int j = 2; j < ds.Tables[0].Columns.Count; j++)
                 {
-                    Ddl.Items[str].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
+                    Ddl.Items[itemIndex].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
                 }
-                str = str + 1;
+                itemIndex = itemIndex + 1;
             }
         }
         catch
@@ -309,14 +309,14 @@ public class PopulateObject
         SqlComm = new SqlCommand(strStoredProc, objConn);
         SqlComm.CommandType = CommandType.StoredProcedure;
 
-        int str = 0;
+        int itemIndex = 0;
 
         Ddl.Items.Clear();
         if (strMessage != "")
         {
             Ddl.Items.Add("Select " + strMessage);
             Ddl.Items[0].Value = "0";
-            str = 1;
+            itemIndex = 1;
         }
         try
         {
@@ -338,12 +338,12 @@ public class PopulateObject
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
                 Ddl.Items.Add(Cryptography.Decrypt(ds.Tables[0].Rows[i][1].ToString()));
-                Ddl.Items[str].Value = ds.Tables[0].Rows[i][0].ToString();
+                Ddl.Items[itemIndex].Value = ds.Tables[0].Rows[i][0].ToString();
                 for (int j = 2; j < ds.Tables[0].Columns.Count; j++)
                 {
-                    Ddl.Items[str].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
+                    Ddl.Items[itemIndex].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
                 }
-                str = str + 1;
+                itemIndex = itemIndex + 1;
             }
         }
         catch
@@ -373,14 +373,14 @@ public class PopulateObject
         SqlComm = new SqlCommand(strStoredProc, objConn);
         SqlComm.CommandType = CommandType.StoredProcedure;
 
-        int str = 0;
+        int itemIndex = 0;
 
         Ddl.Items.Clear();
         if (strMessage != "")
         {
             Ddl.Items.Add("Select " + strMessage);
             Ddl.Items[0].Value = "0";
-            str = 1;
+            itemIndex = 1;
         }
         try
         {
@@ -402,12 +402,12 @@ public class PopulateObject
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
                 Ddl.Items.Add(ds.Tables[0].Rows[i][1].ToString());
-                Ddl.Items[str].Value = ds.Tables[0].Rows[i][0].ToString();
+                Ddl.Items[itemIndex].Value = ds.Tables[0].Rows[i][0].ToString();
                 for (int j = 2; j < ds.Tables[0].Columns.Count; j++)
                 {
-                    Ddl.Items[str].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
+                    Ddl.Items[itemIndex].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
                 }
-                str = str + 1;
+                itemIndex = itemIndex + 1;
             }
         }
         catch
@@ -746,7 +746,7 @@ public class PopulateObject
         SqlComm = new SqlCommand(strStoredProc, objConn);
         SqlComm.CommandType = CommandType.StoredProcedure;
 
-        int str = 0;
+        int itemIndex = 0;
 
         Lst.Items.Clear();
         try
@@ -766,12 +766,12 @@ public class PopulateObject
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
                 Lst.Items.Add(ds.Tables[0].Rows[i][1].ToString());
-                Lst.Items[str].Value = ds.Tables[0].Rows[i][0].ToString();
+                Lst.Items[itemIndex].Value = ds.Tables[0].Rows[i][0].ToString();
                 for (int j = 2; j < ds.Tables[0].Columns.Count; j++)
                 {
-                    Lst.Items[str].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
+                    Lst.Items[itemIndex].Attributes.Add(ds.Tables[0].Columns[j].ToString(), ds.Tables[0].Rows[i][j].ToString());
                 }
-                str = str + 1;
+                itemIndex = itemIndex + 1;
             }
         }
         catch
