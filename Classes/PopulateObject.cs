@@ -877,7 +877,7 @@ public class PopulateObject
             {
                 // The indentation removals go from the longest to the shortest so that each
                 // pattern is removed whole before a shorter one can match part of it.
-                XMLList = ds.GetXml().ToString().Replace("</NewDataSet>", "").Replace("<NewDataSet>", "").Replace("</Table>", "").Replace("<Table>", "").Replace("\r\n    ", "").Replace("\r\n   ", "").Replace("\r\n  ", "").Replace("\r\n ", "").Replace("\r\n", "").Replace("</" + ds.Tables[0].Columns[0].Caption + ">", "").Replace("<" + ds.Tables[0].Columns[0].Caption + ">", "");
+                XMLList = ds.GetXml().Replace("</NewDataSet>", "").Replace("<NewDataSet>", "").Replace("</Table>", "").Replace("<Table>", "").Replace("\r\n    ", "").Replace("\r\n   ", "").Replace("\r\n  ", "").Replace("\r\n ", "").Replace("\r\n", "").Replace("</" + ds.Tables[0].Columns[0].Caption + ">", "").Replace("<" + ds.Tables[0].Columns[0].Caption + ">", "");
             }
         }
         catch
@@ -1530,7 +1530,7 @@ public class PopulateObject
                 j = Str.GetLowerBound(0);
                 for (; Str.GetUpperBound(0) >= j; j++)
                 {
-                    if (Lst.Items[i].Value.ToString() == Str[j])
+                    if (Lst.Items[i].Value == Str[j])
                     {
                         Lst.Items[i].Selected = true;
                     }
@@ -1592,7 +1592,7 @@ public class PopulateObject
                 j = Str.GetLowerBound(0);
                 for (; Str.GetUpperBound(0) >= j; j++)
                 {
-                    if ((Lst.Items[i].Value.ToString() == Str[j]) && (Str[j].Trim()!=string.Empty))
+                    if ((Lst.Items[i].Value == Str[j]) && (Str[j].Trim()!=string.Empty))
                     {
                         Lst.Items[i].Selected = true;
                     }
@@ -1960,14 +1960,14 @@ public class PopulateObject
                         Array.Sort(Addonfile);
                         for (int i = 0; i < Addonfile.Length; i++)
                         {
-                            DDListObject[iCnt].Items.Add(Addonfile[i].ToString());
+                            DDListObject[iCnt].Items.Add(Addonfile[i]);
                             if (Found)
                             {
-                                DDListObject[iCnt].Items[i + 1].Value = Addonfile[i].ToString();
+                                DDListObject[iCnt].Items[i + 1].Value = Addonfile[i];
                             }
                             else
                             {
-                                DDListObject[iCnt].Items[i].Value = Addonfile[i].ToString();
+                                DDListObject[iCnt].Items[i].Value = Addonfile[i];
                             }
                         }
 
