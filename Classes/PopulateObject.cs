@@ -2037,8 +2037,7 @@ public class PopulateObject
         {
             if (iCnt < Convert.ToInt16(noCount))
             {
-                string tmpString = "ObjAddOn_" + iCnt.ToString();
-                Control ctrl = TabAddon.FindControl(tmpString);
+                Control ctrl = TabAddon.FindControl("ObjAddOn_" + iCnt.ToString());
                 // FindControl returns null when no such control exists, so every index below
                 // noCount must have a rendered control.
                 if (ctrl.GetType() == typeof(System.Web.UI.WebControls.TextBox))
