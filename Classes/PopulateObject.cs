@@ -2179,7 +2179,7 @@ public class PopulateObject
         return strBookType;
     }
     //Fill Ledger
-    public void PopulateLedger(DropDownList Ddl, string SQLPM, string strtext, string BookTypeCode)
+    public void PopulateLedger(DropDownList Ddl, string Parameters, string strtext, string BookTypeCode)
     {
         string AccountType = "";
 
@@ -2232,15 +2232,15 @@ public class PopulateObject
                 break;
         }
 
-        if (SQLPM.Trim() != string.Empty)
+        if (Parameters.Trim() != string.Empty)
         {
-            SQLPM = SQLPM + "~";
+            Parameters = Parameters + "~";
         }
-        SQLPM = SQLPM + "AccountType@NVarchar@100=" + AccountType + "";
+        Parameters = Parameters + "AccountType@NVarchar@100=" + AccountType + "";
 
         try
         {
-            FillDropDown("AccountMaster_Populate", SQLPM, Ddl, strtext);
+            FillDropDown("AccountMaster_Populate", Parameters, Ddl, strtext);
         }
         catch
         {
