@@ -1416,8 +1416,8 @@ public class PopulateObject
         // The group id is an int and is concatenated into the SQL text. Excluding rows where
         // PrimaryAccountGroupId equals AccountGroupId stops a self-parented root from recursing
         // into itself forever.
-        string Parameters = "Select * From AccountGroup Where PrimaryAccountGroupId = " + nGroup + " And PrimaryAccountGroupId <> AccountGroupId Order By AccountGroupId";
-        DS = EDAL_DropDown.GetDataSet(Parameters);
+        string strSQL = "Select * From AccountGroup Where PrimaryAccountGroupId = " + nGroup + " And PrimaryAccountGroupId <> AccountGroupId Order By AccountGroupId";
+        DS = EDAL_DropDown.GetDataSet(strSQL);
         if (DS.Tables[0].Rows.Count > 0)
         {
             for (int i = 0; i <= DS.Tables[0].Rows.Count - 1; i++)
