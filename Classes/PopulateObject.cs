@@ -1758,10 +1758,10 @@ public class PopulateObject
     public void DisplayAddOnField(Panel pnlAddon,string strStoreProcedureName, string strParameterValue,out string noCount)
     {
         noCount = "0";
-        // Colon counts the fields placed since the current title began, and iCnt1 counts all
+        // Column counts the fields placed since the current title began, and FieldCount counts all
         // fields placed. A row is opened when either count is even and closed only when both
         // counts are odd.
-        int Colon = 0;
+        int Column = 0;
         string strTBrExpand;
         string str;
         Literal txtTR = new Literal();
@@ -1784,7 +1784,7 @@ public class PopulateObject
             if (foDS.Tables[0].Rows.Count > 0)
             {
                 int iCnt;
-                int iCnt1 = 0;
+                int FieldCount = 0;
                 pnlAddon.Controls.Clear();
 
                 strotherfields += "<table width='100%' align='left' cellpadding='1' cellspacing='0' class='tablefont'>";
@@ -1797,7 +1797,7 @@ public class PopulateObject
                 DropDownList[] DDListObject = new DropDownList[foDS.Tables[0].Rows.Count];
 
                 // Seeded from the first row, so the first field does not count as a title change;
-                // its title row is emitted by the iCnt1 == 0 branch below instead.
+                // its title row is emitted by the FieldCount == 0 branch below instead.
                 string AddonTitle = foDS.Tables[0].Rows[0]["AddonTitle"].ToString();
 
                 for (iCnt = 0; iCnt < foDS.Tables[0].Rows.Count; iCnt++)
@@ -1810,7 +1810,7 @@ public class PopulateObject
                     {
                         // A change of title after an odd number of fields adds an empty spacer row
                         // before the new title row.
-                        if (iCnt1 % 2 == 0)
+                        if (FieldCount % 2 == 0)
                         {
                             str = "";
 
@@ -1822,7 +1822,7 @@ public class PopulateObject
                             txtTDExpand.Text = str;
                             pnlAddon.Controls.Add(txtTDExpand);
 
-                            Colon = 0;
+                            Column = 0;
                         }
                         else
                         {
@@ -1840,16 +1840,16 @@ public class PopulateObject
                             txtTDExpand.Text = str;
                             pnlAddon.Controls.Add(txtTDExpand);
 
-                            Colon = 0;
+                            Column = 0;
                         }
 
                     }
 
             
                     //Create New Row
-                    if (iCnt1 % 2 == 0 || Colon % 2 == 0)
+                    if (FieldCount % 2 == 0 || Column % 2 == 0)
                     {
-                        if (iCnt1 == 0)
+                        if (FieldCount == 0)
                         {
                             str = "";
                             str += "<tr>";
@@ -1979,7 +1979,7 @@ public class PopulateObject
                     strTBrExpand += " </td>";
                     txtTR1.Text = strTBrExpand;
                     pnlAddon.Controls.Add(txtTR1);
-                    if (iCnt1 % 2 == 1 && Colon % 2 == 1)
+                    if (FieldCount % 2 == 1 && Column % 2 == 1)
                     {
                         Literal txtTRExpand1 = new Literal();
                         strTBrExpand = "";
@@ -1987,22 +1987,22 @@ public class PopulateObject
                         txtTRExpand1.Text = strTBrExpand;
                         pnlAddon.Controls.Add(txtTRExpand1);
                     }
-                        Colon = Colon + 1;
-                        iCnt1 = iCnt1 + 1;
+                        Column = Column + 1;
+                        FieldCount = FieldCount + 1;
                         // On a title change the column count restarts at 0 when it is odd, so the
                         // new group starts at the left column.
                         if (AddonTitle != foDS.Tables[0].Rows[iCnt]["AddonTitle"].ToString())
                         {
-                            if (Colon % 2 == 1)
+                            if (Column % 2 == 1)
                             {
-                                Colon = 0;
+                                Column = 0;
                             }
                         }
                         AddonTitle = foDS.Tables[0].Rows[iCnt]["AddonTitle"].ToString();
                     
                 }
                 // An odd count at the end closes the table with a spacer row.
-                if (iCnt1 % 2 == 1 || Colon % 2 == 1)
+                if (FieldCount % 2 == 1 || Column % 2 == 1)
                 {
                     Literal txtTRExpand1 = new Literal();
                     strTBrExpand = "";
