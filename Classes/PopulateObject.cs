@@ -1948,26 +1948,26 @@ public class PopulateObject
                         // Choices come from AddonValue split on '@' and sorted alphabetically.
                         // Split always returns at least one element, so the Length <= 0 test is
                         // never true.
-                        string[] Addonfile = (Convert.ToString(foDS.Tables[0].Rows[iCnt]["AddonValue"])).Split('@');
+                        string[] AddonChoices = (Convert.ToString(foDS.Tables[0].Rows[iCnt]["AddonValue"])).Split('@');
                         // A placeholder with an empty value is added only when validation is "0";
                         // in that case every choice shifts down one index.
-                        if (foDS.Tables[0].Rows[iCnt]["AddonValidation"].ToString() == "0" || Addonfile.Length <= 0)
+                        if (foDS.Tables[0].Rows[iCnt]["AddonValidation"].ToString() == "0" || AddonChoices.Length <= 0)
                         {
                             DDListObject[iCnt].Items.Add("Select " + foDS.Tables[0].Rows[iCnt]["AddonLabel"].ToString());
                             DDListObject[iCnt].Items[0].Value = "";
                             Found = true;
                         }
-                        Array.Sort(Addonfile);
-                        for (int i = 0; i < Addonfile.Length; i++)
+                        Array.Sort(AddonChoices);
+                        for (int i = 0; i < AddonChoices.Length; i++)
                         {
-                            DDListObject[iCnt].Items.Add(Addonfile[i]);
+                            DDListObject[iCnt].Items.Add(AddonChoices[i]);
                             if (Found)
                             {
-                                DDListObject[iCnt].Items[i + 1].Value = Addonfile[i];
+                                DDListObject[iCnt].Items[i + 1].Value = AddonChoices[i];
                             }
                             else
                             {
-                                DDListObject[iCnt].Items[i].Value = Addonfile[i];
+                                DDListObject[iCnt].Items[i].Value = AddonChoices[i];
                             }
                         }
 
