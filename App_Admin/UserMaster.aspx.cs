@@ -10,19 +10,6 @@ using System.Data.SqlClient;
 
 public partial class UserMaster : System.Web.UI.Page
 {
-    #region Profile Properties
-
-    protected new System.Web.Profile.DefaultProfile Profile
-    {
-        get { return (System.Web.Profile.DefaultProfile)this.Context.Profile; }
-    }
-
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)this.Context.ApplicationInstance; }
-    }
-    #endregion
-
     #region Reference Object
     PopulateObject FillObject = new PopulateObject();
     #endregion
