@@ -31,9 +31,9 @@ public partial class UserMaster : System.Web.UI.Page
         Page.Header.DataBind();
 
             PgAccess = new GeneralFunction().PageAccess(this.Page);
-            string AR, AD;
-            AR = PgAccess.Substring(2, 1);
-            AD = PgAccess.Substring(3, 1);
+            string editRight, deleteRight;
+            editRight = PgAccess.Substring(2, 1);
+            deleteRight = PgAccess.Substring(3, 1);
 
             if (Request.QueryString["Type"] != null)
             {
@@ -102,11 +102,11 @@ public partial class UserMaster : System.Web.UI.Page
               ScriptManager.RegisterStartupScript(Page, Page.GetType(), "jsCall", "resizeObject();", true);
         }
 
-        if (AR  == "1")
+        if (editRight  == "1")
         {
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Save, true);
         }
-        if (AD == "1")
+        if (deleteRight == "1")
         {
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Delete, true);
         }
