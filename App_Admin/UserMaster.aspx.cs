@@ -70,8 +70,8 @@ public partial class UserMaster : System.Web.UI.Page
         if (!(IsPostBack))
         {
            
-                string strpwdvisible = "UserType@nvarchar@5=" + hdnUserType.Value ;
-                FillObject.FillDropDown("UserGroup_Populate", strpwdvisible, cmbUserGroupId, "Group");
+                string strpara = "UserType@nvarchar@5=" + hdnUserType.Value ;
+                FillObject.FillDropDown("UserGroup_Populate", strpara, cmbUserGroupId, "Group");
    
             
             FillObject.FillDropDown("BusinessUnit_Populate", cmbBusinessUnitId, "Comm. Group");
@@ -88,8 +88,8 @@ public partial class UserMaster : System.Web.UI.Page
                 cmbBusinessUnitId.Enabled = false;
                 cmbBranchId.Enabled = false;
                 cmbBusinessUnitId.SelectedValue = hdnBusinessUnitId.Value;
-                string str = "BusinessUnitId@BIGINT@0=" + hdnBusinessUnitId.Value ;
-                FillObject.FillDropDown("BranchMaster_OfBusinessUnit", str, cmbBranchId, "Department Name");
+                string strbus = "BusinessUnitId@BIGINT@0=" + hdnBusinessUnitId.Value ;
+                FillObject.FillDropDown("BranchMaster_OfBusinessUnit", strbus, cmbBranchId, "Department Name");
                 cmbBranchId.SelectedValue = hdnBranchId.Value;
             }
 
@@ -146,8 +146,8 @@ public partial class UserMaster : System.Web.UI.Page
                 cmbBusinessUnitId.Enabled = false;
                 cmbBranchId.Enabled = false;
                 cmbBusinessUnitId.SelectedValue = hdnBusinessUnitId.Value;
-                string str = "BusinessUnitId@BIGINT@0=" + hdnBusinessUnitId.Value  ;
-                FillObject.FillDropDown("BranchMaster_OfBusinessUnit", str, cmbBranchId, "Department Name");
+                string strbus = "BusinessUnitId@BIGINT@0=" + hdnBusinessUnitId.Value  ;
+                FillObject.FillDropDown("BranchMaster_OfBusinessUnit", strbus, cmbBranchId, "Department Name");
                 cmbBranchId.SelectedValue = hdnBranchId.Value;
             }
         iERPToolBar1.GenFunction.SetFocus(this.Page, txtUserName.ClientID);
@@ -190,8 +190,8 @@ public partial class UserMaster : System.Web.UI.Page
                     {
                         cmbBusinessUnitId.SelectedValue = DBReader["BusinessUnitId"].ToString();
                     }
-                    string x = "BusinessUnitId@BIGINT@0=" + cmbBusinessUnitId.SelectedItem.Value;
-                    FillObject.FillDropDown("BranchMaster_OfBusinessUnit", x, cmbBranchId, "Branch");
+                    string strbus = "BusinessUnitId@BIGINT@0=" + cmbBusinessUnitId.SelectedItem.Value;
+                    FillObject.FillDropDown("BranchMaster_OfBusinessUnit", strbus, cmbBranchId, "Branch");
                     #endregion
                     #region branch selection
                     if (DBReader["BranchId"].ToString() == "")
@@ -294,12 +294,12 @@ public partial class UserMaster : System.Web.UI.Page
         //do your stuff before delete the record and set e.handled to false if you want the delete mode to void.
         e.handled = true;
         iERP_DataLayer Datalayer = new iERP_DataLayer();
-        int iRetVoucher = 0;
+        int iRetValue = 0;
         string Key = iERPToolBar1.RecordKey;
         string[] RecordKeyId = Key.Split(',');
         hdnRecordKeyId.Value = RecordKeyId[0];
-        iRetVoucher = DeleteData(Datalayer, hdnRecordKeyId.Value, true);
-        e.handled = !Convert.ToBoolean(iRetVoucher);
+        iRetValue = DeleteData(Datalayer, hdnRecordKeyId.Value, true);
+        e.handled = !Convert.ToBoolean(iRetValue);
 
         Datalayer = null;
     }
@@ -309,17 +309,17 @@ public partial class UserMaster : System.Web.UI.Page
         //do your stuff before bulk deletion mode and set e.handled to false if you want the delete bulk mode to void.
         e.handled = true;
         iERP_DataLayer Datalayer = new iERP_DataLayer();
-        int iRetVoucher = 0;
+        int iRetValue = 0;
         string Key = iERPToolBar1.RecordKey;
         string[] RecordKeyId = Key.Split(',');
 
         for (int i = 0; i < RecordKeyId.Length; i++)
         {
             hdnRecordKeyId.Value = RecordKeyId[i];
-            iRetVoucher += DeleteData(Datalayer, hdnRecordKeyId.Value, false);
+            iRetValue += DeleteData(Datalayer, hdnRecordKeyId.Value, false);
         }
 
-        if (iRetVoucher == 0)
+        if (iRetValue == 0)
         {
             iERPToolBar1.GenFunction.AlertUser(iERPToolBar1.Caption + " Delete Successfully...", this.Page);
         }
@@ -365,7 +365,7 @@ public partial class UserMaster : System.Web.UI.Page
     private int DeleteData(iERP_DataLayer EDEL, string cRecordKey, Boolean promptMessage)
     {
         EDEL.DataBeginTran();
-        int iRetVoucher = 0;
+        int iRetValue = 0;
         if (cRecordKey != "1")
         {
             string cLogName = "";
@@ -384,16 +384,16 @@ public partial class UserMaster : System.Web.UI.Page
             else
             {
                 EDEL.DataRollback();
-                iRetVoucher = 1;
+                iRetValue = 1;
             }
         }
         else
         {
             iERPToolBar1.GenFunction.AlertUser(iERPToolBar1.Caption + " Can Not Delete As Administrator...", this.Page);
             EDEL.DataRollback();
-            iRetVoucher = 1;
+            iRetValue = 1;
         }
-        return iRetVoucher;
+        return iRetValue;
     }
 
     private Boolean SaveData(iERP_DataLayer EDEL)
