@@ -203,7 +203,7 @@ public partial class UserMaster : System.Web.UI.Page
                         cmbBranchId.SelectedValue = DBReader["BranchId"].ToString();
                     }
                     #endregion
-                    string strpara = "BranchId@BIGINT@0=" + cmbBranchId.SelectedValue.ToString() + "~NotIn@TINYINT@0=1";
+                    string strpara = "BranchId@BIGINT@0=" + cmbBranchId.SelectedValue + "~NotIn@TINYINT@0=1";
                     FillObject.SelectListBox("BranchMaster_ListData", strpara, DBReader["AccessibleBranchId"].ToString().Split(','), lstAccessibleBranchId);
 
                     cmbUserGroupId.SelectedValue = DBReader["UserGroupId"].ToString();
@@ -450,7 +450,7 @@ public partial class UserMaster : System.Web.UI.Page
     {
         string strbus = "BusinessUnitId@BIGINT@0=" + cmbBusinessUnitId.SelectedItem.Value;
         FillObject.FillDropDown("BranchMaster_OfBusinessUnit", strbus, cmbBranchId, "Department Name");
-        if (Convert.ToInt64(cmbBusinessUnitId.SelectedIndex) != 0)
+        if (cmbBusinessUnitId.SelectedIndex != 0)
         {
             iERPToolBar1.GenFunction.SetFocus(this.Page, cmbBranchId.ClientID);
         }
@@ -458,7 +458,7 @@ public partial class UserMaster : System.Web.UI.Page
 
     protected void cmbBranchId_SelectedIndexChanged(object sender, EventArgs e)
     {
-        string strpara = "BranchId@BIGINT@0=" + cmbBranchId.SelectedValue.ToString() + "~NotIn@TINYINT@0=1";
+        string strpara = "BranchId@BIGINT@0=" + cmbBranchId.SelectedValue + "~NotIn@TINYINT@0=1";
         FillObject.FillListBox("BranchMaster_ListData", strpara, lstAccessibleBranchId);
     }
 
