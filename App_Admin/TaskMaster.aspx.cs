@@ -19,10 +19,10 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
     {
         this.Page.Header.DataBind();
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        String PgAdd = PgAccess.Substring(0, 1);
-        String PgEdit = PgAccess.Substring(1, 1);
-        String PgDelete = PgAccess.Substring(2, 1);
-        String PgPrint = PgAccess.Substring(3, 1);
+        String showRight = PgAccess.Substring(0, 1);
+        String addRight = PgAccess.Substring(1, 1);
+        String editRight = PgAccess.Substring(2, 1);
+        String deleteRight = PgAccess.Substring(3, 1);
         iERPToolBar1.PageAccess = PgAccess;
 
         iERPToolBar1.ToolBarAdd += new System.EventHandler<ToolBarAddArgs>(ToolBar_Add);
