@@ -41,8 +41,8 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
         hdnBranchId.Value = Session["BranchId"].ToString();
         if (!IsPostBack)
         {
-            hdnUnitBranch.Value = "BusinessUnitId" + "@" + "BigInt" + "@" + "0" + "=" + hdnBusinessUnitId.Value.ToString() + "~" +
-                                   "BranchId" + "@" + "BigInt" + "@" + "0" + "=" + hdnBranchId.Value.ToString() ;  
+            hdnUnitBranch.Value = "BusinessUnitId" + "@" + "BigInt" + "@" + "0" + "=" + hdnBusinessUnitId.Value + "~" +
+                                   "BranchId" + "@" + "BigInt" + "@" + "0" + "=" + hdnBranchId.Value ;  
             iERPToolBar1.ToolBarAction(iERPToolBar.ToolBarActionArgs.New);
             txtTaskStartDate.Text = iERPToolBar1.GenFunction.FormatDate(DateTime.Now);
             txtTaskEndDate.Text =  iERPToolBar1.GenFunction.FormatDate(DateTime.Now);
@@ -82,7 +82,7 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
         System.Data.SqlClient.SqlDataReader sdr = null;
         long lRecordKeyId;
         long.TryParse(hdnRecordKeyId.Value, out lRecordKeyId);
-        string sSql = "Execute " + iERPToolBar1.MainTable + "_ListData " + lRecordKeyId.ToString();
+        string sSql = "Execute " + iERPToolBar1.MainTable + "_ListData " + lRecordKeyId;
         try
         {
             sdr = EDLayer.GetDataReader(sSql);
@@ -438,7 +438,7 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
         DataSet DSet = new DataSet();
         long lRecordKeyId;
         long.TryParse(hdnRecordKeyId.Value, out lRecordKeyId);
-        string sSql = "Execute TaskMasterDetails_ListData " + lRecordKeyId.ToString();
+        string sSql = "Execute TaskMasterDetails_ListData " + lRecordKeyId;
         try
         {
              DSet = EDL.GetDataSetSql(sSql);
