@@ -298,8 +298,8 @@ public partial class TaskMaster : System.Web.UI.Page, System.Web.SessionState.IR
             if (ChBox.Checked == true)
             {
                 hdnTaskUserId.Value = gvr.Cells[1].Text;                
-                long lresult1 = EDEL.ExecuteUpdateData(EDEL, this.Page, true, "TaskMasterDetails_Manage", iERPToolBar1.PageMode, ref ReturnMessage);
-                if (lresult1 != 0)
+                long lresult = EDEL.ExecuteUpdateData(EDEL, this.Page, true, "TaskMasterDetails_Manage", iERPToolBar1.PageMode, ref ReturnMessage);
+                if (lresult != 0)
                 {
                     bResult = true;
                 }
