@@ -32,8 +32,8 @@ public partial class UserGroup : System.Web.UI.Page
         //Page Access Allow or not
         PgAccess = new GeneralFunction().PageAccess(this.Page);
 
-        string PgAdd = PgAccess.Substring(0, 1);
-        string PgView = PgAccess.Substring(1, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
         string PgEdit = PgAccess.Substring(2, 1);
         string PgDelete = PgAccess.Substring(3, 1);
 
