@@ -117,13 +117,13 @@ iERPToolBar1.RecordKey;
 
         hdnRecordKeyId.Value = cRecordKeys[0];
 
-        iERP_DataLayer GEDL = new iERP_DataLayer();
+        iERP_DataLayer EDEL = new iERP_DataLayer();
         SqlDataReader SPFiDR = null;
 
         string cInsertText = "Execute " + iERPToolBar1.MainTable + "_ListData " + SqlKey(hdnRecordKeyId.Value);
         try
         {
-            SPFiDR = GEDL.GetDataReader(cInsertText);
+            SPFiDR = EDEL.GetDataReader(cInsertText);
             if (SPFiDR.HasRows)
             {
                 while (SPFiDR.Read())
@@ -163,7 +163,7 @@ iERPToolBar1.RecordKey;
         {
             if (SPFiDR != null)
                 SPFiDR.Dispose();
-            GEDL = null;
+            EDEL = null;
 
         }
     }
@@ -572,7 +572,7 @@ string cRecordKey, bool promptMessage)
 
     private DataSet GVProjectAccessDataSource()
     {
-        iERP_DataLayer ESPAL = new iERP_DataLayer();
+        iERP_DataLayer EDEL = new iERP_DataLayer();
 
         DataSet ds = new DataSet();
 
@@ -589,7 +589,7 @@ string cRecordKey, bool promptMessage)
 
         try
         {
-            ds = ESPAL.GetDataSet("ProjectAccess_ListData", spars);
+            ds = EDEL.GetDataSet("ProjectAccess_ListData", spars);
 
             int n = ds.Tables[0].Rows.Count;
 
@@ -601,7 +601,7 @@ string cRecordKey, bool promptMessage)
         finally
         {
 
-            ESPAL = null;
+            EDEL = null;
         }
 
         return ds;
