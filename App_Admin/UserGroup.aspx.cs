@@ -118,18 +118,18 @@ iERPToolBar1.RecordKey;
         hdnRecordKeyId.Value = cRecordKeys[0];
 
         iERP_DataLayer EDEL = new iERP_DataLayer();
-        SqlDataReader SPFiDR = null;
+        SqlDataReader DBReader = null;
 
         string cInsertText = "Execute " + iERPToolBar1.MainTable + "_ListData " + SqlKey(hdnRecordKeyId.Value);
         try
         {
-            SPFiDR = EDEL.GetDataReader(cInsertText);
-            if (SPFiDR.HasRows)
+            DBReader = EDEL.GetDataReader(cInsertText);
+            if (DBReader.HasRows)
             {
-                while (SPFiDR.Read())
+                while (DBReader.Read())
                 {
 
-                    if ("Administrator".ToLower() == SPFiDR["UserGroupName"].ToString().ToLower())
+                    if ("Administrator".ToLower() == DBReader["UserGroupName"].ToString().ToLower())
                     {
                         txtGroupName.Enabled = false;
                         txtDescription.Enabled = false;
@@ -140,8 +140,8 @@ iERPToolBar1.RecordKey;
                         txtDescription.Enabled = true;
                     }
 
-                    txtGroupName.Text = SPFiDR["UserGroupName"].ToString();
-                    txtDescription.Text = SPFiDR["Description"].ToString();
+                    txtGroupName.Text = DBReader["UserGroupName"].ToString();
+                    txtDescription.Text = DBReader["Description"].ToString();
 
                 }
 
@@ -161,8 +161,8 @@ iERPToolBar1.RecordKey;
 
         finally
         {
-            if (SPFiDR != null)
-                SPFiDR.Dispose();
+            if (DBReader != null)
+                DBReader.Dispose();
             EDEL = null;
 
         }
@@ -801,27 +801,27 @@ string cRecordKey, bool promptMessage)
         bool retState = false;
 
         iERP_DataLayer EDEL = new iERP_DataLayer();
-        SqlDataReader SPFiDR = null;
+        SqlDataReader DBReader = null;
         string cInsertText = "Execute ProjectAccess_Populate "
 
             + SqlKey(hdnRecordKeyId.Value) + ",'" + SqlText(MenuCode) + "'," + SqlKey(MenuLevel) + "";
         try
         {
-            SPFiDR = EDEL.GetDataReader(cInsertText);
-            if (SPFiDR.HasRows)
+            DBReader = EDEL.GetDataReader(cInsertText);
+            if (DBReader.HasRows)
             {
-                while (SPFiDR.Read())
+                while (DBReader.Read())
                 {
 
-                    if (Convert.ToInt16(SPFiDR["MenuShowRight"]) == 1)
+                    if (Convert.ToInt16(DBReader["MenuShowRight"]) == 1)
                         retState = true;
-                    if (Convert.ToInt16(SPFiDR["MenuAddRight"]) == 1)
+                    if (Convert.ToInt16(DBReader["MenuAddRight"]) == 1)
                         retState = true;
-                    if (Convert.ToInt16(SPFiDR["MenuEditRight"]) == 1)
+                    if (Convert.ToInt16(DBReader["MenuEditRight"]) == 1)
                         retState = true;
-                    if (Convert.ToInt16(SPFiDR["MenuDeleteRight"]) == 1)
+                    if (Convert.ToInt16(DBReader["MenuDeleteRight"]) == 1)
                         retState = true;
-                    if (Convert.ToInt16(SPFiDR["MenuShowPrint"]) == 1)
+                    if (Convert.ToInt16(DBReader["MenuShowPrint"]) == 1)
                         retState = true;
                     if (retState)
                         break;
@@ -836,8 +836,8 @@ string cRecordKey, bool promptMessage)
         finally
         {
 
-            if (SPFiDR != null)
-                SPFiDR.Dispose();
+            if (DBReader != null)
+                DBReader.Dispose();
             EDEL = null;
         }
         return retState;
@@ -848,23 +848,23 @@ string cRecordKey, bool promptMessage)
     {
         iERP_DataLayer EDEL = new iERP_DataLayer();
 
-        SqlDataReader SPFiDR = null;
+        SqlDataReader DBReader = null;
         string cInsertText = "Execute ProjectAccess_UpdateTrial "
 
             + SqlKey(hdnRecordKeyId.Value) + "";
 
         try
         {
-            SPFiDR = EDEL.GetDataReader(cInsertText);
-            if (SPFiDR.HasRows)
+            DBReader = EDEL.GetDataReader(cInsertText);
+            if (DBReader.HasRows)
             {
-                while (SPFiDR.Read())
+                while (DBReader.Read())
                 {
-                    hdnMenuShowRight.Value = SPFiDR["MenuShowRight"].ToString();
-                    hdnMenuAddRight.Value = SPFiDR["MenuAddRight"].ToString();
-                    hdnMenuEditRight.Value = SPFiDR["MenuEditRight"].ToString();
-                    hdnMenuDeleteRight.Value = SPFiDR["MenuDeleteRight"].ToString();
-                    hdnMenuShowPrint.Value = SPFiDR["MenuShowPrint"].ToString();
+                    hdnMenuShowRight.Value = DBReader["MenuShowRight"].ToString();
+                    hdnMenuAddRight.Value = DBReader["MenuAddRight"].ToString();
+                    hdnMenuEditRight.Value = DBReader["MenuEditRight"].ToString();
+                    hdnMenuDeleteRight.Value = DBReader["MenuDeleteRight"].ToString();
+                    hdnMenuShowPrint.Value = DBReader["MenuShowPrint"].ToString();
 
                 }
             }
@@ -876,8 +876,8 @@ string cRecordKey, bool promptMessage)
         finally
         {
 
-            if (SPFiDR != null)
-                SPFiDR.Dispose();
+            if (DBReader != null)
+                DBReader.Dispose();
             EDEL = null;
         }
 
