@@ -120,10 +120,10 @@ iERPToolBar1.RecordKey;
         iERP_DataLayer EDEL = new iERP_DataLayer();
         SqlDataReader DBReader = null;
 
-        string cInsertText = "Execute " + iERPToolBar1.MainTable + "_ListData " + SqlKey(hdnRecordKeyId.Value);
+        string cSqlText = "Execute " + iERPToolBar1.MainTable + "_ListData " + SqlKey(hdnRecordKeyId.Value);
         try
         {
-            DBReader = EDEL.GetDataReader(cInsertText);
+            DBReader = EDEL.GetDataReader(cSqlText);
             if (DBReader.HasRows)
             {
                 while (DBReader.Read())
@@ -802,12 +802,12 @@ string cRecordKey, bool promptMessage)
 
         iERP_DataLayer EDEL = new iERP_DataLayer();
         SqlDataReader DBReader = null;
-        string cInsertText = "Execute ProjectAccess_Populate "
+        string cSqlText = "Execute ProjectAccess_Populate "
 
             + SqlKey(hdnRecordKeyId.Value) + ",'" + SqlText(MenuCode) + "'," + SqlKey(MenuLevel) + "";
         try
         {
-            DBReader = EDEL.GetDataReader(cInsertText);
+            DBReader = EDEL.GetDataReader(cSqlText);
             if (DBReader.HasRows)
             {
                 while (DBReader.Read())
@@ -849,13 +849,13 @@ string cRecordKey, bool promptMessage)
         iERP_DataLayer EDEL = new iERP_DataLayer();
 
         SqlDataReader DBReader = null;
-        string cInsertText = "Execute ProjectAccess_UpdateTrial "
+        string cSqlText = "Execute ProjectAccess_UpdateTrial "
 
             + SqlKey(hdnRecordKeyId.Value) + "";
 
         try
         {
-            DBReader = EDEL.GetDataReader(cInsertText);
+            DBReader = EDEL.GetDataReader(cSqlText);
             if (DBReader.HasRows)
             {
                 while (DBReader.Read())
@@ -887,7 +887,7 @@ string cRecordKey, bool promptMessage)
     {
         iERP_DataLayer EDEL = new iERP_DataLayer();
 
-        string cInsertText = "Execute ProjectAccess_UserAuditTrail "
+        string cSqlText = "Execute ProjectAccess_UserAuditTrail "
 
             + SqlKey(hdnRecordKeyId.Value) + ",'" + SqlText(txtGroupName.Text) + "','"
             + SqlText(Session["UserId"]) + "','" + SqlText(hdnMenuShowRight.Value.ToString())
@@ -897,7 +897,7 @@ string cRecordKey, bool promptMessage)
 
         try
         {
-            EDEL.ExecuteSqlNonQuery(cInsertText);
+            EDEL.ExecuteSqlNonQuery(cSqlText);
 
         }
         catch
