@@ -585,7 +585,7 @@ string cRecordKey, bool promptMessage)
         SqlParameter[] spars = new SqlParameter[1];
 
         spars[0] = new SqlParameter("@UserGroupId", SqlDbType.BigInt);
-        spars[0].Value = hdnRecordKeyId.Value.ToString();
+        spars[0].Value = hdnRecordKeyId.Value;
 
         try
         {
@@ -890,10 +890,10 @@ string cRecordKey, bool promptMessage)
         string cSqlText = "Execute ProjectAccess_UserAuditTrail "
 
             + SqlKey(hdnRecordKeyId.Value) + ",'" + SqlText(txtGroupName.Text) + "','"
-            + SqlText(Session["UserId"]) + "','" + SqlText(hdnMenuShowRight.Value.ToString())
-            + "','" + SqlText(hdnMenuAddRight.Value.ToString()) + "','"
-            + SqlText(hdnMenuEditRight.Value.ToString()) + "','" + SqlText(hdnMenuDeleteRight.Value.ToString())
-            + "','" + SqlText(hdnMenuShowPrint.Value.ToString()) + "'";
+            + SqlText(Session["UserId"]) + "','" + SqlText(hdnMenuShowRight.Value)
+            + "','" + SqlText(hdnMenuAddRight.Value) + "','"
+            + SqlText(hdnMenuEditRight.Value) + "','" + SqlText(hdnMenuDeleteRight.Value)
+            + "','" + SqlText(hdnMenuShowPrint.Value) + "'";
 
         try
         {
