@@ -30,10 +30,10 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
     {
         this.Page.Header.DataBind();
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        string PageAdd = PgAccess.Substring(0, 1);
-        string PageEdit = PgAccess.Substring(1, 1);
-        string PageDelete = PgAccess.Substring(2, 1);
-        string PagePrint = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
         this.iERPToolBar1.Caption = Request.QueryString["MNN"];
         this.iERPToolBar1.MainTable = Request.QueryString["SearchCode"].Replace("Search", String.Empty);
         txtGridPageSize.Attributes.Add("onkeyup", "return CheckGridPageSize(this);");
