@@ -482,8 +482,8 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
         StringBuilder lrsBuilder = new StringBuilder();
         string lrsDat = "";
         int CompBytesLen = 1;
-        string stryear = "", strmoth = "", strdate = "";
-        string stryeartime = "";
+        string stryear = "", strmonth = "", strdate = "";
+        string strtime = "";
         string strSQL = "";
         int intreturnvalue = 0;
         iERP_DataLayer EDEL = new iERP_DataLayer();
@@ -531,7 +531,7 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
                     if (lrsDat.Length == 2) lrsDat = "00" + lrsDat;
                     
                     strdate = lrsDat.Substring(0, 2);
-                    strmoth = lrsDat.Substring(2, 2);
+                    strmonth = lrsDat.Substring(2, 2);
                 }
                 else if (CompBytesLen == 2)
                 {                  
@@ -544,8 +544,8 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
                         if (lrsDat.Length == 3) lrsDat = "0" + lrsDat;
                         if (lrsDat.Length == 1) lrsDat = "000" + lrsDat;
                         if (lrsDat.Length == 2) lrsDat = "00" + lrsDat;
-                        stryeartime = lrsDat.Substring(0, 2) + ":" + lrsDat.Substring(2, 2) + ":00";
-                        strSQL = stryear + "/" + strmoth + "/" + strdate + " " + stryeartime;                       
+                        strtime = lrsDat.Substring(0, 2) + ":" + lrsDat.Substring(2, 2) + ":00";
+                        strSQL = stryear + "/" + strmonth + "/" + strdate + " " + strtime;                       
 
                         drwRow = DSTemp.Tables[0].NewRow();
                         DSTemp.Tables[0].Rows.Add(drwRow);
