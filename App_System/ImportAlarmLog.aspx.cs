@@ -485,21 +485,21 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
         string stryear = "", strmonth = "", strdate = "";
         string strtime = "";
         string strSQL = "";
-        int intreturnvalue = 0;
+        int intRowCount = 0;
         iERP_DataLayer EDEL = new iERP_DataLayer();
-        string lrsProductType = "";
+        string lrsEquipmentId = "";
         try
         {
             lrsbyte = System.IO.File.ReadAllBytes(Server.MapPath(Session["UserId"].ToString()+"_A.NEC"));
-            lrsProductType = Convert.ToString(lrsbyte[0]) + "." + Convert.ToString(lrsbyte[1]) + "." +Convert.ToString(lrsbyte[2]) + "." + Convert.ToString(lrsbyte[3]);
+            lrsEquipmentId = Convert.ToString(lrsbyte[0]) + "." + Convert.ToString(lrsbyte[1]) + "." +Convert.ToString(lrsbyte[2]) + "." + Convert.ToString(lrsbyte[3]);
             DataSet ds = new DataSet();
             strSQL = "Select isnull(EquipmentId,0) as EquipmentId " +
                      " From EquipmentMaster WHERE EquipmentMasterId=" + SqlQuote(hdnRecordKeyId.Value);
             ds = EDEL.GetDataSetSql( strSQL);
-            intreturnvalue = ds.Tables[0].Rows.Count;
-            if (intreturnvalue > 0)
+            intRowCount = ds.Tables[0].Rows.Count;
+            if (intRowCount > 0)
             {
-                if(lrsProductType.Trim()!= ds.Tables[0].Rows[0]["EquipmentId"].ToString().Trim())
+                if(lrsEquipmentId.Trim()!= ds.Tables[0].Rows[0]["EquipmentId"].ToString().Trim())
                 {
                     iERPToolBar1.GenFunction.AlertUser("File Data Mismatch With  Instrument Configuration", this.Page);
                     return;
