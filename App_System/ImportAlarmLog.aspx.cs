@@ -563,7 +563,7 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
                 }
                 else if (CompBytesLen == 4)
                 {
-                    DSTemp.Tables[0].Rows[intFinalRow]["AlarmEvent"] = GetAlarmDesc(Convert.ToInt32(Convert.ToDecimal(lrsDat).ToString()));
+                    DSTemp.Tables[0].Rows[intFinalRow]["AlarmEvent"] = GetAlarmDesc(Convert.ToInt32(lrsDat));
                 }
                 CompBytesLen = CompBytesLen + 1;
                 if (CompBytesLen > 5||lrsbyte.GetUpperBound(0) / 2 - 1==i)
@@ -592,8 +592,8 @@ public partial class ImportAlarmLog : System.Web.UI.Page, System.Web.SessionStat
         {
             Session["ImportData"] = DSTemp;
             GVDevice.DataSource = DSTemp.Tables[0];
-            txtGridPageSize.Text = iERPToolBar1.GenFunction.TranslateGridCountNumber(txtGridPageSize.Text.ToString());
-            GVDevice.PageSize = Convert.ToInt32(txtGridPageSize.Text.ToString());
+            txtGridPageSize.Text = iERPToolBar1.GenFunction.TranslateGridCountNumber(txtGridPageSize.Text);
+            GVDevice.PageSize = Convert.ToInt32(txtGridPageSize.Text);
             GVDevice.DataBind();
             hdnGRowCount.Value = Convert.ToString(DSTemp.Tables[0].Rows.Count);
             lblreccount.Text = Convert.ToString(DSTemp.Tables[0].Rows.Count);
