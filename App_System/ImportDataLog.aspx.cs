@@ -43,10 +43,10 @@ public partial class ImportDataLog : System.Web.UI.Page
     {
         Page.Header.DataBind();/// To refresh Page Title on start
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        string blnCanAdd = PgAccess.Substring(0, 1);
-        string blnCanEdit = PgAccess.Substring(1, 1);
-        string blnCanDelete = PgAccess.Substring(2, 1);
-        string blnCanPrint = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
         iERPToolBar1.Caption = Request.QueryString["MNN"];
         iERPToolBar1.MainTable = Request.QueryString["SearchCode"].Replace("Search", string.Empty);
         txtGridPageSize.Attributes.Add("onkeyup", "return CheckGridPageSize(this);");
