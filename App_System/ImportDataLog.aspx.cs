@@ -306,9 +306,9 @@ public partial class ImportDataLog : System.Web.UI.Page
         iERP_DataLayer objDL = new iERP_DataLayer();
         SqlParameter[] objSqlParam;
         DataSet objDS = new DataSet();
-        int intAffectedRecords = 0;
+        int intReturnCode = 0;
         string ErrMsg = "";
-        int intCountErrors = 0;
+        int intCountAdded = 0;
 
         try
         {
@@ -358,19 +358,19 @@ public partial class ImportDataLog : System.Web.UI.Page
                     objSqlParam[130].Value = "";
                     objSqlParam[131].Value = 0;
 
-                    objDL.ExecuteSP("EquipmentMasterLog_Manage", objSqlParam, ref ErrMsg, ref intAffectedRecords);
+                    objDL.ExecuteSP("EquipmentMasterLog_Manage", objSqlParam, ref ErrMsg, ref intReturnCode);
                     // -9: the row was added; the count holds the added rows and those with no time.
-                    if (intAffectedRecords == -9)
+                    if (intReturnCode == -9)
                     {
-                        intCountErrors++;
+                        intCountAdded++;
                     }
                 }
                 else
                 {
-                    intCountErrors++;
+                    intCountAdded++;
                 }
             }
-            if (intCountErrors == objDS.Tables[0].Rows.Count)
+            if (intCountAdded == objDS.Tables[0].Rows.Count)
             {
                 iERPToolBar1.GenFunction.AlertUser("Records Added Successfully", this.Page);
                 iERPToolBar1.GenFunction.UpdateUserAuditTrial(Session["UserId"].ToString(), "Data Log Imported Successfully " + hdnLoginComments.Value);
