@@ -546,7 +546,7 @@ public partial class ImportDataLog : System.Web.UI.Page
 
         
         StringBuilder sbFullText = new StringBuilder();
-        string intDecimalVal = "";
+        string strDecimalVal = "";
         int intByteNo = 0;
         int intChNo = 1;
         string strUnit = "";
@@ -602,49 +602,49 @@ public partial class ImportDataLog : System.Web.UI.Page
             intByteNo = 6;
             for (int iPreciseLines = 3; iPreciseLines <= ((intRdText.GetUpperBound(0) / 2) - 1); iPreciseLines++)
             {
-                intDecimalVal = CalDecimalValue(intRdText[intByteNo], intRdText[intByteNo + 1]);
-                sbFullText.Append(intDecimalVal + "  ");
+                strDecimalVal = CalDecimalValue(intRdText[intByteNo], intRdText[intByteNo + 1]);
+                sbFullText.Append(strDecimalVal + "  ");
                 switch (intChNo)
                 {
                     #region "Getting Date Time"
                     case 1:
-                        if (intDecimalVal.Length == 3)
+                        if (strDecimalVal.Length == 3)
                         {
-                            intDecimalVal = "0" + intDecimalVal;
+                            strDecimalVal = "0" + strDecimalVal;
                         }
-                        if (intDecimalVal.Length == 1)
+                        if (strDecimalVal.Length == 1)
                         {
-                            intDecimalVal = "000" + intDecimalVal;
+                            strDecimalVal = "000" + strDecimalVal;
                         }
-                        if (intDecimalVal.Length == 2)
+                        if (strDecimalVal.Length == 2)
                         {
-                            intDecimalVal = "00" + intDecimalVal;
+                            strDecimalVal = "00" + strDecimalVal;
                         }
 
-                        strUnit = intDecimalVal.Substring(0, 2);
-                        strTens = intDecimalVal.Substring(2, 2);
+                        strUnit = strDecimalVal.Substring(0, 2);
+                        strTens = strDecimalVal.Substring(2, 2);
                         break;
                     case 2:
-                        strTempMin = intDecimalVal;
+                        strTempMin = strDecimalVal;
 
                         break;
                     case 3:
                         try
                         {
-                            if (intDecimalVal.Length == 3)
+                            if (strDecimalVal.Length == 3)
                             {
-                                intDecimalVal = "0" + intDecimalVal;
+                                strDecimalVal = "0" + strDecimalVal;
                             }
-                            if (intDecimalVal.Length == 1)
+                            if (strDecimalVal.Length == 1)
                             {
-                                intDecimalVal = "000" + intDecimalVal;
+                                strDecimalVal = "000" + strDecimalVal;
                             }
-                            if (intDecimalVal.Length == 2)
+                            if (strDecimalVal.Length == 2)
                             {
-                                intDecimalVal = "00" + intDecimalVal;
+                                strDecimalVal = "00" + strDecimalVal;
                             }
 
-                            strTempHrs = intDecimalVal.Substring(0, 2) + ":" + intDecimalVal.Substring(2, 2) + ":00";
+                            strTempHrs = strDecimalVal.Substring(0, 2) + ":" + strDecimalVal.Substring(2, 2) + ":00";
 
                             strDateN = strTempMin + "/" + strUnit + "/" + strTens + " " + strTempHrs;
 
@@ -670,10 +670,10 @@ public partial class ImportDataLog : System.Web.UI.Page
                         {
 
                             string strTempVal = "";
-                            strTempVal = GetLookUpName(intDecimalVal);
+                            strTempVal = GetLookUpName(strDecimalVal);
                             if (isNumeric(strTempVal, System.Globalization.NumberStyles.Integer))
                             {
-                                DSTemp.Tables[0].Rows[intFinalRow]["SensorValue" + (intChNo - 3)] = GetLookUpName((Convert.ToDecimal(Convert.ToDecimal(intDecimalVal) * Convert.ToDecimal(ChannelResolution[intChNo - 4]))).ToString("F1"));
+                                DSTemp.Tables[0].Rows[intFinalRow]["SensorValue" + (intChNo - 3)] = GetLookUpName((Convert.ToDecimal(Convert.ToDecimal(strDecimalVal) * Convert.ToDecimal(ChannelResolution[intChNo - 4]))).ToString("F1"));
                             }
                             else
                             {
