@@ -542,7 +542,7 @@ public partial class ImportDataLog : System.Web.UI.Page
 
     public void ImportNECFile()
     {
-        byte[] intRdText = null;
+        byte[] bytFileData = null;
 
         
         StringBuilder sbFullText = new StringBuilder();
@@ -556,14 +556,14 @@ public partial class ImportDataLog : System.Web.UI.Page
         string strDateN = "";
         int RecordCount = 0;
 
-        string strInstrument1=" ";
+        string strEquipmentId=" ";
 
         iERP_DataLayer objSPAcc = new iERP_DataLayer();
         try
         {
-            intRdText = File.ReadAllBytes(Server.MapPath(Session["UserId"].ToString() + "_L.NEC"));
+            bytFileData = File.ReadAllBytes(Server.MapPath(Session["UserId"].ToString() + "_L.NEC"));
 
-            strInstrument1= intRdText[0].ToString()+"."+ intRdText[1].ToString()+ "." + intRdText[2].ToString()+"." + intRdText[3].ToString();
+            strEquipmentId= bytFileData[0].ToString()+"."+ bytFileData[1].ToString()+ "." + bytFileData[2].ToString()+"." + bytFileData[3].ToString();
 
             DataSet objDSTemp = new DataSet();
 
@@ -572,7 +572,7 @@ public partial class ImportDataLog : System.Web.UI.Page
             RecordCount = objDSTemp.Tables[0].Rows.Count;
             if (RecordCount > 0)
             {
-                if (strInstrument1.Trim() != objDSTemp.Tables[0].Rows[0]["EquipmentId"].ToString().Trim())
+                if (strEquipmentId.Trim() != objDSTemp.Tables[0].Rows[0]["EquipmentId"].ToString().Trim())
                 {
                     iERPToolBar1.GenFunction.AlertUser("File Data Mismatch With  Instrument Configuration", this.Page);
                     return;
@@ -600,9 +600,9 @@ public partial class ImportDataLog : System.Web.UI.Page
             DSTemp = (DataSet)Session["ImportData"];
             DSTemp.Tables[0].Rows.Clear();
             intByteNo = 6;
-            for (int iPreciseLines = 3; iPreciseLines <= ((intRdText.GetUpperBound(0) / 2) - 1); iPreciseLines++)
+            for (int intWordNo = 3; intWordNo <= ((bytFileData.GetUpperBound(0) / 2) - 1); intWordNo++)
             {
-                strDecimalVal = CalDecimalValue(intRdText[intByteNo], intRdText[intByteNo + 1]);
+                strDecimalVal = CalDecimalValue(bytFileData[intByteNo], bytFileData[intByteNo + 1]);
                 sbFullText.Append(strDecimalVal + "  ");
                 switch (intChNo)
                 {
@@ -688,7 +688,7 @@ public partial class ImportDataLog : System.Web.UI.Page
                 }
 
                 intChNo = intChNo + 1;
-                if (intChNo == 37 || ((intRdText.GetUpperBound(0) / 2) - 1) == iPreciseLines)
+                if (intChNo == 37 || ((bytFileData.GetUpperBound(0) / 2) - 1) == intWordNo)
                     intChNo = 1;
 
 
