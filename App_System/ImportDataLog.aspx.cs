@@ -551,8 +551,8 @@ public partial class ImportDataLog : System.Web.UI.Page
         int intChNo = 1;
         string strUnit = "";
         string strTens = "";
-        string strTempHrs = "";
-        string strTempMin = "";
+        string strTime = "";
+        string strYear = "";
         string strDateN = "";
         int RecordCount = 0;
 
@@ -625,7 +625,7 @@ public partial class ImportDataLog : System.Web.UI.Page
                         strTens = strDecimalVal.Substring(2, 2);
                         break;
                     case 2:
-                        strTempMin = strDecimalVal;
+                        strYear = strDecimalVal;
 
                         break;
                     case 3:
@@ -644,9 +644,9 @@ public partial class ImportDataLog : System.Web.UI.Page
                                 strDecimalVal = "00" + strDecimalVal;
                             }
 
-                            strTempHrs = strDecimalVal.Substring(0, 2) + ":" + strDecimalVal.Substring(2, 2) + ":00";
+                            strTime = strDecimalVal.Substring(0, 2) + ":" + strDecimalVal.Substring(2, 2) + ":00";
 
-                            strDateN = strTempMin + "/" + strUnit + "/" + strTens + " " + strTempHrs;
+                            strDateN = strYear + "/" + strUnit + "/" + strTens + " " + strTime;
 
                             drwRow = DSTemp.Tables[0].NewRow();
                             DSTemp.Tables[0].Rows.Add(drwRow);
