@@ -549,8 +549,8 @@ public partial class ImportDataLog : System.Web.UI.Page
         string strDecimalVal = "";
         int intByteNo = 0;
         int intChNo = 1;
-        string strUnit = "";
-        string strTens = "";
+        string strMonth = "";
+        string strDay = "";
         string strTime = "";
         string strYear = "";
         string strDateN = "";
@@ -621,8 +621,8 @@ public partial class ImportDataLog : System.Web.UI.Page
                             strDecimalVal = "00" + strDecimalVal;
                         }
 
-                        strUnit = strDecimalVal.Substring(0, 2);
-                        strTens = strDecimalVal.Substring(2, 2);
+                        strMonth = strDecimalVal.Substring(0, 2);
+                        strDay = strDecimalVal.Substring(2, 2);
                         break;
                     case 2:
                         strYear = strDecimalVal;
@@ -646,7 +646,7 @@ public partial class ImportDataLog : System.Web.UI.Page
 
                             strTime = strDecimalVal.Substring(0, 2) + ":" + strDecimalVal.Substring(2, 2) + ":00";
 
-                            strDateN = strYear + "/" + strUnit + "/" + strTens + " " + strTime;
+                            strDateN = strYear + "/" + strMonth + "/" + strDay + " " + strTime;
 
                             drwRow = DSTemp.Tables[0].NewRow();
                             DSTemp.Tables[0].Rows.Add(drwRow);
