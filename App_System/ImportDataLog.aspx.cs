@@ -673,7 +673,7 @@ public partial class ImportDataLog : System.Web.UI.Page
                             strTempVal = GetLookUpName(strDecimalVal);
                             if (isNumeric(strTempVal, System.Globalization.NumberStyles.Integer))
                             {
-                                DSTemp.Tables[0].Rows[intFinalRow]["SensorValue" + (intChNo - 3)] = GetLookUpName((Convert.ToDecimal(Convert.ToDecimal(strDecimalVal) * Convert.ToDecimal(ChannelResolution[intChNo - 4]))).ToString("F1"));
+                                DSTemp.Tables[0].Rows[intFinalRow]["SensorValue" + (intChNo - 3)] = GetLookUpName((Convert.ToDecimal(strDecimalVal) * Convert.ToDecimal(ChannelResolution[intChNo - 4])).ToString("F1"));
                             }
                             else
                             {
@@ -755,8 +755,8 @@ public partial class ImportDataLog : System.Web.UI.Page
             DSTemp = (DataSet)Session["ImportData"];
             DSTemp.AcceptChanges();
             GVDevice.DataSource = DSTemp.Tables[0];
-            txtGridPageSize.Text = iERPToolBar1.GenFunction.TranslateGridCountNumber(txtGridPageSize.Text.ToString());
-            GVDevice.PageSize = Convert.ToInt32(txtGridPageSize.Text.ToString());
+            txtGridPageSize.Text = iERPToolBar1.GenFunction.TranslateGridCountNumber(txtGridPageSize.Text);
+            GVDevice.PageSize = Convert.ToInt32(txtGridPageSize.Text);
             GVDevice.DataBind();
 
 
