@@ -61,14 +61,6 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
 
     public GeneralFunction GenFunction = new GeneralFunction();
     public Boolean blnPaging = true;
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get { return (System.Web.Profile.DefaultProfile)Context.Profile; }
-    }
-    protected ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)Context.ApplicationInstance; }
-    }
 
     PagedDataSource objPds = new PagedDataSource();
     PopulateObject FillCombo = new PopulateObject();
