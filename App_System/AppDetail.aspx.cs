@@ -459,11 +459,11 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         dt.Columns.Add("PageIndex");
         dt.Columns.Add("PageText");
 
-        fistIndex = CurrentPage - 4;
+        firstIndex = CurrentPage - 4;
 
         if (CurrentPage > 4)
         {
-            fistIndex = CurrentPage;
+            firstIndex = CurrentPage;
             lastIndex = CurrentPage + 5;
 
         }
@@ -478,14 +478,14 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         if (lastIndex > Convert.ToInt32(ViewState["TotalPages"]))
         {
             lastIndex = Convert.ToInt32(ViewState["TotalPages"]);
-            fistIndex = lastIndex - 4;
+            firstIndex = lastIndex - 4;
         }
 
         // Covers fewer than five pages in total, where lastIndex - 4 goes negative.
-        if (fistIndex < 0)
-            fistIndex = 0;
+        if (firstIndex < 0)
+            firstIndex = 0;
 
-        for (int i = fistIndex; i < lastIndex; i++)
+        for (int i = firstIndex; i < lastIndex; i++)
         {
             DataRow dr = dt.NewRow();
             dr[0] = i;
@@ -553,7 +553,7 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     /// The window bounds live in ViewState, so doPaging starts from the previous postback's values
     /// before it overwrites them.
     /// </summary>
-    private int fistIndex
+    private int firstIndex
     {
         get
         {
