@@ -716,7 +716,7 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         iERP_DataLayer objDL = new iERP_DataLayer();
 
         
-        string procName = "";
+        string sqlCommand = "";
 
         long branchId;
         // A value that does not parse leaves branchId at 0.
@@ -724,12 +724,12 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         // Doubling single quotes keeps the id inside its string literal in the built command.
         string equipmentMasterId = (hdnEquipmentMasterId.Value ?? "").Replace("'", "''");
 
-      procName = "Exec AlarmAuditTrail_rpt '" + System.Convert.ToDateTime(SqlDateTime.MinValue.ToString()).ToString("yyyy/MM/dd HH:mm:00") + "','" + System.Convert.ToDateTime(SqlDateTime.MaxValue.ToString()).ToString("yyyy/MM/dd HH:mm:59") + "'," + branchId.ToString() + ",'','" + equipmentMasterId + "','',3";
+      sqlCommand = "Exec AlarmAuditTrail_rpt '" + System.Convert.ToDateTime(SqlDateTime.MinValue.ToString()).ToString("yyyy/MM/dd HH:mm:00") + "','" + System.Convert.ToDateTime(SqlDateTime.MaxValue.ToString()).ToString("yyyy/MM/dd HH:mm:59") + "'," + branchId.ToString() + ",'','" + equipmentMasterId + "','',3";
 
 
         try
         {
-            dsAlarm = objDL.GetDataSetSql(procName);
+            dsAlarm = objDL.GetDataSetSql(sqlCommand);
 
             int RecordCount = dsAlarm.Tables[0].Rows.Count;
         }
