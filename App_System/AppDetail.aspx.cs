@@ -160,7 +160,7 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         DataSet ds = new DataSet();
         SqlParameter[] objSqlParams = new SqlParameter[2];
         objSqlParams[0] = new SqlParameter("@BranchId", SqlDbType.BigInt);
-        objSqlParams[0].Value = hdnBranchId.Value.ToString();
+        objSqlParams[0].Value = hdnBranchId.Value;
      
         objSqlParams[1] = new SqlParameter("@BusinessUnitId", SqlDbType.BigInt);
         objSqlParams[1].Value = 0;
@@ -366,7 +366,7 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         string sqlParam;
         string procName;
         // Parameters are passed as "name@type@0=value" pairs separated by "~".
-        sqlParam = "BranchId@BIGINT@" + 0 + "=" + hdnBranchId.Value.ToString() + "~BusinessUnitId@BIGINT@0=0";
+        sqlParam = "BranchId@BIGINT@" + 0 + "=" + hdnBranchId.Value + "~BusinessUnitId@BIGINT@0=0";
 
         procName = "EquipmentMaster_HomePage_Display";
         
@@ -730,8 +730,6 @@ public class AppDetail : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         try
         {
             dsAlarm = objDL.GetDataSetSql(sqlCommand);
-
-            int RecordCount = dsAlarm.Tables[0].Rows.Count;
         }
         catch
         { }
