@@ -41,7 +41,7 @@ public partial class ReportBuilder : System.Web.UI.Page
         this.iERPPrintBar1.PrintBarPrint += new EventHandler<PrintBarPrintArgs>(this.PrintBar_Print);
         this.iERPPrintBar1.PrintBarRefresh += new EventHandler<PrintBarRefreshArgs>(this.PrintBar_Refresh);
         this.iERPPrintBar1.PrintBarExit += new EventHandler<PrintBarExitArgs>(this.PrintBar_Exit);
-        this.iERPPrintBar1.Caption = Request.QueryString["MNN"].ToString().ToString();
+        this.iERPPrintBar1.Caption = Request.QueryString["MNN"].ToString();
 
         this.iERPPrintBar1.FindControl("tclRefresh").Visible = false; 
 
@@ -111,7 +111,7 @@ public partial class ReportBuilder : System.Web.UI.Page
             txtFromDate.Text = iERPPrintBar1.GenFunction.getFirstDate();
             txtToDate.Text = GenFunction.FormatDate(System.DateTime.Now);
 
-            switch (HttpContext.Current.Session["REPORTOPTION"].ToString().Trim().ToUpper().ToUpper())
+            switch (HttpContext.Current.Session["REPORTOPTION"].ToString().Trim().ToUpper())
             {
                 case "PDF":
                     rbtPDF.Checked = true;
@@ -191,7 +191,7 @@ public partial class ReportBuilder : System.Web.UI.Page
                         rbtXLS.Checked = false;
                         rbtRPT.Checked = false;
 
-                        switch (_DSet.Tables[0].Rows[i]["ReportOutPut"].ToString().Trim().ToUpper().ToUpper())
+                        switch (_DSet.Tables[0].Rows[i]["ReportOutPut"].ToString().Trim().ToUpper())
                         {
                             case "PDF":
                                 rbtPDF.Checked = true;
@@ -492,7 +492,7 @@ public partial class ReportBuilder : System.Web.UI.Page
 
     private void setReportInfo()
     {
-        string[] str = iERPPrintBar1.GenFunction.getBookMainInfo(Request.QueryString["BookType"].ToString().ToString());
+        string[] str = iERPPrintBar1.GenFunction.getBookMainInfo(Request.QueryString["BookType"].ToString());
 
         iERPPrintBar1.BookType = Request.QueryString["BookType"].ToString();
         iERPPrintBar1.Caption = str[3].ToString();
