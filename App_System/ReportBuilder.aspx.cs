@@ -267,7 +267,7 @@ public partial class ReportBuilder : System.Web.UI.Page
         DateTime _toDate = Convert.ToDateTime(txtToDate.Text);
 
 
-        if ((Convert.ToSingle(_fromDate.DayOfYear) == 365) && (Convert.ToSingle(_toDate.DayOfYear) == 365))
+        if ((_fromDate.DayOfYear == 365) && (_toDate.DayOfYear == 365))
         {
             if (IsValidDate(_fromDate, _toDate, 365) == false)
             {
@@ -390,8 +390,8 @@ public partial class ReportBuilder : System.Web.UI.Page
     private bool IsValidDate(DateTime d1, DateTime d2, int day)
     {
         TimeSpan _dateDifference = d1 - d2;
-        float _difference = Convert.ToSingle(Math.Abs(_dateDifference.Days).ToString());
-        float _day = Convert.ToSingle(day.ToString());
+        float _difference = Math.Abs(_dateDifference.Days);
+        float _day = day;
         return (_difference < _day);
     }
 
