@@ -450,15 +450,15 @@ public partial class ReportBuilder : System.Web.UI.Page
             _QueryPara = "";
             for (int i = 0; i < _Param.Length; i++)
             {
-                string[] _Pname = _Param[i].ToString().Split('=');
-                string[] _Value = _Pname[0].ToString().Split('@');
+                string[] _NameValue = _Param[i].ToString().Split('=');
+                string[] _NameParts = _NameValue[0].ToString().Split('@');
                 string _Svalue = "";
-                _Svalue = _Pname[1].ToString();
+                _Svalue = _NameValue[1].ToString();
                 if (_QueryPara.Trim().ToString() != string.Empty)
                 {
                     _QueryPara = _QueryPara + "~";
                 }
-                if (_Value[2].ToString() == "0")
+                if (_NameParts[2].ToString() == "0")
                     _QueryPara = _QueryPara + iERPPrintBar1.GetSqlValue(_Svalue);
                 else
                     _QueryPara = _QueryPara + "|" + iERPPrintBar1.GetSqlValue(_Svalue) + "|";
@@ -492,10 +492,10 @@ public partial class ReportBuilder : System.Web.UI.Page
 
     private void setReportInfo()
     {
-        string[] str = iERPPrintBar1.GenFunction.getBookMainInfo(Request.QueryString["BookType"].ToString());
+        string[] bookInfo = iERPPrintBar1.GenFunction.getBookMainInfo(Request.QueryString["BookType"].ToString());
 
         iERPPrintBar1.BookType = Request.QueryString["BookType"].ToString();
-        iERPPrintBar1.Caption = str[3].ToString();
+        iERPPrintBar1.Caption = bookInfo[3].ToString();
     }
     #endregion
 
