@@ -78,9 +78,9 @@ public partial class ReportBuilder : System.Web.UI.Page
                         {
                             this.lblFilterParameter.Text = "Parameter";
                         }
-                        iERPPrintBar1.FillObject.FillListBox("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), lstEquipmentName);
+                        iERPPrintBar1.FillObject.FillListBox("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value, lstEquipmentName);
                     }
-                    iERPPrintBar1.FillObject.FillListBoxDecrypt("UserMaster_Populate", "BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), lstLoginName);
+                    iERPPrintBar1.FillObject.FillListBoxDecrypt("UserMaster_Populate", "BranchId@Bigint@0=" + hdnBranchId.Value, lstLoginName);
                 }
                 else
                 {
@@ -99,7 +99,7 @@ public partial class ReportBuilder : System.Web.UI.Page
                         this.PnlFilterToAddress.Visible = false;
                     }
                     this.lblUser.Text = "Equipment List";
-                    iERPPrintBar1.FillObject.FillListBox("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value.ToString(), lstLoginName);
+                    iERPPrintBar1.FillObject.FillListBox("EquipmentMaster_Populate", "EquipmentStatus@TINYINT@0=2~BranchId@Bigint@0=" + hdnBranchId.Value, lstLoginName);
                 }
             }
 
@@ -176,7 +176,7 @@ public partial class ReportBuilder : System.Web.UI.Page
             string _sqlStmt = "";
             try
             {
-                _sqlStmt = "Execute ProjectReports_ListData '" + cmbReports.SelectedValue.ToString().Replace("'", "''") + "'";
+                _sqlStmt = "Execute ProjectReports_ListData '" + cmbReports.SelectedValue.Replace("'", "''") + "'";
                 _DSet = _clsDBLayer.GetDataSetSql(_sqlStmt);
                 if (_DSet.Tables[0].Rows.Count > 0)
                 {
@@ -220,7 +220,7 @@ public partial class ReportBuilder : System.Web.UI.Page
                             pnlFilterParameter.Visible = true;
                         }
 
-                        if (cmbReports.SelectedValue.ToString() == "27")
+                        if (cmbReports.SelectedValue == "27")
                         {
                             pnlFilterParameter.Visible = false;
                         }
@@ -292,12 +292,12 @@ public partial class ReportBuilder : System.Web.UI.Page
         String sView = "";
         sView = sView + "../ReportViewer.aspx";
         sView = sView + "?RND=" + i;
-        sView = sView + "&REPORTID=" + this.cmbReports.SelectedItem.Value.ToString();
-        sView = sView + "&REPORTQUERY=" + hdnReportQuery.Value.ToString();
+        sView = sView + "&REPORTID=" + this.cmbReports.SelectedItem.Value;
+        sView = sView + "&REPORTQUERY=" + hdnReportQuery.Value;
         sView = sView + "&REPORTCOLUMNQUERY=";
-        sView = sView + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text.ToString() + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
+        sView = sView + "&REPORTFROMDATE=" + Convert.ToDateTime(txtFromDate.Text + " " + cmbFromHours.Text + ":" + cmbFromMins.Text).ToString("dd-MMM-yyyy HH:mm");
         sView = sView + "&REPORTTODATE=" + Convert.ToDateTime(txtToDate.Text + " " + cmbToHours.Text + ":" + cmbToMins.Text).ToString("dd-MMM-yyyy HH:mm");
-        sView = sView + "&RECORDKEYS=" + hdnRecordKey.Value.ToString();
+        sView = sView + "&RECORDKEYS=" + hdnRecordKey.Value;
         sView = sView + "&SEARCHVALUE=";
         sView = sView + "&PRINTERNAME=";
         sView = sView + "&PAPERSIZE=";
@@ -322,19 +322,19 @@ public partial class ReportBuilder : System.Web.UI.Page
         {
             sView = sView + "&PRINTOUTPUT=RPT";
         }
-        sView = sView + "&BUSINESSUNITIDS=" + hdnBusinessUnitIds.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
-        sView = sView + "&BRANCHIDS=" + hdnBranchIds.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
-        sView = sView + "&BOOKIDS=" + hdnBookIds.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&BUSINESSUNITIDS=" + hdnBusinessUnitIds.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&BRANCHIDS=" + hdnBranchIds.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&BOOKIDS=" + hdnBookIds.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
 
-        sView = sView + "&BUSINESSUNITNAME=" + hdnBusinessUnitName.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
-        sView = sView + "&BRANCHNAME=" + hdnBranchName.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
-        sView = sView + "&BOOKNAME=" + hdnBookName.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&BUSINESSUNITNAME=" + hdnBusinessUnitName.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&BRANCHNAME=" + hdnBranchName.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&BOOKNAME=" + hdnBookName.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
         sView = sView + "&REPEATHEADER=" + Convert.ToInt16(chkRepeatHeader.Checked == false);
 
         sView = sView + "&REPORTCOMMENTS=";
         sView = sView + "&OrderBy=" + rbOrderBy.SelectedValue;
-        sView = sView + "&ReportAddonFields=" + hdnReportAddonFields.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
-        sView = sView + "&ReportFields=" + hdnReportFields.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&ReportAddonFields=" + hdnReportAddonFields.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
+        sView = sView + "&ReportFields=" + hdnReportFields.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
         if (Request.QueryString["BookType"].ToString() == "UAT")
         {
             sView = sView + "&FilterParameter=" + this.txtFilterParameter.Text.Replace("'", "|").Replace(",", "~").Replace("''", "^");
@@ -346,7 +346,7 @@ public partial class ReportBuilder : System.Web.UI.Page
             sView = sView + "&FilterParameter=" + this.txtFilterParameter.Text.Replace("'", "|").Replace(",", "~").Replace("''", "^");
             sView = sView + "&UserName=" + GetSelectedUser().Replace("'", "|").Replace(",", "~").Replace("''", "^");
             sView = sView + "&EquipmentName=" + GetSelectedEquipment().Replace("'", "|").Replace(",", "~").Replace("''", "^");
-            sView = sView + "&BranchId=" + hdnBranchId.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
+            sView = sView + "&BranchId=" + hdnBranchId.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
             if (hdnReportCode.Value == "EATRA")
             {
                 sView = sView + "&LogType=D&ReviewedApproved=" + this.rdReviewedApproved.SelectedValue;
@@ -360,7 +360,7 @@ public partial class ReportBuilder : System.Web.UI.Page
         if (Request.QueryString["BookType"].ToString() == "EMAT" || Request.QueryString["BookType"].ToString() == "SMSAT")
         {
             sView = sView + "&FilterParameter=" + this.txtFilterParameter.Text.Replace("'", "|").Replace(",", "~").Replace("''", "^");
-            if (cmbReports.SelectedItem.Value.ToString() == "27" || cmbReports.SelectedItem.Value.ToString() == "28")
+            if (cmbReports.SelectedItem.Value == "27" || cmbReports.SelectedItem.Value == "28")
             {
                 sView = sView + "&EquipmentName=0";
                 sView = sView + "&BranchId=0";
@@ -368,7 +368,7 @@ public partial class ReportBuilder : System.Web.UI.Page
             else
             {
                 sView = sView + "&EquipmentName=" + GetSelectedUser().Replace("'", "|").Replace(",", "~").Replace("''", "^");
-                sView = sView + "&BranchId=" + hdnBranchId.Value.ToString().Replace("'", "|").Replace(",", "~").Replace("''", "^");
+                sView = sView + "&BranchId=" + hdnBranchId.Value.Replace("'", "|").Replace(",", "~").Replace("''", "^");
             }
             if (Request.QueryString["BookType"].ToString() == "EMAT")
             {
@@ -444,21 +444,21 @@ public partial class ReportBuilder : System.Web.UI.Page
     private string SetReportQuery()
     {
         string _QueryPara = "";
-        if (hdnReportPara.Value.Trim().ToString() != string.Empty)
+        if (hdnReportPara.Value.Trim() != string.Empty)
         {
-            string[] _Param = hdnReportPara.Value.ToString().Split(',');
+            string[] _Param = hdnReportPara.Value.Split(',');
             _QueryPara = "";
             for (int i = 0; i < _Param.Length; i++)
             {
-                string[] _NameValue = _Param[i].ToString().Split('=');
-                string[] _NameParts = _NameValue[0].ToString().Split('@');
+                string[] _NameValue = _Param[i].Split('=');
+                string[] _NameParts = _NameValue[0].Split('@');
                 string _Svalue = "";
-                _Svalue = _NameValue[1].ToString();
-                if (_QueryPara.Trim().ToString() != string.Empty)
+                _Svalue = _NameValue[1];
+                if (_QueryPara.Trim() != string.Empty)
                 {
                     _QueryPara = _QueryPara + "~";
                 }
-                if (_NameParts[2].ToString() == "0")
+                if (_NameParts[2] == "0")
                     _QueryPara = _QueryPara + iERPPrintBar1.GetSqlValue(_Svalue);
                 else
                     _QueryPara = _QueryPara + "|" + iERPPrintBar1.GetSqlValue(_Svalue) + "|";
