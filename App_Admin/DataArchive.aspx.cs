@@ -68,7 +68,7 @@ public partial class DataArchive : System.Web.UI.Page
             parameters[0] = new SqlParameter("@BranchId", SqlDbType.BigInt);
             parameters[0].Value = cmbBranchId.SelectedValue;
             parameters[1] = new SqlParameter("@LogDateTime", SqlDbType.DateTime);
-            parameters[1].Value = Convert.ToDateTime(txtDate.Text.ToString() + " 23:59").ToString("yyyy-MMM-dd HH:mm");
+            parameters[1].Value = Convert.ToDateTime(txtDate.Text + " 23:59").ToString("yyyy-MMM-dd HH:mm");
             dlFunctions.ExecuteNonQuery("Database_Sync", parameters);
 
             GenFunction.UpdateUserAuditTrial(hdnUserId.Value, "Database Sync. Successfully");
@@ -106,7 +106,7 @@ public partial class DataArchive : System.Web.UI.Page
 
                     while (objSDR.Read())
                     {
-                        txtDate.Text = "01-" + GenFunction.GetMonthName(Convert.ToInt16(objSDR["ArchiveMonth"]), true).ToString() + "-" + GenFunction.getArchieveYear();
+                        txtDate.Text = "01-" + GenFunction.GetMonthName(Convert.ToInt16(objSDR["ArchiveMonth"]), true) + "-" + GenFunction.getArchieveYear();
                     }
                 }
             }
