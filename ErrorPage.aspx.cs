@@ -2,28 +2,9 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.Drawing;
-using System.Web.Profile;
 
 public partial class ErrorPage : System.Web.UI.Page
 {
-    // Properties
-    protected new DefaultProfile Profile
-    {
-        get
-        {
-            return (DefaultProfile)Context.Profile;
-        }
-    }
-
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return (ASP.global_asax)Context.ApplicationInstance;
-        }
-    }
-
-    // Methods
     protected void Page_PreInit(object sender, EventArgs e)
     {
         Page.Theme = Convert.ToString(ConfigurationManager.AppSettings["ColorTheme"]);
