@@ -36,10 +36,8 @@ public partial class iERPLogin : System.Web.UI.Page
         {
             iERP_DataLayer objGen = new iERP_DataLayer();
             SqlDataReader objSDR = null;
-            string strCommand = "";
 
-            strCommand = "EXECUTE CompanyMaster_ListData";
-            objSDR = objGen.GetDataReader(strCommand);
+            objSDR = objGen.GetDataReader("EXECUTE CompanyMaster_ListData");
             while (objSDR.Read())
             {
 
