@@ -85,9 +85,9 @@ public partial class iERPLogin : System.Web.UI.Page
             return;
         }
 
-        InputValues[0] = Cryptography.Encrypt(txtUserName.Text.ToString());
-        InputValues[1] = txtUserName.Text.ToString();
-        InputValues[2] = Cryptography.Encrypt(txtPassword.Text.ToString());
+        InputValues[0] = Cryptography.Encrypt(txtUserName.Text);
+        InputValues[1] = txtUserName.Text;
+        InputValues[2] = Cryptography.Encrypt(txtPassword.Text);
         InputValues[3] = ""; InputValues[4] = ""; InputValues[5] = ""; InputValues[6] = ""; InputValues[7] = "";
         InputValues[8] = ""; InputValues[9] = ""; InputValues[10] = ""; InputValues[11] = ""; InputValues[12] = "";
         InputValues[13] = ""; InputValues[14] = ""; InputValues[15] = ""; InputValues[16] = ""; InputValues[17] = "";
