@@ -77,20 +77,6 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
     protected HtmlForm frmleft;
 
     public GeneralFunction GenFunction = new GeneralFunction();
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    protected ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return ((ASP.global_asax)(this.Context.ApplicationInstance));
-        }
-    }
     protected void Page_PreInit(object sender, EventArgs e)
     {
         Page.Theme = ConfigurationManager.AppSettings["ColorTheme"];
