@@ -433,17 +433,17 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
                 Control ctrlTreeView = Page.FindControl(trvRowName);
                 if (ctrlTreeView != null && ((TreeView)ctrlTreeView).Visible)
                 {
-                    foreach (System.Web.UI.WebControls.TreeNode clients in ((TreeView)ctrlTreeView).Nodes)
+                    foreach (System.Web.UI.WebControls.TreeNode node in ((TreeView)ctrlTreeView).Nodes)
                     {
 
                         hdnRunningNo.Value = (Convert.ToInt32(hdnRunningNo.Value) + 1).ToString();
-                        if (clients.ChildNodes.Count == 0)
+                        if (node.ChildNodes.Count == 0)
                         {
-                            if (clients.Text.ToUpper().IndexOf(txtSearch.Text.ToString().ToUpper()) >= 0
+                            if (node.Text.ToUpper().IndexOf(txtSearch.Text.ToString().ToUpper()) >= 0
                                 && Convert.ToInt32(hdnRunningNo.Value.ToString()) > Convert.ToInt32(hdnNodeNo.Value.ToString()))
                             {
-                                clients.Selected = true;
-                                clients.Expanded = true;
+                                node.Selected = true;
+                                node.Expanded = true;
                                 hdnTreeNo.Value = i.ToString();
                                 hdnNodeNo.Value = hdnRunningNo.Value.ToString();
                                 return;
@@ -451,9 +451,9 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
                         }
                         else
                         {
-                            if (FindTreeNode(clients))
+                            if (FindTreeNode(node))
                             {
-                                clients.Expanded = true;
+                                node.Expanded = true;
                                 hdnTreeNo.Value = i.ToString();
                                 return;
                             }
