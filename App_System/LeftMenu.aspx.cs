@@ -238,11 +238,11 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
                                               Convert.ToInt16(ds.Tables[0].Rows[i]["MenuDeleteRight"]).ToString(),
                                               Convert.ToInt16(ds.Tables[0].Rows[i]["MenuShowPrint"]).ToString()
                         );
-                    nURL = aURL[0].ToString() + "?MDC=" + ds.Tables[0].Rows[i]["ModuleCode"].ToString() + "&MNC=" + ds.Tables[0].Rows[i]["ModuleName"].ToString() +
+                    nURL = aURL[0] + "?MDC=" + ds.Tables[0].Rows[i]["ModuleCode"].ToString() + "&MNC=" + ds.Tables[0].Rows[i]["ModuleName"].ToString() +
                         "&MNC=" + ds.Tables[0].Rows[i]["MenuCode"].ToString() + "&MNN=" + ds.Tables[0].Rows[i]["MenuName"] + "&PgAccess=" + cPageLoadSecurity;
 
                     if (aURL.Length >= 2)
-                        nURL = nURL + "&" + aURL[1].ToString();
+                        nURL = nURL + "&" + aURL[1];
 
                     if (nURL.ToUpper().IndexOf("&BOOKTYPE=") == -1)
                     {
@@ -322,11 +322,11 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
                                               Convert.ToInt16(ds.Tables[0].Rows[i]["MenuDeleteRight"]).ToString(),
                                               Convert.ToInt16(ds.Tables[0].Rows[i]["MenuShowPrint"]).ToString()
                                              );
-                    nURL = aURL[0].ToString() + "?MDC=" + ds.Tables[0].Rows[i]["ModuleCode"].ToString() + "&MNC=" + ds.Tables[0].Rows[i]["ModuleName"].ToString() +
+                    nURL = aURL[0] + "?MDC=" + ds.Tables[0].Rows[i]["ModuleCode"].ToString() + "&MNC=" + ds.Tables[0].Rows[i]["ModuleName"].ToString() +
                             "&MNC=" + ds.Tables[0].Rows[i]["MenuCode"].ToString() + "&MNN=" + ds.Tables[0].Rows[i]["MenuName"] + "&PgAccess=" + cPageLoadSecurity;
 
                     if (aURL.Length >= 2)
-                        nURL = nURL + "&" + aURL[1].ToString();
+                        nURL = nURL + "&" + aURL[1];
 
                     if (nURL.ToUpper().IndexOf("&BOOKTYPE=") == -1)
                     {
@@ -398,16 +398,16 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
 
     protected void imgbtnSearch_Click(object sender, ImageClickEventArgs e)
     {
-        if (txtSearch.Text.ToString() == string.Empty)
+        if (txtSearch.Text == string.Empty)
             return;
 
-        if (hdnSearch.Value != txtSearch.Text.ToString())
+        if (hdnSearch.Value != txtSearch.Text)
         {
             hdnTreeNo.Value = "1";
             hdnNodeNo.Value = "-1";
         }
 
-        hdnSearch.Value = txtSearch.Text.ToString();
+        hdnSearch.Value = txtSearch.Text;
         hdnRunningNo.Value = "0";
         for (int i = 1; i <= 20; i++)
         {
@@ -439,13 +439,13 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
                         hdnRunningNo.Value = (Convert.ToInt32(hdnRunningNo.Value) + 1).ToString();
                         if (node.ChildNodes.Count == 0)
                         {
-                            if (node.Text.ToUpper().IndexOf(txtSearch.Text.ToString().ToUpper()) >= 0
-                                && Convert.ToInt32(hdnRunningNo.Value.ToString()) > Convert.ToInt32(hdnNodeNo.Value.ToString()))
+                            if (node.Text.ToUpper().IndexOf(txtSearch.Text.ToUpper()) >= 0
+                                && Convert.ToInt32(hdnRunningNo.Value) > Convert.ToInt32(hdnNodeNo.Value))
                             {
                                 node.Selected = true;
                                 node.Expanded = true;
                                 hdnTreeNo.Value = i.ToString();
-                                hdnNodeNo.Value = hdnRunningNo.Value.ToString();
+                                hdnNodeNo.Value = hdnRunningNo.Value;
                                 return;
                             }
                         }
@@ -474,12 +474,12 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
             hdnRunningNo.Value = (Convert.ToInt32(hdnRunningNo.Value) + 1).ToString();
             if (child.ChildNodes.Count == 0)
             {
-                if (child.Text.ToUpper().IndexOf(txtSearch.Text.ToString().ToUpper()) >= 0
-                    && Convert.ToInt32(hdnRunningNo.Value.ToString()) > Convert.ToInt32(hdnNodeNo.Value.ToString()))
+                if (child.Text.ToUpper().IndexOf(txtSearch.Text.ToUpper()) >= 0
+                    && Convert.ToInt32(hdnRunningNo.Value) > Convert.ToInt32(hdnNodeNo.Value))
                 {
                     child.Selected = true;
                     trNode.Expanded = true;
-                    hdnNodeNo.Value = hdnRunningNo.Value.ToString();
+                    hdnNodeNo.Value = hdnRunningNo.Value;
                     lNodefound = true;
                     return lNodefound;
                 }
