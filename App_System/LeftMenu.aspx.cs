@@ -108,7 +108,7 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
             {
                 string tbRowName = "tb" + i.ToString();
                 System.Web.UI.Control ctrlRow = Page.FindControl(tbRowName);
-                if ( ((HtmlGenericControl)ctrlRow).Visible && hdnTreeNo.Value != i.ToString())
+                if ( ctrlRow.Visible && hdnTreeNo.Value != i.ToString())
                 {
                     cCloseTab = cCloseTab + "ModuleOpenClose('" + tbRowName + "','');";
                 }
@@ -193,14 +193,14 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
         {
             string tbRowName = "tb" + i.ToString();
             System.Web.UI.Control ctrlRow = Page.FindControl(tbRowName);
-            ((HtmlGenericControl)ctrlRow).Visible = false;
+            ctrlRow.Visible = false;
 
             string trvRowName = "trvtb" + i.ToString();
             Control ctrlTreeView = Page.FindControl(trvRowName);
             if (ctrlTreeView != null)
             {
                 ((TreeView)ctrlTreeView).Nodes.Clear();
-                ((TreeView)ctrlTreeView).Visible = false;
+                ctrlTreeView.Visible = false;
             }
         }
 
@@ -413,11 +413,11 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
         {
             string tbRowName = "tb" + i.ToString();
             System.Web.UI.Control ctrlRow = Page.FindControl(tbRowName);
-            if (((HtmlGenericControl)ctrlRow).Visible)
+            if (ctrlRow.Visible)
             {
                 string trvRowName = "trvtb" + i.ToString();
                 Control ctrlTreeView = Page.FindControl(trvRowName);
-                if (ctrlTreeView != null && ((TreeView)ctrlTreeView).Visible &&
+                if (ctrlTreeView != null && ctrlTreeView.Visible &&
                     ((TreeView)ctrlTreeView).SelectedNode != null && hdnTreeNo.Value != i.ToString())
                     ((TreeView)ctrlTreeView).SelectedNode.Selected = false;
             }
@@ -427,11 +427,11 @@ public class LeftMenu : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
         {
             string tbRowName = "tb" + i.ToString();
             System.Web.UI.Control ctrlRow = Page.FindControl(tbRowName);
-            if (((HtmlGenericControl)ctrlRow).Visible)
+            if (ctrlRow.Visible)
             {
                 string trvRowName = "trvtb" + i.ToString();
                 Control ctrlTreeView = Page.FindControl(trvRowName);
-                if (ctrlTreeView != null && ((TreeView)ctrlTreeView).Visible)
+                if (ctrlTreeView != null && ctrlTreeView.Visible)
                 {
                     foreach (System.Web.UI.WebControls.TreeNode node in ((TreeView)ctrlTreeView).Nodes)
                     {
