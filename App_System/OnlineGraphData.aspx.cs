@@ -9,7 +9,7 @@ using System.Configuration;
 public partial class OnlineGraphData : System.Web.UI.Page
 {
     GeneralFunction GenFunction = new GeneralFunction();
-    public long strEquipmentMasterId;
+    public long EquipmentMasterId;
     PopulateObject FillObject = new PopulateObject();
     protected void Page_PreInit(object sender, EventArgs e)
     {
