@@ -146,9 +146,9 @@ public class ucOnline_Grid : System.Web.UI.UserControl
     {
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
-            ImageButton lnk = (ImageButton)e.Row.FindControl("imgExpandColaps");
+            ImageButton imgExpand = (ImageButton)e.Row.FindControl("imgExpandColaps");
             // This stores the row index so RowCommand can find the same row through GVOnline.Rows.
-            lnk.CommandArgument = e.Row.RowIndex.ToString();
+            imgExpand.CommandArgument = e.Row.RowIndex.ToString();
         }
     }
 
