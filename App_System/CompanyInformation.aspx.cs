@@ -24,7 +24,7 @@ public partial class CompanyInformation : System.Web.UI.Page
     protected void Page_Load(object sender, System.EventArgs e)
     {
         this.Page .Header.DataBind();
-        // This changes the shared AppSettings for the whole application, not just this request.
+        // This request works on the live database.
         Context.Items["DBType"] = "0";
         try
         {
