@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.Web;
-using System.Web.Profile;
 using System.Web.Security;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -27,22 +26,4 @@ public class Main : System.Web.UI.Page, IRequiresSessionState
             Session["GroupLevel"] = Request.QueryString["ML"].ToString();
         }
     }
-    //=======================================================================
-    //////////////////////////////////Compiler generated functions overiding to remove errors////////////////////////////
-    protected DefaultProfile Profile
-    {
-        get
-        {
-            return ((DefaultProfile)(this.Context.Profile));
-        }
-    }
-    
-    protected ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return ((ASP.global_asax)(this.Context.ApplicationInstance));
-        }
-    }
-
 }
