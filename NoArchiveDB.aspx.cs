@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using System.Web.Profile;
 using System.Web.SessionState;
 
 public class NoArchiveDB : System.Web.UI.Page, IRequiresSessionState
@@ -23,18 +22,6 @@ public class NoArchiveDB : System.Web.UI.Page, IRequiresSessionState
     #region -- Global Defaults --
     private PopulateObject FillObject = new PopulateObject();
     private GeneralFunction GenFunction = new GeneralFunction();
-    #endregion
-
-    #region -- Profile & ApplicationInstance Casting --
-    protected DefaultProfile Profile
-    {
-        // The cast throws if the configured profile type is not DefaultProfile.
-        get { return (DefaultProfile)this.Context.Profile; }
-    }
-    protected ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)this.Context.ApplicationInstance; }
-    }
     #endregion
 
     #region -- Page View Events --
