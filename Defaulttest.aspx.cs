@@ -5,7 +5,6 @@ using System.IO;
 using System.Web;
 using System.Web.Caching;
 using System.Web.SessionState;
-using System.Web.Profile;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -29,18 +28,6 @@ public class App_Admin_Defaulttest : System.Web.UI.Page, System.Web.SessionState
     protected global::System.Web.UI.WebControls.Label lblSlider;
     
     protected global::System.Web.UI.HtmlControls.HtmlForm form1;
-    
-    protected global::System.Web.Profile.DefaultProfile Profile {
-        get {
-            return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    
-    protected global::ASP.global_asax ApplicationInstance {
-        get {
-            return ((global::ASP.global_asax)(this.Context.ApplicationInstance));
-        }
-    }
     
     protected void Page_Load(object sender, EventArgs e) {
     }
