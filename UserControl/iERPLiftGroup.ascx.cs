@@ -118,10 +118,10 @@ public class UserControl_iERPLiftGroup : System.Web.UI.UserControl
         {
             if ((e.Row.RowType == DataControlRowType.DataRow) || (e.Row.RowType == DataControlRowType.Separator))
             {
-                int val = e.Row.RowIndex;
+                int pageRowIndex = e.Row.RowIndex;
                 // Rows that have no data index are skipped, since a negative index cannot address
                 // the stored table.
-                if (val == -1)
+                if (pageRowIndex == -1)
                 {
                     return;
                 }
@@ -135,9 +135,9 @@ public class UserControl_iERPLiftGroup : System.Web.UI.UserControl
 
                     // Converts the row's position on the current page into its position in the
                     // whole result set, because the session copy holds every row, not just one
-                    // page. With PageSize 10 on page 2 (PageIndex 2), the fourth row (val 3) reads
+                    // page. With PageSize 10 on page 2 (PageIndex 2), the fourth row (pageRowIndex 3) reads
                     // row 23.
-                    int rowIndex = GVLift.AllowPaging ? GVLift.PageIndex * GVLift.PageSize + val : val;
+                    int rowIndex = GVLift.AllowPaging ? GVLift.PageIndex * GVLift.PageSize + pageRowIndex : pageRowIndex;
                     HtmlTableCell cell = (HtmlTableCell)e.Row.FindControl("C");
                     cell.Attributes["Style"] = "FONT-FAMILY: 'Arial'; COLOR: " + DSPATempData.Tables[0].Rows[rowIndex]["FontColorName"].ToString() + "; BACKGROUND-COLOR:" + DSPATempData.Tables[0].Rows[rowIndex]["BGColorName"].ToString();
                 }
