@@ -4,18 +4,6 @@ public class SetFrame : global::System.Web.UI.Page, System.Web.SessionState.IReq
     
     protected global::System.Web.UI.HtmlControls.HtmlForm form1;
     
-    protected new global::System.Web.Profile.DefaultProfile Profile {
-        get {
-            return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    
-    protected global::ASP.global_asax ApplicationInstance {
-        get {
-            return ((global::ASP.global_asax)(this.Context.ApplicationInstance));
-        }
-    }
-    
     protected void Page_PreInit(object sender, System.EventArgs e) {
         this.Page.Theme = System.Configuration.ConfigurationManager.AppSettings[@"ColorTheme"];
     }
