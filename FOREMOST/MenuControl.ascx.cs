@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.Data;
-using System.Web.Profile;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -13,21 +12,6 @@ public class FOREMOST_MenuControl : System.Web.UI.UserControl
     protected Literal litMenuControl;
 
     string html = "";
-
-    protected DefaultProfile Profile
-    {
-        get
-        {
-            return (DefaultProfile)Context.Profile;
-        }
-    }
-    protected ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return (ASP.global_asax)Context.ApplicationInstance;
-        }
-    }
 
     protected void Page_PreInit(Object sender, EventArgs e)
     {
