@@ -43,7 +43,7 @@ public partial class iERPLiftParameter : System.Web.UI.UserControl
                 ds = objDBAccess.GetDataSetSql(sqlstr);
                 int iNoOfRecords = ds.Tables[0].Rows.Count;
             }
-            catch (Exception ausdta)
+            catch (Exception)
             {
             }
             finally
