@@ -103,10 +103,10 @@ public class BackUpDataBase : System.Web.UI.Page, IRequiresSessionState
                                     File.SetAttributes(_RemoteDbLocation, FileAttributes.Normal);
                                     File.Delete(_RemoteDbLocation);
                                 }
-                                catch (Exception _localException_1)
+                                catch (Exception deleteException)
                                 {
                                     GenFunction.UpdateUserAuditTrial(Session["UserId"].ToString(), "Remote Database File Deletion Failed");
-                                    lblMsg.Text = _localException_1.Message;
+                                    lblMsg.Text = deleteException.Message;
                                 }
                             }
                             try
@@ -119,10 +119,10 @@ public class BackUpDataBase : System.Web.UI.Page, IRequiresSessionState
                                 lblMsg.Text = "Database Backup Successfull... ";
                                 lblMsg1.Text = "Please Check File at " + _DbLocation + " and " + _RemoteDbLocation;
                             }
-                            catch (Exception _localException_)
+                            catch (Exception copyException)
                             {
                                 GenFunction.UpdateUserAuditTrial(Session["UserId"].ToString(), "Remote Database File Copy Failed");
-                                lblMsg.Text = _localException_.Message;
+                                lblMsg.Text = copyException.Message;
                             }
                         }
                         else
@@ -132,10 +132,10 @@ public class BackUpDataBase : System.Web.UI.Page, IRequiresSessionState
                         }
                     }
                 }
-                catch (Exception _localException_2)
+                catch (Exception backupException)
                 {
                     GenFunction.UpdateUserAuditTrial(Session["UserId"].ToString(), "Local Database Backup Failed");
-                    lblMsg.Text = _localException_2.Message;
+                    lblMsg.Text = backupException.Message;
                 }
             }
             else
