@@ -53,10 +53,7 @@ public class BackUpDataBase : System.Web.UI.Page, IRequiresSessionState
             iERP_DataLayer _compdataLayer = new iERP_DataLayer();
             DataSet _compinfoDataSet = new DataSet();
             
-            string _sqlCommand_sp;
-            _sqlCommand_sp = "Execute ApplicationSetup_ListData";
-            
-            _compinfoDataSet = _compdataLayer.GetDataSetSql(_sqlCommand_sp);
+            _compinfoDataSet = _compdataLayer.GetDataSetSql("Execute ApplicationSetup_ListData");
 
             // Only the first row of the setup data is read. An empty or missing result throws here
             // and is caught by the outer handler, which alerts the user instead of logging to the
@@ -229,13 +226,10 @@ public class BackUpDataBase : System.Web.UI.Page, IRequiresSessionState
     {
         iERP_DataLayer _dataLayer = new iERP_DataLayer();
         SqlDataReader _dataReader = null;        
-        string _sqlCommand_sp;
-
-        _sqlCommand_sp = "Execute ApplicationSetup_ListData ";
         
         try
         {
-            _dataReader = _dataLayer.GetDataReader(_sqlCommand_sp);
+            _dataReader = _dataLayer.GetDataReader("Execute ApplicationSetup_ListData ");
             if (_dataReader.HasRows)
             {
                 // If there are several rows, the last one wins. Any error leaves hdnBackupPath
