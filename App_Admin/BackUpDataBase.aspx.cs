@@ -32,7 +32,7 @@ public class BackUpDataBase : System.Web.UI.Page, IRequiresSessionState
         //Load Generic Header for all pages
         this.Page.Header.DataBind();
 
-        //Add to Set ConfigApp setting key Value at page Load
+        // This request works on the live database.
         Context.Items["DBType"] = "0";
 
 
