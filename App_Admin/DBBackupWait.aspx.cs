@@ -1,16 +1,6 @@
 public class Admin_Administrator_DBBackupWait : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
     protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
     protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
-    protected global::System.Web.Profile.DefaultProfile Profile {
-        get {
-            return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    protected global::ASP.global_asax ApplicationInstance {
-        get {
-            return ((global::ASP.global_asax)(this.Context.ApplicationInstance));
-        }
-    }
     /// <summary>
     /// Page.Theme can only be set during PreInit or earlier; a later set throws. A missing
     /// ColorTheme key leaves the theme null, so no theme is applied.
