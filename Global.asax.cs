@@ -41,11 +41,5 @@ namespace ASP
                 __initialized = true;
             }
         }
-        protected global::System.Web.Profile.DefaultProfile Profile {
-            get {
-                // This throws if the configured profile is not a DefaultProfile.
-                return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile));
-            }
-        }
     }
 }
