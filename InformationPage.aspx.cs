@@ -21,7 +21,7 @@ public class InformationPage : System.Web.UI.Page
     {
         bool isInfoExist = false;
         string menuCode = Request.QueryString["MENUCODE"] ?? "";
-        if (menuCode.ToString() != "")
+        if (menuCode != "")
         {
             DataSet ds = new DataSet();
             iERP_DataLayer iERP = new iERP_DataLayer();
@@ -29,7 +29,7 @@ public class InformationPage : System.Web.UI.Page
             paramArray[0] = new SqlParameter("@MenuCode", SqlDbType.VarChar, 50);
             // Only the part after the first comma is sent; with no comma IndexOf returns -1, so
             // the whole value is used. "A,B12" sends "B12".
-            paramArray[0].Value = menuCode.ToString().Substring((menuCode.IndexOf(",") + 1));
+            paramArray[0].Value = menuCode.Substring((menuCode.IndexOf(",") + 1));
             try
             {
                 ds = iERP.GetDataSet("ProjectMenu_ListData", paramArray);
