@@ -93,14 +93,6 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
     protected HtmlGenericControl divMainBody;
     protected HtmlForm Form1;
 
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get { return (System.Web.Profile.DefaultProfile)this.Context.Profile; }
-    }
-    protected ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)this.Context.ApplicationInstance; }
-    }
     protected void Page_PreInit(object sender, EventArgs e)
     {
         this.Page.Theme = System.Configuration.ConfigurationManager.AppSettings["ColorTheme"];
