@@ -107,10 +107,10 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         PgAccess = new GeneralFunction().PageAccess(this.Page);
 
         // For Reference
-        string pgEdit = PgAccess.Substring(0, 1);
-        string pgDelete = PgAccess.Substring(1, 1);
-        string pgPrint = PgAccess.Substring(2, 1);
-        string pgAttach = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
         iERPUtilityBar1.PageAccess = PgAccess;
 
         iERPUtilityBar1.UtilityBarSave += new EventHandler<UtilityBarSaveArgs>(this.UtilityBar_Save);
