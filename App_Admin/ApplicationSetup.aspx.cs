@@ -130,10 +130,10 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         iERPUtilityBar1.Caption = Request.QueryString["MNN"];
         iERPUtilityBar1.MainTable = "ApplicationSetup";
 
-        ((Control)iERPUtilityBar1).FindControl("tclEdit").Visible = false;
-        ((Control)iERPUtilityBar1).FindControl("tclDelete").Visible = false;
-        ((Control)iERPUtilityBar1).FindControl("tclRefresh").Visible = false;
-        ((Control)iERPUtilityBar1).FindControl("tclPrint").Visible = false;
+        iERPUtilityBar1.FindControl("tclEdit").Visible = false;
+        iERPUtilityBar1.FindControl("tclDelete").Visible = false;
+        iERPUtilityBar1.FindControl("tclRefresh").Visible = false;
+        iERPUtilityBar1.FindControl("tclPrint").Visible = false;
 
         Context.Items["DBType"] = "0";
         txtPasswordFrequency.Attributes.Add("onkeyup", "return jm_numbermask(this);");
