@@ -491,8 +491,8 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
         string[] fname;
         fname = txtFileCaption.Text.Split('.');
 
-        int sstr = ImgTL.Value.LastIndexOf("\\");
-        strfilename = ImgTL.Value.Substring(sstr + 1);
+        int slashIndex = ImgTL.Value.LastIndexOf("\\");
+        strfilename = ImgTL.Value.Substring(slashIndex + 1);
         strfilename =fname[0];
         
         if(imagearr.Length >1)
@@ -511,8 +511,8 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
             return;
         }
 
-        string p = MapPath("~/UploadImages/") + strfilename;
-        if ((cbxExist.Checked == false) && (File.Exists(p)))
+        string filePath = MapPath("~/UploadImages/") + strfilename;
+        if ((cbxExist.Checked == false) && (File.Exists(filePath)))
         {
             iERPUtilityBar1.GenFunction.AlertUser("File Already Exist...", this.Page);
             return;
