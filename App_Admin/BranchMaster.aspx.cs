@@ -23,10 +23,10 @@ public partial class BranchMaster : System.Web.UI.Page
     {
         this.Page.Header.DataBind();
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        String h1 = PgAccess.Substring(0, 1);
-        String v1 = PgAccess.Substring(1, 1);
-        String m1 = PgAccess.Substring(2, 1);
-        String R1 = PgAccess.Substring(3, 1);
+        String showRight = PgAccess.Substring(0, 1);
+        String addRight = PgAccess.Substring(1, 1);
+        String editRight = PgAccess.Substring(2, 1);
+        String deleteRight = PgAccess.Substring(3, 1);
 
         iERPToolBar1.PageAccess = PgAccess;
         iERPToolBar1.ToolBarAdd += new EventHandler<ToolBarAddArgs>(ToolBar_Add);
@@ -85,10 +85,10 @@ public partial class BranchMaster : System.Web.UI.Page
         }
 
         // Send ToolBar Button Mode to It's Button OnBehalf of Page Access
-        if (m1 == "1")
+        if (editRight == "1")
         { iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.ButView, true); }
 
-        if (R1 == "1")
+        if (deleteRight == "1")
         { iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.ButEdit, true); }
         cmbBusinessUnitId.Enabled = true;
 
