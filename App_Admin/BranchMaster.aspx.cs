@@ -521,11 +521,11 @@ public partial class BranchMaster : System.Web.UI.Page
 
         if (hdnRecordKeyId.Value == "0" || hdnRecordKeyId.Value == "")
         {
-            hdnArchiveEmailReminderDate.Value = "01-" + iERPToolBar1.GenFunction.GetMonthName(Convert.ToInt16(cmbArchiveMonth.SelectedValue), true).ToString() + "-" + DateTime.Now.AddYears(2).Year;        
+            hdnArchiveEmailReminderDate.Value = "01-" + iERPToolBar1.GenFunction.GetMonthName(Convert.ToInt16(cmbArchiveMonth.SelectedValue), true) + "-" + DateTime.Now.AddYears(2).Year;        
         }
         else 
         {
-            hdnArchiveEmailReminderDate.Value = "01-" + iERPToolBar1.GenFunction.GetMonthName(Convert.ToInt16(cmbArchiveMonth.SelectedValue), true).ToString() + "-" + Convert.ToDateTime(hdnArchiveEmailReminderDate.Value).Year;
+            hdnArchiveEmailReminderDate.Value = "01-" + iERPToolBar1.GenFunction.GetMonthName(Convert.ToInt16(cmbArchiveMonth.SelectedValue), true) + "-" + Convert.ToDateTime(hdnArchiveEmailReminderDate.Value).Year;
             
         }
 
