@@ -37,11 +37,6 @@ public partial class CompanyMaster : System.Web.UI.Page
 
         #region UtilityBar Setting
 
-        PgAccess.Substring(0, 1);
-        PgAccess.Substring(1, 1);
-        PgAccess.Substring(2, 1);
-        PgAccess.Substring(3, 1);
-
         iERPUtilityBar1.PageAccess = PgAccess;
 
         // Define UtilityBar Events
