@@ -63,10 +63,10 @@ public partial class CompanyMaster : System.Web.UI.Page
 
         //Gets a reference to the specified Control instance or null if the instance doesn't exist.
 
-        ((Control)iERPUtilityBar1.FindControl("tclEdit")).Visible = false;
-        ((Control)iERPUtilityBar1.FindControl("tclDelete")).Visible = false;
-        ((Control)iERPUtilityBar1.FindControl("tclPrint")).Visible = false;
-        ((Control)iERPUtilityBar1.FindControl("tclRefresh")).Visible = false;
+        iERPUtilityBar1.FindControl("tclEdit").Visible = false;
+        iERPUtilityBar1.FindControl("tclDelete").Visible = false;
+        iERPUtilityBar1.FindControl("tclPrint").Visible = false;
+        iERPUtilityBar1.FindControl("tclRefresh").Visible = false;
         #endregion
 
         Context.Items["DBType"] = "0";
@@ -346,7 +346,7 @@ public partial class CompanyMaster : System.Web.UI.Page
         {
             Bitmap img = Bitmap.FromStream(ImgTL.PostedFile.InputStream) as Bitmap;
 
-            bool bResult = IsImgSize(Convert.ToInt32(img.Width), Convert.ToInt32(img.Height));
+            bool bResult = IsImgSize(img.Width, img.Height);
 
             if (bResult == false)
             {
