@@ -190,7 +190,7 @@ public partial class CompanyMaster : System.Web.UI.Page
         e.handled = true;
         iERP_DataLayer EDEL = new iERP_DataLayer();
 
-        int nFlag = 0;
+        int failedCount = 0;
         string sTable_Keys = iERPUtilityBar1.RecordKey;
 
         string[] sRecord_Key_Array = { };
@@ -200,11 +200,11 @@ public partial class CompanyMaster : System.Web.UI.Page
         {
 
             hdnRecordKeyId.Value = sRecord_Key_Array[i];
-            nFlag += DeleteData(EDEL, hdnRecordKeyId.Value, false);
+            failedCount += DeleteData(EDEL, hdnRecordKeyId.Value, false);
         }
 
 
-        if (nFlag == 0)
+        if (failedCount == 0)
         {
             iERPUtilityBar1.GenFunction.AlertUser(iERPUtilityBar1.Caption + " Delete Successfully...", this.Page);
         }
@@ -253,7 +253,7 @@ public partial class CompanyMaster : System.Web.UI.Page
     {
         EDEL.DataBeginTran();
 
-        int Flag = 0;
+        int failed = 0;
         SqlDataReader EDR = null;
 
         string cSqlS = "Execute " + iERPUtilityBar1.MainTable + "_ListData " + SqlLiteral(hdnRecordKeyId.Value);
@@ -271,16 +271,16 @@ public partial class CompanyMaster : System.Web.UI.Page
                 else
                 {
                     EDEL.DataRollback();
-                    Flag = 1;
+                    failed = 1;
                 }
             }
         }
         else
         {
             EDEL.DataRollback();
-            Flag = 1;
+            failed = 1;
         }
-        return Flag;
+        return failed;
     }
 
     #endregion
