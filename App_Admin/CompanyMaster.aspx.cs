@@ -362,22 +362,22 @@ public partial class CompanyMaster : System.Web.UI.Page
             }
 
             string CaptionFileName = txtFileCaption.Text;
-            string[] ParFilesName = CaptionFileName.Split('.');
+            string[] ParCaptionName = CaptionFileName.Split('.');
 
             int pos = ImgTL.Value.LastIndexOf("\\");
             strFileName = ImgTL.Value.Substring(pos + 1);
 
 
-            strFileName = ParFilesName[0];
+            strFileName = ParCaptionName[0];
 
 
             if (ParFileName.Length > 1)
             {
                 strFileName = strFileName + "." + ParFileName[ParFileName.Length - 1];
             }
-            else if (ParFilesName.Length > 1)
+            else if (ParCaptionName.Length > 1)
             {
-                strFileName = strFileName + "." + ParFilesName[ParFilesName.Length - 1];
+                strFileName = strFileName + "." + ParCaptionName[ParCaptionName.Length - 1];
             }
 
             string strExt = System.IO.Path.GetExtension(strFileName).ToLower();
@@ -406,7 +406,7 @@ public partial class CompanyMaster : System.Web.UI.Page
 
     private bool IsImgSize(int Width, int Height)
     {
-        bool sResult = false;
+        bool withinSize = false;
 
         int ImageHeight = 0;
         int ImageWidth = 0;
@@ -432,7 +432,7 @@ public partial class CompanyMaster : System.Web.UI.Page
 
             if (Height <= ImageHeight && Width <= ImageWidth)
             {
-                sResult = true;
+                withinSize = true;
             }
             else
             {
@@ -446,7 +446,7 @@ public partial class CompanyMaster : System.Web.UI.Page
             lblImgMsg.InnerText = "Error";
         }
 
-        return sResult;
+        return withinSize;
     }
 
     private void UPLoadImage(string strFileName)
