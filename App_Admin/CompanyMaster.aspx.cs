@@ -388,8 +388,6 @@ public partial class CompanyMaster : System.Web.UI.Page
                 return;
             }
 
-            string iPath = MapPath("~/UploadImages/") + strFileName;
-
             UPLoadImage(strFileName);
             hdnImagePath_1x1.Value = strFileName;
 
