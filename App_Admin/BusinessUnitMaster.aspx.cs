@@ -24,10 +24,10 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
 
         PgAccess = new GeneralFunction().PageAccess(this.Page);
 
-        string iAdd = PgAccess.Substring(0, 1);
-        string iEdit = PgAccess.Substring(1, 1);
-        string iSave = PgAccess.Substring(2, 1);
-        string iDelete = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
 
         iERPToolBar1.PageAccess = PgAccess;
         iERPToolBar1.ToolBarAdd += new EventHandler<ToolBarAddArgs>(this.ToolBar_Add);
@@ -71,13 +71,13 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "jsCall", "resizeObject();", true);
         }
 
-        if (iSave == "1")
+        if (editRight == "1")
         {
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Save, true);
         }
 
 
-        if (iDelete == "1")
+        if (deleteRight == "1")
         {
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Delete, true);
         }
