@@ -215,8 +215,8 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
         iERP_DataLayer cEDL = new iERP_DataLayer();
 
         // Records To Delete
-        string cRecordKeyArr = iERPToolBar1.RecordKey;
-        string[] cKeyArr = cRecordKeyArr.Split(',');
+        string cRecordKeys = iERPToolBar1.RecordKey;
+        string[] cKeyArr = cRecordKeys.Split(',');
         hdnRecordKeyId.Value = cKeyArr[0];
 
         DeleteData(cEDL, hdnRecordKeyId.Value, true);
@@ -234,8 +234,8 @@ public partial class BusinessUnitMaster : System.Web.UI.Page
         int iRet = 0;
 
         // Records To Delete
-        string cRecordKeyArr = iERPToolBar1.RecordKey;
-        string[] cKeyArr = cRecordKeyArr.Split(',');
+        string cRecordKeys = iERPToolBar1.RecordKey;
+        string[] cKeyArr = cRecordKeys.Split(',');
 
         for (int liLoop = 0; liLoop < cKeyArr.Length; ++liLoop)
         {
