@@ -80,10 +80,6 @@ public class EmailSMSSetup : System.Web.UI.Page
 
         this.Page.Header.DataBind();
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        PgAccess.Substring(0, 1);
-        PgAccess.Substring(1, 1);
-        PgAccess.Substring(2, 1);
-        PgAccess.Substring(3, 1);
 
         iERPToolBar1.Caption = Request.QueryString["MNN"];
         iERPToolBar1.MainTable = Request.QueryString["SearchCode"].Replace("Search", string.Empty);
