@@ -189,8 +189,6 @@ public class EmailSMSSetup : System.Web.UI.Page
                     {
                         this.txtStatus.Text = "Not Active";
                     }
-                    string str = sdrLookUp["EquipmentId"].ToString(); ;
-                    string[] DeviceId = str.Split('.');
                     this.hdnEquipmentId.Value = sdrLookUp["EquipmentId"].ToString();
                     string SpPara = "Equipmenttype@nvarchar@10=" + this.hdnEquipmentType.Value;
                     FillObject.FillCheckBoxList("AlarmCodeLookUp_Populate", SpPara, this.ChkEmailStatus);
