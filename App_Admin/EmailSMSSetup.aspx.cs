@@ -316,11 +316,11 @@ public class EmailSMSSetup : System.Web.UI.Page
         e.handled = true;
         iERP_DataLayer IPLL = new iERP_DataLayer();
         int iRet = 0;
-        string[] lststr = iERPToolBar1.RecordKey.Split(',');
+        string[] Keys = iERPToolBar1.RecordKey.Split(',');
 
-        for (int i = 0; i < lststr.Length; i++)
+        for (int i = 0; i < Keys.Length; i++)
         {
-            hdnRecordKeyId.Value = lststr[i];
+            hdnRecordKeyId.Value = Keys[i];
             iRet = iRet + DeleteData(IPLL, this.hdnRecordKeyId.Value, false);
         }
 
