@@ -579,14 +579,14 @@ public class EmailSMSSetup : System.Web.UI.Page
         {
             if (e.Row.RowType == DataControlRowType.DataRow || e.Row.RowType == DataControlRowType.Separator)
             {
-                int Ival = e.Row.RowIndex;
-                if (Ival == -1)
+                int rowIndex = e.Row.RowIndex;
+                if (rowIndex == -1)
                     return;
 
-                CheckBox BckBox = (CheckBox)e.Row.Cells[0].Controls[1];
+                CheckBox chkRecordId = (CheckBox)e.Row.Cells[0].Controls[1];
                 if (e.Row.Cells[8].Text.Trim().ToUpper() == "CANCELED" || e.Row.Cells[8].Text.Trim().ToUpper() == "DONE" || e.Row.Cells[8].Text.Trim().ToUpper() == "FAILED")
                 {
-                    BckBox.Enabled = false;
+                    chkRecordId.Enabled = false;
                 }
 
                 e.Row.Cells[4].Text = iERPToolBar1.GenFunction.FormatNullableDateTimeWithOutSec(e.Row.Cells[4].Text);
@@ -625,16 +625,16 @@ public class EmailSMSSetup : System.Web.UI.Page
 
         if (grdView.Rows.Count == 1 && grdView.DataSource == null)
         {
-            bool blValue = true;
+            bool isEmpty = true;
 
-            for (int Ival = 0; Ival < grdView.Rows[0].Cells.Count; Ival++)
+            for (int cellIndex = 0; cellIndex < grdView.Rows[0].Cells.Count; cellIndex++)
             {
-                if (grdView.Rows[0].Cells[Ival].Text != string.Empty)
+                if (grdView.Rows[0].Cells[cellIndex].Text != string.Empty)
                 {
-                    blValue = false;
+                    isEmpty = false;
                 }
             }
-            if (blValue == true)
+            if (isEmpty == true)
             {
                 grdView.Rows[0].Visible = false;
                 grdView.Rows[0].Controls.Clear();
@@ -719,8 +719,8 @@ public class EmailSMSSetup : System.Web.UI.Page
         {
             if (e.Row.RowType == DataControlRowType.DataRow || e.Row.RowType == DataControlRowType.Separator)
             {
-                int Ival = e.Row.RowIndex;
-                if (Ival == -1)
+                int rowIndex = e.Row.RowIndex;
+                if (rowIndex == -1)
                     return;
 
                 if (Session["GATempData"] != null)
@@ -729,10 +729,10 @@ public class EmailSMSSetup : System.Web.UI.Page
                     DSPATempData = ((DataSet)Session["GATempData"]);
 
                     Label lblUnit = (Label)e.Row.Cells[4].Controls[1];
-                    lblUnit.Text = Convert.ToString(DSPATempData.Tables[0].Rows[Ival]["ParameterUnit"]);
+                    lblUnit.Text = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterUnit"]);
 
                     Label lblResolution = (Label)e.Row.Cells[5].Controls[1];
-                    lblResolution.Text = Convert.ToString(DSPATempData.Tables[0].Rows[Ival]["ParameterResolution"]);
+                    lblResolution.Text = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterResolution"]);
 
                     if (lblResolution.Text == "0")
                     {
@@ -752,10 +752,10 @@ public class EmailSMSSetup : System.Web.UI.Page
                     }
 
                     UNLV.IAP.WebControls.HtmlColorDropDown dd1 = (UNLV.IAP.WebControls.HtmlColorDropDown)e.Row.Cells[6].Controls[1];
-                    dd1.SelectedColorName = Convert.ToString(DSPATempData.Tables[0].Rows[Ival]["ParameterColor"]);
+                    dd1.SelectedColorName = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterColor"]);
 
                     DropDownList lblcolourCode = (DropDownList)e.Row.Cells[11].Controls[1];
-                    lblcolourCode.SelectedValue = Convert.ToString(DSPATempData.Tables[0].Rows[Ival]["ParameterAxis"]);
+                    lblcolourCode.SelectedValue = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterAxis"]);
                 }
             }
         }
