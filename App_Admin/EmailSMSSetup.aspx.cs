@@ -751,11 +751,11 @@ public class EmailSMSSetup : System.Web.UI.Page
                         lblResolution.Text = "0.001";
                     }
 
-                    UNLV.IAP.WebControls.HtmlColorDropDown dd1 = (UNLV.IAP.WebControls.HtmlColorDropDown)e.Row.Cells[6].Controls[1];
-                    dd1.SelectedColorName = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterColor"]);
+                    UNLV.IAP.WebControls.HtmlColorDropDown cmbColor = (UNLV.IAP.WebControls.HtmlColorDropDown)e.Row.Cells[6].Controls[1];
+                    cmbColor.SelectedColorName = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterColor"]);
 
-                    DropDownList lblcolourCode = (DropDownList)e.Row.Cells[11].Controls[1];
-                    lblcolourCode.SelectedValue = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterAxis"]);
+                    DropDownList cmbAxis = (DropDownList)e.Row.Cells[11].Controls[1];
+                    cmbAxis.SelectedValue = Convert.ToString(DSPATempData.Tables[0].Rows[rowIndex]["ParameterAxis"]);
                 }
             }
         }
