@@ -647,7 +647,7 @@ public class EmailSMSSetup : System.Web.UI.Page
         iERP_DataLayer IPLL = new iERP_DataLayer();
         DataSet dsListing = new DataSet();
 
-        if (Convert.ToString(this.hdnRecordKeyId.Value) != "")
+        if (this.hdnRecordKeyId.Value != "")
         {
             Session["EquipmentMasterId"] = this.hdnRecordKeyId.Value;
         }
@@ -770,9 +770,9 @@ public class EmailSMSSetup : System.Web.UI.Page
         GridViewRow gdr = (GridViewRow)((Control)sender).NamingContainer;
         DropDownList cmbResolution = (DropDownList)gdr.Cells[5].Controls[1];
         TextBox txtLowerLimit = (TextBox)gdr.Cells[8].Controls[1];
-        txtLowerLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + cmbResolution.SelectedValue.ToString() + " );");
+        txtLowerLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + cmbResolution.SelectedValue + " );");
         TextBox txtUpperLimit = (TextBox)gdr.Cells[9].Controls[1];
-        txtUpperLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + cmbResolution.SelectedValue.ToString() + " );");
+        txtUpperLimit.Attributes.Add("onkeyup", "return jm_currencymask(this," + cmbResolution.SelectedValue + " );");
     }
     #endregion
 
