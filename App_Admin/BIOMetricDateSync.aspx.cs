@@ -36,10 +36,10 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
         }
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        string rights1 = PgAccess.Substring(0, 1);
-        string rights5 = PgAccess.Substring(1, 1);
-        string rights2 = PgAccess.Substring(2, 1);
-        string rights3 = PgAccess.Substring(3, 1);
+        string showRight = PgAccess.Substring(0, 1);
+        string addRight = PgAccess.Substring(1, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
         iERPSaveBar1.PageAccess = PgAccess;
         iERPSaveBar1.SaveBarSave += new EventHandler<SaveBarSaveArgs>(SaveBar_Save);
         iERPSaveBar1.SaveBarHelp += new EventHandler<SaveBarHelpArgs>(SaveBar_Help);
