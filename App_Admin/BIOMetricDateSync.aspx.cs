@@ -317,52 +317,52 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         DataSet dsRecord = new DataSet();
         iERP_DataLayer objDAL = new iERP_DataLayer();        
         string strPrams = Convert.ToString(ViewState["SearchPara"]);
-        string[] strArrQty = strPrams.Split(',');
-        SqlParameter[] SqlParam = new SqlParameter[strArrQty.Length];
-        for (int intRows = 0; intRows < strArrQty.Length; intRows++)
+        string[] strArrParams = strPrams.Split(',');
+        SqlParameter[] SqlParam = new SqlParameter[strArrParams.Length];
+        for (int intRows = 0; intRows < strArrParams.Length; intRows++)
         {            
-            string strcol1 = strArrQty[intRows].ToString();
-            string[] strcol2 = strcol1.Split('=');
-            string strcol3 = strcol2[0].ToString();
-            string[] strcol4 = strcol3.Split('@');
-            string strcol5 = strcol2[1].ToString();
+            string strParam = strArrParams[intRows].ToString();
+            string[] strParamParts = strParam.Split('=');
+            string strParamSpec = strParamParts[0].ToString();
+            string[] strParamAttr = strParamSpec.Split('@');
+            string strParamValue = strParamParts[1].ToString();
             if (hdnSearchTextValue.Value != null)
             {
-                if (hdnSearchcmbSearchValue.Value.ToString() == strcol4[0].ToString())
+                if (hdnSearchcmbSearchValue.Value.ToString() == strParamAttr[0].ToString())
                 {
-                    if (hdnSearchTextValue.Value.ToString().Length > 2 && strcol5 == "(txtSearch)")
+                    if (hdnSearchTextValue.Value.ToString().Length > 2 && strParamValue == "(txtSearch)")
                     {
-                        strcol5 = hdnSearchTextValue.Value.ToString();
+                        strParamValue = hdnSearchTextValue.Value.ToString();
                     }
                 }
             }
             if (hdnSearchcmbValue.Value != null)
             {
-                if (hdnSearchcmbValue.Value.ToString().Length > 2 && strcol5 == "(cmbStatus)")
+                if (hdnSearchcmbValue.Value.ToString().Length > 2 && strParamValue == "(cmbStatus)")
                 {
-                    strcol5 = hdnSearchcmbValue.Value.ToString();
+                    strParamValue = hdnSearchcmbValue.Value.ToString();
                 }
             }
             if (hdnSearchdllValue.Value != null)
             {
-                if ((hdnSearchdllValue.Value.ToString().Length > 2 && strcol5 == "(ddlStatus)") )
+                if ((hdnSearchdllValue.Value.ToString().Length > 2 && strParamValue == "(ddlStatus)") )
                 {
-                    strcol5 = hdnSearchdllValue.Value.ToString();
+                    strParamValue = hdnSearchdllValue.Value.ToString();
                 }
               }
-            if (strcol4[2].ToString() == "0")
+            if (strParamAttr[2].ToString() == "0")
             {
-                SqlParam[intRows] = new SqlParameter("@" + strcol4[0].ToString().Trim(), iERPSaveBar1.GetSqlDbType(strcol4[1].ToString()));
+                SqlParam[intRows] = new SqlParameter("@" + strParamAttr[0].ToString().Trim(), iERPSaveBar1.GetSqlDbType(strParamAttr[1].ToString()));
             }
             else
             {
-                SqlParam[intRows] = new SqlParameter("@" + strcol4[0].ToString().Trim(), iERPSaveBar1.GetSqlDbType(strcol4[1].ToString()), Convert.ToInt32(strcol4[2].ToString()));
+                SqlParam[intRows] = new SqlParameter("@" + strParamAttr[0].ToString().Trim(), iERPSaveBar1.GetSqlDbType(strParamAttr[1].ToString()), Convert.ToInt32(strParamAttr[2].ToString()));
             }
-            if (strcol5.Trim().ToLower() == "(txtsearch)")
+            if (strParamValue.Trim().ToLower() == "(txtsearch)")
             {
-                if (strcol4[0].Trim().ToLower() == cmbSearch.SelectedValue.Trim().ToLower())
+                if (strParamAttr[0].Trim().ToLower() == cmbSearch.SelectedValue.Trim().ToLower())
                 {
-                    SqlParam[intRows].Value = iERPSaveBar1.GetSqlValue(strcol5);
+                    SqlParam[intRows].Value = iERPSaveBar1.GetSqlValue(strParamValue);
                 }
                 else
                 {
@@ -371,12 +371,12 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
             }
             else
             {
-                SqlParam[intRows].Value = iERPSaveBar1.GetSqlValue(strcol5);
-                if (strcol5.Trim().ToUpper() == "(TXTFROMDATE)" && SqlParam[intRows].Value.ToString().Trim() != string.Empty)
+                SqlParam[intRows].Value = iERPSaveBar1.GetSqlValue(strParamValue);
+                if (strParamValue.Trim().ToUpper() == "(TXTFROMDATE)" && SqlParam[intRows].Value.ToString().Trim() != string.Empty)
                 {
                     SqlParam[intRows].Value = Convert.ToDateTime(SqlParam[intRows].Value, dateFormatProvider).ToString("dd/MM/yyyy HH:mm");
                 }
-                else if (strcol5.Trim().ToUpper() == "(TXTTODATE)" && SqlParam[intRows].Value.ToString().Trim() != string.Empty)
+                else if (strParamValue.Trim().ToUpper() == "(TXTTODATE)" && SqlParam[intRows].Value.ToString().Trim() != string.Empty)
                 {
                     SqlParam[intRows].Value = Convert.ToDateTime(SqlParam[intRows].Value, dateFormatProvider).ToString("dd/MM/yyyy HH:mm");
                 }
