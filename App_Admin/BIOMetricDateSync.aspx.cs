@@ -321,42 +321,42 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         SqlParameter[] SqlParam = new SqlParameter[strArrParams.Length];
         for (int intRows = 0; intRows < strArrParams.Length; intRows++)
         {            
-            string strParam = strArrParams[intRows].ToString();
+            string strParam = strArrParams[intRows];
             string[] strParamParts = strParam.Split('=');
-            string strParamSpec = strParamParts[0].ToString();
+            string strParamSpec = strParamParts[0];
             string[] strParamAttr = strParamSpec.Split('@');
-            string strParamValue = strParamParts[1].ToString();
+            string strParamValue = strParamParts[1];
             if (hdnSearchTextValue.Value != null)
             {
-                if (hdnSearchcmbSearchValue.Value.ToString() == strParamAttr[0].ToString())
+                if (hdnSearchcmbSearchValue.Value == strParamAttr[0])
                 {
-                    if (hdnSearchTextValue.Value.ToString().Length > 2 && strParamValue == "(txtSearch)")
+                    if (hdnSearchTextValue.Value.Length > 2 && strParamValue == "(txtSearch)")
                     {
-                        strParamValue = hdnSearchTextValue.Value.ToString();
+                        strParamValue = hdnSearchTextValue.Value;
                     }
                 }
             }
             if (hdnSearchcmbValue.Value != null)
             {
-                if (hdnSearchcmbValue.Value.ToString().Length > 2 && strParamValue == "(cmbStatus)")
+                if (hdnSearchcmbValue.Value.Length > 2 && strParamValue == "(cmbStatus)")
                 {
-                    strParamValue = hdnSearchcmbValue.Value.ToString();
+                    strParamValue = hdnSearchcmbValue.Value;
                 }
             }
             if (hdnSearchdllValue.Value != null)
             {
-                if ((hdnSearchdllValue.Value.ToString().Length > 2 && strParamValue == "(ddlStatus)") )
+                if ((hdnSearchdllValue.Value.Length > 2 && strParamValue == "(ddlStatus)") )
                 {
-                    strParamValue = hdnSearchdllValue.Value.ToString();
+                    strParamValue = hdnSearchdllValue.Value;
                 }
               }
-            if (strParamAttr[2].ToString() == "0")
+            if (strParamAttr[2] == "0")
             {
-                SqlParam[intRows] = new SqlParameter("@" + strParamAttr[0].ToString().Trim(), iERPSaveBar1.GetSqlDbType(strParamAttr[1].ToString()));
+                SqlParam[intRows] = new SqlParameter("@" + strParamAttr[0].Trim(), iERPSaveBar1.GetSqlDbType(strParamAttr[1]));
             }
             else
             {
-                SqlParam[intRows] = new SqlParameter("@" + strParamAttr[0].ToString().Trim(), iERPSaveBar1.GetSqlDbType(strParamAttr[1].ToString()), Convert.ToInt32(strParamAttr[2].ToString()));
+                SqlParam[intRows] = new SqlParameter("@" + strParamAttr[0].Trim(), iERPSaveBar1.GetSqlDbType(strParamAttr[1]), Convert.ToInt32(strParamAttr[2]));
             }
             if (strParamValue.Trim().ToLower() == "(txtsearch)")
             {
