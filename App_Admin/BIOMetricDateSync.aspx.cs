@@ -187,13 +187,13 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
                     int intCboCount = 0;
                     for (int iCol = 0; iCol < strArrCombo.Length; iCol++)
                     {
-                        string strCol_1 = strArrCombo[iCol].ToString();
-                        string[] strcol_2 = strCol_1.Split('@');
-                        if (strcol_2[0].ToString().ToUpper().Trim() != "SHOWDATE")
+                        string strCombo = strArrCombo[iCol].ToString();
+                        string[] strComboAttr = strCombo.Split('@');
+                        if (strComboAttr[0].ToString().ToUpper().Trim() != "SHOWDATE")
                         {
-                            cmbSearch.Items.Add(strcol_2[1].ToString());
-                            cmbSearch.Items[intCboCount + 1].Value = strcol_2[0].ToString();
-                            cmbSearch.Items[intCboCount + 1].Attributes["Type"] = strcol_2[2].ToString();
+                            cmbSearch.Items.Add(strComboAttr[1].ToString());
+                            cmbSearch.Items[intCboCount + 1].Value = strComboAttr[0].ToString();
+                            cmbSearch.Items[intCboCount + 1].Attributes["Type"] = strComboAttr[2].ToString();
                             intCboCount = intCboCount + 1;
                         }
                     }
