@@ -187,13 +187,13 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
                     int intCboCount = 0;
                     for (int iCol = 0; iCol < strArrCombo.Length; iCol++)
                     {
-                        string strCombo = strArrCombo[iCol].ToString();
+                        string strCombo = strArrCombo[iCol];
                         string[] strComboAttr = strCombo.Split('@');
-                        if (strComboAttr[0].ToString().ToUpper().Trim() != "SHOWDATE")
+                        if (strComboAttr[0].ToUpper().Trim() != "SHOWDATE")
                         {
-                            cmbSearch.Items.Add(strComboAttr[1].ToString());
-                            cmbSearch.Items[intCboCount + 1].Value = strComboAttr[0].ToString();
-                            cmbSearch.Items[intCboCount + 1].Attributes["Type"] = strComboAttr[2].ToString();
+                            cmbSearch.Items.Add(strComboAttr[1]);
+                            cmbSearch.Items[intCboCount + 1].Value = strComboAttr[0];
+                            cmbSearch.Items[intCboCount + 1].Attributes["Type"] = strComboAttr[2];
                             intCboCount = intCboCount + 1;
                         }
                     }
