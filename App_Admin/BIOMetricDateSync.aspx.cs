@@ -178,8 +178,8 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
                         iERPSaveBar1.BookType = iERPSaveBar1.MainTable;
                     }
                     string[] strSplitQry = strQryParams.Split('#');
-                    ViewState["SearchQuery"] = hdnSearchQuery.Value = strSplitQry[0].ToString();
-                    ViewState["SearchPara"] = hdnSearchPara.Value = strSplitQry[1].ToString();
+                    ViewState["SearchQuery"] = hdnSearchQuery.Value = strSplitQry[0];
+                    ViewState["SearchPara"] = hdnSearchPara.Value = strSplitQry[1];
                     cmbSearch.Items.Clear();
                     cmbSearch.Items.Add("Search Option");
                     cmbSearch.Items[0].Value = "0";
@@ -202,33 +202,33 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
                     {
                         for (int intCol = 0; intCol < strArrCol.Length; intCol++)
                         {
-                            string strCol = strArrCol[intCol].ToString();
+                            string strCol = strArrCol[intCol];
                             string[] strArrColAttr = strCol.Split('@');
                             BoundField bndColumn = new BoundField
                             {
-                                DataField = strArrColAttr[0].ToString(),
-                                SortExpression = strArrColAttr[0].ToString(),
-                                HeaderText = strArrColAttr[1].ToString(),
+                                DataField = strArrColAttr[0],
+                                SortExpression = strArrColAttr[0],
+                                HeaderText = strArrColAttr[1],
                             };
                             bndColumn.HeaderStyle.CssClass = "DGR_HEADER";
-                            bndColumn.HeaderStyle.Width = Unit.Percentage(Convert.ToInt32(strArrColAttr[3].ToString()));
+                            bndColumn.HeaderStyle.Width = Unit.Percentage(Convert.ToInt32(strArrColAttr[3]));
                             bndColumn.HeaderStyle.Wrap = false;
                             bndColumn.ReadOnly = true;
-                            if (strArrColAttr[2].ToString().Trim().ToUpper() == "D")
+                            if (strArrColAttr[2].Trim().ToUpper() == "D")
                             {
                                 bndColumn.DataFormatString = "{0:dd-MMM-yyyy}";
                             }
-                            else if (strArrColAttr[2].ToString().Trim().ToUpper() == "N")
+                            else if (strArrColAttr[2].Trim().ToUpper() == "N")
                             {
                                 bndColumn.DataFormatString = "{0:0}";
                             }
-                            else if (strArrColAttr[2].ToString().Trim().ToUpper() == "M")
+                            else if (strArrColAttr[2].Trim().ToUpper() == "M")
                             {
                                 bndColumn.DataFormatString = "{0:0.00}";
                             }
                             GVSearch.Columns.Add(bndColumn);
-                            int intColWidth = Convert.ToInt32(strArrColAttr[3].ToString());
-                            string strAlignment = strArrColAttr[4].ToString();
+                            int intColWidth = Convert.ToInt32(strArrColAttr[3]);
+                            string strAlignment = strArrColAttr[4];
                             GVSearch.Columns[GVSearch.Columns.Count - 1].HeaderStyle.CssClass = "DGR_HEADER";
                             GVSearch.Columns[GVSearch.Columns.Count - 1].ItemStyle.Width = Unit.Percentage(intColWidth);
                             if (intColWidth == 0)
