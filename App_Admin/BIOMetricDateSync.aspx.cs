@@ -391,7 +391,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
             hdnSearchValue.Value = "";
             for (int intRows = 0; intRows < SqlParam.Length; intRows++)
             {
-                if (hdnSearchValue.Value.Trim().ToString() != string.Empty)
+                if (hdnSearchValue.Value.Trim() != string.Empty)
                 {
                     hdnSearchValue.Value = hdnSearchValue.Value + "~";
                 }
@@ -408,7 +408,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
             dsRecord = objDAL.GetDataSet(Convert.ToString(ViewState["SearchQuery"]), SqlParam);
             if (dsRecord.Tables[0].Rows.Count > 0)
             {
-                GVSearch.PageSize = Convert.ToInt32(txtGridPageSize.Text.ToString());
+                GVSearch.PageSize = Convert.ToInt32(txtGridPageSize.Text);
                 GVSearch.PagerSettings.Mode = PagerButtons.NumericFirstLast;
                 GVSearch.PagerSettings.Position = PagerPosition.Bottom;
                 GVSearch.PagerStyle.BackColor = System.Drawing.Color.Silver;
@@ -509,10 +509,10 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         {
             CheckBox cb = (CheckBox)gvr.Cells[0].Controls[1];
             cb.Checked = false;
-            if (Convert.ToInt32(RowNo.ToString()) == Convert.ToInt32(hdnRecordRows.Value.ToString()))
+            if (RowNo == Convert.ToInt32(hdnRecordRows.Value))
             {
                 cb.Checked = true;
-                hdnRecordKeys.Value = gvr.Cells[1].Text.ToString();
+                hdnRecordKeys.Value = gvr.Cells[1].Text;
             }
             RowNo++;
         }
@@ -632,7 +632,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
     {
         iERP_DataLayer objDAL = new iERP_DataLayer();
         DataSet dsReturn = new DataSet();
-        if (Convert.ToString(hdnRecordKeyId.Value) != "")
+        if (hdnRecordKeyId.Value != "")
         {
             Session["EquipmentMasterId"] = hdnRecordKeyId.Value;
         }
