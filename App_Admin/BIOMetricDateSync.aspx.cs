@@ -125,9 +125,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
     }    
     private string CollectRecordKeys()
     {
-        string strReturn = "";
-        strReturn = hdnRecordKeys.Value;
-        return strReturn;
+        return hdnRecordKeys.Value;
     }
     protected void clearControls(Control ctr)
     {
@@ -473,8 +471,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         else
         { ViewState["SortDirection"] = "ASC"; }
         ViewState["SortExpression"] = e.SortExpression.ToLower();
-        string retval = e.SortExpression + " " + strSortDirection;
-        return retval;
+        return e.SortExpression + " " + strSortDirection;
     }
     protected void SearchRowDataBound(object sender, GridViewRowEventArgs e)
     {
