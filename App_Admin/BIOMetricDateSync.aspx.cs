@@ -544,7 +544,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         }
         return blnRet;
     }
-    private  void DeviceMasterWrite(string Did, iERP_DataLayer DAL, string strBioIPAdd)
+    private  void DeviceMasterWrite(string equipmentMasterId, iERP_DataLayer DAL, string strBioIPAdd)
     {
         SqlParameter[] sqlParam = new SqlParameter[10];
         try
@@ -554,7 +554,7 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
             sqlParam[1] = new SqlParameter("@hdnBranchId", SqlDbType.BigInt);
             sqlParam[1].Value = hdnBranchId.Value;
             sqlParam[2] = new SqlParameter("@EquipmentMasterId", SqlDbType.BigInt);
-            sqlParam[2].Value = Did;
+            sqlParam[2].Value = equipmentMasterId;
             sqlParam[3] = new SqlParameter("@EquipmentMasterParameterNo", SqlDbType.TinyInt);
             sqlParam[3].Value = "1";
             sqlParam[4] = new SqlParameter("@UserId", SqlDbType.BigInt);
