@@ -734,15 +734,15 @@ public partial class BIOMetricDateSync : System.Web.UI.Page
         }
         if (grdView.Rows.Count == 1 && grdView.DataSource == null)//For Form Grid data binding, when there are no rows
         {
-            Boolean Empt = true;
+            Boolean isEmpty = true;
             for (int i = 0; i < grdView.Rows[0].Cells.Count; i++)
             {
                 if (grdView.Rows[0].Cells[i].Text != string.Empty)
                 {
-                    Empt = false;
+                    isEmpty = false;
                 }
             }
-            if (Empt)
+            if (isEmpty)
             {
                 grdView.Rows[0].Visible = false;
                 grdView.Rows[0].Controls.Clear();
