@@ -567,7 +567,7 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
                 arrSqlParam[2] = new SqlParameter("@EmailFromAddress", SqlDbType.NVarChar, 100);
                 arrSqlParam[2].Value = txtSMTPEmail.Text;
                 arrSqlParam[3] = new SqlParameter("@EmailToAddress", SqlDbType.NVarChar, 100);
-                arrSqlParam[3].Value = strEmail[i].ToString();
+                arrSqlParam[3].Value = strEmail[i];
                 arrSqlParam[4] = new SqlParameter("@EmailMessage", SqlDbType.NVarChar, 100);
                 arrSqlParam[4].Value = "Test message from ICDAS 2.1 " + Environment.NewLine + Session["CompanyName"].ToString();
                 arrSqlParam[5] = new SqlParameter("@EmailStatus", SqlDbType.TinyInt);
@@ -604,7 +604,7 @@ public class ApplicationSetup : System.Web.UI.Page, System.Web.SessionState.IReq
                 arrSqlParam[2] = new SqlParameter("@MobileUserName", SqlDbType.NVarChar, 100);
                 arrSqlParam[2].Value = (string)Session["LoginName"];
                 arrSqlParam[3] = new SqlParameter("@MobileNo", SqlDbType.NVarChar, 100);
-                arrSqlParam[3].Value = strSMS[i].ToString();
+                arrSqlParam[3].Value = strSMS[i];
                 arrSqlParam[4] = new SqlParameter("@SMSMessage", SqlDbType.NVarChar, 100);
                 arrSqlParam[4].Value = "Test message from ICDAS 2.1 " + Environment.NewLine + Session["CompanyName"].ToString();
                 arrSqlParam[5] = new SqlParameter("@SMSStatus", SqlDbType.TinyInt);
