@@ -207,8 +207,8 @@ public partial class BranchMaster : System.Web.UI.Page
                     txtEmailAddress3.Text = string.Empty;
                     txtEmailAddress4.Text = string.Empty;
                     txtEmailAddress5.Text = string.Empty;
-                    String emailid_array = dr["EmailAddress"].ToString();
-                    String[] emailarr = emailid_array.Split(',');
+                    String emailids = dr["EmailAddress"].ToString();
+                    String[] emailarr = emailids.Split(',');
                     for (int i = 0; i < emailarr.Length; i++)
                     {
                         if (i == 0) { txtEmailAddress1.Text = emailarr[0]; }
@@ -223,8 +223,8 @@ public partial class BranchMaster : System.Web.UI.Page
                     txtmobileno3.Text = string.Empty;
                     txtmobileno4.Text = string.Empty;
                     txtmobileno5.Text = string.Empty;
-                    String mobileno_array = dr["MobileNo"].ToString();
-                    String[] mobilearr = mobileno_array.Split(',');
+                    String mobilenos = dr["MobileNo"].ToString();
+                    String[] mobilearr = mobilenos.Split(',');
                     for (int i = 0; i < mobilearr.Length; i++)
                     {
                         if (i == 0) { txtmobileno1.Text = mobilearr[0]; }
@@ -240,8 +240,8 @@ public partial class BranchMaster : System.Web.UI.Page
                     txtMobileUserName3.Text = string.Empty;
                     txtMobileUserName4.Text = string.Empty;
                     txtMobileUserName5.Text = string.Empty;
-                    String username_array = dr["MobileUserName"].ToString();
-                    String[] usernamearr = username_array.Split(',');
+                    String usernames = dr["MobileUserName"].ToString();
+                    String[] usernamearr = usernames.Split(',');
                     for (int i = 0; i < usernamearr.Length; i++)
                     {
                         if (i == 0) { txtMobileUserName1.Text = usernamearr[0]; }
@@ -254,8 +254,8 @@ public partial class BranchMaster : System.Web.UI.Page
 
                     txtSupervisorEmailAddress.Text = string.Empty;
                     txtSupervisorEmailAddress2.Text = string.Empty;
-                    String supervisoremailid_array = dr["SupervisorEmailAddress"].ToString();
-                    String[] supervisoremaiaarr = supervisoremailid_array.Split(',');
+                    String supervisoremailids = dr["SupervisorEmailAddress"].ToString();
+                    String[] supervisoremaiaarr = supervisoremailids.Split(',');
                     for (int i = 0; i < supervisoremaiaarr.Length; i++)
                     {
                         if (i == 0) { txtSupervisorEmailAddress.Text = supervisoremaiaarr[0]; }
