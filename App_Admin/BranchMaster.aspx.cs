@@ -255,11 +255,11 @@ public partial class BranchMaster : System.Web.UI.Page
                     txtSupervisorEmailAddress.Text = string.Empty;
                     txtSupervisorEmailAddress2.Text = string.Empty;
                     String supervisoremailids = dr["SupervisorEmailAddress"].ToString();
-                    String[] supervisoremaiaarr = supervisoremailids.Split(',');
-                    for (int i = 0; i < supervisoremaiaarr.Length; i++)
+                    String[] supervisoremailarr = supervisoremailids.Split(',');
+                    for (int i = 0; i < supervisoremailarr.Length; i++)
                     {
-                        if (i == 0) { txtSupervisorEmailAddress.Text = supervisoremaiaarr[0]; }
-                        if (i == 1) { txtSupervisorEmailAddress2.Text = supervisoremaiaarr[1]; }
+                        if (i == 0) { txtSupervisorEmailAddress.Text = supervisoremailarr[0]; }
+                        if (i == 1) { txtSupervisorEmailAddress2.Text = supervisoremailarr[1]; }
                        
                       
                     }
