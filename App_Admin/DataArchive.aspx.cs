@@ -31,10 +31,6 @@ public partial class DataArchive : System.Web.UI.Page
             Session["MENUNAME"] = Request.QueryString["MDN"].ToString();
 
         PgAccess = new GeneralFunction().PageAccess(this.Page);
-        PgAccess.Substring(0, 1);
-        PgAccess.Substring(1, 1);
-        PgAccess.Substring(2, 1);
-        PgAccess.Substring(3, 1);
 
         Context.Items["DBType"] = "0";
 
