@@ -34,8 +34,8 @@ public partial class UserGroup : System.Web.UI.Page
 
         string showRight = PgAccess.Substring(0, 1);
         string addRight = PgAccess.Substring(1, 1);
-        string PgEdit = PgAccess.Substring(2, 1);
-        string PgDelete = PgAccess.Substring(3, 1);
+        string editRight = PgAccess.Substring(2, 1);
+        string deleteRight = PgAccess.Substring(3, 1);
 
         //Set Caption of Form and Main table name and Activate toolbar
         iERPToolBar1.Caption = "User Group";
@@ -76,13 +76,13 @@ public partial class UserGroup : System.Web.UI.Page
 
 
 
-        if (PgEdit == "1")
+        if (editRight == "1")
         {
 
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Save, true);
 
         }
-        if (PgDelete == "1")
+        if (deleteRight == "1")
         {
 
             iERPToolBar1.SetButtonMode(iERPToolBar.ToolBarButton.Delete, true);
