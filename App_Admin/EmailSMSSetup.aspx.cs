@@ -834,7 +834,7 @@ public class EmailSMSSetup : System.Web.UI.Page
 
     }
 
-    protected void GetDeviceValue(string recordKeyId, string DeviceMasterParameterNo, string UserId, string SettingParameterType, string SettingParameterLabel)
+    protected void GetDeviceValue(string RecordKeyId, string DeviceMasterParameterNo, string UserId, string SettingParameterType, string SettingParameterLabel)
     {
         iERP_DataLayer IPLL = new iERP_DataLayer();
 
@@ -848,7 +848,7 @@ public class EmailSMSSetup : System.Web.UI.Page
             sqlParams[1].Value = this.hdnBranchId.Value;
 
             sqlParams[2] = new SqlParameter("@EquipmentMasterId", SqlDbType.BigInt);
-            sqlParams[2].Value = recordKeyId;
+            sqlParams[2].Value = RecordKeyId;
 
             sqlParams[3] = new SqlParameter("@EquipmentMasterParameterNo", SqlDbType.TinyInt);
             sqlParams[3].Value = DeviceMasterParameterNo;
