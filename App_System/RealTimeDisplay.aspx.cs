@@ -727,8 +727,6 @@ public partial class RealTimeDisplay : System.Web.UI.Page
         {
             if (hdnEquipmenttypeGroup.Value != "SHC" && hdnEquipmenttypeGroup.Value != "CO2")
             {
-                short i = 10;
-
                 string spPara = "";
                 string spcmd = "";
 
